@@ -1,0 +1,7 @@
+/// <summary>
+/// Data holder carrying only a transaction id, kept as a string.
+/// </summary>
+public class BankTransaction
+{
+	public string id;
+}

@@ -1,0 +1,19 @@
+using rpproto;
+using UnityDataTableData;
+using UnityEngine;
+using ICSharpCode.SharpZipLib.Zip;
+using System.Runtime.Serialization.Formatters.Binary;
+using GameCore;
+
+namespace GameCore
+{
+	/// <summary>
+	/// Pairs a layout position with a slot number. The fields are public and set without checks.
+	/// </summary>
+	public class EquipSlot
+	{
+		public LayoutPosition position;
+		public int slot;
+	}
+
+}

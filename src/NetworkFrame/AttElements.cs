@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace NetworkFrame
+{
+		public class AttElements:NetMsg
+		{
+				public List<AttElement> data{get;set;}
+		}
+}

@@ -1,0 +1,7 @@
+namespace NetworkFrame
+{
+		public class WashResult : NetMsg
+		{
+				public WashInfo data { get; set; }
+		}
+}

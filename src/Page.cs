@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Base for pages, with lifecycle hooks to override. isAnim is not serialized, so it always starts
+/// false.
+/// </summary>
+public class Page : MonoBehaviour
+{
+    [System.NonSerialized]
+    public bool isAnim = false;
+
+    public virtual void PageAwake()
+    {
+    }
+
+    public virtual void PageStart()
+    {
+    }
+
+    public virtual void PageEnd()
+    {
+    }
+}
