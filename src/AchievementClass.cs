@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using GameCore;
-using GameUI;
 using NetworkFrame;
 
 /// <summary>

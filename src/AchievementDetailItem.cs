@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using GameCore;
-using GameUI; 
 using NetworkFrame;
 
 /// <summary>

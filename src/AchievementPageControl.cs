@@ -11,7 +11,7 @@ public class AchievementItem
 {
     public enum State
     {
-        FINISH,LIMIT,IDLE,CLAIM
+        FINISH,LIMIT,IDLE,CLAIM,ACTIVITY
     }
     public bool m_claim = false;
     private GameObject m_go;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using MediaHelper;
 using GameCore;
 using NetworkFrame;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MediaHelper;
 using GameCore;
 using NetworkFrame;
 

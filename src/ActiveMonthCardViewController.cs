@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using UnityEngine;
-using JaldeLio.Table;
 using GameCore;
 using UIManager;
 using NetworkFrame;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JaldeLio.Table;
 using ResourceLoad;
 using GameCore;
 using UIManager;

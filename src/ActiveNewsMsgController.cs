@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using JaldeLio.Table;
 using GameCore;
 using UIManager;
 using NetworkFrame;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using JaldeLio.Table;
 using UIManager;
 using GameCore;
 using System;

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using GameCore;
 using NetworkFrame;
-using public_enum;
 using UIManager;
 using UnityEngine;
 using DateTime = System.DateTime;

@@ -6,8 +6,6 @@ using NetworkFrame;
 using System.Collections.Generic;
 
 using GameCore;
-using TeamData;
-using FormationData;
 using UIManager;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameCore;
-using GameMessage.Private;
-using NetworkCommon;
 using UIManager;
 using UnityEngine;
 

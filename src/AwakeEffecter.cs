@@ -1,4 +1,3 @@
-using GameMessage.Private;
 using System.Collections.Generic;
 using UnityEngine;
 using GameCore;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using NetworkFrame;
 using GameCore;
-using DG.Tweening;
 using meltania;
 using UIManager;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameCore;
 using ResourceLoad;
-using pb = global::Google.ProtocolBuffers;
 
 public class BeginLoader
 {

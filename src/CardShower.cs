@@ -1,6 +1,4 @@
-using AnimState_Enum;
 using GameCore;
-using GameUI;
 using NetworkFrame;
 using System.Collections.Generic;
 using UnityEngine;

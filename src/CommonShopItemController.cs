@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameCore;
-using KNLib.Const;
 using NetworkFrame;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NaUtil;
 using NetworkFrame;
 using System.Collections.Generic;
 using System;

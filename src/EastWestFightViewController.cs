@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using GameCore;
 using NetworkFrame;
 using UIManager;
-using LC.NGUI.Popup;
 
 /// <summary>
 /// Page for the two-side contest: one of `views` is shown at a time (0 waiting, 1 side choice, 2

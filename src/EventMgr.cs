@@ -1,6 +1,4 @@
 using UnityEngine;
-using NetClientLib;
-using rpproto;
 using GameCore;
 using System;
 

@@ -6,8 +6,6 @@ using System.Collections.Generic;
 using meltania;
 using UIManager;
 using LitJson;
-using MobageUnity;
-using KnetUnity;
 using StreamLoad;
 
 

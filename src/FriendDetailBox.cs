@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using GameCore;
-using Constant;
 using UIManager;
 using ResourceLoad;
 using NetworkFrame;

@@ -1,6 +1,5 @@
 using GameCore;
 using Extentions;
-using All;
 
 /// <summary>
 /// Plain skill record with public fields and no validation.

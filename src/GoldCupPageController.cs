@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using NetworkFrame;
 using GameCore;
-using DG.Tweening;
 using meltania;
  
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NetworkFrame;
-using DG.Tweening;
  
 public class GoldCupResultViewController : Page
 {

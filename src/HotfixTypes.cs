@@ -7,6 +7,7 @@ public enum HotfixContext
     Replace,
     Before,
     After,
+    Null = None,
 }
 
 public enum HotfixPoint
@@ -22,6 +23,7 @@ public enum HotfixPoint
     ButtonMessage,
     NetworkJsonCallback,
     ShowActivity,
+    Null = None,
 }
 
 public enum ResHotfixType

@@ -4,7 +4,6 @@ using GameCore;
 using ResourceLoad;
 using NetworkFrame;
 using UIManager;
-using Data.ItemInfo;
 
 public class HuBiJinJiePageController : Page 
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using GameStaticDataConfig;
 using UIManager;
-using Utils;
 using UnityEngine;
 
 /// <summary>

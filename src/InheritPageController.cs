@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using NetworkFrame;
 using UIManager;
 using GameCore;
-using TDM;
 public class InheritPageController : Page
 {
     meltania.InheritMemberListSys m_member_list;

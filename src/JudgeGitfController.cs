@@ -1,13 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Text;
-using Utage;
 using GameCore;
-using FastBuf;
 using NetworkFrame;
 using UIManager;
 using System;
-using TDM;
 public class JudgeGitfController : MonoBehaviour
 {
     public ItemGroupInfoItem[] itemGroup;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using MeltaniaLitJson;
+using LitJson;
 
 // these function are called from the native side
 public class KNPlatformAndroidCallback : MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using AOT;
 
 #region KNPlatform Connect
 

@@ -1,6 +1,5 @@
 using UnityEngine;
-using MeltaniaLitJson;
-using AOT;
+using LitJson;
 
 public enum KNPlatformFacebookRequestType {
     KNPlatformFacebookRequestTypeApp,

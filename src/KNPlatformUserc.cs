@@ -1,5 +1,4 @@
 using UnityEngine;
-using AOT;
 
 #region KNPlatformUser Connect
 public enum Gender {

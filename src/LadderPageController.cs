@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using GameCore;
 using NetworkFrame;
-using ClientDataPool;
 using UIManager;
 
 /// <summary>

@@ -8,7 +8,6 @@ using GameCore;
 
 
 using NetworkFrame;
-using TableTool;
 using System;  
 
 /// <summary>

@@ -4,8 +4,6 @@ using System.Diagnostics;
 using System.Collections.Generic;
 
 using LuaInterfaceWrapper;
-using GameManager;
-using ResourceManager;
 using LuaInterface;
 
 /// <summary>

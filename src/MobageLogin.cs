@@ -1,5 +1,4 @@
 using GameCore;
-using Holoville.HOTween;
 using UIManager;
 using UnityEngine;
 using System;

@@ -445,8 +445,8 @@ public class NaGuideBoard
                 iTween.ShakePosition(m_girl_spirit.gameObject, new Vector3(0.01f, 0.01f, 0), mc_fade_time);
                 int _random = UnityEngine.Random.Range(0, 3);
                 // The three click sounds are assumed to be consecutive SeType values after
-                // GI_CLICK_1.
-                SoundMgr.get_single().play_se(SeType.GI_CLICK_1 + _random);
+                // UI_GIRL1.
+                SoundMgr.get_single().play_se(SeType.UI_GIRL1 + _random);
                 break;
         }
 

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using GameCore;
-using MobaHeros;
-using Mogo.Data;
 using NetworkFrame;
-using Mogo.Util;
 using UnityEngine;
 using UIManager;
 using LitJson;

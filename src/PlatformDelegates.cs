@@ -17,7 +17,7 @@ public delegate void onGetFacebookFriendListComplete(string data);
 public delegate void onGetKickIdsFromFacebookIdsComplete(string data);
 public delegate void onGetUserComplete(KNPlatformError error, KNPlatformUserInfo userInfo);
 public delegate void onGoogleGameServiceSignInComplete(KNPlatformError error);
-public delegate void onLocalNotificationNotify(MeltaniaLitJson.JsonData callbackArray);
+public delegate void onLocalNotificationNotify(LitJson.JsonData callbackArray);
 public delegate void onLoginComplete(KNPlatformError error, KNPlatformUserInfo userInfo);
 public delegate void onLogoutComplete();
 public delegate void onPurchaseItemComplete(KNPlatformError error, string transactionId);

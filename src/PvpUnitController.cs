@@ -4,7 +4,6 @@ using New = GameCore.NewStaticData;
 using Card = NetworkFrame.Card;
 using UIManager;
 using GameCore;
-using MobageUnity;
 
 /// <summary>
 /// Widget for one rival club slot, filled from either a real club arena or a robot.

@@ -4,10 +4,8 @@ using System.Text;
 using System.Collections.Generic;
 using UnityEngine;
 using UIManager;
-using Mogo.Util;
 using GameCore;
 using NetworkFrame;
-using Mogo.Game;
 
 public class RechargeViewController : Page
 {

@@ -1,4 +1,3 @@
-using KNGame;
 using System;
 using UIManager;
 using UnityEngine;

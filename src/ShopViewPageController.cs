@@ -4,7 +4,6 @@ using GameCore;
 using NetworkFrame;
 using ResourceLoad;
 using UIManager;
-using EventMessage;
 using UnityEngine;
 
 /// <summary>

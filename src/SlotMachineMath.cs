@@ -1,5 +1,4 @@
 using UnityEngine;
-using EventMessage;
 /// <summary>
 /// SlotMachine管理器
 /// </summary>

@@ -1,5 +1,4 @@
 using GameCore;
-using MyHelper;
 using System.Collections.Generic;
 using NetworkFrame;
 

@@ -1,6 +1,5 @@
 using System;
 using GameCore;
-using Utils;
 using UnityEngine;
 using NetworkFrame;
 using UIManager;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using GameCore;
 using NetworkFrame;
-using UILib;
 using UnityEngine;
 using UIManager;
 

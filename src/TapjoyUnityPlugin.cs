@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.ComponentModel;
-using AOT;
 
 // extend our enums to provide descriptions
 public enum TapjoyDisplayAdSize {

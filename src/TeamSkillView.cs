@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using GameCore;
-using DramaSystem;
 using NetworkFrame;
 using meltania;
 using ResourceLoad;

@@ -1,6 +1,6 @@
 using System;
 
-public static class Time
+public static class ServerTime
 {
     public static long GetServerTime()
     {

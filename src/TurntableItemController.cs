@@ -1,5 +1,4 @@
 using System;
-using EventMessage;
 using ResourceLoad;
 using NetworkFrame;
 using UIManager;

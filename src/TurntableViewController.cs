@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Logic;
-using GameUI;
 
 /// <summary>
 /// Turntable event screen. Update drives the spin as a phase machine on unscaled time: accelerate

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using GameCore.ActionController;
 using GameCore;
 using NetworkFrame;
 using UIManager;

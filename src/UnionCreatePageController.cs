@@ -5,7 +5,6 @@ using UIManager;
 using NetworkFrame;
 using ResourceLoad;
 using GameCore;
-using EventSystem;
 
 
 public class UnionCreatePageController : Page

@@ -214,6 +214,7 @@ public class UnionActiveLine
         NORMAL,
         FINISH,
         LIMIT,
+        START = NORMAL,
     }
     int m_index;
     GameObject m_go;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using GameCore;
 using UIManager;
-using I2.Loc;
 using ResourceLoad;
 using NetworkFrame;
 public class UnionMgr : Single<UnionMgr> {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using NetworkFrame;
 using GameCore;
 using New = GameCore.NewStaticData;
-using StringDB = StaticData.StringDatabase;
 using UnityEngine;
 using System;
 

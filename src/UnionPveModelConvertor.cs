@@ -1,4 +1,3 @@
-using StringDB = StaticData.StringDatabase;
 
 internal static class UnionPveModelConvertor
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using NetworkFrame;
 using UnityEngine;
-using StringDB = StaticData.StringDatabase;
 using System.Linq;
 using GameCore;
 using New = GameCore.NewStaticData;

@@ -1,7 +1,4 @@
-using rpproto;
-using UnityDataTableData;
 using UnityEngine;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Runtime.Serialization.Formatters.Binary;
 using GameCore;
 

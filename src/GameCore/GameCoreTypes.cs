@@ -62,6 +62,7 @@ namespace GameCore
         DM_Default = -1,
         DM_Develop = 0,
         DM_Release = 1,
+        RELEASE = DM_Release,
     }
 
     public enum EQUIP_TYPE
@@ -76,6 +77,7 @@ namespace GameCore
         ET_BIZHANG = 7,
         ET_LOGO = 8,
         ET_SPIRIT = 9,
+        ET_ALL = ET_EQUIP,
     }
 
     public enum FESTIVAL
@@ -91,6 +93,8 @@ namespace GameCore
         ALL_STAR = 1,
         TRAIN = 2,
         SKY = 3,
+        FT_ELITE = 4,
+        FT_LEGEND = 5,
     }
 
     public interface IProcess
@@ -111,6 +115,7 @@ namespace GameCore
         LayoutPosition_SF = 2,
         LayoutPosition_PF = 3,
         LayoutPosition_C = 4,
+        PG = LayoutPosition_PG, SG = LayoutPosition_SG, SF = LayoutPosition_SF, PF = LayoutPosition_PF, C = LayoutPosition_C,
     }
 
     /// <summary>
@@ -162,6 +167,7 @@ namespace GameCore
         SUPER_STAR = 17,
         TOUR = 18,
         TOUR_BOSS = 19,
+        NORMAL = PVE,
     }
 
     /// <summary>
@@ -189,6 +195,8 @@ namespace GameCore
         ItemPack1 = 37,
         ItemPack2 = 38,
         ItemPack3 = 39,
+        ItemPackageStart = ItemPack0,
+        ItemPackageEnd = ItemPack3,
         PVE0 = 40,
         PVE1 = 41,
         Card0 = 50,

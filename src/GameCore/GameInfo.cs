@@ -644,6 +644,40 @@ namespace GameCore {
         }
 
         /// <summary>
+        /// The values GetFlagmentType returns; Card and Object both name a card fragment.
+        /// </summary>
+        public static class FlagmentType {
+            public const int None = 0;
+            public const int Card = 1;
+            public const int Object = 1;
+            public const int Equip = 2;
+        }
+
+        /// <summary>
+        /// A skill's icons and name, from its first level row in skill_list.
+        /// </summary>
+        public class SkillListEntry {
+            public List<int> icons;
+            public string name;
+        }
+
+        private static Dictionary<int, SkillListEntry> mSkillList;
+        public static Dictionary<int, SkillListEntry> SkillList {
+            get {
+                if (mSkillList == null) {
+                    mSkillList = new Dictionary<int, SkillListEntry> ();
+                    foreach (KeyValuePair<int, List<CommonSkillData>> pair in NewStaticData.Instance.SkillDataList) {
+                        SkillListEntry entry = new SkillListEntry ();
+                        entry.icons = pair.Value[0].i;
+                        entry.name = pair.Value[0].n;
+                        mSkillList.Add (pair.Key, entry);
+                    }
+                }
+                return mSkillList;
+            }
+        }
+
+        /// <summary>
         /// 1 means card fragment, 2 means equipment fragment and 0 means neither. The ranges match
         /// isCardFragment and isEquipFragment.
         /// </summary>

@@ -4,7 +4,7 @@ namespace GameCore
     using NetworkFrame;
     using ResourceLoad;
     using UnityEngine;
-    using MeltaniaLitJson;
+    using LitJson;
 
     /// <summary>
     /// Static configuration tables, all read from one StaticDataObject. Each property parses its
@@ -2008,6 +2008,24 @@ namespace GameCore
             }
         }
 
+        /// <summary>
+        /// An extra-attribute row as HuBiJinJiePageController reads it; each BiZhangAttList value
+        /// converts to it.
+        /// </summary>
+        public class BiZhangAtt
+        {
+            public int i;
+            public string d;
+
+            public static implicit operator BiZhangAtt(BiZhangAttInfo info)
+            {
+                BiZhangAtt att = new BiZhangAtt();
+                att.i = info.i;
+                att.d = info.d;
+                return att;
+            }
+        }
+
         private Dictionary<int, BiZhangQuality> _bizhang_quality_list;
         public Dictionary<int, BiZhangQuality> BiZhangQuality
         {
@@ -2843,6 +2861,34 @@ namespace GameCore
         /// </summary>
         public Dictionary<int, NiuDan> niudanDic = new Dictionary<int, NiuDan>();
         public List<NiuDan> niudanList = new List<NiuDan>();
+
+        /// <summary>
+        /// Equipment names by equip_list _id, built on first read (GoldCupPageController names
+        /// the equipment a reward gave).
+        /// </summary>
+        private Dictionary<int, MagicProp> magicPropDic;
+        public Dictionary<int, MagicProp> MagicPropDic
+        {
+            get
+            {
+                if (magicPropDic == null)
+                {
+                    magicPropDic = new Dictionary<int, MagicProp>();
+                    foreach (CommonEquipData equip in EquipDataList.Values)
+                    {
+                        MagicProp prop = new MagicProp();
+                        prop.name = equip.n;
+                        magicPropDic.Add(equip._id, prop);
+                    }
+                }
+                return magicPropDic;
+            }
+        }
+
+        public class MagicProp
+        {
+            public string name;
+        }
 
         #endregion
         /// <summary>

@@ -77,7 +77,7 @@ namespace NetworkFrame
     /// While dirty, Request goes to the server. Otherwise cmd.data is passed straight to the
     /// callback. Reset marks every command dirty again.
     /// </summary>
-    public class NetworkCommand
+    public partial class NetworkCommand
     {
         public uint mId;
         public string mUrl;

@@ -21,6 +21,7 @@ namespace NetworkFrame
         PROCESSING = 0,
         WAITING,
         IDLE,
+        APPLYING = PROCESSING,
     }
 
     /// <summary>

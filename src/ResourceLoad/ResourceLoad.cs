@@ -32,5 +32,8 @@ namespace StreamLoad
         RT_MOVIE,
         RT_AUDIOCLIP,
         RT_ASSETBUNDLE,
+        UI,
+        AudioClip,
+        Texture2D,
     }
 } //namespace StreamLoad

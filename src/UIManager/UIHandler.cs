@@ -4,12 +4,7 @@ using System.Collections.Generic;
 using GameCore;
 using UnityEngine;
 using ResourceLoad;
-using GameFramework;
-using StorySystem;
-using MobageUnity.net;
 using NetworkFrame;
-using Cartoon;
-using ICSharpCode.SharpZipLib.Zip;
 
 namespace UIManager
 {

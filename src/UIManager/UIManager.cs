@@ -48,6 +48,7 @@ namespace UIManager
         CS_SELL,
         CS_SWITCH,
         CS_SCAN,
+        CS_DIS, CS_READ, CS_SKILL,
     }
 
     public enum DialogStyle

@@ -31,5 +31,6 @@ namespace meltania
         League_Reward = 712, //! 联赛奖励
         Dranevan_Msg_CS = 100,
         Dranevan_Msg_System = 101,
+        Kick9_Msg_CS = Dranevan_Msg_CS, Kick9_Msg_System = Dranevan_Msg_System,
     }
 }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using Extentions;
 using GameCore;
-using All;
 namespace meltania
 {
 	/// <summary>

@@ -6,7 +6,6 @@ using UIManager;
 using GameCore;
 using meltania;
 
-using Utage;
 
 public class LadderAwarder : MonoBehaviour
 {

@@ -560,7 +560,8 @@ namespace meltania
 			{
 				Full_Screen,
 				FocusSprite_Size,
-				Dynamic_Size
+				Dynamic_Size,
+				Empety = Full_Screen
 			}
 
 			public Vector2 pos;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UIManager;
 using NetworkFrame;
 using GameCore;
-using Single = GameCore.Single;
 
 namespace meltania
 {

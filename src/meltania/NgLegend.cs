@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using NetworkFrame;
 using GameCore;
-using Single = GameCore.Single;
 using UIManager;
 
 namespace meltania

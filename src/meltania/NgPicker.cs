@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using meltania.language;
 using UIManager;
 using GameCore;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Security.Cryptography;
 using System.Text;
-using ICSharpCode.SharpZipLib.Zip;
 using NetworkFrame;
 using ResourceLoad;
 using UnityEngine;

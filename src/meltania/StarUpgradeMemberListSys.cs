@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using GameCore;
-using GameFramework;
 using NetworkFrame;
 using UIManager;
 namespace meltania

@@ -1,8 +1,6 @@
 using GameCore;
-using GuideScripts;
 using NetworkFrame;
 using System.Collections.Generic;
-using UIControl;
 using UIManager;
 using UnityEngine;
 

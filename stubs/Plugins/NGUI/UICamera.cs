@@ -1,0 +1,129 @@
+// Stand-in for the NGUI 2 UI library: UICamera, the event system state (the host plays the taps through Notify).
+using System.Collections.Generic;
+using UnityEngine;
+
+[RequireComponent(typeof(Camera))]
+public class UICamera : MonoBehaviour
+{
+    public enum ClickNotification
+    {
+        None,
+        Always,
+        BasedOnDelta,
+    }
+
+    /// <summary>One mouse button or finger: where it is, how far it moved and what it pressed.</summary>
+    public class MouseOrTouch
+    {
+        public Vector2 pos;
+        public Vector2 lastPos;
+        public Vector2 delta;
+        public Vector2 totalDelta;
+        public Camera pressedCam;
+        public GameObject current;
+        public GameObject pressed;
+        public GameObject dragged;
+        public float clickTime = 0f;
+        public ClickNotification clickNotification = ClickNotification.Always;
+        public bool touchBegan = true;
+        public bool pressStarted = false;
+        public bool dragStarted = false;
+    }
+
+    public static List<UICamera> list = new List<UICamera>();
+
+    public static UICamera current = null;
+    public static Camera currentCamera = null;
+    public static int currentTouchID = -1;
+    public static MouseOrTouch currentTouch = null;
+    public static Vector2 lastTouchPosition = Vector2.zero;
+    public static RaycastHit lastHit;
+    public static GameObject hoveredObject;
+    public static GameObject fallThrough;
+    public static GameObject genericEventHandler;
+    public static bool inputHasFocus = false;
+
+    static GameObject mSel;
+
+    public bool useMouse = true;
+    public bool useTouch = true;
+    public bool allowMultiTouch = true;
+    public bool useKeyboard = true;
+    public bool useController = true;
+    public bool clipRaycasts = true;
+    public float tooltipDelay = 1f;
+    public float mouseDragThreshold = 4f;
+    public float mouseClickThreshold = 10f;
+    public float touchDragThreshold = 40f;
+    public float touchClickThreshold = 40f;
+    public float rangeDistance = -1f;
+
+    public Camera cachedCamera
+    {
+        get { return GetComponent<Camera>(); }
+    }
+
+    public static Camera mainCamera
+    {
+        get
+        {
+            UICamera mouse = eventHandler;
+            return mouse != null ? mouse.cachedCamera : null;
+        }
+    }
+
+    public static UICamera eventHandler
+    {
+        get
+        {
+            for (int i = 0; i < list.Count; ++i)
+            {
+                UICamera cam = list[i];
+                if (cam != null && cam.enabled && NGUITools.GetActive(cam.gameObject)) return cam;
+            }
+            return null;
+        }
+    }
+
+    /// <summary>The selected object; changing it sends OnSelect(false) to the old one and OnSelect(true) to the new one.</summary>
+    public static GameObject selectedObject
+    {
+        get { return mSel; }
+        set
+        {
+            if (mSel == value) return;
+            GameObject old = mSel;
+            mSel = value;
+            if (old != null) Notify(old, "OnSelect", false);
+            if (mSel != null) Notify(mSel, "OnSelect", true);
+        }
+    }
+
+    /// <summary>Sends the event to the object (only when it is active), and a copy to the generic handler.</summary>
+    public static void Notify(GameObject go, string funcName, object obj)
+    {
+        if (!NGUITools.GetActive(go)) return;
+        go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+        if (genericEventHandler != null && genericEventHandler != go)
+        {
+            genericEventHandler.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+
+    void Awake()
+    {
+        if (!list.Contains(this)) list.Add(this);
+        if (current == null) current = this;
+        if (currentCamera == null) currentCamera = cachedCamera;
+    }
+
+    void OnDestroy()
+    {
+        list.Remove(this);
+        if (current == this)
+        {
+            current = list.Count > 0 ? list[0] : null;
+            currentCamera = current != null ? current.cachedCamera : null;
+        }
+    }
+}
