@@ -27,6 +27,11 @@ namespace ResourceLoad
             public ResLoadedCallBack callBack;
         }
 
+        private class LifeCount
+        {
+            public int count;
+        }
+
         private static ResourceHandler mInstance = null;
         public static ResourceHandler Instance
         {
@@ -41,7 +46,7 @@ namespace ResourceLoad
         }
 
         private List<string> keys = new List<string>();
-        private Dictionary<string, CountElement> mResCount = new Dictionary<string, CountElement>();
+        private Dictionary<string, LifeCount> mResCount = new Dictionary<string, LifeCount>();
         private Dictionary<string, UnityEngine.Object> mResTable = new Dictionary<string, UnityEngine.Object>();
         private Dictionary<string, List<LoadRequest>> mCallBackTable = new Dictionary<string, List<LoadRequest>>();
 
@@ -211,7 +216,7 @@ namespace ResourceLoad
         {
             if (!mResCount.ContainsKey(path))
             {
-                mResCount[path] = new CountElement();
+                mResCount[path] = new LifeCount();
             }
             mResCount[path].count = LIFE_TIMES;
         }
