@@ -58,6 +58,7 @@ public class KNPlatformFacebookRequestItem {
     public string requestId;
     public string requestData;
     public string requestMessage;
+    public string ApplicationId, ApplicationName, ApplicationNameSpace, CreatedTime, Data, FromId, FromName, Id, Message, ToId, ToName;
 
 }
 
@@ -69,6 +70,7 @@ public class KNPlatformFacebookGetFriendListInfo {
 		public long lastFacebookFriendUpdateTime;
 		public bool needsUpdating;
 	    public JsonData friendList;
+	    public string Offset, Total, Friends;
 }
 
 public delegate void onFacebookAppInviteComplete(KNPlatformError error);
