@@ -102,8 +102,8 @@ public class BiZhangBaseConfig
 }
 
 /// <summary>
-/// nleague_config. NewStaticData maps the unwrapped text onto this class itself, not onto a
-/// data member, so the fields sit beside "data" at the top level of the stored object.
+/// nleague_config. NewStaticData maps the wrapped table onto this class itself rather than onto a
+/// wrapper, so the table's object arrives through data and its values are taken over from there.
 /// </summary>
 public class NewLeagueStaticConfig
 {
@@ -114,6 +114,24 @@ public class NewLeagueStaticConfig
     public int dbr { get; set; }
     public int wbr { get; set; }
     public int vip { get; set; }
+
+    public NewLeagueStaticConfig data
+    {
+        set
+        {
+            if (value == null)
+            {
+                return;
+            }
+            a_card_qua = value.a_card_qua;
+            s_card_qua = value.s_card_qua;
+            a_gear_qua = value.a_gear_qua;
+            s_gear_qua = value.s_gear_qua;
+            dbr = value.dbr;
+            wbr = value.wbr;
+            vip = value.vip;
+        }
+    }
 }
 
 public class LuckRingConfig

@@ -1986,20 +1986,20 @@ namespace GameCore
             return _equip_data;
         }
 
-        private Dictionary<int, BiZhangAttInfo> _bizhang_att_list;
-        public Dictionary<int, BiZhangAttInfo> BiZhangAttList
+        private Dictionary<int, BiZhangAtt> _bizhang_att_list;
+        public Dictionary<int, BiZhangAtt> BiZhangAttList
         {
             get
             {
                 if (_bizhang_att_list == null)
                 {
-                    _bizhang_att_list = new Dictionary<int, BiZhangAttInfo>();
+                    _bizhang_att_list = new Dictionary<int, BiZhangAtt>();
 
                     string info = dataObject.GetText("equip_hb_extend_attr_list");
                     info = GetData(info);
                     BiZhangAttRoot _châpters = JsonMapper.ToObject<BiZhangAttRoot>(info);
 
-                    foreach (BiZhangAttInfo data in _châpters.data)
+                    foreach (BiZhangAtt data in _châpters.data)
                     {
                         _bizhang_att_list.Add(data._id, data);
                     }
@@ -2008,22 +2008,8 @@ namespace GameCore
             }
         }
 
-        /// <summary>
-        /// An extra-attribute row as HuBiJinJiePageController reads it; each BiZhangAttList value
-        /// converts to it.
-        /// </summary>
-        public class BiZhangAtt
+        public class BiZhangAtt : BiZhangAttInfo
         {
-            public int i;
-            public string d;
-
-            public static implicit operator BiZhangAtt(BiZhangAttInfo info)
-            {
-                BiZhangAtt att = new BiZhangAtt();
-                att.i = info.i;
-                att.d = info.d;
-                return att;
-            }
         }
 
         private Dictionary<int, BiZhangQuality> _bizhang_quality_list;

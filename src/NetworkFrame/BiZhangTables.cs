@@ -21,9 +21,13 @@ namespace NetworkFrame
         public List<int> i { get; set; }
     }
 
+    /// <summary>
+    /// equip_hb_extend_attr_list. Its rows are read as GameCore.NewStaticData.BiZhangAtt, the
+    /// BiZhangAttInfo that HuBiJinJiePageController takes from BiZhangAttList.
+    /// </summary>
     public class BiZhangAttRoot
     {
-        public List<BiZhangAttInfo> data { get; set; }
+        public List<GameCore.NewStaticData.BiZhangAtt> data { get; set; }
     }
 
     public class BiZhangQualityRoot
