@@ -1,0 +1,18 @@
+namespace UIManager
+{
+    /// <summary>
+    /// What UIHelper keeps about a page or control to open: its kind and name. Subclasses add the
+    /// values the screen reads from UIHelper.CurPagePrams when it starts.
+    /// </summary>
+    public class BaseUiParams
+    {
+        public UIType m_ui_type;
+        public string m_name;
+
+        public BaseUiParams(UIType type, string name)
+        {
+            m_ui_type = type;
+            m_name = name;
+        }
+    }
+}
