@@ -63,9 +63,9 @@ public class FacebookMgr : Single<FacebookMgr>
 
         // Scores go in as your side first, so the text reads the same whichever colour the player
         // had.
-        m_shareTitle = string.Format(NLocalizer.single.get_info(9000012), yourScore.ToString(), rivalScore.ToString());
-        m_shareSubtitle = string.Format(NLocalizer.single.get_info(9000013), yourTeam.name, rivalTeam.name);
-        m_shareContent = string.Format(NLocalizer.single.get_info(9000014), yourTeam.name, rivalTeam.name,
+        m_shareTitle = string.Format(NLocalizer.get_single().get_info(9000012), yourScore.ToString(), rivalScore.ToString());
+        m_shareSubtitle = string.Format(NLocalizer.get_single().get_info(9000013), yourTeam.name, rivalTeam.name);
+        m_shareContent = string.Format(NLocalizer.get_single().get_info(9000014), yourTeam.name, rivalTeam.name,
             yourScore.ToString(), yourTeamInfo.reboundSucc.ToString(), yourTeamInfo.assist.ToString(), yourTeamInfo.stealSucc.ToString(), yourTeamInfo.blockSucc.ToString());
 
 
@@ -140,9 +140,9 @@ public class FacebookMgr : Single<FacebookMgr>
 
         string myPlayerName = GameInfo.mPlayerName;
 
-        m_shareTitle = string.Format(NLocalizer.single.get_info(9000047), myPlayerName);
+        m_shareTitle = string.Format(NLocalizer.get_single().get_info(9000047), myPlayerName);
 
-        m_shareSubtitle = string.Format(NLocalizer.single.get_info(9000048), myPlayerName, playerName);
+        m_shareSubtitle = string.Format(NLocalizer.get_single().get_info(9000048), myPlayerName, playerName);
 
         m_shareContent = string.Empty;
 
@@ -164,13 +164,13 @@ public class FacebookMgr : Single<FacebookMgr>
     {
         m_shareType = 3;
 
-        m_shareTitle = NLocalizer.single.get_info(9000085);
-        m_shareSubtitle = string.Format(NLocalizer.single.get_info(9000086), player);
-        m_shareContent = string.Format(NLocalizer.single.get_info(9000087), code);
+        m_shareTitle = NLocalizer.get_single().get_info(9000085);
+        m_shareSubtitle = string.Format(NLocalizer.get_single().get_info(9000086), player);
+        m_shareContent = string.Format(NLocalizer.get_single().get_info(9000087), code);
 
 		// Invitations use a fixed image at a localized path under the resource base URL, not a
 		// server render.
-		m_sharedTextureName = DownLoadUrl.ResBaseURL + NLocalizer.single.get_info(9000088);
+		m_sharedTextureName = DownLoadUrl.ResBaseURL + NLocalizer.get_single().get_info(9000088);
     }
 
 
@@ -190,7 +190,7 @@ public class FacebookMgr : Single<FacebookMgr>
 			ContentTitle = m_shareTitle,
 			ContentDescription = m_shareContent, 
 			ImageUrl = m_sharedTextureName, 
-			ContentUrl = NLocalizer.single.get_info(9000016) 
+			ContentUrl = NLocalizer.get_single().get_info(9000016) 
 		}, PublicFacebookFeedComplete);
     }
 
@@ -257,8 +257,8 @@ public class FacebookMgr : Single<FacebookMgr>
         UIHandler.Instance.ShowControl("ItemGroupInfoControl", (GameObject obj) => {
             ItemGroupInfoController ctrl = obj.GetComponent<ItemGroupInfoController>();
             ctrl.Init();
-            ctrl.rightButton.Text = NLocalizer.single.get_info(53147);
-            ctrl.Title = NLocalizer.single.get_info(9000082);
+            ctrl.rightButton.Text = NLocalizer.get_single().get_info(53147);
+            ctrl.Title = NLocalizer.get_single().get_info(9000082);
             ctrl.SetItems(atts, fsbr.i2, fsbr.cards, fsbr.s, null);
         });
     }

@@ -161,11 +161,3 @@ public enum ITEM_ID
 {
     HART_BEAT = 30014,
 }
-
-/// <summary>
-/// The replay type of a legend-mode match played by the player.
-/// </summary>
-public static class ReplayType
-{
-    public const GameCore.REPLAY_TYPE ReplayPlay = GameCore.REPLAY_TYPE.PVE;
-}

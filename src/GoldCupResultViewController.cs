@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using NetworkFrame;
+using GameCore;
  
 public class GoldCupResultViewController : Page
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using NetworkFrame;
+using GameCore;
 
 public class GoldCupTeamViewController : MonoBehaviour
 {

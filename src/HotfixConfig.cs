@@ -74,7 +74,7 @@ public class HotfixConfig : ScriptableObject {
             hotfix.LuaScript = script;
 
             // Kept only when neither part resolved to Null.
-            if (hotfix.HotfixType.InjectPoint != HotfixPoint.Null && hotfix.HotfixType.Moment != HotfixContext.Null)
+            if (hotfix.HotfixType.InjectPoint != HotfixPoint.None && hotfix.HotfixType.Moment != HotfixContext.None)
             {
                 HotfixList.Add(hotfix);
             }

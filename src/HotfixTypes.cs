@@ -7,7 +7,6 @@ public enum HotfixContext
     Replace,
     Before,
     After,
-    Null = None,
 }
 
 public enum HotfixPoint
@@ -23,7 +22,6 @@ public enum HotfixPoint
     ButtonMessage,
     NetworkJsonCallback,
     ShowActivity,
-    Null = None,
 }
 
 public enum ResHotfixType

@@ -171,7 +171,7 @@ public class LegendResultPageController : Page
 		
 		// The select-card and close buttons are only switched for ReplayPlay. Other replay types
 		// keep their previous state.
-		if(GameInfo.mReplayType == ReplayType.ReplayPlay)
+		if(GameInfo.mReplayType == REPLAY_TYPE.PVE)
 		{
 			if(GameInfo.selectCards.Count>0)
 			{

@@ -5,6 +5,7 @@ using NetworkFrame;
 using UIManager;
 using GameCore;
 using meltania;
+using ResourceLoad;
 /// <summary>
 /// Lineup page. now_state 0 edits the main lineup from GameInfo; any other value edits the league
 /// lineup held in PlayerTrainDatar, where 1 and 2 show confirm and copy and above 3 leads back to

@@ -166,6 +166,7 @@ public class NLocalizer
 		}
 		return m_single;
 	}
+	public static NLocalizer Instance { get { return get_single(); } }
 
 	public void Destroy()
 	{

@@ -186,7 +186,7 @@ public class NaGuideMasker
 
     public void mask(NaGuideSnippet.MaskerShow _maskerShow)
     {
-        if(_maskerShow.type == NaGuideSnippet.MaskerShow.MaskerType.Empety)
+        if(_maskerShow.type == NaGuideSnippet.MaskerShow.MaskerType.Full_Screen)
         {
             mask(_maskerShow.is3D, _maskerShow.focus);
         }

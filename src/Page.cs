@@ -9,6 +9,16 @@ public class Page : MonoBehaviour
     [System.NonSerialized]
     public bool isAnim = false;
 
+    public enum PageIndex
+    {
+        YangCheng = 0,
+        ShengXing = 1,
+        XiLian = 2,
+        JueXing = 3,
+        ChuanCheng = 4,
+        HeCheng = 5,
+    }
+
     public virtual void PageAwake()
     {
     }

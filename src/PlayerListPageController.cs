@@ -15,6 +15,14 @@ using GameCore;
 /// </summary>
 public class PlayerListPageController : Page
 {
+    /// <summary>
+    /// Select types passed to SetInfo by the pages that come back here (3 returns to WashPage).
+    /// </summary>
+    public static class FuncType
+    {
+        public const int FUNCTYPE_WASH = 3;
+    }
+
     public GameObject FragmentView;
     public GameObject PlayerView;
 
@@ -865,7 +873,7 @@ public class PlayerListPageController : Page
     /// </summary>
     void detailClick(int index)
     {
-		if (GameCore.NaGuider.get_single().is_in_guide())
+		if (NaGuider.get_single().is_in_guide())
 		{
 			mclick(index);
 			return;

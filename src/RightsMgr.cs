@@ -14,6 +14,14 @@ public class RightsMgr
         DisableState,
         PopUpMessage
     }
+    public static class Function
+    {
+        public const int F_TEAM_HAND = 15;
+    }
+    public enum RightsType
+    {
+        RIGHTS_WASH = 11,
+    }
     public delegate void LevelUpdateCallBack(FeatureRight data);
 
     static bool inited = false;

@@ -68,7 +68,7 @@ public class ServerPageController : MonoBehaviour {
 	
 	void OnEnable()
 	{
-        WaitFlower.get_single().show = false;
+        WaitFlower.get_single().set_show(false);
 
         #if UNITY_EDITOR || UNITY_IPHONE || UNITY_ANDROID
         UIHandler.Instance.SwitchBG("loading_bg", BGFit.FitStyle.BaseOnHeight);

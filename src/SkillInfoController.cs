@@ -60,14 +60,14 @@ public class SkillInfoController : MonoBehaviour
         }
 
 
-        this.Labelname.text = string.Format(NLocalizer.single.get_info(21006), mCommonSkill.n);
-        this.LabelLv.text = string.Format(NLocalizer.single.get_info(21004), mCommonSkill.lv);
+        this.Labelname.text = string.Format(NLocalizer.get_single().get_info(21006), mCommonSkill.n);
+        this.LabelLv.text = string.Format(NLocalizer.get_single().get_info(21004), mCommonSkill.lv);
 
         // attrStr stays empty, so the attribute label shows only the localized format text.
         string attrStr = string.Empty;
 
-        this.Attribute.text = string.Format(NLocalizer.single.get_info(21007), attrStr);
-        this.Description.text = string.Format(NLocalizer.single.get_info(21005), mCommonSkill.d);
+        this.Attribute.text = string.Format(NLocalizer.get_single().get_info(21007), attrStr);
+        this.Description.text = string.Format(NLocalizer.get_single().get_info(21005), mCommonSkill.d);
 
         // The icon key is the first entry of i when that list is non-empty, otherwise the skill's
         // _id; the callback fills the sprite whenever loading finishes.

@@ -159,7 +159,7 @@ public class SkillListPageController : Page {
             return;
         }
         var skillView = gui as SelectSkillView;
-        if(!skillView.SkillUnit.can_select)
+        if(!skillView.SkillUnit.get_can_select())
             return;
 
         if (mPageStyle < UIManager.SkillStyle.PS_TalentAll)
@@ -170,19 +170,19 @@ public class SkillListPageController : Page {
             if (_guiViewPool.TryGetSkillViewByIndex(mSelectedIndex, out gui))
             {
                 var preSkillView = gui as SelectSkillView;
-                preSkillView.mark = false;
+                preSkillView.set_mark(false);
             }
             else if (preModel != null)
             {
                 preModel.BeSelected = false;
             }
             mSelectedIndex = index;
-            skillView.mark = true;
+            skillView.set_mark(true);
             preModel = skillView.Data;
 
             // Adding a point needs a talent that is not full, not covered by another active talent
             // type, and at least one free point.
-            if (skillView.Data.FullPoints || skillView.SkillUnit.cover || mPoints <= 0)
+            if (skillView.Data.FullPoints || skillView.SkillUnit.get_cover() || mPoints <= 0)
             {
                 btn_confirm.isEnabled = false;
             }
@@ -218,14 +218,14 @@ public class SkillListPageController : Page {
             if (_guiViewPool.TryGetSkillViewByIndex(mSelectedIndex, out gui))
             {
                 var preSkillView = gui as SelectSkillView;
-                preSkillView.mark = false;
+                preSkillView.set_mark(false);
             }
             else if (preModel != null)
             {
                 preModel.BeSelected = false;
             }
             mSelectedIndex = index;
-            skillView.mark = true;
+            skillView.set_mark(true);
             preModel = skillView.Data;
             
             int costYb = 0;
@@ -233,14 +233,14 @@ public class SkillListPageController : Page {
             // example, cur_lv 2, data[2] = 100 and a = 3 gives 300. At max level, or when covered,
             // the cost stays 0.
             if(skillView.Data.mskillLevel.cur_lv != GameCore.NewStaticData.Instance.SkillDataList.GetElement<int, List<CommonSkillData>>(skillView.Data.mskillLevel._id1).Count && 
-                !skillView.SkillUnit.cover)
+                !skillView.SkillUnit.get_cover())
             {
                 costYb = NewStaticData.Instance.TeamSkillCostList.data[skillView.Data.mskillLevel.cur_lv] * skillView.Data.mskillLevel.a;
             }
             // The max level is the number of level rows for _id1, the possibly replaced id, not
             // for _id.
             if (skillView.Data.mskillLevel.cur_lv == GameCore.NewStaticData.Instance.SkillDataList.GetElement<int, List<CommonSkillData>>(skillView.Data.mskillLevel._id1).Count
-                || skillView.SkillUnit.cover || GameInfo.Bank.yb < costYb)
+                || skillView.SkillUnit.get_cover() || GameInfo.Bank.yb < costYb)
             {
                 btn_upgrade.isEnabled = false;
             }
@@ -249,7 +249,7 @@ public class SkillListPageController : Page {
                 btn_upgrade.isEnabled = true;
             }
 
-            if(skillView.SkillUnit.cover)
+            if(skillView.SkillUnit.get_cover())
             {
                 btn_confirm.isEnabled = false;
             }
@@ -892,7 +892,7 @@ public class SkillListPageController : Page {
                         // than the one shown.
                         if(m_show_talentType != m_talentType && m_talentType > 0 && m_talentType < 4)
                         {
-                            skillModel.cover = true;
+                            skillModel.set_cover(true);
                         }
                         skillModel.points = mPoints;
                         skilList.Add(skillModel);
@@ -902,7 +902,7 @@ public class SkillListPageController : Page {
                         var skillModel = SelectSkillModel.Create(pageType, null, tmpTalent, index, this.gameObject);
                         if(m_show_talentType != m_talentType && m_talentType > 0 && m_talentType < 4)
                         {
-                            skillModel.cover = true;
+                            skillModel.set_cover(true);
                         }
                         skillModel.points = mPoints;
                         skilList.Add(skillModel);

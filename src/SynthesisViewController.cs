@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using NetworkFrame;
 using GameCore;
+using meltania;
 using System;
 
 /// <summary>

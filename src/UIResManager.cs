@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
+using StreamLoad;
 
 //UIResManager
 public class UIResManager

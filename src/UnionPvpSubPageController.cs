@@ -328,7 +328,7 @@ public class UnionPvpSubPageController : Page
     }
     public void OnBack()
     {
-        UIManager.UIHandler.Instance.ShowPage("UnionPvpPage");
+        UIManager.UIHandler.Instance.ShowPage("UnionPVPPage");
     }
 
     public void Award()

@@ -154,7 +154,7 @@ public class UnionPvpTeamControl : MonoBehaviour {
                     {
                         SkillGoList[i].SetActive(true);
                         SkillGoList[i].transform.FindChild("Level").GetComponent<UILabel>().text = skill[i].lv.ToString();
-                        SkillGoList[i].transform.FindChild("Icon").GetComponent<UISprite>().spriteName = NewStaticData.Instance.SkillDataList.GetElement<int, List<GameCore.CommonSkillData>>(skill[i].i)[0].i[0].ToString();
+                        SkillGoList[i].transform.FindChild("Icon").GetComponent<UISprite>().spriteName = NewStaticData.Instance.SkillDataList.GetElement<int, List<NetworkFrame.CommonSkillData>>(skill[i].i)[0].i[0].ToString();
                     }
                     else
                     {

@@ -12,17 +12,19 @@ namespace GameCore
     }
 
     /// <summary>
-    /// Index into a quality row's config list: the star count at which each skill opens.
+    /// Index into a quality row's config list: the star count at which each of the card's three
+    /// skills opens (StarUpgrader reads the same slots, 5, 7 and 9).
     /// </summary>
     public enum SkillOpenType
     {
-        OpenStar = 0,
-        CloseStarWaza = 1,
-        UpperSkill = 2,
+        OpenStar = 5,
+        CloseStarWaza = 7,
+        UpperSkill = 9,
     }
 
     /// <summary>
-    /// Stars between two levels of each skill once it is open.
+    /// Stars between two levels of each skill once it is open. The quality rows carry their own
+    /// steps (config 6, 8 and 10, used by StarUpgrader); the star panel uses these fixed ones.
     /// </summary>
     public enum SkillOpenInterval
     {

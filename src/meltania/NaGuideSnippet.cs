@@ -560,8 +560,7 @@ namespace meltania
 			{
 				Full_Screen,
 				FocusSprite_Size,
-				Dynamic_Size,
-				Empety = Full_Screen
+				Dynamic_Size
 			}
 
 			public Vector2 pos;

@@ -36,7 +36,7 @@ namespace meltania
             if (!m_begin)
             {
                 m_begin = true;
-                NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(630).get_info());
+                NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(630).get_info());
                 NaGuider.get_single().get_board().play(talk_finish);
             }
         }
@@ -97,7 +97,7 @@ namespace meltania
                         }
                         else if (m_step == 7)
                         {
-                            NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_info(634));
+                            NaGuider.get_single().get_board().push(NLocalizer.get_single().get_info(634));
                             NaGuider.get_single().get_board().play(talk_finish);
                         }
                         else
@@ -134,7 +134,7 @@ namespace meltania
                     {
                         if (m_step == 4)
                         {
-                            NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(643).get_info());
+                            NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(643).get_info());
                             NaGuider.get_single().get_board().play(talk_finish);
                         }
                     }
@@ -176,7 +176,7 @@ namespace meltania
                             Dictionary<string, object> paramsDic = new Dictionary<string, object>();
                             paramsDic.Add("id", "14");
                             Single<TalkingDataMgr>.Instance.EventOnEvent("Tutorial", paramsDic);
-                            NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_info(9000107));
+                            NaGuider.get_single().get_board().push(NLocalizer.get_single().get_info(9000107));
                             NaGuider.get_single().get_board().play(talk_finish);
                         }
                     }
@@ -263,7 +263,7 @@ namespace meltania
                                 else
                                 {
                                     m_step = 7;
-                                    NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_info(634));
+                                    NaGuider.get_single().get_board().push(NLocalizer.get_single().get_info(634));
                                     NaGuider.get_single().get_board().play(talk_finish);
                                     return;
                                 }
@@ -341,7 +341,7 @@ namespace meltania
         void equip_finish()
         {
             NaGuider.get_single().get_board().award_out();
-            NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_info(3000067));
+            NaGuider.get_single().get_board().push(NLocalizer.get_single().get_info(3000067));
             NaGuider.get_single().get_board().play(talk_finish);
         }
     }

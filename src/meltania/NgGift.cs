@@ -41,7 +41,7 @@ namespace meltania
                 // This is set before any page opens, so the active-task page shows type 2 when the
                 // guide routes there.
                 ActiveTaskPageController.curType = 2;
-                NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(627).get_info());
+                NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(627).get_info());
                 NaGuider.get_single().get_board().play(talk_finish);
             }
         }
@@ -59,7 +59,7 @@ namespace meltania
 
                     // The first timer queues a talk whose end runs talk_finish. In step 2 that
                     // talk arms the second timer, which then finishes the guide.
-                    NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(629).get_info());
+                    NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(629).get_info());
                     NaGuider.get_single().get_board().play(talk_finish);
                 }
             }

@@ -138,7 +138,7 @@ namespace meltania
                 if (m_match_begin_tick <= 0)
                 {
                     m_match_begin_tick = -1;
-                    NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(596).get_info());
+                    NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(596).get_info());
                     NaGuider.get_single().get_board().play(talk_finish);
                 }
             }
@@ -151,7 +151,7 @@ namespace meltania
                 if (m_tick <= 0)
                 {
                     m_tick =  -1;
-                    NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_info(3000066));
+                    NaGuider.get_single().get_board().push(NLocalizer.get_single().get_info(3000066));
                     NaGuider.get_single().get_board().play(talk_finish);
                     // The match UI is shown again here, after the intro hint, while the masker is
                     // closed.
@@ -179,7 +179,7 @@ namespace meltania
                     {
                         if (m_step == 1)
                         {
-                            NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(593).get_info());
+                            NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(593).get_info());
                             NaGuider.get_single().get_board().play(talk_finish, true);
                         }
                     }
@@ -205,7 +205,7 @@ namespace meltania
                         }
                         else if (m_step == 2)
                         {
-                            NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(594).get_info());
+                            NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(594).get_info());
                             NaGuider.get_single().get_board().play(talk_finish);
                         }
                     }
@@ -214,7 +214,7 @@ namespace meltania
                     {
                         if (m_step == 3)
                         {
-                            NaGuider.get_single().get_board().push(GameCore.NLocalizer.get_single().get_element(595).get_info());
+                            NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(595).get_info());
                             NaGuider.get_single().get_board().play(talk_finish);
                         }
                     }

@@ -7,12 +7,6 @@ using System;
 
 namespace meltania
 {
-	public enum FriendMemeberListType
-	{
-		FRIEND,    //好友
-		APPLY     //已发送
-	}
-
 	/// <summary>
 	/// One row in either the friend list or the search results; the type decides button text, click
 	/// action and the visible buttons.

@@ -205,7 +205,7 @@ namespace meltania
 			
 			// Balances are reduced locally only after the server accepts, using the same row and
 			// count as the pre-check, so the shown balance and the check stay in step.
-			WashResult result = (WashResult)msg;
+			NetworkFrame.WashResult result = (NetworkFrame.WashResult)msg;
 			WashPageController.get_single().enter_result(m_raw_card, result.data);
 			Dictionary<string, object> item = new Dictionary<string, object>();
 			switch(m_train_type)
