@@ -103,6 +103,49 @@ namespace UnityEngine
             return copy;
         }
 
+        // What Unity's serializer gives a new component: a serialized field of a [Serializable] class (an AnimationCurve,
+        // a settings record) holds an instance, an array or List an empty one and a string "", never null.
+        internal static void FillDefaults(object target)
+        {
+            if (target.GetType().Assembly != typeof(Object).Assembly)
+            {
+                FillDefaults(target, 0);
+            }
+        }
+
+        static void FillDefaults(object target, int depth)
+        {
+            foreach (FieldInfo field in GetPlan(target.GetType()))
+            {
+                if (field.GetValue(target) != null)
+                {
+                    continue;
+                }
+                Type type = field.FieldType;
+                if (type == typeof(string))
+                {
+                    field.SetValue(target, "");
+                }
+                else if (type.IsArray)
+                {
+                    field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
+                }
+                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+                {
+                    field.SetValue(target, Activator.CreateInstance(type));
+                }
+                else if (depth < MaxDepth && !typeof(Object).IsAssignableFrom(type) && IsSerializableClass(type))
+                {
+                    object instance = CreateInstance(type);
+                    if (instance != null)
+                    {
+                        FillDefaults(instance, depth + 1);
+                        field.SetValue(target, instance);
+                    }
+                }
+            }
+        }
+
         static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
             foreach (FieldInfo field in GetPlan(source.GetType()))

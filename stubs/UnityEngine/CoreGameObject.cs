@@ -169,6 +169,7 @@ namespace UnityEngine
             }
             AddRequiredComponents(componentType);
             Component component = (Component)Activator.CreateInstance(componentType, true);
+            CoreClone.FillDefaults(component);
             component.m_GameObject = this;
             m_Components.Add(component);
             Behaviour behaviour = component as Behaviour;

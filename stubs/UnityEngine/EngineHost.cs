@@ -11,10 +11,11 @@ namespace UnityEngine
             CoreLoop.Tick(seconds);
         }
 
-        // Destroys every scene object, drops all pending work and resets Time (for tests).
+        // Destroys every scene object, drops all pending work, resets Time and empties the Resources cache (for tests).
         public static void Reset()
         {
             CoreLoop.Reset();
+            Resources.ClearCache();
         }
 
         // The scene's root objects in creation order (a snapshot).

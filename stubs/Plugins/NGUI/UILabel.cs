@@ -28,6 +28,9 @@ public class UILabel : UIWidget
     /// <summary>The game's own addition: set once code has given the label its text, so a localiser leaves it alone.</summary>
     [HideInInspector] public bool inited = false;
 
+    /// <summary>The game's own addition: the localisation table id of the label's text, set in the prefab (0 = none).</summary>
+    public int ID = 0;
+
     bool mLive = false;
 
     /// <summary>The label's font; a blank placeholder when none is set (missing art).</summary>
