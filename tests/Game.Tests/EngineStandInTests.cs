@@ -100,7 +100,7 @@ namespace Game.Tests
             message.functionName = "OnOk";
             EngineHost.Tick(0.02f);
 
-            UICamera.Notify(button, "OnClick", null);
+            UICamera.Tap(button);
 
             Assert.Equal(1, counter.clicks);
         }
@@ -130,6 +130,30 @@ namespace Game.Tests
             Assert.Equal(0f, hit.point.z, 3);
             Assert.False(corner);
             Assert.False(disabled);
+        }
+
+        [Fact]
+        public void PixelPerfectGivesListedSpritesTheirAtlasSize()
+        {
+            EngineHost.Reset();
+            UIAtlas atlas = new GameObject("atlas").AddComponent<UIAtlas>();
+            UIAtlas.Sprite ball = new UIAtlas.Sprite();
+            ball.name = "ball";
+            ball.outer = new Rect(10f, 10f, 40f, 30f);
+            atlas.spriteList.Add(ball);
+            UISprite sprite = new GameObject("ball").AddComponent<UISprite>();
+            sprite.atlas = atlas;
+            sprite.spriteName = "ball";
+            UISprite missing = new GameObject("missing").AddComponent<UISprite>();
+            missing.atlas = atlas;
+            missing.spriteName = "no such art";
+            missing.transform.localScale = new Vector3(64f, 64f, 1f);
+
+            sprite.MakePixelPerfect();
+            missing.MakePixelPerfect();
+
+            Assert.Equal(new Vector3(40f, 30f, 1f), sprite.transform.localScale);
+            Assert.Equal(new Vector3(64f, 64f, 1f), missing.transform.localScale);
         }
     }
 

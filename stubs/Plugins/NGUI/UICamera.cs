@@ -1,4 +1,4 @@
-// Stand-in for the NGUI 2 UI library: UICamera, the event system state (the host plays the taps through Notify).
+// Stand-in for the NGUI 2 UI library: UICamera, the event system state (the host plays the taps through Tap or Notify).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -108,6 +108,39 @@ public class UICamera : MonoBehaviour
         {
             genericEventHandler.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
         }
+    }
+
+    /// <summary>
+    /// For the host: what NGUI does when a finger taps the object: OnPress(true), the object becomes selected,
+    /// OnPress(false), OnClick; lastHit and currentTouch describe that touch meanwhile.
+    /// </summary>
+    public static void Tap(GameObject go)
+    {
+        if (!NGUITools.GetActive(go)) return;
+        MouseOrTouch touch = new MouseOrTouch();
+        touch.pressedCam = currentCamera;
+        touch.current = go;
+        touch.pressed = go;
+        touch.clickTime = Time.realtimeSinceStartup;
+        RaycastHit hit = new RaycastHit();
+        hit.point = go.transform.position;
+        hit.collider = go.GetComponent<Collider>();
+        lastHit = hit;
+        if (currentCamera != null)
+        {
+            Vector3 screen = currentCamera.WorldToScreenPoint(hit.point);
+            touch.pos = new Vector2(screen.x, screen.y);
+            touch.lastPos = touch.pos;
+            lastTouchPosition = touch.pos;
+        }
+        currentTouchID = 0;
+        currentTouch = touch;
+        Notify(go, "OnPress", true);
+        selectedObject = go;
+        Notify(go, "OnPress", false);
+        if (touch.clickNotification != ClickNotification.None) Notify(go, "OnClick", null);
+        currentTouch = null;
+        currentTouchID = -1;
     }
 
     void Awake()

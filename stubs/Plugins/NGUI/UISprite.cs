@@ -177,6 +177,30 @@ public class UISprite : UIWidget
         return NGUIMath.ConvertToTexCoords(r, tex.width, tex.height);
     }
 
+    /// <summary>
+    /// Gives a simple or filled sprite its native size: the scale becomes the sprite's rectangle in the atlas (in pixels,
+    /// times the atlas pixel size). Sliced and tiled sprites keep their size, rounded to whole pixels. A sprite that its
+    /// atlas doesn't list (missing art) keeps its size.
+    /// </summary>
+    public override void MakePixelPerfect()
+    {
+        Transform t = cachedTransform;
+        Vector3 scale = t.localScale;
+        Type kind = type;
+        if (kind == Type.Sliced || kind == Type.Tiled)
+        {
+            t.localScale = new Vector3(Mathf.Round(scale.x), Mathf.Round(scale.y), scale.z);
+            return;
+        }
+        UIAtlas a = atlas;
+        UIAtlas.Sprite sp = GetAtlasSprite();
+        if (sp == null || !a.HasSprite(sp.name) || a.coordinates != UIAtlas.Coordinates.Pixels) return;
+        float w = Mathf.Round(sp.outer.width * a.pixelSize);
+        float h = Mathf.Round(sp.outer.height * a.pixelSize);
+        if (w <= 0f || h <= 0f) return;
+        t.localScale = new Vector3(w, h, scale.z);
+    }
+
     /// <summary>Sliced sprites' border in pixels (left, bottom, right, top).</summary>
     public Vector4 border
     {
