@@ -1,6 +1,9 @@
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one global scene and clock, so tests that use it run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     // What the engine and NGUI stand-ins do for the game's callers: serialized defaults, tweens over frames, grids, copies.
