@@ -103,8 +103,8 @@ namespace UnityEngine
             return copy;
         }
 
-        // What Unity's serializer gives a new component: a serialized field of a [Serializable] class (an AnimationCurve,
-        // a settings record) holds an instance, an array or List an empty one and a string "", never null.
+        // What a new component gets from Unity's serializer: a serialized field of a [Serializable] class (an AnimationCurve,
+        // a settings record) holds an instance, never null; so do such fields inside it.
         internal static void FillDefaults(object target)
         {
             if (target.GetType().Assembly != typeof(Object).Assembly)
@@ -117,31 +117,16 @@ namespace UnityEngine
         {
             foreach (FieldInfo field in GetPlan(target.GetType()))
             {
-                if (field.GetValue(target) != null)
+                Type type = field.FieldType;
+                if (depth >= MaxDepth || typeof(Object).IsAssignableFrom(type) || !IsSerializableClass(type) || field.GetValue(target) != null)
                 {
                     continue;
                 }
-                Type type = field.FieldType;
-                if (type == typeof(string))
+                object instance = CreateInstance(type);
+                if (instance != null)
                 {
-                    field.SetValue(target, "");
-                }
-                else if (type.IsArray)
-                {
-                    field.SetValue(target, Array.CreateInstance(type.GetElementType(), 0));
-                }
-                else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-                {
-                    field.SetValue(target, Activator.CreateInstance(type));
-                }
-                else if (depth < MaxDepth && !typeof(Object).IsAssignableFrom(type) && IsSerializableClass(type))
-                {
-                    object instance = CreateInstance(type);
-                    if (instance != null)
-                    {
-                        FillDefaults(instance, depth + 1);
-                        field.SetValue(target, instance);
-                    }
+                    FillDefaults(instance, depth + 1);
+                    field.SetValue(target, instance);
                 }
             }
         }
