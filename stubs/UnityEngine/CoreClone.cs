@@ -103,6 +103,34 @@ namespace UnityEngine
             return copy;
         }
 
+        // What a new component gets from Unity's serializer: a serialized field of a [Serializable] class (an AnimationCurve,
+        // a settings record) holds an instance, never null; so do such fields inside it.
+        internal static void FillDefaults(object target)
+        {
+            if (target.GetType().Assembly != typeof(Object).Assembly)
+            {
+                FillDefaults(target, 0);
+            }
+        }
+
+        static void FillDefaults(object target, int depth)
+        {
+            foreach (FieldInfo field in GetPlan(target.GetType()))
+            {
+                Type type = field.FieldType;
+                if (depth >= MaxDepth || typeof(Object).IsAssignableFrom(type) || !IsSerializableClass(type) || field.GetValue(target) != null)
+                {
+                    continue;
+                }
+                object instance = CreateInstance(type);
+                if (instance != null)
+                {
+                    FillDefaults(instance, depth + 1);
+                    field.SetValue(target, instance);
+                }
+            }
+        }
+
         static void CopyFields(object source, object target, Dictionary<Object, Object> map)
         {
             foreach (FieldInfo field in GetPlan(source.GetType()))
