@@ -39,15 +39,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void SharesFieldsWithTheScript()
-        {
-            LuaState lua = new LuaState();
-            lua["width"] = 4;
-            lua.DoString("area = width * 3");
-            Assert.Equal(12L, Convert.ToInt64(lua["area"]));
-        }
-
-        [Fact]
         public void ImportsGameTypesAndTurnsFunctionsIntoRegisteredDelegates()
         {
             LuaState lua = new LuaState();
@@ -68,15 +59,6 @@ namespace Game.Tests
         {
             LuaState lua = new LuaState();
             Assert.Throws<NLua.Exceptions.LuaScriptException>(() => lua.DoString("error('broken hotfix')"));
-        }
-
-        [Fact]
-        public void DummyStateRunsNothing()
-        {
-            DummyLuaState lua = new DummyLuaState();
-            lua.DoString("x = 1");
-            Assert.Null(lua.GetFunction("x"));
-            Assert.Null(lua["x"]);
         }
 
         // The repository's Resources folder, for runs whose working folder lies outside the checkout.

@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
+// The engine stand-in is one global scene: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Game.Tests
 {
     // The login reply's server time, as MonoTimer reads it: seconds since 1970 and the zone in minutes.
