@@ -1,11 +1,12 @@
 // The game's request routine: sends one NetworkCommand over HTTP and hands the reply to its callbacks on the main thread.
 //
 // Wire format (the game server stand-in follows it):
-// - Request: HTTP POST to base + cmd.mUrl, where base is NetworkInitializer.LoginURL for
-//   login-server commands (cmd.loginServer) and NetworkInitializer.GameURL for the rest; both end
-//   with "/". Body: application/x-www-form-urlencoded UTF-8, the NetworkArgument pairs in the order
-//   added, plus "token" = GameInfo.mToken when the caller set no token and one is known. The caller
-//   sends "uid" itself.
+// - Request: HTTP POST (UnityEngine.WWW with a WWWForm) to base + cmd.mUrl, where base is
+//   NetworkInitializer.LoginURL for login-server commands (cmd.loginServer) and
+//   NetworkInitializer.GameURL for the rest; both end with "/". Body:
+//   application/x-www-form-urlencoded UTF-8, the NetworkArgument pairs in the order added, plus
+//   "token" = GameInfo.mToken when the caller set no token and one is known. The caller sends
+//   "uid" itself.
 // - Reply: HTTP 200, body = the JSON of the command's reply class (cmd.mRuntimeClass), or any text
 //   for a command without a reply class (the callback gets the text as a string).
 // - Error reply: a JSON object whose top-level "code" is a non-zero number, e.g.
@@ -17,9 +18,6 @@
 //   ErrMessage with a negative code (ErrMessage.CODE_*, or minus the HTTP status).
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Net;
-using System.Text;
 using UnityEngine;
 using LitJson;
 using GameCore;
@@ -40,15 +38,8 @@ namespace NetworkFrame
         private NetworkCallback mCallback;
         private NetworkErrorCallback mErrorCallback;
 
-        private RequestState mRequest;
+        private WWW mWWW;
         private DateTime mStartTime;
-
-        // Written by the HTTP thread, read by Update on the main thread.
-        private readonly object mGate = new object();
-        private bool mDone;
-        private int mStatus;
-        private string mBody;
-        private string mFailure;
 
         private static Dictionary<string, Type> sTypes = new Dictionary<string, Type>();
 
@@ -70,13 +61,6 @@ namespace NetworkFrame
             mArgument = arg != null ? arg : new NetworkArgument();
             mCallback = cb;
             mErrorCallback = cbErr;
-            lock (mGate)
-            {
-                mDone = false;
-                mStatus = 0;
-                mBody = null;
-                mFailure = null;
-            }
             CurState = ROUTINE_STATE.WAITING;
         }
 
@@ -86,19 +70,18 @@ namespace NetworkFrame
             return baseUrl + mNetworkCmd.mUrl;
         }
 
-        public string GetRequestBody()
+        public WWWForm BuildForm()
         {
-            NetworkArgument arg = mArgument;
-            if (!arg.HasParam("token") && !string.IsNullOrEmpty(GameCore.GameInfo.mToken))
+            WWWForm form = new WWWForm();
+            foreach (KeyValuePair<string, string> pair in mArgument.Params)
             {
-                arg = new NetworkArgument();
-                foreach (KeyValuePair<string, string> pair in mArgument.Params)
-                {
-                    arg.AddParam(pair.Key, pair.Value);
-                }
-                arg.AddParam("token", GameCore.GameInfo.mToken);
+                form.AddField(pair.Key, pair.Value);
             }
-            return arg.ToPostBody();
+            if (!mArgument.HasParam("token") && !string.IsNullOrEmpty(GameCore.GameInfo.mToken))
+            {
+                form.AddField("token", GameCore.GameInfo.mToken);
+            }
+            return form;
         }
 
         /// <summary>
@@ -106,150 +89,18 @@ namespace NetworkFrame
         /// </summary>
         public void PostRequest()
         {
+            Abort();
             CurState = ROUTINE_STATE.APPLYING;
             mStartTime = DateTime.UtcNow;
-            string url = GetRequestUrl();
-            byte[] body = Encoding.UTF8.GetBytes(GetRequestBody());
-
-            RequestState state = new RequestState();
-            lock (mGate)
-            {
-                mRequest = state;
-            }
-            state.SuccessfulCallBack = delegate(object bytes) { Finish(state, 200, (byte[])bytes, null); };
-            state.ErrorCallback = delegate(string failure) { Finish(state, 0, null, failure); };
-            try
-            {
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-                request.Method = "POST";
-                request.ContentType = "application/x-www-form-urlencoded; charset=utf-8";
-                request.ContentLength = body.Length;
-                state.request = request;
-                request.BeginGetRequestStream(delegate(IAsyncResult ar)
-                {
-                    try
-                    {
-                        using (Stream stream = request.EndGetRequestStream(ar))
-                        {
-                            stream.Write(body, 0, body.Length);
-                        }
-                        request.BeginGetResponse(OnResponse, state);
-                    }
-                    catch (Exception e)
-                    {
-                        OnFailure(state, e);
-                    }
-                }, null);
-            }
-            catch (Exception e)
-            {
-                OnFailure(state, e);
-            }
-        }
-
-        private void OnResponse(IAsyncResult ar)
-        {
-            RequestState state = (RequestState)ar.AsyncState;
-            try
-            {
-                state.response = (HttpWebResponse)state.request.EndGetResponse(ar);
-                state.streamResponse = state.response.GetResponseStream();
-                state.streamResponse.BeginRead(state.BufferRead, 0, state.BufferRead.Length, OnRead, state);
-            }
-            catch (Exception e)
-            {
-                OnFailure(state, e);
-            }
-        }
-
-        private void OnRead(IAsyncResult ar)
-        {
-            RequestState state = (RequestState)ar.AsyncState;
-            try
-            {
-                int read = state.streamResponse.EndRead(ar);
-                if (read > 0)
-                {
-                    byte[] all = new byte[state.ReadBytes.Length + read];
-                    Buffer.BlockCopy(state.ReadBytes, 0, all, 0, state.ReadBytes.Length);
-                    Buffer.BlockCopy(state.BufferRead, 0, all, state.ReadBytes.Length, read);
-                    state.ReadBytes = all;
-                    state.streamResponse.BeginRead(state.BufferRead, 0, state.BufferRead.Length, OnRead, state);
-                }
-                else
-                {
-                    state.streamResponse.Close();
-                    state.response.Close();
-                    state.SuccessfulCallBack(state.ReadBytes);
-                }
-            }
-            catch (Exception e)
-            {
-                OnFailure(state, e);
-            }
-        }
-
-        /// <summary>
-        /// An HTTP error status still carries a body that may hold the error object.
-        /// </summary>
-        private void OnFailure(RequestState state, Exception e)
-        {
-            WebException we = e as WebException;
-            if (we != null && we.Response is HttpWebResponse)
-            {
-                HttpWebResponse response = (HttpWebResponse)we.Response;
-                byte[] bytes = null;
-                try
-                {
-                    using (Stream stream = response.GetResponseStream())
-                    using (MemoryStream copy = new MemoryStream())
-                    {
-                        stream.CopyTo(copy);
-                        bytes = copy.ToArray();
-                    }
-                }
-                catch (Exception)
-                {
-                }
-                Finish(state, (int)response.StatusCode, bytes, e.Message);
-                return;
-            }
-            state.ErrorCallback(e.Message);
-        }
-
-        private void Finish(RequestState state, int status, byte[] bytes, string failure)
-        {
-            lock (mGate)
-            {
-                // A routine reused by Init has a new RequestState; answers to the old one are dropped.
-                if (state != mRequest || mDone)
-                {
-                    return;
-                }
-                mStatus = status;
-                mBody = bytes != null ? Encoding.UTF8.GetString(bytes) : null;
-                mFailure = failure;
-                mDone = true;
-            }
+            mWWW = new WWW(GetRequestUrl(), BuildForm());
         }
 
         private void Abort()
         {
-            RequestState old;
-            lock (mGate)
+            if (mWWW != null)
             {
-                old = mRequest;
-                mRequest = null;
-            }
-            if (old != null && old.request != null)
-            {
-                try
-                {
-                    old.request.Abort();
-                }
-                catch (Exception)
-                {
-                }
+                mWWW.Dispose();
+                mWWW = null;
             }
         }
 
@@ -262,23 +113,35 @@ namespace NetworkFrame
             {
                 return;
             }
-            int status;
-            string body;
-            string failure;
-            lock (mGate)
+            if (mWWW == null)
             {
-                if (!mDone && (DateTime.UtcNow - mStartTime).TotalSeconds > TIMEOUT_SECONDS)
-                {
-                    mDone = true;
-                    mFailure = "timeout";
-                }
-                if (!mDone)
+                CurState = ROUTINE_STATE.IDLE;
+                return;
+            }
+            string body = null;
+            string failure = null;
+            int status = 0;
+            if (!mWWW.isDone)
+            {
+                if ((DateTime.UtcNow - mStartTime).TotalSeconds <= TIMEOUT_SECONDS)
                 {
                     return;
                 }
-                status = mStatus;
-                body = mBody;
-                failure = mFailure;
+                failure = "timeout";
+            }
+            else
+            {
+                failure = mWWW.error;
+                status = ReadStatus(mWWW);
+                byte[] bytes = mWWW.bytes;
+                if (bytes != null && (bytes.Length > 0 || failure == null))
+                {
+                    body = mWWW.text;
+                }
+                if (failure == null && status == 0)
+                {
+                    status = 200;
+                }
             }
             Abort();
             CurState = ROUTINE_STATE.IDLE;
@@ -372,6 +235,25 @@ namespace NetworkFrame
             {
                 DispatchEvents(events);
             }
+        }
+
+        /// <summary>
+        /// The code of the "STATUS" header ("HTTP/1.1 404 Not Found"); 0 when there was no answer.
+        /// </summary>
+        private static int ReadStatus(WWW www)
+        {
+            string line;
+            if (www.responseHeaders == null || !www.responseHeaders.TryGetValue("STATUS", out line) || line == null)
+            {
+                return 0;
+            }
+            string[] parts = line.Split(' ');
+            int code;
+            if (parts.Length > 1 && int.TryParse(parts[1], out code))
+            {
+                return code;
+            }
+            return 0;
         }
 
         private static void DispatchEvents(JsonData events)

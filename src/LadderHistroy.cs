@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+using NetworkFrame;
+
+/// <summary>
+/// A side of a ranked match record: team name n, score s, point change p.
+/// </summary>
+public class LadderHistroy
+{
+    public string n;
+    public int s;
+    public int p;
+}

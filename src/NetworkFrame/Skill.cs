@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace NetworkFrame
+{
+    /// <summary>
+    /// A card skill: skill id i at level lv.
+    /// </summary>
+    public class Skill
+    {
+        public int i;
+        public int lv;
+    }
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using NetworkFrame;
+
+/// <summary>
+/// The player's state of a legend stage: stars s and today's tries m.
+/// </summary>
+public class UserSection
+{
+    public int s;
+    public UserSectionTries m;
+}
+
+/// <summary>
+/// Tries m (and resets c) made on day t.
+/// </summary>
+public class UserSectionTries
+{
+    public int m;
+    public int c;
+    public int t;
+}
