@@ -48,6 +48,10 @@ namespace NetworkFrame
         public int en_nb;
         public int en_nt;
         public NiuDanGift gift;
+        /// <summary>
+        /// The cards a pull gives ([0].a == 1: a single card).
+        /// </summary>
+        public List<ItemChance> card1;
 
         /// <summary>
         /// The coin price now: djb while its discount runs, else jb.
