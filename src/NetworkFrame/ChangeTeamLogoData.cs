@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace NetworkFrame
+{
+    public class ChangeTeamLogoData : NetMsg
+    {
+        public List<AttElement> ii;
+    }
+}

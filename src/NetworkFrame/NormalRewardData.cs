@@ -1,0 +1,9 @@
+namespace NetworkFrame
+{
+    /// <summary>
+    /// A tower level reward; nothing reads its fields yet.
+    /// </summary>
+    public class NormalRewardData
+    {
+    }
+}
