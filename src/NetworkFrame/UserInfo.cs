@@ -26,6 +26,6 @@ namespace NetworkFrame
 
 		public class DetailUserInfo:UserInfo
 		{
-				public List<CardInfo> cards{ get; set; }
+				public List<Card> cards{ get; set; }
 		}
 }
