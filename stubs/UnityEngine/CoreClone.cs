@@ -299,6 +299,11 @@ namespace UnityEngine
 
         static object CreateInstance(Type type)
         {
+            if (type.IsArray)
+            {
+                // A serialized array field of a new component is empty, never null.
+                return Array.CreateInstance(type.GetElementType(), 0);
+            }
             try
             {
                 return Activator.CreateInstance(type, true);
