@@ -117,11 +117,18 @@ namespace NetworkFrame
     }
 
     /// <summary>
-    /// Monthly sign-in row; m is the month it belongs to.
+    /// Monthly sign-in row; m is the month it belongs to, d the day of that month. The reward is
+    /// a of item i (quality q); on that day a player of VIP level vip or above gets it doubled
+    /// (vip 0 or 99: no VIP bonus).
     /// </summary>
     public class MonthlySigningData
     {
         public int m;
+        public int d;
+        public int i;
+        public int a;
+        public int q;
+        public int vip;
     }
 
     /// <summary>

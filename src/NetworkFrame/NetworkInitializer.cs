@@ -270,7 +270,7 @@ namespace NetworkFrame
             R(161001,  "mgm_claim",                         "MsgMgmAwardResult",               0),
             R(161002,  "mgm_put",                           "MsgMgmAwardResult",               0),
             R(161003,  "mgm_check",                         "MsgMgmCheckResult",               0),
-            R(162000,  "active_get_info",                   null,                              0),
+            R(162000,  "active_get_info",                   "MsgActiveInfoRoot",               0),
             R(162001,  "active_claim",                      "MsgMgmAwardResult",               0),
             R(162002,  "get_count_down_reward",             "MsgCountDownAwardInfo",           0),
             R(162003,  "claim_count_down_reward",           "MsgMgmAwardResult",               0),

@@ -94,10 +94,11 @@ namespace NetworkFrame
     }
 
     /// <summary>
-    /// daily_activity_list. Nothing reads its rows yet.
+    /// daily_activity_list: the tasks of the daily activity page.
     /// </summary>
     public class DailyActivityList
     {
+        public List<DailyActivity> data { get; set; }
     }
 
     public class DailyActivityRewardList
