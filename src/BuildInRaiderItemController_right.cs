@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameCore;
 
 /// <summary>
 /// One right entry item with a title, description and optional jump button gated by the feature's

@@ -165,6 +165,14 @@ public class CardShower : MonoBehaviour
     {
         set_info(_card, _type, _logo, _x, _s, _lv);
     }
+    public void set_info(CommonCardData _card, LayoutPosition _type)
+    {
+        set_info(_card, _type, 0, 0, 1);
+    }
+    public void set_info(CommonCardData _card, LayoutPosition _type, int _logo)
+    {
+        set_info(_card, _type, _logo, 0, 0, 1);
+    }
     public void set_info(CommonCardData _card, LayoutPosition _type, int _x, int _s, int _lv)
     {
         set_info(_card, _type, _card.t, _x, _s, _lv);

@@ -61,6 +61,14 @@ public class DetailInfoController : MonoBehaviour
     }
 
     /// <summary>
+    /// The equipment list's detail view: read-only, with the close button.
+    /// </summary>
+    public void SetInfo(Equip equip)
+    {
+        SetInfo(equip, UIManager.ControlStyle.CS_SCAN);
+    }
+
+    /// <summary>
     /// 设置装备详细信息
     /// </summary>
     /// <param name="equip">装备</param>

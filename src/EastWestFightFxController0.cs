@@ -38,7 +38,7 @@ public class EastWestFightFxController0 : MonoBehaviour
     /// </summary>
     /// <param name="h">event</param>
     /// <param name="isEast">是否東營開始</param>
-    public void PlayAnimation1(System.EventHandler h, bool isEast)
+    public void PlayAnimation1(System.EventHandler h, bool isEast = true)
     {
         this.handler = h;
         StartCoroutine(this.PlayAnimation1(isEast));

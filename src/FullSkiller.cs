@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameCore;
 using System.Collections;
 using System.Collections.Generic;
 

@@ -47,7 +47,7 @@ public class FusionItemController : MonoBehaviour
 			}
 		}
 		
-		int star_num = GameInfo.get_card_max_star(data);
+		int star_num = GameInfo.get_card_max_star(data, 0);
 
 		for (int i = 0; i < star_num; i ++){
 			m_star_list[i].enabled = true;			

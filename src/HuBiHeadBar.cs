@@ -73,7 +73,7 @@ public class HuBiHeadBar : MonoBehaviour
                 case 0:
                     UIManager.UIHandler.Instance.ShowPage("HubiQiangHuaPage", page =>
                     {
-                        page.GetComponent<HubiQiangHuaPageController>().set_info(m_equip);
+                        page.GetComponent<HubiQiangHuaPageController>().set_info(m_equip, true);
                     }, false);
                     break;
                 case 1:
@@ -85,7 +85,7 @@ public class HuBiHeadBar : MonoBehaviour
                 case 2:
                     UIManager.UIHandler.Instance.ShowPage("HubiJinjiePage", page =>
                     {
-                        page.GetComponent<HuBiJinJiePageController>().set_info(m_equip);
+                        page.GetComponent<HuBiJinJiePageController>().set_info(m_equip, false);
                     }, false);
                     break;
             }

@@ -435,7 +435,7 @@ public class InheritPageController : Page
     void aboutTraining()
     {
        UIHandler.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, NLocalizer.get_single().get_info((int)TextType.DM_TIP), NLocalizer.get_single().get_info(53253),
-            isHideButton: true, showUnderTitle: true);
+            null, false, true, null, true);
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameCore;
 using ResourceLoad;
 
 /// <summary>

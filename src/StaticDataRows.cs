@@ -75,7 +75,7 @@ public class AnjinEvolutionMaterial
 {
     public int _id { get; set; }
     public int eid { get; set; }
-    public List<ItemSet> m { get; set; }
+    public List<ItemChance> m { get; set; }
 }
 
 /// <summary>

@@ -1891,6 +1891,10 @@ namespace GameCore {
         /// Adds rewards in order: bank values first, then equipment, then cards. Null or empty
         /// lists are skipped.
         /// </summary>
+        public static void AddItems (List<AttElement> atts) {
+            AddItems (atts, null, null);
+        }
+
         public static void AddItems (List<AttElement> atts, List<Equip> equips, List<Card> cards) {
             if (atts != null && atts.Count > 0)
                 SetBankInfo (atts);

@@ -20,8 +20,16 @@ namespace NetworkFrame
         public AnnouncementBonus sl;
     }
 
+    /// <summary>
+    /// A sale shown on the left panel: item i, old price pr, new price np, and the benefit shown
+    /// as l (when nonzero) or else as p.
+    /// </summary>
     public class AnnouncementBonus
     {
         public int l;
+        public int p;
+        public int pr;
+        public int np;
+        public int i;
     }
 }

@@ -69,6 +69,6 @@ namespace NetworkFrame
     {
         public int t;
         public int count;
-        public List<ItemSet> cost;
+        public List<ItemChance> cost;
     }
 }

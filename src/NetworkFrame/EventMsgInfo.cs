@@ -9,7 +9,7 @@ namespace NetworkFrame
     /// </summary>
     public class EventMsgInfo
     {
-        public int _id;
+        public string _id;
         public int t;
         public int s;
         public int c;

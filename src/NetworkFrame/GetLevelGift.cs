@@ -133,8 +133,8 @@ namespace NetworkFrame
         public int _id;
         public int type;
         public int serialId;
-        public ItemSet win;
-        public ItemSet lost;
+        public ItemChance win;
+        public ItemChance lost;
     }
 
     /// <summary>

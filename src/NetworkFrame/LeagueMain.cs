@@ -129,7 +129,7 @@ namespace NetworkFrame
 
     public class LeagueFightStateData
     {
-        public ItemSet cost;    //刷新对手花费
+        public ItemChance cost;    //刷新对手花费
         public LeagueFightStateRank rank;
         public LeagueFightStateFight fight;
         public int scoreF;

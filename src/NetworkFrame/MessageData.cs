@@ -28,21 +28,6 @@ namespace NetworkFrame
     }
 
     /// <summary>
-    /// A broadcast line made on the client from the player's name and text.
-    /// </summary>
-    public class StreamData<T1, T2>
-    {
-        public T1 n;
-        public T2 m;
-
-        public StreamData(T1 n, T2 m)
-        {
-            this.n = n;
-            this.m = m;
-        }
-    }
-
-    /// <summary>
     /// The team's talent settings: chosen talent type t and the learned talents by id.
     /// </summary>
     public class Settings

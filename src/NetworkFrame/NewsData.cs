@@ -4,8 +4,9 @@ namespace NetworkFrame
 {
     /// <summary>
     /// A news entry: title ti, content co (text or picture URL), button text bn with action bt
-    /// (1 go to page bp, 2 open URL bp, 3 none) and sbp; icon sht; shown from st to et, counting
-    /// down to eet (server seconds, 0 = none); sub the second page.
+    /// (0 close, 1 go to page bp, 2 open URL bp, 3 open the second page) and sbp; icon sht; shown
+    /// from st to et, counting down to eet (server seconds, 0 = none); sub the second page (a news
+    /// entry of its own, whose button bt/bp the detail view runs).
     /// </summary>
     public class NewsData
     {
@@ -20,13 +21,6 @@ namespace NetworkFrame
         public int st;
         public int et;
         public int eet;
-        public NewsSub sub;
-    }
-
-    public class NewsSub
-    {
-        public string ti;
-        public string co;
-        public string bn;
+        public NewsData sub;
     }
 }

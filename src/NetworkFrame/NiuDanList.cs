@@ -40,7 +40,7 @@ namespace NetworkFrame
         public int dt1;
         public int dt2;
         public int fp;
-        public string en_c;
+        public double en_c;
         public string en_dt;
         public int en_fid;
         public int en_fq;

@@ -67,6 +67,20 @@ namespace GameCore
     }
 }
 
+/// <summary>
+/// Member detail box requests (same purposes as MsgId).
+/// </summary>
+public enum EventIDAndType
+{
+    EIDT_CapacityCompare_Friend = (int)NetworkCmd.NC_MSG_GET_FRIEND_COMPARE_INFO,
+    EIDT_Friend_Check = (int)NetworkCmd.NC_MSG_GET_FRIEND_INFO,
+    EIDT_Friend_Delete = (int)NetworkCmd.NC_MSG_DEL_FRIEND,
+    EIDT_Friend_Fight = (int)NetworkCmd.NC_MSG_FIGHTING_FRIEND,
+    EIDT_Hart_Beat_Give = (int)NetworkCmd.NC_MSG_SEND_FRIEND_GIFT,
+    EIDT_Layout_Get = (int)NetworkCmd.NC_MSG_GET_MAIN_CARDS,
+    EIDT_Partner_Find = (int)NetworkCmd.NC_MSG_NEWLEAGUE_GET_TEAM_INFO,
+}
+
 public enum CommonCmd
 {
     GetVIP = (int)NetworkCmd.NC_MSG_VIP_DATA,

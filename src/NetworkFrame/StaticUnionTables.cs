@@ -55,9 +55,9 @@ namespace NetworkFrame
     public class StaticUnionDenoteInfo
     {
         public int t { get; set; }
-        public List<ItemSet> cost { get; set; }
-        public List<ItemSet> p { get; set; }
-        public List<ItemSet> u { get; set; }
+        public List<ItemChance> cost { get; set; }
+        public List<ItemChance> p { get; set; }
+        public List<ItemChance> u { get; set; }
     }
 
     public class UnionTaskList

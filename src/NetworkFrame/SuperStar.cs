@@ -14,13 +14,15 @@ namespace NetworkFrame
     }
 
     /// <summary>
-    /// A fan the super star won: key _id, name n, player pi, fans fs.
+    /// A fan the super star won: key _id, name n, player pi, the owned card p (a Card's _id) the
+    /// fans go to, fans fs.
     /// </summary>
     public class FansData
     {
         public string _id;
         public string n;
         public int pi;
+        public int p;
         public int fs;
     }
 

@@ -154,7 +154,7 @@ namespace UIManager
             }
             set
             {
-                // Sets two flags: needBgAnim decides whether SwitchBG with needEffect slides, and
+                // Sets two flags: needBgAnim decides whether SwitchBG with isAnim slides, and
                 // needInitAnim decides whether a page loaded for the first time may slide in.
                 switch (value)
                 {
@@ -322,11 +322,11 @@ namespace UIManager
             SwitchBG(bgName, BGFit.FitStyle.Stretch, delay);
         }
 
-        public void SwitchBG(string bgName, bool needEffect)
+        public void SwitchBG(string bgName, bool isAnim)
         {
             // Slides only if the caller asks for it and the current switch style allows background
             // animation.
-            if (needEffect && needBgAnim)
+            if (isAnim && needBgAnim)
                 SwitchBG(bgName, BGFit.FitStyle.Stretch, delay);
             else
                 SwitchBG(bgName, BGFit.FitStyle.Stretch);

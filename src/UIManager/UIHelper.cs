@@ -66,7 +66,7 @@ namespace UIManager
             }
             else
             {
-                UIHandler.Instance.ShowPage(last.m_name);
+                UIHandler.Instance.ShowPage(last.m_name, last.m_is_anim);
             }
         }
 

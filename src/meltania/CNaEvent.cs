@@ -444,7 +444,7 @@ namespace meltania
 				{
 					continue;
 				}
-                Items[idx] = new ShowElement(NewStaticData.Instance.GetIconID(_item.i), string.Empty, m_event_msg.o.a * _item.a);
+                Items[idx] = new ShowElement(NewStaticData.Instance.GetIconID(_item.i), string.Empty, m_event_msg.o.a * _item.a, NewStaticData.Instance.GetQuality(_item.i));
 				++idx;
             }
             

@@ -63,9 +63,9 @@ namespace meltania
 			{
 				// On the first load only, strip localizing components from the template row and
 				// hide it, so clones don't relocalize the text set in code.
-				foreach (NLocalizeAgent na in FriendPageController.get_single().UnitPref.GetComponentsInChildren<NLocalizeAgent>())
+				foreach (NLocalizeAgent _agent in FriendPageController.get_single().UnitPref.GetComponentsInChildren<NLocalizeAgent>())
 				{
-					GameObject.Destroy(na);
+					GameObject.Destroy(_agent);
 				}
 				FriendPageController.get_single().UnitPref.SetActive(false);
 			}
