@@ -1,0 +1,178 @@
+using UnityEngine;
+using NetworkFrame;
+using GameCore;
+using UIManager;
+using meltania;
+
+/// <summary>
+/// Tower page: holds the tower state (PataSys), the reward list, the auto-climb screen and the
+/// "double" bonus button, and shows the tower coin balance. The parts are built from the roots
+/// the prefab sets; a part whose root is not set stays off.
+/// </summary>
+public class PataPageControl : Page
+{
+    public UILabel m_money_line;
+
+    public GameObject AwardRoot;
+    public GameObject AutoRoot;
+    public GameObject PlayButtonRoot;
+
+    PataSys m_sys = new PataSys();
+    PataAwarder m_awarder = null;
+    PataAutoer m_autoer = null;
+    PlayButtoner m_play_buttoner = null;
+    bool m_double = false;
+
+    static PataPageControl instance = null;
+
+    /// <summary>
+    /// The instance is found in the scene on first use and cached; it is null while no tower page
+    /// is loaded.
+    /// </summary>
+    public static PataPageControl get_single()
+    {
+        if (instance == null)
+        {
+            instance = FindObjectOfType(typeof(PataPageControl)) as PataPageControl;
+            if (instance == null)
+            {
+                Debug.LogError("There needs to be one active PataPageControl in your scene.");
+            }
+        }
+        return instance;
+    }
+
+    void Awake()
+    {
+        instance = this;
+        if (AwardRoot != null)
+        {
+            m_awarder = new PataAwarder(AwardRoot);
+        }
+        if (AutoRoot != null)
+        {
+            m_autoer = new PataAutoer(AutoRoot);
+            m_autoer.switch_active(false);
+        }
+        if (PlayButtonRoot != null)
+        {
+            m_play_buttoner = new PlayButtoner(PlayButtonRoot);
+        }
+    }
+
+    public override void PageStart()
+    {
+        refresh_money();
+        ClientEventSys.get_single().send_event(ClientEventType.ENTER_PATA_PAGE);
+
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("uid", GameInfo.mUserID.ToString());
+        NetworkHandler.Instance.Request(159000u, arg, pata_info_del, error_del);
+    }
+
+    void Update()
+    {
+        if (m_autoer != null)
+        {
+            m_autoer.update();
+        }
+        if (m_play_buttoner != null)
+        {
+            m_play_buttoner.update();
+        }
+    }
+
+    void OnDisable()
+    {
+        if (m_autoer != null)
+        {
+            m_autoer.page_leave();
+        }
+    }
+
+    void OnDestroy()
+    {
+        if (instance == this)
+        {
+            instance = null;
+        }
+    }
+
+    void pata_info_del(uint msgId, object msg)
+    {
+        MsgPataInfo info = msg as MsgPataInfo;
+        if (info == null)
+        {
+            return;
+        }
+        m_sys.set_pata_info(info);
+        refresh_money();
+        if (m_awarder != null)
+        {
+            m_awarder.switch_active(true);
+        }
+    }
+
+    void error_del(uint msgId, object err)
+    {
+        ErrMessage error = err as ErrMessage;
+        if (error != null)
+        {
+            UIHandler.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, null, error.msg);
+        }
+    }
+
+    void refresh_money()
+    {
+        if (m_money_line != null)
+        {
+            m_money_line.text = GameInfo.Bank.Pata_Coin.ToString();
+        }
+    }
+
+    public PataSys get_sys()
+    {
+        return m_sys;
+    }
+
+    /// <summary>
+    /// Redraws the coin balance and every reward row after coins changed.
+    /// </summary>
+    public void refresh_award()
+    {
+        refresh_money();
+        if (m_awarder != null)
+        {
+            m_awarder.refresh_award();
+        }
+    }
+
+    /// <summary>
+    /// Marks the bought "double" bonus; the auto-climb result then shows its double badge.
+    /// </summary>
+    public void set_double(bool _double)
+    {
+        m_double = _double;
+        if (m_autoer != null)
+        {
+            m_autoer.set_double(m_double);
+        }
+    }
+
+    // Reward row buttons (PataAwardItem wires them by these names, with the row index as key).
+    void award_click(int _index)
+    {
+        if (m_awarder != null)
+        {
+            m_awarder.award_click(_index);
+        }
+    }
+
+    void item_click(int _index)
+    {
+        if (m_awarder != null)
+        {
+            m_awarder.item_click(_index);
+        }
+    }
+}
