@@ -22,7 +22,11 @@ namespace Player
             mOutput = output;
         }
 
-        /// <summary>Runs one command line; false on quit.</summary>
+        /// <summary>
+        /// Runs one command line; false on quit. A path or a text may be put in double quotes (a path
+        /// with spaces, an empty text ""). Every command but dump and quit then runs frames until the
+        /// game is idle and answers "ok &lt;command&gt;"; a failure answers "error: ...".
+        /// </summary>
         public bool Execute(string line)
         {
             line = line.Trim();
@@ -99,6 +103,7 @@ namespace Player
                 path = space < 0 ? rest : rest.Substring(0, space);
                 text = space < 0 ? string.Empty : rest.Substring(space + 1);
             }
+            text = Unquote(text);
             GameObject go = Find(path);
             UIInput input = go != null ? go.GetComponent<UIInput>() : null;
             if (input == null && go != null)
