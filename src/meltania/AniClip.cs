@@ -512,7 +512,7 @@ namespace meltania
             m_y_value = m_current_frame.get_rel_2d_pos().y.ToString();
         }
 
-        public void shif_pos(Vector2 _pos, bool _all)
+        public void shif_pos(Vector2 _pos, bool _all = false)
         {
             m_current_frame.shift_pos(_pos, _all);
 

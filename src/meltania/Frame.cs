@@ -62,7 +62,7 @@ namespace meltania
         {
         }
 
-        public Frame(string _altas_name, int _b, int _e, float _speed, List<Vector2> _rel_list)
+        public Frame(string _altas_name, int _b, int _e, float _speed, List<Vector2> _rel_list = null)
         {
             this.m_atlas_name = _altas_name;
             this.m_begin_index = _b;

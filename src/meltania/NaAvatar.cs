@@ -258,7 +258,7 @@ namespace meltania
 			this.m_z = _z;
 		}
 
-		public void set_color(AvatarComType _type, Color _c, bool _base)
+		public void set_color(AvatarComType _type, Color _c, bool _base = false)
 		{
 			// The tint goes to every set, so switching animations keeps the colour; with _base it
 			// is also kept as the base colour.
@@ -273,7 +273,7 @@ namespace meltania
 			}
 		}
 
-		public Color get_color(AvatarComType _type, bool _base)
+		public Color get_color(AvatarComType _type, bool _base = false)
 		{
 			if (_base)
 			{
