@@ -20,7 +20,7 @@ public class TaskRewardInfoList2
 /// </summary>
 public class TaskRewardDisplay
 {
-    public List<ItemSet> i1 { get; set; }
-    public List<ItemSet> i2 { get; set; }
-    public List<ItemSet> i3 { get; set; }
+    public List<ItemChance> i1 { get; set; }
+    public List<ItemChance> i2 { get; set; }
+    public List<ItemChance> i3 { get; set; }
 }
