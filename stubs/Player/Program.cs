@@ -28,6 +28,8 @@ namespace Player
         public float Idle = 1f;             // --idle: seconds without change that count as idle
         public float MaxSettle = 20f;       // --max-settle: the most seconds run after a command
         public float StartWait = 5f;        // --start-wait: seconds run at start (the splash) before settling
+        public string Tool;                 // --tool: a developer tool the scene gets (Tools.cs), e.g. TestMatch
+        public string TestMatchIp;          // --test-match-ip: PlayerPrefs "TestMatchIp", the replay URL TestMatch fetches
 
         public static Settings Parse(string[] args)
         {
@@ -101,6 +103,8 @@ namespace Player
                 case "idle": Idle = Number(value); break;
                 case "max-settle": MaxSettle = Number(value); break;
                 case "start-wait": StartWait = Number(value); break;
+                case "tool": Tool = value; break;
+                case "test-match-ip": TestMatchIp = value; break;
                 default: throw new ArgumentException("unknown setting " + key);
             }
         }
@@ -148,7 +152,8 @@ namespace Player
                 Console.Error.WriteLine(e.Message);
                 Console.Error.WriteLine("usage: Player [--settings FILE] [--login-server URL] [--locale US|CN|TW] [--mode DM_Develop|DM_Release]"
                     + " [--account ID] [--account-name NAME] [--resources DIR] [--data-path DIR] [--quick-login true|false]"
-                    + " [--load-in-editor true|false] [--msg-list PATH] [--step S] [--speed X] [--idle S] [--max-settle S] [--start-wait S]");
+                    + " [--load-in-editor true|false] [--msg-list PATH] [--step S] [--speed X] [--idle S] [--max-settle S] [--start-wait S]"
+                    + " [--tool TestMatch] [--test-match-ip URL]");
                 return 2;
             }
             settings.ApplyEnvironment();
@@ -158,6 +163,7 @@ namespace Player
             Console.SetOut(Console.Error);
 
             SceneBuilder.Build(settings);
+            Tools.Add(settings);
             Commands commands = new Commands(settings, output);
             commands.Run(settings.StartWait);
             commands.Settle();
