@@ -1,20 +1,31 @@
 using GameCore;
+using meltania;
 using UIManager;
 using UnityEngine;
 
 /// <summary>
-/// The main page, shown after check-in and whenever the player goes home. On the first visit of a
-/// session it opens the announcement board; when the board is done (AnnouncementFinish) the session
-/// counts as started, the guide state is fetched, and outside the guide the login sequence runs
-/// (monthly sign-in, seven-day sign-in, news).
+/// The main page, shown after check-in and whenever the player goes home. It brings up the top bar
+/// and the broadcast bar with it. On the first visit of a session it opens the announcement board;
+/// when the board is done (AnnouncementFinish) the session counts as started, the guide state is
+/// fetched, and outside the guide the login sequence runs (monthly sign-in, seven-day sign-in, news).
+/// The bottom buttons switch the menus the guides point into: 0 the matches, 1 card growth
+/// (ENTER_MAIN_PAGE_SLIDER_TWO), 2 team management (ENTER_MAIN_PAGE_SLIDER_THREE), 3 more.
 /// </summary>
 public class MainPageController : Page
 {
+    public const int BOTTOM_MATCH = 0;
+    public const int BOTTOM_GROWTH = 1;
+    public const int BOTTOM_MANAGE = 2;
+    public const int BOTTOM_MORE = 3;
+
     /// <summary>
-    /// The VIP welfare entry, hidden once its reward is no longer on offer.
+    /// The VIP welfare entry (the rating reward), hidden once its reward is no longer on offer.
     /// </summary>
     public GameObject button_c;
 
+    /// <summary>
+    /// The legend entry of the match menu; the equipment guide makes it flash.
+    /// </summary>
     public LengueController lengue_controller;
 
     /// <summary>
@@ -23,7 +34,7 @@ public class MainPageController : Page
     public UIDraggablePanel slide_panel;
 
     /// <summary>
-    /// The views the bottom buttons switch between; 0 is the home view.
+    /// The menus the bottom buttons switch between, by the BOTTOM_ indexes.
     /// </summary>
     public GameObject[] bottom_views;
 
@@ -33,7 +44,7 @@ public class MainPageController : Page
     public GameObject active_tip;
 
     private bool m_slide_enabled = true;
-    private int m_bottom_index = 0;
+    private int m_bottom_index = BOTTOM_MATCH;
 
     public bool slide_enabled
     {
@@ -48,12 +59,23 @@ public class MainPageController : Page
     public override void PageStart()
     {
         SoundMgr.get_single().play_bgm(BgmType.LOBBY, 1);
+
+        // The same controls the guide's skip brings up with the page.
+        UIHandler.Instance.ShowControl("BroadcastControl");
+        UIHandler.Instance.ShowControl("TopTitleControl", true);
+
+        if (button_c != null)
+        {
+            button_c.SetActive(!GameInfo.mHasJudge);
+        }
+        show_bottom_view(m_bottom_index);
         refresh_active_info();
 
         if (!GameInfo.init)
         {
             UIHandler.Instance.ShowControl("AnnouncementControl");
         }
+        ClientEventSys.get_single().send_event(ClientEventType.ENTER_MAIN_PAGE);
     }
 
     /// <summary>
@@ -93,9 +115,29 @@ public class MainPageController : Page
     }
 
     /// <summary>
-    /// Shows the bottom view of that index and hides the others.
+    /// Shows the menu of that bottom button and tells the guides which one opened.
     /// </summary>
     public void OnPressBottomBtn(int index)
+    {
+        show_bottom_view(index);
+        switch (index)
+        {
+            case BOTTOM_MATCH:
+                ClientEventSys.get_single().send_event(ClientEventType.ENTER_MATCH_MENU);
+                break;
+            case BOTTOM_GROWTH:
+                ClientEventSys.get_single().send_event(ClientEventType.ENTER_MAIN_PAGE_SLIDER_TWO);
+                break;
+            case BOTTOM_MANAGE:
+                ClientEventSys.get_single().send_event(ClientEventType.ENTER_MAIN_PAGE_SLIDER_THREE);
+                break;
+            case BOTTOM_MORE:
+                ClientEventSys.get_single().send_event(ClientEventType.OPEN_MENU);
+                break;
+        }
+    }
+
+    void show_bottom_view(int index)
     {
         m_bottom_index = index;
         if (bottom_views == null)
@@ -120,5 +162,114 @@ public class MainPageController : Page
         {
             active_tip.SetActive(DailyAttendController.Instance.CanSign);
         }
+    }
+
+    // The match menu.
+    public void OnPressLegend()
+    {
+        if (lengue_controller != null)
+        {
+            lengue_controller.LengueFlashEnd();
+        }
+        UIHandler.Instance.ShowPage("LegendPage");
+    }
+
+    public void OnPressLadder()
+    {
+        UIHandler.Instance.ShowPage("LadderPage");
+    }
+
+    public void OnPressPata()
+    {
+        UIHandler.Instance.ShowPage("PataPage");
+    }
+
+    public void OnPressCup()
+    {
+        UIHandler.Instance.ShowPage("GoldCupPage");
+    }
+
+    public void OnPressLeague()
+    {
+        UIHandler.Instance.ShowPage("LeaguePage_New");
+    }
+
+    // Card growth.
+    public void OnPressTrain()
+    {
+        UIHandler.Instance.ShowPage("PlayerTrainPage");
+    }
+
+    public void OnPressStarUp()
+    {
+        UIHandler.Instance.ShowPage("StarUpPage");
+    }
+
+    public void OnPressWash()
+    {
+        UIHandler.Instance.ShowPage("WashPage");
+    }
+
+    public void OnPressAwake()
+    {
+        UIHandler.Instance.ShowPage("AwakePage", false);
+    }
+
+    public void OnPressSynthesis()
+    {
+        UIHandler.Instance.ShowPage("SynthesisPage");
+    }
+
+    // Team management.
+    public void OnPressLineUp()
+    {
+        UIHandler.Instance.ShowPage("LineUpPage");
+    }
+
+    public void OnPressCoach()
+    {
+        UIHandler.Instance.ShowPage("CoachTrainPage");
+    }
+
+    public void OnPressTalent()
+    {
+        UIHandler.Instance.ShowPage("TalentPage", false);
+    }
+
+    public void OnPressTeamSkill()
+    {
+        UIHandler.Instance.ShowPage("TeamSkillPage");
+    }
+
+    // More.
+    public void OnPressMarket()
+    {
+        UIHandler.Instance.ShowPage("MarketPage");
+    }
+
+    public void OnPressUnion()
+    {
+        Single<UnionMgr>.Instance.OpenUnionPage();
+    }
+
+    public void OnPressFriend()
+    {
+        UIHandler.Instance.ShowPage("FriendPage");
+    }
+
+    public void OnPressSetting()
+    {
+        UIHandler.Instance.ShowPage("SettingPage");
+    }
+
+    // Home entries.
+    public void OnPressSign()
+    {
+        DailyAttendController.Instance.RequestMonthlySigningState(false);
+    }
+
+    public void OnPressVipWelfare()
+    {
+        UIHandler.Instance.ShowControl("JudgeGiftControl");
     }
 }
