@@ -11,7 +11,7 @@ namespace Game.Tests
 {
     // The existing-user path as the player joins it: login, server select with a team on the server,
     // check-in, loading, then the main page with its top bar; the top bar's sign-in button opens the
-    // monthly sign-in window again after it was closed.
+    // monthly sign-in window again after it was closed, and its + beside energy the supply window.
     public class MainPageTests : IDisposable
     {
         private readonly string mReplies;
@@ -52,7 +52,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheExistingUserReachesTheMainPageAndTheTopBarOpensTheSignIn()
+        public void TheExistingUserReachesTheMainPageWhoseTopBarOpensItsWindows()
         {
             Settings settings = Settings.Parse(new string[] {
                 "--login-server", mServer.BaseUrl,
@@ -84,6 +84,14 @@ namespace Game.Tests
             commands.Execute("click TopTitleControl(Clone)/TitleBar/Right/BtnSign");
             RunUntil(commands, delegate() { return Commands.Find("DailyAttendControl(Clone)") != null; });
             Assert.NotNull(Commands.Find("DailyAttendControl(Clone)"));
+
+            // The + beside energy opens the supply window; buying with full energy is refused in a dialog.
+            commands.Execute("click DailyAttendControl(Clone)/BtnExit");
+            commands.Execute("click TitleBar/En/BtnAdd");
+            commands.Execute("click SupplyControl(Clone)/BtnBuy");
+            GameObject dialog = Commands.Find("Dialog(Clone)");
+            Assert.NotNull(dialog);
+            Assert.Equal("Your energy is already full.", dialog.GetComponent<DialogController>().LabelContent.text);
             Assert.DoesNotContain("error", output.ToString());
         }
 
