@@ -4,7 +4,8 @@ using UnityEngine;
 /// Endless carousel: a ring of elements cloned from cloneObj, the current one in the middle and
 /// the others to both sides by their distance around the ring, smaller the farther out. Turning
 /// wraps past either end. Whenever the current element changes, functionName is sent with its
-/// index to the target (or up the hierarchy when no target is set).
+/// index to the target (or up the hierarchy when no target is set); after Init, on the next
+/// Update, so that the caller can first fill its own list from GetElements.
 /// </summary>
 public class UILoopDragAnimation : MonoBehaviour
 {
@@ -32,6 +33,7 @@ public class UILoopDragAnimation : MonoBehaviour
     int m_count = 0;
     int m_index = 0;
     float m_drag = 0f;
+    bool m_notify_pending = false;
 
     /// <summary>
     /// Makes _count elements (reusing those made before) and centres element _index.
@@ -59,7 +61,7 @@ public class UILoopDragAnimation : MonoBehaviour
         }
         m_index = m_count > 0 ? ((_index % m_count) + m_count) % m_count : 0;
         layout(true);
-        notify();
+        m_notify_pending = true;
     }
 
     public BetterList<Transform> GetElements()
@@ -96,11 +98,17 @@ public class UILoopDragAnimation : MonoBehaviour
         }
         m_index = ((m_index + _step) % m_count + m_count) % m_count;
         layout(false);
+        m_notify_pending = false;
         notify();
     }
 
     void Update()
     {
+        if (m_notify_pending)
+        {
+            m_notify_pending = false;
+            notify();
+        }
         layout(false);
     }
 

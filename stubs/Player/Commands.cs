@@ -77,6 +77,15 @@ namespace Player
             GameObject go = Find(Unquote(path));
             if (go != null)
             {
+                // A tap is also a press of the mouse at that point for one frame, for the code
+                // that polls Input and raycasts (the guide board).
+                Camera cam = UICamera.currentCamera != null ? UICamera.currentCamera : Camera.main;
+                if (cam != null)
+                {
+                    Vector3 screen = cam.WorldToScreenPoint(go.transform.position);
+                    EngineHost.SetMousePosition(new Vector3(screen.x, screen.y, 0f));
+                    EngineHost.PressMouseButton(0);
+                }
                 UICamera.Tap(go);
             }
             else

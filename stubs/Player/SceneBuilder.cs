@@ -42,7 +42,12 @@ namespace Player
 
             GameObject uiRoot = Root("UI Root");
             GameObject camera = Child(uiRoot, "MainCamera");
-            camera.AddComponent<Camera>();
+            // NGUI's UI camera: orthographic, one unit a pixel, seeing the flat UI at z 0.
+            Camera cam = camera.AddComponent<Camera>();
+            cam.orthographic = true;
+            cam.orthographicSize = Screen.height * 0.5f;
+            cam.nearClipPlane = -10f;
+            cam.farClipPlane = 10f;
             camera.AddComponent<UICamera>();
             GameObject panel = Child(camera, "MainPanel");
             panel.AddComponent<UIPanel>();
@@ -53,7 +58,10 @@ namespace Player
             mainBg.AddComponent<BoxCollider>().enabled = false;
             UIButtonMessage tapToContinue = mainBg.AddComponent<UIButtonMessage>();
             tapToContinue.functionName = "OnTapToContinue";
-            Child(panel, "AssistBG").AddComponent<UITexture>().enabled = false;
+            // The two background layers swap roles on a sliding switch (UIHandler.SwitchBG), so both fit.
+            GameObject assistBg = Child(panel, "AssistBG");
+            assistBg.AddComponent<UITexture>().enabled = false;
+            assistBg.AddComponent<BGFit>();
             Wire(Child(panel, "WaitFlower").AddComponent<WaitFlower>());
             Wire(Child(panel, "BlackBgMasker").AddComponent<BlackBgMasker>());
             Wire(Child(panel, "LoginDebuger").AddComponent("LoginDebuger"));
