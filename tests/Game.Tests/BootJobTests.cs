@@ -141,6 +141,10 @@ namespace Game.Tests
         public void CreateTeam_ATooLongNameIsRefused_ThenTheTeamIsCreatedAndTheMainPageShows()
         {
             PlayerSession p = Start();
+            // The back key at boot asks whether to quit; cancelling keeps the game.
+            p.Ok("key Escape");
+            Assert.Contains("ButtonCancel", p.Dump());
+            p.Ok("click ButtonCancel");
             p.Ok("type UserName tester");
             p.Ok("type Password secret");
             p.Ok("click BtnLogin");
@@ -167,6 +171,7 @@ namespace Game.Tests
             Assert.Contains("POST /create_team", log);
             Assert.Contains("nick=Harbor Hawks", log);
             Assert.True(log.IndexOf("POST /check_in ") > log.IndexOf("POST /create_team"), log);
+            Assert.True(log.IndexOf("POST /player_record_get_main_info") > log.IndexOf("POST /check_in "), log);
             Assert.Contains("MainPage(Clone)", p.Dump());
         }
 
