@@ -72,9 +72,40 @@ namespace Player
             return true;
         }
 
+        /// <summary>
+        /// The object at this path, or null once an OnGUI control showing this text is drawn; a person
+        /// waits for the screen, so this runs frames until one of the two shows, at most MaxSettle
+        /// seconds of wall time.
+        /// </summary>
+        GameObject WaitFor(string path)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            GameObject go = Find(path);
+            while (go == null && !DrawnByOnGui(path)
+                && watch.Elapsed.TotalSeconds < mSettings.MaxSettle && !Application.quitRequested)
+            {
+                Frame();
+                System.Threading.Thread.Sleep(1);
+                go = Find(path);
+            }
+            return go;
+        }
+
+        static bool DrawnByOnGui(string text)
+        {
+            foreach (string line in EngineHost.GuiLines)
+            {
+                if (line.Contains(text))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         void Click(string path)
         {
-            GameObject go = Find(Unquote(path));
+            GameObject go = WaitFor(Unquote(path));
             if (go != null)
             {
                 // A tap is also a press of the mouse at that point for one frame, for the code
@@ -113,7 +144,7 @@ namespace Player
                 text = space < 0 ? string.Empty : rest.Substring(space + 1);
             }
             text = Unquote(text);
-            GameObject go = Find(path);
+            GameObject go = WaitFor(path);
             UIInput input = go != null ? go.GetComponent<UIInput>() : null;
             if (input == null && go != null)
             {
