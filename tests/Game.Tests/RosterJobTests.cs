@@ -1,0 +1,180 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.RegularExpressions;
+using GameCore;
+using UIManager;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The roster jobs as a player reaches them: the player host's scene and typed commands, the
+    // server stand-in on a loopback port answering from a copy of the replies whose login lists a
+    // team, so login -> server select -> check-in -> loading -> main page.
+    public class RosterJobTests : IClassFixture<RosterJobTests.Session>
+    {
+        public sealed class Session : IDisposable
+        {
+            public readonly GameServer.StandInServer Server;
+            public readonly string Replies;
+            public readonly string DataPath;
+            public readonly StringWriter Output = new StringWriter();
+            public readonly Player.Commands Commands;
+
+            public Session()
+            {
+                string repo = NetworkTests.RepoDir();
+                Replies = Path.Combine(Path.GetTempPath(), "replies_roster_" + Guid.NewGuid().ToString("N"));
+                DataPath = Path.Combine(Path.GetTempPath(), "gd_roster_" + Guid.NewGuid().ToString("N"));
+                CopyDir(Path.Combine(repo, "stubs", "GameServer", "replies"), Replies);
+                ListATeamAtLogin(Path.Combine(Replies, "login.json"));
+                Server = new GameServer.StandInServer(0, Replies, TextWriter.Null);
+                Server.Start();
+
+                EngineHost.Reset();
+                Player.Settings settings = Player.Settings.Parse(new string[] {
+                    "--login-server", Server.BaseUrl, "--resources", Path.Combine(repo, "Resources"),
+                    "--data-path", DataPath, "--speed", "0", "--idle", "0.5", "--start-wait", "4" });
+                settings.ApplyEnvironment();
+                Player.SceneBuilder.Build(settings);
+                Commands = new Player.Commands(settings, Output);
+                Commands.Run(settings.StartWait);
+                Commands.Settle();
+                Do("type Form/UserName tester");
+                Do("type Form/Password secret");
+                Do("click BtnLogin");
+                WaitFor("AllServers/Panel/Grid/ServerItem(Clone)");
+                Do("click \"AllServers/Panel/Grid/ServerItem(Clone)\"");
+                Do("click RecentServers/BtnConfirm");
+                WaitFor("MainPage(Clone)");
+                Assert.True(Player.Commands.Find("MainPage(Clone)") != null, "no main page:\n" + Output + Player.Commands.Dump());
+            }
+
+            public void Do(string line)
+            {
+                Commands.Execute(line);
+                string[] lines = Output.ToString().TrimEnd().Split('\n');
+                Assert.Equal("ok " + line, lines[lines.Length - 1].Trim());
+            }
+
+            // Runs frames, giving the loopback requests wall time, until the object is there (at most
+            // ten seconds).
+            public GameObject WaitFor(string path)
+            {
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                GameObject go = Player.Commands.Find(path);
+                while (go == null && watch.Elapsed.TotalSeconds < 10)
+                {
+                    Commands.Run(0.1f);
+                    System.Threading.Thread.Sleep(5);
+                    go = Player.Commands.Find(path);
+                }
+                Commands.Settle();
+                return go;
+            }
+
+            public void Dispose()
+            {
+                Server.Stop();
+                try
+                {
+                    Directory.Delete(Replies, true);
+                    Directory.Delete(DataPath, true);
+                }
+                catch (IOException)
+                {
+                }
+            }
+
+            static void ListATeamAtLogin(string loginFile)
+            {
+                // The first world of the server list, with the player's team 1001 on it.
+                string text = File.ReadAllText(loginFile);
+                int start = text.IndexOf("{", text.IndexOf("\"worldList\""));
+                int depth = 0;
+                int end = start;
+                for (; end < text.Length; end++)
+                {
+                    if (text[end] == '{') depth++;
+                    if (text[end] == '}' && --depth == 0) break;
+                }
+                string world = text.Substring(start, end - start + 1);
+                world = Regex.Replace(world, "\"wuid\":\\s*0", "\"wuid\": 1001");
+                world = Regex.Replace(world, "\"TeamNames\":\\s*\\{\\s*\\}", "\"TeamNames\": {\"1001\": {\"_id\": 1001, \"n\": \"Tester\"}}");
+                text = Regex.Replace(text, "\"gameUserList\":\\s*\\[\\s*\\]", "\"gameUserList\": [" + world.Replace("$", "$$") + "]");
+                File.WriteAllText(loginFile, text);
+            }
+
+            static void CopyDir(string from, string to)
+            {
+                foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+                {
+                    string target = Path.Combine(to, Path.GetRelativePath(from, file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(file, target);
+                }
+            }
+        }
+
+        private readonly Session mSession;
+
+        public RosterJobTests(Session session)
+        {
+            mSession = session;
+        }
+
+        // The roster from the top bar's menu: TopTitleControl's BtnCard.
+        private void OpenRoster()
+        {
+            if (Player.Commands.Find("TopTitleControl(Clone)") == null)
+            {
+                UIHandler.Instance.ShowControl("TopTitleControl", true);
+                mSession.Commands.Settle();
+            }
+            mSession.Do("click TopTitleControl(Clone)/TitleBar/Right/BtnMenu");
+            mSession.Do("wait 1");
+            mSession.Do("click MenuBar/BtnCard");
+            Expect("PlayerListPage(Clone)");
+        }
+
+        private GameObject Expect(string path)
+        {
+            GameObject go = mSession.WaitFor(path);
+            Assert.True(go != null, "no " + path + ":\n" + mSession.Output + Player.Commands.Dump());
+            return go;
+        }
+
+        private static int Rows()
+        {
+            int n = 0;
+            while (Player.Commands.Find("PlayerView/Panel/Grid/SelectCardView/CardMgrItem(Clone)#" + (n + 1)) != null
+                || Player.Commands.Find("PlayerView/Panel/Grid/CardMgrItem(Clone)#" + (n + 1)) != null)
+            {
+                n++;
+            }
+            return n;
+        }
+
+        private static string Text(string path)
+        {
+            GameObject go = Player.Commands.Find(path);
+            Assert.NotNull(go);
+            return go.GetComponent<UILabel>().text;
+        }
+
+        [Fact]
+        public void RosterListsEveryCardAndFiltersByQuality()
+        {
+            OpenRoster();
+            Assert.Equal(GameInfo.Cards.Count, Rows());
+            Assert.True(Rows() > 1);
+
+            mSession.Do("click QualityInfo/BtnQuality");
+            mSession.Do("click QualityInfo/List/Quality2");
+            Assert.Equal("Purple (3)", Text("QualityInfo/BtnQuality/Label"));
+            int purple = GameInfo.Cards.FindAll(delegate(NetworkFrame.Card c) { return c.card.q == 3; }).Count;
+            Assert.Equal(purple, Rows());
+        }
+    }
+}
