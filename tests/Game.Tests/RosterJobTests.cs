@@ -176,5 +176,71 @@ namespace Game.Tests
             int purple = GameInfo.Cards.FindAll(delegate(NetworkFrame.Card c) { return c.card.q == 3; }).Count;
             Assert.Equal(purple, Rows());
         }
+        [Fact]
+        public void SellingNeedsAPickThenSellsThePickedCards()
+        {
+            OpenRoster();
+            mSession.Do("click Tabs/Title2");
+            int before = GameInfo.Cards.Count;
+            int rows = Rows();
+            Assert.True(rows > 1);
+            Assert.True(rows < before);
+
+            // Nothing picked: the confirm button is disabled and no sell summary opens.
+            mSession.Do("click PlayerView/Btn");
+            Assert.Null(Player.Commands.Find("SellInfo"));
+
+            mSession.Do("click CardMgrItem(Clone)/Info");
+            mSession.Do("click CardMgrItem(Clone)/Info#2");
+            Assert.Equal("2", Text("PlayerView/Tip1/Value"));
+            mSession.Do("click PlayerView/Btn");
+            Expect("SellInfo");
+            Assert.Equal("2", Text("SellInfo/Count/Value"));
+            mSession.Do("click SellInfo/BtnConfirm");
+            Assert.Equal("Sell the selected players for 5 coins?", Text("Dialog(Clone)/Content"));
+            mSession.Do("click Dialog(Clone)/ButtonConfirm");
+            Expect("PlayerView/Btn3");
+
+            Assert.Equal(before - 2, GameInfo.Cards.Count);
+            Assert.Equal(rows - 2, Rows());
+            Assert.Equal(5000, GameInfo.Bank.jb);
+            Assert.Null(Player.Commands.Find("SellInfo"));
+        }
+
+        [Fact]
+        public void CardInfoShowsThePickedCardAndItsDetails()
+        {
+            OpenRoster();
+            mSession.Do("click CardMgrItem(Clone)/itemInfo");
+            Expect("CardInfoControl(Clone)");
+            string name = Text("CardMgrItem(Clone)/Name");
+            Assert.Equal(name, Text("CardInfoControl(Clone)/Offset/Title"));
+            Assert.Equal(name, Text("CardInfoControl(Clone)/Offset/PlayerCard/Name"));
+            Assert.Contains("Shooting touch", Text("AttDetailState/Offset/Label0"));
+            Assert.Null(Player.Commands.Find("AttDetailState/Offset/Label2"));
+            Assert.NotEqual("[40c0ff][-]", Text("Attribute/Values/Value0"));
+
+            mSession.Do("click CardInfoControl(Clone)/Mask");
+            Assert.Null(Player.Commands.Find("CardInfoControl(Clone)"));
+        }
+
+        [Fact]
+        public void LineUpShowsTheSlotsCardAndTeamSkill()
+        {
+            UIHandler.Instance.ShowPage("LineUpPage", delegate(GameObject page)
+            {
+                page.GetComponent<LineUpPageController>().Init(0);
+            });
+            Expect("LineUpPage(Clone)");
+            Assert.Equal(GameInfo.GetLayoutCard(LayoutPosition.LayoutPosition_PG).card.n, Text("LineUpPage(Clone)/Card/Name"));
+            Assert.Equal("Fast Break", Text("LineUpPage(Clone)/TeamSkill/Label"));
+
+            // The second position button is PF, whose team skill differs; C has none.
+            mSession.Do("click Positions/Pos1");
+            Assert.Equal(GameInfo.GetLayoutCard(LayoutPosition.LayoutPosition_PF).card.n, Text("LineUpPage(Clone)/Card/Name"));
+            Assert.Equal("Zone Defense", Text("LineUpPage(Clone)/TeamSkill/Label"));
+            mSession.Do("click Positions/Pos2");
+            Assert.Null(Player.Commands.Find("LineUpPage(Clone)/TeamSkill"));
+        }
     }
 }
