@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using GameCore;
 using UIManager;
@@ -32,6 +33,7 @@ namespace Game.Tests
                 Server = new GameServer.StandInServer(0, Replies, TextWriter.Null);
                 Server.Start();
 
+                FreshSession();
                 EngineHost.Reset();
                 Player.Settings settings = Player.Settings.Parse(new string[] {
                     "--login-server", Server.BaseUrl, "--resources", Path.Combine(repo, "Resources"),
@@ -76,6 +78,7 @@ namespace Game.Tests
 
             public void Dispose()
             {
+                FreshSession();
                 Server.Stop();
                 try
                 {
@@ -85,6 +88,15 @@ namespace Game.Tests
                 catch (IOException)
                 {
                 }
+            }
+
+            // The game's plain singletons outlive EngineHost.Reset: a boot in this process leaves the
+            // page and control tables holding destroyed objects and the session marked started, so
+            // a boot before or after this one would not show its pages or its session start.
+            static void FreshSession()
+            {
+                typeof(UIHandler).GetField("mInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+                GameInfo.init = false;
             }
 
             static void ListATeamAtLogin(string loginFile)
