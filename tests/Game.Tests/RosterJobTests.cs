@@ -215,7 +215,8 @@ namespace Game.Tests
 
             Assert.Equal(before - 2, GameInfo.Cards.Count);
             Assert.Equal(rows - 2, Rows());
-            Assert.Equal(5000, GameInfo.Bank.jb);
+            Assert.Equal(50005, GameInfo.Bank.yb);
+            Assert.Equal("50,005", Text("TopTitleControl(Clone)/TitleBar/Gold/LabelGold"));
             Assert.Null(Player.Commands.Find("SellInfo"));
         }
 
