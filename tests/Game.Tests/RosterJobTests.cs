@@ -254,6 +254,21 @@ namespace Game.Tests
             Assert.Equal("Zone Defense", Text("LineUpPage(Clone)/TeamSkill/Label"));
             mSession.Do("click Positions/Pos2");
             Assert.Null(Player.Commands.Find("LineUpPage(Clone)/TeamSkill"));
+
+            // Switching the PF card: its card info, the roster in switch style (only the bench cards
+            // that can play PF), pick one, and the lineup shows it.
+            mSession.Do("click Positions/Pos1");
+            NetworkFrame.Card old = GameInfo.GetLayoutCard(LayoutPosition.LayoutPosition_PF);
+            mSession.Do("click LineUpPage(Clone)/Card");
+            Expect("CardInfoControl(Clone)/Offset/BtnSwitch");
+            mSession.Do("click CardInfoControl(Clone)/Offset/BtnSwitch");
+            Expect("PlayerListPage(Clone)");
+            Assert.Equal(1, Rows());
+            mSession.Do("click CardMgrItem(Clone)/Btn");
+            Expect("LineUpPage(Clone)");
+            NetworkFrame.Card now = GameInfo.GetLayoutCard(LayoutPosition.LayoutPosition_PF);
+            Assert.NotEqual(old._id, now._id);
+            Assert.Equal(now.card.n, Text("LineUpPage(Clone)/Card/Name"));
         }
     }
 }
