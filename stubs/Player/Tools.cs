@@ -22,8 +22,38 @@ namespace Player
                 case "TestMatch":
                     AddTestMatch(settings);
                     break;
+                case "LuaConsole":
+                    ToolObject("LuaConsole").AddComponent<LuaConsole>().gameObject.SetActive(true);
+                    break;
+                case "LuaHotfixTesting":
+                    ToolObject("LuaHotfixTesting").AddComponent<LuaHotfixTesting>().gameObject.SetActive(true);
+                    break;
+                case "VariableInspector":
+                    AddVariableInspector();
+                    break;
+                case "TestDownLoad":
+                    AddTestDownLoad();
+                    break;
+                case "AvatarTester":
+                    AddAvatarTester();
+                    break;
+                case "AvatarMaker":
+                    AddAvatarMaker();
+                    break;
+                case "NguiTest":
+                    AddUnderPanel("NguiTest").AddComponent<NguiTest>().gameObject.SetActive(true);
+                    break;
+                case "CgTest":
+                    ToolObject("CgTest").AddComponent<CgTest>().gameObject.SetActive(true);
+                    break;
+                case "SampleViewPage":
+                    AddSampleViewPage();
+                    break;
+                case "ClientHandler":
+                    ToolObject("ClientHandler").AddComponent<ClientHandler>().gameObject.SetActive(true);
+                    break;
                 default:
-                    throw new ArgumentException("unknown tool " + settings.Tool + " (TestMatch)");
+                    throw new ArgumentException("unknown tool " + settings.Tool + " (" + string.Join(", ", Names) + ")");
             }
         }
 
@@ -50,6 +80,112 @@ namespace Player
             go.SetActive(true);
         }
 
+        public static readonly string[] Names = new string[]
+        {
+            "TestMatch", "LuaConsole", "LuaHotfixTesting", "VariableInspector", "TestDownLoad", "AvatarTester",
+            "AvatarMaker", "NguiTest", "CgTest", "SampleViewPage", "ClientHandler"
+        };
+
+        /// <summary>
+        /// An OnGUI tool's own root object, inactive until its inspector values are set; the boot
+        /// flow is stopped first.
+        /// </summary>
+        static GameObject ToolObject(string name)
+        {
+            StopBoot();
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        /// <summary>An avatar tool's object under MainPanel, where the sprites it makes are shown.</summary>
+        static GameObject AddUnderPanel(string name)
+        {
+            GameObject go = ToolObject(name);
+            go.transform.parent = GameObject.Find("MainPanel").transform;
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localScale = Vector3.one;
+            return go;
+        }
+
+        /// <summary>
+        /// VariableInspector is fed from the Lua console ("VariableInspector.Instance:AddVariable(...)"),
+        /// so the console comes with it.
+        /// </summary>
+        static void AddVariableInspector()
+        {
+            GameObject go = ToolObject("VariableInspector");
+            go.AddComponent<VariableInspector>();
+            go.AddComponent<LuaConsole>();
+            go.SetActive(true);
+        }
+
+        /// <summary>
+        /// Bundles come from the resource address the login reply would give: the login server's
+        /// "res" folder (DownLoadUrl.ResBaseURL); MainMgr's part of ticking the managers is done by
+        /// ManagerTicker.
+        /// </summary>
+        static void AddTestDownLoad()
+        {
+            GameObject go = ToolObject("TestDownLoad");
+            StreamLoad.DownLoadUrl.ResBaseURL = NetworkFrame.NetworkInitializer.LoginURL + "res";
+            go.AddComponent<ManagerTicker>();
+            go.AddComponent<TestDownLoad>();
+            go.SetActive(true);
+        }
+
+        /// <summary>Four blank sprites, each with the UIFx that Stop/Play pauses.</summary>
+        static void AddAvatarTester()
+        {
+            GameObject go = AddUnderPanel("AvatarTester");
+            AvatarTester tool = go.AddComponent<AvatarTester>();
+            tool.body_spirit = FxSprite(go, "body");
+            tool.cloth_spirit = FxSprite(go, "cloth");
+            tool.ball_spirit = FxSprite(go, "ball");
+            tool.shoe_spirit = FxSprite(go, "shoe");
+            go.SetActive(true);
+        }
+
+        static UISprite FxSprite(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            UISprite sprite = go.AddComponent<UISprite>();
+            go.AddComponent<UIFx>();
+            return sprite;
+        }
+
+        /// <summary>
+        /// The edited avatars hang under global_fx_root inside m_panel_trans (the panel that W/A/S/D
+        /// and +/- move and zoom); col_go and the atlas list stay blank.
+        /// </summary>
+        static void AddAvatarMaker()
+        {
+            GameObject go = AddUnderPanel("AvatarMaker");
+            AvatarMaker tool = go.AddComponent<AvatarMaker>();
+            GameObject panel = new GameObject("EditPanel");
+            panel.transform.parent = go.transform;
+            panel.AddComponent<UIPanel>();
+            GameObject fx = new GameObject("GlobalFx");
+            fx.transform.parent = panel.transform;
+            tool.m_panel_trans = panel.transform;
+            tool.global_fx_root = fx;
+            tool.col_go = new GameObject("Col");
+            tool.col_go.transform.parent = go.transform;
+            tool.AtalsList = new GameObject[0];
+            go.SetActive(true);
+        }
+
+        /// <summary>
+        /// The sample page opened as UIHandler opens pages; its pool is a ProcessManager process,
+        /// which MainMgr would tick.
+        /// </summary>
+        static void AddSampleViewPage()
+        {
+            ToolObject("SampleViewPage").AddComponent<ManagerTicker>().gameObject.SetActive(true);
+            UIManager.UIHandler.Instance.ShowPage("SampleViewPage");
+        }
+
         static void StopBoot()
         {
             GameObject mgr = GameObject.Find("MainMgr");
@@ -57,6 +193,16 @@ namespace Player
             {
                 mgr.SetActive(false);
             }
+        }
+    }
+
+    /// <summary>MainMgr's per-frame part that a tool scene still needs: ProcessManager and TimerMgr.</summary>
+    public class ManagerTicker : MonoBehaviour
+    {
+        void Update()
+        {
+            Single<GameCore.ProcessManager>.Instance.Update();
+            Single<GameCore.TimerMgr>.Instance.Update();
         }
     }
 }
