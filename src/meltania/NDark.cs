@@ -17,7 +17,9 @@ namespace meltania
 			m_base_scale = _scale;
 			m_offset = _offset;
 
-			GameObject _pref = _player ? MatchMain.get_single().pdark_pref : MatchMain.get_single().rdark_pref;
+			// The avatar editor (AvatarMaker) makes balls without a match: a blank shadow then.
+			MatchMain _main = MatchMain.get_single();
+			GameObject _pref = _main == null ? null : _player ? _main.pdark_pref : _main.rdark_pref;
 			if( _pref != null )
 			{
 				m_go = GameObject.Instantiate( _pref ) as GameObject;

@@ -41,7 +41,7 @@ namespace Player
                     AddAvatarMaker();
                     break;
                 case "NguiTest":
-                    AddUnderPanel("NguiTest").AddComponent<NguiTest>().gameObject.SetActive(true);
+                    AddNguiTest();
                     break;
                 case "CgTest":
                     ToolObject("CgTest").AddComponent<CgTest>().gameObject.SetActive(true);
@@ -177,6 +177,18 @@ namespace Player
         }
 
         /// <summary>
+        /// NguiTest's load_finish comes from AtlasBank's loading queue, which the scene that holds the
+        /// tool ticks (as GsReady and TestMatch do): AtlasBankTicker here.
+        /// </summary>
+        static void AddNguiTest()
+        {
+            GameObject go = AddUnderPanel("NguiTest");
+            go.AddComponent<AtlasBankTicker>();
+            go.AddComponent<NguiTest>();
+            go.SetActive(true);
+        }
+
+        /// <summary>
         /// The sample page opened as UIHandler opens pages; its pool is a ProcessManager process,
         /// which MainMgr would tick.
         /// </summary>
@@ -203,6 +215,15 @@ namespace Player
         {
             Single<GameCore.ProcessManager>.Instance.Update();
             Single<GameCore.TimerMgr>.Instance.Update();
+        }
+    }
+
+    /// <summary>Ticks AtlasBank's loading queue, as the match scenes (GsReady, TestMatch) do.</summary>
+    public class AtlasBankTicker : MonoBehaviour
+    {
+        void Update()
+        {
+            meltania.AtlasBank.get_single().update();
         }
     }
 }
