@@ -5,6 +5,8 @@ luanet.load_assembly('Assembly-CSharp')
 Debug = luanet.import_type('UnityEngine.Debug')
 GameObject = luanet.import_type('UnityEngine.GameObject')
 UIHandler = luanet.import_type('UIManager.UIHandler')
+PrivateExtensions = luanet.import_type('PrivateExtensions')
+NetworkCommand = luanet.import_type('NetworkFrame.NetworkCommand')
 
 LuaHelper = {}
 

@@ -179,4 +179,7 @@ function json.decode(s)
     return value
 end
 
+-- LuaEngine runs this file with DoString; scripts that `require 'json'` get the same table.
+package.loaded['json'] = json
+
 return json
