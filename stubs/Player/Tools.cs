@@ -49,6 +49,9 @@ namespace Player
                 case "SampleViewPage":
                     AddSampleViewPage();
                     break;
+                case "LoginDebuger":
+                    AddLoginDebugerButtons();
+                    break;
                 case "ClientHandler":
                     ToolObject("ClientHandler").AddComponent<ClientHandler>().gameObject.SetActive(true);
                     break;
@@ -83,7 +86,7 @@ namespace Player
         public static readonly string[] Names = new string[]
         {
             "TestMatch", "LuaConsole", "LuaHotfixTesting", "VariableInspector", "TestDownLoad", "AvatarTester",
-            "AvatarMaker", "NguiTest", "CgTest", "SampleViewPage", "ClientHandler"
+            "AvatarMaker", "NguiTest", "CgTest", "SampleViewPage", "LoginDebuger", "ClientHandler"
         };
 
         /// <summary>
@@ -196,6 +199,39 @@ namespace Player
         {
             ToolObject("SampleViewPage").AddComponent<ManagerTicker>().gameObject.SetActive(true);
             UIManager.UIHandler.Instance.ShowPage("SampleViewPage");
+        }
+
+        /// <summary>
+        /// LoginDebuger is in every scene (SceneBuilder) and stays on only in DM_Develop (--mode
+        /// DM_Develop); the boot flow runs as usual. Its buttons, which its own view would hold, send
+        /// switch_b (open or close the debug panel "offset") and OnNew (ServerPage's DebugNew: check in
+        /// as a new account) to it.
+        /// </summary>
+        static void AddLoginDebugerButtons()
+        {
+            Transform debuger = GameObject.Find("MainPanel").transform.FindChild("LoginDebuger");
+            if (debuger == null || !debuger.gameObject.activeSelf)
+            {
+                Debug.LogWarning("Player: LoginDebuger is off (it shows only with --mode DM_Develop)");
+                return;
+            }
+            LoginDebuger tool = debuger.GetComponent<LoginDebuger>();
+            DebugButton(debuger.gameObject, "BtnDebug", "Debug", "switch_b");
+            DebugButton(tool.offset, "BtnNew", "New", "OnNew");
+            tool.offset.SetActive(false);
+        }
+
+        static void DebugButton(GameObject parent, string name, string text, string message)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            go.transform.localPosition = Vector3.zero;
+            go.transform.localScale = Vector3.one;
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<UILabel>().text = text;
+            UIButtonMessage button = go.AddComponent<UIButtonMessage>();
+            button.target = parent.GetComponentInParent<LoginDebuger>().gameObject;
+            button.functionName = message;
         }
 
         static void StopBoot()
