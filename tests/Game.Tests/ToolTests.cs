@@ -65,7 +65,9 @@ namespace Game.Tests
                 EngineHost.ClickGui("BasketballCourt");
 
                 GameObject made = null;
-                for (float t = 0f; t < 5f && made == null; t += 0.05f)
+                // The download runs on its own thread: wait up to ten wall seconds.
+                System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+                while (made == null && clock.Elapsed.TotalSeconds < 10)
                 {
                     EngineHost.Tick(0.05f);
                     System.Threading.Thread.Sleep(5);
