@@ -117,6 +117,9 @@ public class UICamera : MonoBehaviour
     public static void Tap(GameObject go)
     {
         if (!NGUITools.GetActive(go)) return;
+        // The raycast passes through a disabled collider, so a tap there reaches nothing.
+        Collider collider = go.GetComponent<Collider>();
+        if (collider != null && !collider.enabled) return;
         MouseOrTouch touch = new MouseOrTouch();
         touch.pressedCam = currentCamera;
         touch.current = go;
