@@ -1,0 +1,144 @@
+using System;
+using GameCore;
+using UIManager;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The card growth jobs as a player reaches them: the main page's Growth tiles, then taps through
+    // each page's view, with the server stand-in on a loopback port (the roster tests' session: an
+    // existing team, so login -> server select -> check-in -> main page).
+    public class GrowthJobTests : IClassFixture<RosterJobTests.Session>
+    {
+        private readonly RosterJobTests.Session mSession;
+
+        public GrowthJobTests(RosterJobTests.Session session)
+        {
+            mSession = session;
+        }
+
+        private void OpenFromMainPage(string tile, string page)
+        {
+            if (Player.Commands.Find("MainPage(Clone)") == null)
+            {
+                UIHandler.Instance.ShowPage("MainPage");
+                Expect("MainPage(Clone)");
+            }
+            mSession.Do("click BtnGrowth");
+            mSession.Do("click Growth/" + tile);
+            Expect(page + "(Clone)");
+        }
+
+        private GameObject Expect(string path)
+        {
+            GameObject go = mSession.WaitFor(path);
+            Assert.True(go != null, "no " + path + ":\n" + mSession.Output + Player.Commands.Dump());
+            return go;
+        }
+
+        private static string Text(string path)
+        {
+            GameObject go = Player.Commands.Find(path);
+            Assert.True(go != null, "no " + path + ":\n" + Player.Commands.Dump());
+            return go.GetComponent<UILabel>().text;
+        }
+
+        // The roster row (from 1) showing the card, in the select style's list.
+        private static int RowOf(NetworkFrame.Card card)
+        {
+            for (int n = 1; Player.Commands.Find("CardMgrItem(Clone)#" + n) != null; n++)
+            {
+                if (Text("CardMgrItem(Clone)/Name#" + n) == card.card.n && Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + card.lv)
+                {
+                    return n;
+                }
+            }
+            Assert.Fail("no row for " + card.card.n + ":\n" + Player.Commands.Dump());
+            return 0;
+        }
+
+        private static bool Tappable(string path)
+        {
+            GameObject go = Player.Commands.Find(path);
+            return go != null && go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled;
+        }
+
+        [Fact]
+        public void TrainingSeatsACardTrainsClaimsSpeedsUpAndTrainsAtOnce()
+        {
+            OpenFromMainPage("Train", "PlayerTrainPage");
+            Assert.Equal("Tap to train", Text("Unit0/Tip"));
+            Assert.Equal("Training done", Text("Unit2/Tip"));
+
+            // An empty slot opens the roster to pick a card; a card at the team level can't be
+            // picked (its row says why), one below it can.
+            mSession.Do("click Unit0/Clicker");
+            Expect("PlayerListPage(Clone)");
+            NetworkFrame.Card high = GameInfo.Cards.Find(delegate(NetworkFrame.Card c) { return c.lv >= GameInfo.Bank.lv; });
+            NetworkFrame.Card low = GameInfo.Cards.Find(delegate(NetworkFrame.Card c) { return c.lv < GameInfo.Bank.lv && !PlayerTrainDatar.m_train_list.Contains(c._id); });
+            int row = RowOf(high);
+            mSession.Do("click \"CardMgrItem(Clone)/Info#" + row + "\"");
+            Assert.Equal("Team level too low", Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
+            Assert.False(Tappable("CardMgrItem(Clone)/Btn"));
+            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(low) + "\"");
+            mSession.Do("click CardMgrItem(Clone)/Btn");
+            Expect("PlayerTrainPage(Clone)");
+            Assert.Equal("Ready to train", Text("Unit0/Tip"));
+            Assert.Equal(low.card.n, Text("TrainInfoer/CardShower/Name"));
+
+            // Train it: the level's coins are paid.
+            int coins = GameInfo.Bank.yb;
+            int cost = NewStaticData.Instance.UpdateLevelList.data[low.lv][low.card.q * 2 + 1];
+            mSession.Do("click Panel3/ContinueB");
+            mSession.Do("wait 1");
+            Assert.Equal(coins - cost, GameInfo.Bank.yb);
+            Assert.Equal((coins - cost).ToString(), Text("MoneyLine/Value"));
+
+            // The finished slot: claim the level; the attribute change pop-up shows it.
+            NetworkFrame.Card done = GameInfo.GetCard(104);
+            int level = done.lv;
+            mSession.Do("click Unit2/Clicker");
+            mSession.Do("click Panel3/FinishB");
+            Expect("CardAttrChangeControl(Clone)");
+            Assert.Equal(level + 1, done.lv);
+            Assert.Equal(done.card.n, Text("CardAttrChangeControl(Clone)/Offset/Name"));
+            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+            Assert.Null(Player.Commands.Find("CardAttrChangeControl(Clone)"));
+
+            // The slot still training: speed it up for the diamonds the server charged.
+            int diamonds = GameInfo.Bank.jb;
+            mSession.Do("click Unit3/Clicker");
+            Assert.True(Player.Commands.Find("Panel3/QuickB") != null);
+            mSession.Do("click Panel3/QuickB");
+            Expect("CardAttrChangeControl(Clone)");
+            Assert.Equal(diamonds - 24, GameInfo.Bank.jb);
+            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+
+            // Instant training: no level picked, so confirm is off; one level up costs tokens.
+            mSession.Do("click Unit1/Clicker");
+            Expect("PlayerListPage(Clone)");
+            NetworkFrame.Card next = GameInfo.Cards.Find(delegate(NetworkFrame.Card c) { return c.lv < GameInfo.Bank.lv && !PlayerTrainDatar.m_train_list.Contains(c._id) && c != low; });
+            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(next) + "\"");
+            mSession.Do("click CardMgrItem(Clone)/Btn");
+            Expect("PlayerTrainPage(Clone)");
+            mSession.Do("click Panel3/DirectB");
+            Expect("ProTrainView/PlayerView");
+            Assert.False(Tappable("PlayerView/ConfirmButton"));
+            mSession.Do("click PlayerView/ConfirmButton");
+            Assert.Null(Player.Commands.Find("Dialog(Clone)"));
+            int from = next.lv;
+            mSession.Do("click PlayerView/Panel/UPButton");
+            Assert.Equal("Lv." + from + "->Lv." + (from + 1), Text("PlayerView/Lv"));
+            Assert.Equal(NewStaticData.Instance.UpdateLevelList.data[from][20].ToString(), Text("PlayerView/Cost/Value"));
+            mSession.Do("click PlayerView/ConfirmButton");
+            Expect("Dialog(Clone)");
+            mSession.Do("click Dialog(Clone)/ButtonConfirm");
+            Expect("CardAttrChangeControl(Clone)");
+            Assert.Equal(from + 1, next.lv);
+            Assert.Equal(15, GameInfo.Bank.Pro_Train_Token);
+            Assert.Null(Player.Commands.Find("ProTrainView"));
+            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+        }
+    }
+}
