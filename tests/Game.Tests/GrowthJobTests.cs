@@ -140,5 +140,42 @@ namespace Game.Tests
             Assert.Null(Player.Commands.Find("ProTrainView"));
             mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
         }
+
+        [Fact]
+        public void StarUpPicksACardRaisesItsStarAndRefusesWithoutStones()
+        {
+            OpenFromMainPage("StarUp", "StarUpPage");
+            // Nothing picked yet: no star-up button.
+            Assert.Null(Player.Commands.Find("Panel2/UpgradeB"));
+            mSession.Do("click Panel2/CardBox");
+            Expect("PlayerListPage(Clone)");
+            // The server stand-in answers the star up for card 101.
+            NetworkFrame.Card card = GameInfo.GetCard(101);
+            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(card) + "\"");
+            mSession.Do("click CardMgrItem(Clone)/Btn");
+            Expect("StarUpPage(Clone)");
+            Assert.Equal(card.card.n, Text("Panel2/CardBox/CardShower/Name"));
+            Assert.Equal("Costs Blessing Stone x 2", Text("DataBox/Num1"));
+            Assert.Equal("Success rate: 90%", Text("DataBox/Rate"));
+
+            int coins = GameInfo.Bank.yb;
+            int stones = GameInfo.Bank.Zhufu_Stone;
+            mSession.Do("click Panel2/UpgradeB");
+            Expect("CardAttrChangeControl(Clone)");
+            Assert.Equal(coins - 2000, GameInfo.Bank.yb);
+            Assert.Equal(stones - 2, GameInfo.Bank.Zhufu_Stone);
+            Assert.Equal(2, GameInfo.GetCard(101).s);
+            Assert.Equal("Star up", Text("CardAttrChangeControl(Clone)/Offset/StarUpTitle"));
+            Assert.Equal("[00ff00]2[-]", Text("CardAttrChangeControl(Clone)/Offset/To"));
+            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+
+            // The next star costs 3 stones, more than are left: refused in a dialog, nothing sent.
+            Assert.Equal("Costs [ff0000]Blessing Stone x 3[-]", Text("DataBox/Num1").Replace("[ff0000]Costs ", "Costs [ff0000]"));
+            mSession.Do("click Panel2/UpgradeB");
+            Expect("Dialog(Clone)");
+            Assert.Equal("Not enough blessing stones. Exchange for more?", Text("Dialog(Clone)/Content"));
+            mSession.Do("click Dialog(Clone)/ButtonCancel");
+            Assert.Equal(2, GameInfo.GetCard(101).s);
+        }
     }
 }
