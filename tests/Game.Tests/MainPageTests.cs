@@ -47,6 +47,9 @@ namespace Game.Tests
         {
             mServer.Stop();
             PlayerPrefs.DeleteAll();
+            // The game's plain singletons outlive the scene: the next session starts without them.
+            typeof(UIManager.UIHandler).GetField("mInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            GameCore.GameInfo.init = false;
             Directory.Delete(mReplies, true);
             Directory.Delete(mData, true);
         }
