@@ -222,13 +222,13 @@ public class AwakeSys
         }
     }
 
+    /// <summary>
+    /// Only shows or hides the view: the page enables it before the slots' own Awake has run, and
+    /// set_awake_player fills them.
+    /// </summary>
     public void switch_active(bool _active)
     {
         m_root.SetActive(_active);
-        if (_active)
-        {
-            refresh();
-        }
     }
 
     /// <summary>

@@ -177,5 +177,46 @@ namespace Game.Tests
             mSession.Do("click Dialog(Clone)/ButtonCancel");
             Assert.Equal(2, GameInfo.GetCard(101).s);
         }
+
+        [Fact]
+        public void AwakenNeedsACopyFedThenAwakensTheCard()
+        {
+            OpenFromMainPage("Awake", "AwakePage");
+            Assert.Equal("Tap to pick a player to awaken", Text("Home/AddTip"));
+
+            // Card 108 has had its copy fed (ca 1 of 1): awaken it.
+            mSession.Do("click Home/Main");
+            Expect("PlayerListPage(Clone)");
+            NetworkFrame.Card fed = GameInfo.GetCard(108);
+            int row = RowOf(fed);
+            Assert.Equal("Copies fed: 1/1", Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
+            mSession.Do("click \"CardMgrItem(Clone)/Info#" + row + "\"");
+            mSession.Do("click CardMgrItem(Clone)/Btn");
+            Expect("AwakePage(Clone)");
+            Assert.Equal(fed.card.n, Text("Home/Main/Name"));
+            mSession.Do("click Home/BtnUpgrade");
+            mSession.Do("wait 8");
+            Assert.Equal(1, GameInfo.GetCard(108).x);
+
+            // Card 103 has no copy fed: awakening sends nothing; its slot feeds the copy 108.
+            mSession.Do("click Home/Main");
+            Expect("PlayerListPage(Clone)");
+            NetworkFrame.Card main = GameInfo.GetCard(103);
+            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(main) + "\"");
+            mSession.Do("click CardMgrItem(Clone)/Btn");
+            Expect("AwakePage(Clone)");
+            Assert.Equal("Add a copy", Text("Home/Data1/AddTip"));
+            mSession.Do("click Home/BtnUpgrade");
+            Assert.Equal(0, GameInfo.GetCard(103).x);
+            Assert.Null(Player.Commands.Find("Dialog(Clone)"));
+            mSession.Do("click Home/Data1");
+            Expect("PlayerListPage(Clone)");
+            mSession.Do("click CardMgrItem(Clone)/Info");
+            mSession.Do("click PlayerView/Btn");
+            Expect("Dialog(Clone)");
+            mSession.Do("click Dialog(Clone)/ButtonConfirm");
+            Expect("AwakePage(Clone)");
+            Assert.Null(GameInfo.GetCard(108));
+        }
     }
 }
