@@ -9,13 +9,35 @@ namespace Game.Tests
     // The card growth jobs as a player reaches them: the main page's Growth tiles, then taps through
     // each page's view, with the server stand-in on a loopback port (the roster tests' session: an
     // existing team, so login -> server select -> check-in -> main page).
-    public class GrowthJobTests : IClassFixture<RosterJobTests.Session>
+    public class GrowthJobTests : IClassFixture<RosterJobTests.Session>, IDisposable
     {
         private readonly RosterJobTests.Session mSession;
 
         public GrowthJobTests(RosterJobTests.Session session)
         {
             mSession = session;
+            ReloadCards();
+        }
+
+        // The card list outlives a session in this process (the boot skips a load it has done), and
+        // these jobs change cards: each test starts from, and leaves, the server stand-in's list.
+        public void Dispose()
+        {
+            ReloadCards();
+        }
+
+        private void ReloadCards()
+        {
+            bool done = false;
+            Single<GameInfoMgr>.Instance.LoadedData.Remove(10200u);
+            Single<GameInfoMgr>.Instance.CheckCardInfo(delegate() { done = true; });
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (!done && watch.Elapsed.TotalSeconds < 10)
+            {
+                mSession.Commands.Run(0.1f);
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.True(done, "the cards did not load");
         }
 
         private void OpenFromMainPage(string tile, string page)
