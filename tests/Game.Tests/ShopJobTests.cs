@@ -211,6 +211,8 @@ namespace Game.Tests
                 "--data-path", mData,
                 "--speed", "20", "--idle", "0.5", "--start-wait", "0" });
             settings.ApplyEnvironment();
+            // A test before this one may have left its pages and controls in UIHandler.
+            UIManager.UIHandler.Instance.Reset(true);
             EngineHost.Reset();
             SceneBuilder.Build(settings);
             mOutput = new StringWriter();
