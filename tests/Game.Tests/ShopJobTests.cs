@@ -51,6 +51,8 @@ namespace Game.Tests
             // UIHandler outlives the scene: its pages and controls go, as when the game goes back to
             // login, so the next test's scene starts without them.
             UIManager.UIHandler.Instance.Reset(true);
+            // The session's first main-page visit (announcements, sign-in) comes again in the next test.
+            GameInfo.init = false;
             if (mServer != null)
             {
                 mServer.Stop();
