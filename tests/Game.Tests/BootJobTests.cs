@@ -1,51 +1,34 @@
 using System;
-using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
-using System.Runtime.Loader;
 using Xunit;
 
 namespace Game.Tests
 {
     // The boot jobs as a new user plays them: the player host (stubs/Player) builds its first scene and
     // runs typed commands against the server stand-in on a loopback port. Each test gets the game in
-    // a load context of its own, so that every static of the game and the engine starts afresh, as
-    // in a new start of the program.
+    // a load context of its own (PlayerSession).
     public class BootJobTests : IDisposable
     {
-        private readonly GameServer.StandInServer mServer;
-        private readonly StringWriter mServerLog = new StringWriter();
-        private readonly TextWriter mServerLogSync;
-        private readonly string mDataPath;
+        private readonly TestServer mServer = TestServer.Start();
         private PlayerSession mPlayer;
-
-        public BootJobTests()
-        {
-            mServerLogSync = TextWriter.Synchronized(mServerLog);
-            mServer = new GameServer.StandInServer(0, Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies"), mServerLogSync);
-            mServer.Start();
-            mDataPath = Path.Combine(Path.GetTempPath(), "boot_" + Guid.NewGuid().ToString("N"));
-        }
 
         public void Dispose()
         {
-            mServer.Stop();
-            if (Directory.Exists(mDataPath))
+            if (mPlayer != null)
             {
-                Directory.Delete(mDataPath, true);
+                mPlayer.Dispose();
             }
+            mServer.Dispose();
         }
 
         private PlayerSession Start(params string[] settings)
         {
-            mPlayer = new PlayerSession(mServer.BaseUrl, mDataPath, settings);
+            mPlayer = new PlayerSession(mServer.BaseUrl, settings);
             return mPlayer;
         }
 
         private string ServerLog()
         {
-            mServerLogSync.Flush();
-            return mServerLog.ToString();
+            return mServer.Log();
         }
 
         [Fact]
@@ -173,93 +156,6 @@ namespace Game.Tests
             Assert.True(log.IndexOf("POST /check_in ") > log.IndexOf("POST /create_team"), log);
             Assert.True(log.IndexOf("POST /player_record_get_main_info") > log.IndexOf("POST /check_in "), log);
             Assert.Contains("MainPage(Clone)", p.Dump());
-        }
-
-        // The player host in a load context of its own: Settings.Parse, SceneBuilder.Build and
-        // Commands as Player's Main uses them, with the timing settings that keep waits short.
-        private sealed class PlayerSession
-        {
-            private readonly object mCommands;
-            private readonly MethodInfo mExecute;
-            private readonly MethodInfo mDump;
-            private readonly StringWriter mOutput = new StringWriter();
-
-            public PlayerSession(string loginServer, string dataPath, string[] extra)
-            {
-                string dir = AppContext.BaseDirectory;
-                Assembly player = new IsolatedContext(dir).LoadFromAssemblyPath(Path.Combine(dir, "Player.dll"));
-                Type settingsType = player.GetType("Player.Settings", true);
-                Type commandsType = player.GetType("Player.Commands", true);
-                List<string> args = new List<string>
-                {
-                    "--login-server", loginServer,
-                    "--data-path", dataPath,
-                    "--resources", Path.Combine(NetworkTests.RepoDir(), "Resources"),
-                    "--speed", "0",
-                    "--idle", "0.5",
-                    "--max-settle", "15",
-                };
-                args.AddRange(extra);
-                object settings = settingsType.GetMethod("Parse").Invoke(null, new object[] { args.ToArray() });
-                settingsType.GetMethod("ApplyEnvironment").Invoke(settings, null);
-                player.GetType("Player.SceneBuilder", true).GetMethod("Build").Invoke(null, new object[] { settings });
-                mCommands = Activator.CreateInstance(commandsType, settings, (TextWriter)mOutput);
-                mExecute = commandsType.GetMethod("Execute");
-                mDump = commandsType.GetMethod("Dump");
-                commandsType.GetMethod("Run").Invoke(mCommands, new object[] { (float)settingsType.GetField("StartWait").GetValue(settings) });
-                commandsType.GetMethod("Settle").Invoke(mCommands, null);
-            }
-
-            // Runs one typed command; it must answer "ok".
-            public void Ok(string line)
-            {
-                int from = mOutput.GetStringBuilder().Length;
-                mExecute.Invoke(mCommands, new object[] { line });
-                string answer = mOutput.ToString().Substring(from);
-                Assert.True(answer.Contains("ok " + line) && !answer.Contains("no active object"), line + " -> " + answer + "\n" + Dump());
-            }
-
-            // Runs the game until the dump shows the text (at most ten seconds of wall time: the
-            // timing settings don't wait for the server, whose replies take wall time).
-            public string WaitFor(string text)
-            {
-                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-                string dump = Dump();
-                while (!dump.Contains(text) && watch.Elapsed.TotalSeconds < 10)
-                {
-                    System.Threading.Thread.Sleep(20);
-                    Ok("wait 0.1");
-                    dump = Dump();
-                }
-                return dump;
-            }
-
-            public string Dump()
-            {
-                return (string)mDump.Invoke(null, null);
-            }
-        }
-
-        private sealed class IsolatedContext : AssemblyLoadContext
-        {
-            private static readonly string[] Own = { "Assembly-CSharp", "UnityEngine", "Player", "LitJSON", "NLua", "KeraLua" };
-            private readonly string mDir;
-
-            public IsolatedContext(string dir)
-                : base("player-" + Guid.NewGuid().ToString("N"))
-            {
-                mDir = dir;
-            }
-
-            protected override Assembly Load(AssemblyName name)
-            {
-                string path = Path.Combine(mDir, name.Name + ".dll");
-                if (Array.IndexOf(Own, name.Name) >= 0 && File.Exists(path))
-                {
-                    return LoadFromAssemblyPath(path);
-                }
-                return null;
-            }
         }
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Runtime.CompilerServices;
 using System.Xml;
-using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -28,53 +27,55 @@ namespace Game.Tests
             int blue;
             ReportScore(report, out red, out blue);
 
-            EngineHost.Reset();
-            EngineHost.ResourcesPath = resources;
-            string data = Path.Combine(Path.GetTempPath(), "match_playback_" + Guid.NewGuid().ToString("N"));
-            Player.Settings settings = Player.Settings.Parse(new string[] { "--tool", "TestMatch", "--data-path", data });
-            settings.ApplyEnvironment();
-            Player.SceneBuilder.Build(settings);
-            Player.Tools.Add(settings);
-
-            Run(2f);
-            Assert.Contains("Button: Local", EngineHost.GuiLines);
-            EngineHost.ClickGui("Local");
-
-            string left = null;
-            string right = null;
-            bool sawBoard = false;
-            MatchMain main = null;
-            for (float t = 0f; t < 60f; t += 0.05f)
+            using (PlayerSession p = PlayerSession.Tool("TestMatch", "--max-settle", "1", "--idle", "0.2"))
             {
-                EngineHost.Tick(0.05f);
-                main = MatchMain.get_single();
-                if (main != null && main.match_board_root != null)
-                {
-                    sawBoard = true;
-                    left = main.match_board_root.transform.FindChild("LeftPoint").GetComponent<UILabel>().text;
-                    right = main.match_board_root.transform.FindChild("RightPoint").GetComponent<UILabel>().text;
-                }
-                else if (sawBoard)
-                {
-                    break;
-                }
-            }
+                p.ClickGui("Local");
 
-            Assert.True(sawBoard, "the match board never showed");
-            Assert.True(main != null && main.match_ui_root == null && main.field_root == null, "the match did not reach its end");
-            Assert.Equal(red.ToString(), left);
-            Assert.Equal(blue.ToString(), right);
-            Assert.NotEqual(0, red + blue);
+                // The board is read every frame (the click settles for at most a second of the match).
+                string left = null;
+                string right = null;
+                bool sawBoard = false;
+                bool ended = false;
+                for (float t = 0f; t < 60f; t += 0.05f)
+                {
+                    p.Run(0.05f);
+                    object main = p.Call("MatchMain", "get_single");
+                    object board = main != null ? PlayerSession.Get(main, "match_board_root") : null;
+                    if (board != null && !board.Equals(null))
+                    {
+                        sawBoard = true;
+                        left = Point(p, board, "LeftPoint");
+                        right = Point(p, board, "RightPoint");
+                    }
+                    else if (sawBoard)
+                    {
+                        ended = main != null && IsNull(PlayerSession.Get(main, "match_ui_root")) && IsNull(PlayerSession.Get(main, "field_root"));
+                        break;
+                    }
+                }
+
+                Assert.True(sawBoard, "the match board never showed");
+                Assert.True(ended, "the match did not reach its end");
+                Assert.Equal(red.ToString(), left);
+                Assert.Equal(blue.ToString(), right);
+                Assert.NotEqual(0, red + blue);
+            }
         }
 
-        private static void Run(float seconds)
+        // A destroyed engine object compares equal to null, as in Unity.
+        private static bool IsNull(object o)
         {
-            for (float t = 0f; t < seconds; t += 0.05f)
-            {
-                EngineHost.Tick(0.05f);
-            }
+            return o == null || o.Equals(null);
         }
 
+        private static string Point(PlayerSession p, object board, string child)
+        {
+            object transform = PlayerSession.Get(board, "transform");
+            object label = transform.GetType().GetMethod("FindChild").Invoke(transform, new object[] { child });
+            object go = PlayerSession.Get(label, "gameObject");
+            object component = go.GetType().GetMethod("GetComponent", new Type[] { typeof(Type) }).Invoke(go, new object[] { p.GameType("UILabel") });
+            return (string)PlayerSession.Get(component, "text");
+        }
         private static string ReadBundledReport(string file)
         {
             XmlDocument doc = new XmlDocument();
