@@ -223,7 +223,10 @@ public class MainPageController : Page
     // Team management.
     public void OnPressLineUp()
     {
-        UIHandler.Instance.ShowPage("LineUpPage");
+        UIHandler.Instance.ShowPage("LineUpPage", delegate(GameObject page)
+        {
+            page.GetComponent<LineUpPageController>().Init();
+        });
     }
 
     public void OnPressCoach()
