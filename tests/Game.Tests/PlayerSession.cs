@@ -72,6 +72,14 @@ namespace Game.Tests
             return mLog.ToString();
         }
 
+        // Replaces the answer to one command in this server's copy of the replies (StartWithTeam), as
+        // the real server's answer changes after a player's action (e.g. once a club is founded).
+        public void SetReply(string url, string json)
+        {
+            Assert.NotNull(mReplies);
+            File.WriteAllText(Path.Combine(mReplies, url + ".json"), json);
+        }
+
         // How many POSTs the command URL got.
         public int Requests(string url)
         {
