@@ -77,6 +77,12 @@ namespace Game.Tests
             return Regex.Matches(mServerLog.ToString(), "POST /" + url + " ").Count;
         }
 
+        private string ServerLog()
+        {
+            mServerLogSync.Flush();
+            return mServerLog.ToString();
+        }
+
         private void JoinAnswers(int code, string msg)
         {
             File.WriteAllText(Path.Combine(mReplies, "ladder_join.json"), "{\"code\": " + code + ", \"msg\": \"" + msg + "\"}");
@@ -97,6 +103,15 @@ namespace Game.Tests
             Assert.Contains("BlueTeam label \"Harbor Hawks\"", dump);
             Assert.Contains("Name label \"Jamal Price\"", dump);
             Assert.Equal(1, Requests("ladder_check"));
+
+            // A rank row opens that team's box.
+            p.Ok("click \"LadderRank(Clone)/Collider#2\"");
+            dump = p.WaitFor("Portrait texture 10003");
+            Assert.Contains("Name label \"Iron Giants\"", dump);
+            Assert.Contains("Name label \"Andre Cole\"", dump);
+            Assert.Contains("POST /get_friend_info uid=10001 twuid=2011", ServerLog());
+            p.Ok("click FriendDetailBox(Clone)/CloseButton");
+            Assert.DoesNotContain("FriendDetailBox(Clone)", p.Dump());
 
             p.Ok("click BtnInfo");
             Assert.Contains("Ladder rules", p.Dump());
@@ -137,6 +152,12 @@ namespace Game.Tests
             Assert.Contains("Team label \"Rivals\"", dump);
             Assert.Contains("Label label \"Victory\"", dump);
             Assert.Contains("Flag sprite add", dump);
+
+            // Sharing the result posts it and pays the share bonus.
+            p.Ok("click B_share");
+            Assert.Contains("ItemGroupInfoControl(Clone)", p.WaitFor("ItemGroupInfoControl(Clone)"));
+            Assert.Equal(1, Requests("facebook_share_success_bonus"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnRight");
 
             p.Ok("click B_close");
             Assert.Contains("LadderPage(Clone)", p.WaitFor("LadderPage(Clone)"));
