@@ -128,6 +128,12 @@ namespace Game.Tests
             p.Ok("click ButtonConfirm");
             Assert.Equal(1, Requests("ladder_cancel"));
             Assert.Contains("Label label \"Find a match\"", p.Dump());
+
+            // A record replays its fight (the newest record comes first).
+            p.Ok("click \"LadderRecord(Clone)/Button#1\"");
+            p.Ok("wait 60");
+            Assert.Contains("MatchLadderResultPage(Clone)", p.WaitFor("MatchLadderResultPage(Clone)"));
+            Assert.Contains("POST /view_replay uid=10001 fid=lf1003", ServerLog());
         }
 
         [Fact]
