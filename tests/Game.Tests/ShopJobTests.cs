@@ -1,0 +1,231 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The shop, recharge, VIP and top-bar purchase jobs as the player joins them: the existing-user
+    // path to the main page, the main page's "More" view and its market tile (MarketPage), then the
+    // views tapped through with the player's commands against the server stand-in on a loopback port.
+    public class ShopJobTests : IDisposable
+    {
+        private readonly string mReplies;
+        private readonly StringWriter mLog = new StringWriter();
+        private readonly TextWriter mSyncLog;
+        private GameServer.StandInServer mServer;
+        private PlayerSession mPlayer;
+
+        public ShopJobTests()
+        {
+            mReplies = Path.Combine(Path.GetTempPath(), "replies_shops_" + Guid.NewGuid().ToString("N"));
+            string source = Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies");
+            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
+            {
+                string target = Path.Combine(mReplies, Path.GetRelativePath(source, file));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            // The login lists a team on server 1, so the player takes the existing-user path.
+            EditReply("login.json", delegate(JsonNode reply)
+            {
+                JsonNode server = reply["data"]["worldList"][0].DeepClone();
+                server["wuid"] = 5001;
+                server["TeamNames"] = JsonNode.Parse("{\"5001\": {\"_id\": 5001, \"n\": \"Shop Testers\"}}");
+                reply["data"]["gameUserList"] = new JsonArray(server);
+            });
+            mSyncLog = TextWriter.Synchronized(mLog);
+        }
+
+        public void Dispose()
+        {
+            if (mPlayer != null)
+            {
+                mPlayer.Dispose();
+            }
+            if (mServer != null)
+            {
+                mServer.Stop();
+            }
+            Directory.Delete(mReplies, true);
+        }
+
+        [Fact]
+        public void ShopBuysAPackAndAnItemAndRefusesAPackItCannotAfford()
+        {
+            PlayerSession p = StartAtMarket();
+            p.Ok("click BtnShop");
+            p.WaitFor("ShopItem(Clone)");
+            // The regular tab lists four of the five rows (the fifth is on the limited tab).
+            Assert.True(p.Has("ShopItem(Clone)#4") && !p.Has("ShopItem(Clone)#5"), p.Dump());
+
+            // Starter Pack (36001): its detail lists the pack's contents; buying it pays 50 diamonds.
+            p.Ok("click BtnBuy#2");
+            p.WaitFor("ShopDetail(Clone)");
+            Assert.True(p.Has("ShopDetail(Clone)#2") && !p.Has("ShopDetail(Clone)#3"), p.Dump());
+            p.Ok("click ShopDetailPage(Clone)/BtnBuy");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Contains("/buy_item_pack uid=10001 iid=36001 count=1", Log());
+            Assert.Equal("50", Diamonds(p));
+            Assert.True(p.Has("ShopViewPage(Clone)"), p.Dump());
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+            // Energy Drink (31001), an item: bought through buy_item_type1.
+            p.Ok("click BtnBuy#1");
+            p.Ok("click ShopDetailPage(Clone)/BtnBuy");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Contains("/buy_item_type1 uid=10001 iid=31001 count=1", Log());
+            Assert.Equal("80", Diamonds(p));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+            // Champion Pack (500 diamonds) with 80: a recharge-or-cancel dialog, and nothing is sent.
+            p.Ok("click BtnBuy#3");
+            p.Ok("click ShopDetailPage(Clone)/BtnBuy");
+            Assert.Equal("Not enough diamonds. Recharge now?", p.Text("Dialog(Clone)/Content"));
+            Assert.DoesNotContain("iid=36002", Log());
+            Assert.Equal("80", Diamonds(p));
+        }
+
+        [Fact]
+        public void RechargeIsAnsweredUnpaidAndGivesNothing()
+        {
+            PlayerSession p = StartAtMarket();
+            p.Ok("click BtnRecharge");
+            p.WaitFor("Chest of diamonds");
+            Assert.True(p.Has("PurchaseViewPage(Clone)/Scroll/Grid/Item2") && !p.Has("PurchaseViewPage(Clone)/Scroll/Grid/Item3"), p.Dump());
+            Assert.Equal("$4.99", p.Text("PurchaseViewPage(Clone)/Scroll/Grid/Item1/BtnBuy/Price"));
+
+            p.Ok("click BtnBuy#2");
+            p.Run(1f);
+            // The order is opened, the platform answers unpaid, and no payment is reported or paid out.
+            Assert.Contains("/recharge_pay_item_init uid=10001 itemId=1", Log());
+            Assert.DoesNotContain("/recharge_pay_item ", Log());
+            Assert.Equal("100", Diamonds(p));
+            Assert.False(p.Has("ItemGroupInfoControl(Clone)"), p.Dump());
+            Assert.True(p.Has("PurchaseViewPage(Clone)"), p.Dump());
+        }
+
+        [Fact]
+        public void VipPageShowsTheTiersAndAGiftsContents()
+        {
+            PlayerSession p = StartAtMarket();
+            p.Ok("click BtnRecharge");
+            p.WaitFor("Chest of diamonds");
+            p.Ok("click BtnPremium");
+            p.WaitFor("VipPage(Clone)");
+            Assert.Equal("VIP 0", p.Text("VipPage(Clone)/Offset/Head/Level"));
+            // One cell a tier, 0 to 15.
+            Assert.True(p.Has("VipPage(Clone)/Offset/Panel/Grid/item15") && !p.Has("VipPage(Clone)/Offset/Panel/Grid/item16"), p.Dump());
+
+            p.Ok("click VipPage(Clone)/Offset/BtnLeft");
+            p.Ok("click Detail#1");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Equal("Gift contents", p.Text("ItemGroupInfoControl(Clone)/Title"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+            p.Ok("click VipPage(Clone)/Offset/Head/BtnCharge");
+            Assert.False(p.Has("VipPage(Clone)"), p.Dump());
+            Assert.True(p.Has("PurchaseViewPage(Clone)"), p.Dump());
+        }
+
+        [Fact]
+        public void TopBarBuysCoinsAndEnergyAndRefusesSpiritWhenFull()
+        {
+            // Energy below its top so it can be bought; spirit stays full.
+            EditReply("check_in.json", delegate(JsonNode reply)
+            {
+                foreach (JsonNode item in reply["data"]["userbank"]["ii"].AsArray())
+                {
+                    if ((int)item["i"] == 30005)
+                    {
+                        item["a"] = 30;
+                    }
+                }
+            });
+            PlayerSession p = StartAtMarket();
+
+            // The + beside coins: the sponsor's coins.
+            p.Ok("click TopTitleControl(Clone)/TitleBar/Gold/BtnAdd");
+            p.WaitFor("SupplyControl(Clone)");
+            p.Ok("click SupplyControl(Clone)/BtnBuy");
+            p.Run(1f);
+            Assert.Contains("/buy_sponser_gift uid=10001", Log());
+            p.Ok("click SupplyControl(Clone)/BtnClose");
+
+            // The energy and spirit window (TopTitleController.BuyEnSp; no top-bar button calls it yet).
+            TopTitle(p, "BuyEnSp");
+            p.WaitFor("BuyEnegySpControl(Clone)");
+            p.Ok("click BuyEnegySpControl(Clone)/Spirit/BtnBuy");
+            Assert.True(p.Has("Dialog(Clone)"), p.Dump());
+            Assert.DoesNotContain("iid=30007", Log());
+            p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+            p.Ok("click BuyEnegySpControl(Clone)/Energy/BtnBuy");
+            p.Ok("click Dialog(Clone)/ButtonConfirm");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Contains("/bug_item_special uid=10001 iid=30005", Log());
+            Assert.Equal("80", Diamonds(p));
+            Assert.False(p.Has("BuyEnegySpControl(Clone)"), p.Dump());
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+            // The diamonds-or-coins window (TopTitleController.Recharge): diamonds open the recharge page.
+            TopTitle(p, "Recharge");
+            p.WaitFor("BuyDiamondCoinControl(Clone)");
+            p.Ok("click BuyDiamondCoinControl(Clone)/BtnDiamond");
+            p.WaitFor("PurchaseViewPage(Clone)");
+            Assert.False(p.Has("BuyDiamondCoinControl(Clone)"), p.Dump());
+            Assert.True(p.Has("PurchaseViewPage(Clone)"), p.Dump());
+        }
+
+        private void EditReply(string file, Action<JsonNode> edit)
+        {
+            string path = Path.Combine(mReplies, file);
+            JsonNode reply = JsonNode.Parse(File.ReadAllText(path));
+            edit(reply);
+            File.WriteAllText(path, reply.ToJsonString());
+        }
+
+        private string Log()
+        {
+            mSyncLog.Flush();
+            return mLog.ToString();
+        }
+
+        private static string Diamonds(PlayerSession p)
+        {
+            return p.Text("TopTitleControl(Clone)/TitleBar/Diamond/LabelDiamond");
+        }
+
+        // Calls a method of the top bar's controller (for the windows no button opens yet).
+        private static void TopTitle(PlayerSession p, string method)
+        {
+            object controller = p.Static("TopTitleController", "Instance");
+            Assert.NotNull(controller);
+            controller.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance).Invoke(controller, null);
+        }
+
+        // Starts the server and the player, takes the existing-user path to the main page, closes
+        // its first-visit windows and opens the market from the main page's "More" view.
+        private PlayerSession StartAtMarket()
+        {
+            mServer = new GameServer.StandInServer(0, mReplies, mSyncLog);
+            mServer.Start();
+            PlayerSession p = new PlayerSession(mServer.BaseUrl);
+            mPlayer = p;
+            p.Ok("type UserName tester");
+            p.Ok("type Password secret");
+            p.Ok("click BtnLogin");
+            p.Ok("click \"ServerItem(Clone)#1\"");
+            p.Ok("click BtnConfirm");
+            Assert.Contains("MainPage(Clone)", p.WaitFor("MainPage(Clone)"));
+            p.Home();
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Market");
+            p.WaitFor("MarketPage(Clone)");
+            Assert.Equal("100", p.Text("MarketPage(Clone)/Bank/Diamond"));
+            return p;
+        }
+    }
+}
