@@ -1,89 +1,136 @@
 using System;
-using GameCore;
-using UIManager;
-using UnityEngine;
+using System.Collections;
 using Xunit;
 
 namespace Game.Tests
 {
     // The card growth jobs as a player reaches them: the main page's Growth tiles, then taps through
-    // each page's view, with the server stand-in on a loopback port (the roster tests' session: an
-    // existing team, so login -> server select -> check-in -> main page).
-    public class GrowthJobTests : IClassFixture<RosterJobTests.Session>, IDisposable
+    // each page's view, through the shared PlayerSession with the server stand-in on a loopback port
+    // (an existing team: login -> server select -> check-in -> main page).
+    public class GrowthJobTests : IClassFixture<GrowthJobTests.Server>, IDisposable
     {
-        private readonly RosterJobTests.Session mSession;
-
-        public GrowthJobTests(RosterJobTests.Session session)
+        public sealed class Server : IDisposable
         {
-            mSession = session;
-            ReloadCards();
+            public readonly TestServer Stand = TestServer.StartWithTeam();
+
+            public void Dispose()
+            {
+                Stand.Dispose();
+            }
         }
 
-        // The card list outlives a session in this process (the boot skips a load it has done), and
-        // these jobs change cards: each test starts from, and leaves, the server stand-in's list.
+        // A session a test: these jobs change the cards and the bank.
+        private readonly PlayerSession mPlayer;
+
+        public GrowthJobTests(Server server)
+        {
+            mPlayer = PlayerSession.SignedIn(server.Stand);
+            mPlayer.Home();
+        }
+
         public void Dispose()
         {
-            ReloadCards();
-        }
-
-        private void ReloadCards()
-        {
-            bool done = false;
-            Single<GameInfoMgr>.Instance.LoadedData.Remove(10200u);
-            Single<GameInfoMgr>.Instance.CheckCardInfo(delegate() { done = true; });
-            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
-            while (!done && watch.Elapsed.TotalSeconds < 10)
-            {
-                mSession.Commands.Run(0.1f);
-                System.Threading.Thread.Sleep(5);
-            }
-            Assert.True(done, "the cards did not load");
+            mPlayer.Dispose();
         }
 
         private void OpenFromMainPage(string tile, string page)
         {
-            if (Player.Commands.Find("MainPage(Clone)") == null)
-            {
-                UIHandler.Instance.ShowPage("MainPage");
-                Expect("MainPage(Clone)");
-            }
-            mSession.Do("click BtnGrowth");
-            mSession.Do("click Growth/" + tile);
+            mPlayer.Ok("click BtnGrowth");
+            mPlayer.Ok("click Growth/" + tile);
             Expect(page + "(Clone)");
         }
 
-        private GameObject Expect(string path)
+        private void Expect(string path)
         {
-            GameObject go = mSession.WaitFor(path);
-            Assert.True(go != null, "no " + path + ":\n" + mSession.Output + Player.Commands.Dump());
-            return go;
+            mPlayer.WaitFor(path);
+            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
         }
 
-        private static string Text(string path)
+        private string Text(string path)
         {
-            GameObject go = Player.Commands.Find(path);
-            Assert.True(go != null, "no " + path + ":\n" + Player.Commands.Dump());
-            return go.GetComponent<UILabel>().text;
+            return mPlayer.Text(path);
+        }
+
+        private object GetCard(int id)
+        {
+            return mPlayer.Call("GameCore.GameInfo", "GetCard", id);
+        }
+
+        private static int Id(object card)
+        {
+            return (int)PlayerSession.Get(card, "_id");
+        }
+
+        private static int Lv(object card)
+        {
+            return (int)PlayerSession.Get(card, "lv");
+        }
+
+        private static string Name(object card)
+        {
+            return (string)PlayerSession.Get(card, "card", "n");
+        }
+
+        private int Bank(string member)
+        {
+            return (int)PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), member);
+        }
+
+        private int LevelTable(int lv, int column)
+        {
+            IList rows = (IList)PlayerSession.Get(mPlayer.Static("GameCore.NewStaticData", "Instance"), "UpdateLevelList", "data");
+            return (int)((IList)rows[lv])[column];
+        }
+
+        private bool Training(object card)
+        {
+            return PlayerSession.Items(mPlayer.Static("PlayerTrainDatar", "m_train_list")).Contains(Id(card));
+        }
+
+        private object FindCard(Predicate<object> match)
+        {
+            foreach (object card in PlayerSession.Items(mPlayer.Static("GameCore.GameInfo", "Cards")))
+            {
+                if (match(card))
+                {
+                    return card;
+                }
+            }
+            Assert.Fail("no such card");
+            return null;
         }
 
         // The roster row (from 1) showing the card, in the select style's list.
-        private static int RowOf(NetworkFrame.Card card)
+        private int RowOf(object card)
         {
-            for (int n = 1; Player.Commands.Find("CardMgrItem(Clone)#" + n) != null; n++)
+            for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
             {
-                if (Text("CardMgrItem(Clone)/Name#" + n) == card.card.n && Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + card.lv)
+                if (Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + Lv(card))
                 {
                     return n;
                 }
             }
-            Assert.Fail("no row for " + card.card.n + ":\n" + Player.Commands.Dump());
+            Assert.Fail("no row for " + Name(card) + ":\n" + mPlayer.Dump());
             return 0;
         }
 
-        private static bool Tappable(string path)
+        private bool Tappable(string path)
         {
-            GameObject go = Player.Commands.Find(path);
-            return go != null && go.GetComponent<Collider>() != null && go.GetComponent<Collider>().enabled;
+            return mPlayer.Has(path) && TapMark(path);
+        }
+
+        // The dump marks an object with an enabled collider "[tap]".
+        private bool TapMark(string path)
+        {
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            foreach (string line in mPlayer.Dump().Split('\n'))
+            {
+                if (line.Trim().StartsWith(name + " "))
+                {
+                    return line.Contains("[tap]");
+                }
+            }
+            return false;
         }
 
         [Fact]
@@ -95,72 +142,72 @@ namespace Game.Tests
 
             // An empty slot opens the roster to pick a card; a card at the team level can't be
             // picked (its row says why), one below it can.
-            mSession.Do("click Unit0/Clicker");
+            mPlayer.Ok("click Unit0/Clicker");
             Expect("PlayerListPage(Clone)");
-            NetworkFrame.Card high = GameInfo.Cards.Find(delegate(NetworkFrame.Card c) { return c.lv >= GameInfo.Bank.lv; });
-            NetworkFrame.Card low = GameInfo.Cards.Find(delegate(NetworkFrame.Card c) { return c.lv < GameInfo.Bank.lv && !PlayerTrainDatar.m_train_list.Contains(c._id); });
+            object high = FindCard(delegate(object c) { return Lv(c) >= Bank("lv"); });
+            object low = FindCard(delegate(object c) { return Lv(c) < Bank("lv") && !Training(c); });
             int row = RowOf(high);
-            mSession.Do("click \"CardMgrItem(Clone)/Info#" + row + "\"");
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + row + "\"");
             Assert.Equal("Team level too low", Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
             Assert.False(Tappable("CardMgrItem(Clone)/Btn"));
-            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(low) + "\"");
-            mSession.Do("click CardMgrItem(Clone)/Btn");
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(low) + "\"");
+            mPlayer.Ok("click CardMgrItem(Clone)/Btn");
             Expect("PlayerTrainPage(Clone)");
             Assert.Equal("Ready to train", Text("Unit0/Tip"));
-            Assert.Equal(low.card.n, Text("TrainInfoer/CardShower/Name"));
+            Assert.Equal(Name(low), Text("TrainInfoer/CardShower/Name"));
 
             // Train it: the level's coins are paid.
-            int coins = GameInfo.Bank.yb;
-            int cost = NewStaticData.Instance.UpdateLevelList.data[low.lv][low.card.q * 2 + 1];
-            mSession.Do("click Panel3/ContinueB");
-            mSession.Do("wait 1");
-            Assert.Equal(coins - cost, GameInfo.Bank.yb);
+            int coins = Bank("yb");
+            int cost = LevelTable(Lv(low), (int)PlayerSession.Get(low, "card", "q") * 2 + 1);
+            mPlayer.Ok("click Panel3/ContinueB");
+            mPlayer.Ok("wait 1");
+            Assert.Equal(coins - cost, Bank("yb"));
             Assert.Equal((coins - cost).ToString(), Text("MoneyLine/Value"));
 
             // The finished slot: claim the level; the attribute change pop-up shows it.
-            NetworkFrame.Card done = GameInfo.GetCard(104);
-            int level = done.lv;
-            mSession.Do("click Unit2/Clicker");
-            mSession.Do("click Panel3/FinishB");
+            object done = GetCard(104);
+            int level = Lv(done);
+            mPlayer.Ok("click Unit2/Clicker");
+            mPlayer.Ok("click Panel3/FinishB");
             Expect("CardAttrChangeControl(Clone)");
-            Assert.Equal(level + 1, done.lv);
-            Assert.Equal(done.card.n, Text("CardAttrChangeControl(Clone)/Offset/Name"));
-            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
-            Assert.Null(Player.Commands.Find("CardAttrChangeControl(Clone)"));
+            Assert.Equal(level + 1, Lv(done));
+            Assert.Equal(Name(done), Text("CardAttrChangeControl(Clone)/Offset/Name"));
+            mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+            Assert.False(mPlayer.Has("CardAttrChangeControl(Clone)"));
 
             // The slot still training: speed it up for the diamonds the server charged.
-            int diamonds = GameInfo.Bank.jb;
-            mSession.Do("click Unit3/Clicker");
-            Assert.True(Player.Commands.Find("Panel3/QuickB") != null);
-            mSession.Do("click Panel3/QuickB");
+            int diamonds = Bank("jb");
+            mPlayer.Ok("click Unit3/Clicker");
+            Assert.True(mPlayer.Has("Panel3/QuickB"));
+            mPlayer.Ok("click Panel3/QuickB");
             Expect("CardAttrChangeControl(Clone)");
-            Assert.Equal(diamonds - 24, GameInfo.Bank.jb);
-            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+            Assert.Equal(diamonds - 24, Bank("jb"));
+            mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
 
             // Instant training: no level picked, so confirm is off; one level up costs tokens.
-            mSession.Do("click Unit1/Clicker");
+            mPlayer.Ok("click Unit1/Clicker");
             Expect("PlayerListPage(Clone)");
-            NetworkFrame.Card next = GameInfo.Cards.Find(delegate(NetworkFrame.Card c) { return c.lv < GameInfo.Bank.lv && !PlayerTrainDatar.m_train_list.Contains(c._id) && c != low; });
-            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(next) + "\"");
-            mSession.Do("click CardMgrItem(Clone)/Btn");
+            object next = FindCard(delegate(object c) { return Lv(c) < Bank("lv") && !Training(c) && Id(c) != Id(low); });
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(next) + "\"");
+            mPlayer.Ok("click CardMgrItem(Clone)/Btn");
             Expect("PlayerTrainPage(Clone)");
-            mSession.Do("click Panel3/DirectB");
+            mPlayer.Ok("click Panel3/DirectB");
             Expect("ProTrainView/PlayerView");
             Assert.False(Tappable("PlayerView/ConfirmButton"));
-            mSession.Do("click PlayerView/ConfirmButton");
-            Assert.Null(Player.Commands.Find("Dialog(Clone)"));
-            int from = next.lv;
-            mSession.Do("click PlayerView/Panel/UPButton");
+            mPlayer.Ok("click PlayerView/ConfirmButton");
+            Assert.False(mPlayer.Has("Dialog(Clone)"));
+            int from = Lv(next);
+            mPlayer.Ok("click PlayerView/Panel/UPButton");
             Assert.Equal("Lv." + from + "->Lv." + (from + 1), Text("PlayerView/Lv"));
-            Assert.Equal(NewStaticData.Instance.UpdateLevelList.data[from][20].ToString(), Text("PlayerView/Cost/Value"));
-            mSession.Do("click PlayerView/ConfirmButton");
+            Assert.Equal(LevelTable(from, 20).ToString(), Text("PlayerView/Cost/Value"));
+            mPlayer.Ok("click PlayerView/ConfirmButton");
             Expect("Dialog(Clone)");
-            mSession.Do("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
             Expect("CardAttrChangeControl(Clone)");
-            Assert.Equal(from + 1, next.lv);
-            Assert.Equal(15, GameInfo.Bank.Pro_Train_Token);
-            Assert.Null(Player.Commands.Find("ProTrainView"));
-            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+            Assert.Equal(from + 1, Lv(next));
+            Assert.Equal(15, Bank("Pro_Train_Token"));
+            Assert.False(mPlayer.Has("ProTrainView"));
+            mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
         }
 
         [Fact]
@@ -168,36 +215,36 @@ namespace Game.Tests
         {
             OpenFromMainPage("StarUp", "StarUpPage");
             // Nothing picked yet: no star-up button.
-            Assert.Null(Player.Commands.Find("Panel2/UpgradeB"));
-            mSession.Do("click Panel2/CardBox");
+            Assert.False(mPlayer.Has("Panel2/UpgradeB"));
+            mPlayer.Ok("click Panel2/CardBox");
             Expect("PlayerListPage(Clone)");
             // The server stand-in answers the star up for card 101.
-            NetworkFrame.Card card = GameInfo.GetCard(101);
-            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(card) + "\"");
-            mSession.Do("click CardMgrItem(Clone)/Btn");
+            object card = GetCard(101);
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(card) + "\"");
+            mPlayer.Ok("click CardMgrItem(Clone)/Btn");
             Expect("StarUpPage(Clone)");
-            Assert.Equal(card.card.n, Text("Panel2/CardBox/CardShower/Name"));
+            Assert.Equal(Name(card), Text("Panel2/CardBox/CardShower/Name"));
             Assert.Equal("Costs Blessing Stone x 2", Text("DataBox/Num1"));
             Assert.Equal("Success rate: 90%", Text("DataBox/Rate"));
 
-            int coins = GameInfo.Bank.yb;
-            int stones = GameInfo.Bank.Zhufu_Stone;
-            mSession.Do("click Panel2/UpgradeB");
+            int coins = Bank("yb");
+            int stones = Bank("Zhufu_Stone");
+            mPlayer.Ok("click Panel2/UpgradeB");
             Expect("CardAttrChangeControl(Clone)");
-            Assert.Equal(coins - 2000, GameInfo.Bank.yb);
-            Assert.Equal(stones - 2, GameInfo.Bank.Zhufu_Stone);
-            Assert.Equal(2, GameInfo.GetCard(101).s);
+            Assert.Equal(coins - 2000, Bank("yb"));
+            Assert.Equal(stones - 2, Bank("Zhufu_Stone"));
+            Assert.Equal(2, (int)PlayerSession.Get(GetCard(101), "s"));
             Assert.Equal("Star up", Text("CardAttrChangeControl(Clone)/Offset/StarUpTitle"));
             Assert.Equal("[00ff00]2[-]", Text("CardAttrChangeControl(Clone)/Offset/To"));
-            mSession.Do("click CardAttrChangeControl(Clone)/Offset/BtnClose");
+            mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
 
             // The next star costs 3 stones, more than are left: refused in a dialog, nothing sent.
             Assert.Equal("Costs [ff0000]Blessing Stone x 3[-]", Text("DataBox/Num1").Replace("[ff0000]Costs ", "Costs [ff0000]"));
-            mSession.Do("click Panel2/UpgradeB");
+            mPlayer.Ok("click Panel2/UpgradeB");
             Expect("Dialog(Clone)");
             Assert.Equal("Not enough blessing stones. Exchange for more?", Text("Dialog(Clone)/Content"));
-            mSession.Do("click Dialog(Clone)/ButtonCancel");
-            Assert.Equal(2, GameInfo.GetCard(101).s);
+            mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
+            Assert.Equal(2, (int)PlayerSession.Get(GetCard(101), "s"));
         }
 
         [Fact]
@@ -207,38 +254,38 @@ namespace Game.Tests
             Assert.Equal("Tap to pick a player to awaken", Text("Home/AddTip"));
 
             // Card 108 has had its copy fed (ca 1 of 1): awaken it.
-            mSession.Do("click Home/Main");
+            mPlayer.Ok("click Home/Main");
             Expect("PlayerListPage(Clone)");
-            NetworkFrame.Card fed = GameInfo.GetCard(108);
+            object fed = GetCard(108);
             int row = RowOf(fed);
             Assert.Equal("Copies fed: 1/1", Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
-            mSession.Do("click \"CardMgrItem(Clone)/Info#" + row + "\"");
-            mSession.Do("click CardMgrItem(Clone)/Btn");
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + row + "\"");
+            mPlayer.Ok("click CardMgrItem(Clone)/Btn");
             Expect("AwakePage(Clone)");
-            Assert.Equal(fed.card.n, Text("Home/Main/Name"));
-            mSession.Do("click Home/BtnUpgrade");
-            mSession.Do("wait 8");
-            Assert.Equal(1, GameInfo.GetCard(108).x);
+            Assert.Equal(Name(fed), Text("Home/Main/Name"));
+            mPlayer.Ok("click Home/BtnUpgrade");
+            mPlayer.Ok("wait 8");
+            Assert.Equal(1, (int)PlayerSession.Get(GetCard(108), "x"));
 
             // Card 103 has no copy fed: awakening sends nothing; its slot feeds the copy 108.
-            mSession.Do("click Home/Main");
+            mPlayer.Ok("click Home/Main");
             Expect("PlayerListPage(Clone)");
-            NetworkFrame.Card main = GameInfo.GetCard(103);
-            mSession.Do("click \"CardMgrItem(Clone)/Info#" + RowOf(main) + "\"");
-            mSession.Do("click CardMgrItem(Clone)/Btn");
+            object main = GetCard(103);
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(main) + "\"");
+            mPlayer.Ok("click CardMgrItem(Clone)/Btn");
             Expect("AwakePage(Clone)");
             Assert.Equal("Add a copy", Text("Home/Data1/AddTip"));
-            mSession.Do("click Home/BtnUpgrade");
-            Assert.Equal(0, GameInfo.GetCard(103).x);
-            Assert.Null(Player.Commands.Find("Dialog(Clone)"));
-            mSession.Do("click Home/Data1");
+            mPlayer.Ok("click Home/BtnUpgrade");
+            Assert.Equal(0, (int)PlayerSession.Get(GetCard(103), "x"));
+            Assert.False(mPlayer.Has("Dialog(Clone)"));
+            mPlayer.Ok("click Home/Data1");
             Expect("PlayerListPage(Clone)");
-            mSession.Do("click CardMgrItem(Clone)/Info");
-            mSession.Do("click PlayerView/Btn");
+            mPlayer.Ok("click CardMgrItem(Clone)/Info");
+            mPlayer.Ok("click PlayerView/Btn");
             Expect("Dialog(Clone)");
-            mSession.Do("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
             Expect("AwakePage(Clone)");
-            Assert.Null(GameInfo.GetCard(108));
+            Assert.Null(GetCard(108));
         }
     }
 }
