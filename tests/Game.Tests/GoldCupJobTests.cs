@@ -56,8 +56,8 @@ namespace Game.Tests
         {
             PlayerSession p = mPlayer;
             string dump = p.Dump();
-            Assert.Contains("Reward label \"Honor x50\"", dump);
-            Assert.Contains("Reward label \"Honor x200\"", dump);
+            Assert.Contains("Reward label \"Training points x50\"", dump);
+            Assert.Contains("Reward label \"Training points x200\"", dump);
 
             p.Ok("click Cup0");
             dump = p.WaitFor("Round 1");
@@ -90,6 +90,32 @@ namespace Game.Tests
             p.Ok("click B_close");
             dump = p.WaitFor("Bronze Cup");
             Assert.Contains("GoldCupPage(Clone)", dump);
+
+            // With diamonds enough (a refresh's bank info brings them), the silver cup's round is
+            // won outright: no replay, the page's own result view, then back to the bracket.
+            p.Ok("click Cup1");
+            p.WaitFor("Silver sprite silver_cup");
+            JsonNode refresh = JsonNode.Parse(File.ReadAllText(Reply("refresh_goldencup_rivals")));
+            refresh["ii"].AsArray().Add(JsonNode.Parse("{\"i\": 30004, \"a\": 1000}"));
+            mServer.SetReply("refresh_goldencup_rivals", refresh.ToJsonString());
+            p.Ok("click BtnRefresh");
+            Assert.Contains("LabelDiamond label \"1,000\"", p.WaitFor("Canyon Bulls"));
+            JsonNode fight = JsonNode.Parse(File.ReadAllText(Reply("goldencup_fighting")));
+            fight.AsObject().Remove("replay");
+            mServer.SetReply("goldencup_fighting", fight.ToJsonString());
+            p.Ok("click BtnDirect");
+            p.Ok("wait 3");
+            dump = p.WaitFor("BtnGoBack");
+            Assert.Contains("POST /goldencup_fighting uid=10001 quanliyibo=1", ServerLog());
+            Assert.DoesNotContain("MatchReadyPage(Clone)", dump);
+            Assert.Contains("Text label \"x 3000\"", dump);
+            p.Ok("click BtnGoBack");
+            Assert.Contains("Turn label \"Round 2\"", p.WaitFor("Round 2"));
+        }
+
+        private static string Reply(string name)
+        {
+            return Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies", name + ".json");
         }
 
         [Fact]
