@@ -1,0 +1,37 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The legend (story) campaign as a player uses it: the match tab's legend tile opens LegendPage.
+    public class LegendJobTests : IDisposable
+    {
+        private readonly TestServer mServer;
+        private readonly PlayerSession mPlayer;
+
+        public LegendJobTests()
+        {
+            mServer = TestServer.StartWithTeam();
+            mServer.SetReply("get_legend_chapter", "{\"code\": 0, \"msg\": \"ok\", \"czj\": 40001, \"r_id\": 0, \"ns\": 0, \"t\": []}");
+            mPlayer = PlayerSession.SignedIn(mServer);
+        }
+
+        public void Dispose()
+        {
+            mPlayer.Dispose();
+            mServer.Dispose();
+        }
+
+        [Fact]
+        public void Scratch()
+        {
+            PlayerSession p = mPlayer;
+            p.Home();
+            p.Ok("click BtnMatch");
+            p.Ok("click Legend");
+            p.Ok("wait 2");
+            Console.Error.WriteLine(p.Dump());
+            Console.Error.WriteLine(mServer.Log());
+        }
+    }
+}
