@@ -30,6 +30,8 @@ namespace Game.Tests
             p.Ok("click BtnMatch");
             p.Ok("click Legend");
             p.Ok("wait 2");
+            p.Ok("click Unit0");
+            p.Ok("wait 2");
             Console.Error.WriteLine(p.Dump());
             Console.Error.WriteLine(mServer.Log());
         }
