@@ -32,6 +32,11 @@ namespace Game.Tests
             p.Ok("wait 2");
             p.Ok("click Unit0");
             p.Ok("wait 2");
+            p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#3\"");
+            Console.Error.WriteLine(p.Dump());
+            p.Ok("click ButtonConfirmOnly");
+            p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#2\"");
+            p.Ok("wait 60");
             Console.Error.WriteLine(p.Dump());
             Console.Error.WriteLine(mServer.Log());
         }
