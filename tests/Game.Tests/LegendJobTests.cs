@@ -37,6 +37,11 @@ namespace Game.Tests
             p.Ok("click ButtonConfirmOnly");
             p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#2\"");
             p.Ok("wait 60");
+            Console.Error.WriteLine("=====AFTER");
+            Console.Error.WriteLine(p.WaitFor("MatchLeagueResultPage(Clone)"));
+            Console.Error.WriteLine("=====CLOSE");
+            p.Ok("click B_close");
+            Console.Error.WriteLine(p.WaitFor("LegendChapterPage(Clone)"));
             Console.Error.WriteLine(p.Dump());
             Console.Error.WriteLine(mServer.Log());
         }
