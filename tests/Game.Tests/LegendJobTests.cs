@@ -3,17 +3,28 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The legend (story) campaign as a player uses it: the match tab's legend tile opens LegendPage.
+    // The legend (story) campaign as a player uses it: signed in with a team, the match tab's
+    // legend tile opens LegendPage (a carousel of the chapters in pve_legend_zhangjie), a chapter
+    // opens LegendChapterPage with its stages (pve_legend_guanqia), a stage's challenge plays its
+    // match through MatchReadyPage and MatchMain to the result page, and a three-star stage is
+    // swept straight to LegendResultPage. The server says the player is on chapter 40001 with
+    // stage 1 cleared (three stars) and stages up to 3 reached (get_legend_sections).
     public class LegendJobTests : IDisposable
     {
         private readonly TestServer mServer;
         private readonly PlayerSession mPlayer;
 
+        // A player on the legend page: the main page's match menu, then the legend tile.
         public LegendJobTests()
         {
             mServer = TestServer.StartWithTeam();
             mServer.SetReply("get_legend_chapter", "{\"code\": 0, \"msg\": \"ok\", \"czj\": 40001, \"r_id\": 0, \"ns\": 0, \"t\": []}");
             mPlayer = PlayerSession.SignedIn(mServer);
+            PlayerSession p = mPlayer;
+            p.Home();
+            p.Ok("click BtnMatch");
+            p.Ok("click Legend");
+            Assert.Contains("LegendPage(Clone)", p.WaitFor("Star label \"3/24\""));
         }
 
         public void Dispose()
@@ -22,28 +33,63 @@ namespace Game.Tests
             mServer.Dispose();
         }
 
-        [Fact]
-        public void Scratch()
+        // Opens chapter 1 from the carousel.
+        private string OpenChapter()
         {
             PlayerSession p = mPlayer;
-            p.Home();
-            p.Ok("click BtnMatch");
-            p.Ok("click Legend");
-            p.Ok("wait 2");
             p.Ok("click Unit0");
-            p.Ok("wait 2");
+            return p.WaitFor("Name label \"City Stars\"");
+        }
+
+        [Fact]
+        public void LegendPage_ShowsTheChapters_AChapterListsItsStages()
+        {
+            PlayerSession p = mPlayer;
+            string dump = p.Dump();
+            Assert.Contains("Label_Name label \"Rookie Road\"", dump);
+            Assert.Contains("ChapterOrdinal label \"Chapter 1\"", dump);
+            Assert.Contains("Label_Name label \"Downtown Duel\"", dump);
+            Assert.Contains("ChapterOrdinal label \"Chapter 2\"", dump);
+            Assert.Equal(1, mServer.Requests("get_legend_chapter"));
+            Assert.Contains("POST /get_legend_sections uid=10001 zjid=40001", mServer.Log());
+
+            dump = OpenChapter();
+            Assert.Contains("LegendChapterPage(Clone)", dump);
+            Assert.Contains("Name label \"Street Kids\"", dump);
+            Assert.Contains("Name label \"School Team\"", dump);
+            Assert.Contains("Des label \"Beat the City Stars.\"", dump);
+            Assert.Contains("Label label \"Challenge\"", dump);
+            Assert.Contains("Texture texture 10003", dump);
+
+            p.Ok("click BtnBack");
+            Assert.Contains("LegendPage(Clone)", p.WaitFor("LegendPage(Clone)"));
+        }
+
+        [Fact]
+        public void Stage_ALevelLockedStageIsRefused_ThenAChallengePlaysToTheResult()
+        {
+            PlayerSession p = mPlayer;
+            OpenChapter();
+
+            // Stage 3 needs team level 20: a notice, and no request.
             p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#3\"");
-            Console.Error.WriteLine(p.Dump());
+            string dump = p.Dump();
+            Assert.Contains("This stage opens at team level 20.", dump);
             p.Ok("click ButtonConfirmOnly");
+            Assert.Equal(0, mServer.Requests("get_legend_challenge_info"));
+
+            // Stage 2 (not won yet) is played.
             p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#2\"");
             p.Ok("wait 60");
-            Console.Error.WriteLine("=====AFTER");
-            Console.Error.WriteLine(p.WaitFor("MatchLeagueResultPage(Clone)"));
-            Console.Error.WriteLine("=====CLOSE");
+            dump = p.WaitFor("MatchLeagueResultPage(Clone)");
+            Assert.Contains("MatchLeagueResultPage(Clone)", dump);
+            Assert.Contains("POST /get_legend_challenge_info uid=10001 gkid=400012 zjid=40001", mServer.Log());
+            Assert.Contains("Label label \"Victory\"", dump);
+            Assert.Contains("Grade label \"Grade A\"", dump);
+            Assert.Contains("Label label \"+600 (+20%)\"", dump);
+
             p.Ok("click B_close");
-            Console.Error.WriteLine(p.WaitFor("LegendChapterPage(Clone)"));
-            Console.Error.WriteLine(p.Dump());
-            Console.Error.WriteLine(mServer.Log());
+            Assert.Contains("LegendChapterPage(Clone)", p.WaitFor("LegendChapterPage(Clone)"));
         }
     }
 }
