@@ -91,5 +91,25 @@ namespace Game.Tests
             p.Ok("click B_close");
             Assert.Contains("LegendChapterPage(Clone)", p.WaitFor("LegendChapterPage(Clone)"));
         }
-    }
+    
+        [Fact]
+        public void Sweep_AThreeStarStageGoesStraightToTheLegendResult()
+        {
+            PlayerSession p = mPlayer;
+            OpenChapter();
+            p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#1\"");
+            p.Ok("wait 2");
+            string dump = p.WaitFor("LegendResultPage(Clone)");
+            Assert.Contains("LegendResultPage(Clone)", dump);
+            Assert.Contains("Team label \"Rivals\"", dump);
+            Assert.Contains("Label label \"+600 (+20%)\"", dump);
+            Assert.Contains("MoneyOffset label \"+20%\"", dump);
+            Assert.Contains("Grade label \"Grade A\"", dump);
+            Assert.Contains("POST /get_legend_quick_play uid=10001 gkid=400011 zjid=40001", mServer.Log());
+            Assert.Equal(0, mServer.Requests("get_legend_challenge_info"));
+
+            p.Ok("click B_close");
+            Assert.Contains("LegendChapterPage(Clone)", p.WaitFor("LegendChapterPage(Clone)"));
+        }
+}
 }
