@@ -111,5 +111,20 @@ namespace Game.Tests
             p.Ok("click B_close");
             Assert.Contains("LegendChapterPage(Clone)", p.WaitFor("LegendChapterPage(Clone)"));
         }
+
+        [Fact]
+        public void NextChapter_ShowsItsIntroThenItsStages()
+        {
+            PlayerSession p = mPlayer;
+            // Chapter 2 is past the current chapter (40001): its intro page, then its chapter page.
+            p.Ok("click Unit1");
+            string dump = p.WaitFor("LegendShowPage(Clone)");
+            Assert.Contains("Name label \"Downtown Duel\"", dump);
+            p.Ok("wait 5");
+            dump = p.WaitFor("Name label \"Night Owls\"");
+            Assert.Contains("LegendChapterPage(Clone)", dump);
+            Assert.Contains("Name label \"Dock Workers\"", dump);
+            Assert.Contains("POST /get_legend_sections uid=10001 zjid=40002", mServer.Log());
+        }
 }
 }
