@@ -61,6 +61,15 @@ namespace Game.Tests
             Assert.Contains("Label label \"Challenge\"", dump);
             Assert.Contains("Texture texture 10003", dump);
 
+            // Elite stages open only with every star of the chapter (3 of 9 here).
+            p.Ok("click BtnElite");
+            dump = p.Dump();
+            Assert.Contains("Title label \"Elite stages\"", dump);
+            Assert.Contains("Earn every star of this chapter to open its elite stages.", dump);
+            p.Ok("click ButtonConfirmOnly");
+            // No elite progress was asked for: one request from the legend page, one from the chapter page.
+            Assert.Equal(2, mServer.Requests("get_legend_sections"));
+
             p.Ok("click BtnBack");
             Assert.Contains("LegendPage(Clone)", p.WaitFor("LegendPage(Clone)"));
         }
