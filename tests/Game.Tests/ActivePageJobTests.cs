@@ -21,6 +21,11 @@ namespace Game.Tests
                 Assert.Equal("40", p.Text("Offset/Points/Num"));
                 Assert.Equal("20", p.Text("Offset/Points/Need"));
 
+                // Open tasks sort first; tapping a tile shows its detail.
+                Assert.Equal("Train players: 1/2", p.Text("Offset/Detail/Info"));
+                p.Ok("click Offset/Lines/Grid/Line001");
+                Assert.Equal("Cheer friends: 2/5", p.Text("Offset/Detail/Info"));
+
                 // Chest 60 is not reached yet: its button sends nothing.
                 p.Ok("click Offset/Award/UIPanel/Grid/AwardItem(Clone)/Button");
                 p.Run(1f);
