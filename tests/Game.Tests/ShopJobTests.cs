@@ -68,7 +68,7 @@ namespace Game.Tests
             p.Ok("click ShopDetailPage(Clone)/BtnBuy");
             p.WaitFor("ItemGroupInfoControl(Clone)");
             Assert.Contains("/buy_item_pack uid=10001 iid=36001 count=1", Log());
-            Assert.Equal("50", Diamonds(p));
+            Assert.Equal("50", Diamonds(p, "50"));
             Assert.True(p.Has("ShopViewPage(Clone)"), p.Dump());
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
 
@@ -77,7 +77,7 @@ namespace Game.Tests
             p.Ok("click ShopDetailPage(Clone)/BtnBuy");
             p.WaitFor("ItemGroupInfoControl(Clone)");
             Assert.Contains("/buy_item_type1 uid=10001 iid=31001 count=1", Log());
-            Assert.Equal("80", Diamonds(p));
+            Assert.Equal("80", Diamonds(p, "80"));
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
 
             // Champion Pack (500 diamonds) with 80: a recharge-or-cancel dialog, and nothing is sent.
@@ -191,6 +191,14 @@ namespace Game.Tests
         {
             mSyncLog.Flush();
             return mLog.ToString();
+        }
+
+        // The top bar's diamonds once they show the expected amount (the bank may update a few frames
+        // after the reward pop-up), or as they stand after the wait.
+        private static string Diamonds(PlayerSession p, string expected)
+        {
+            p.WaitFor("LabelDiamond label \"" + expected + "\"");
+            return Diamonds(p);
         }
 
         private static string Diamonds(PlayerSession p)
