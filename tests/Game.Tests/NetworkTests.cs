@@ -48,7 +48,7 @@ namespace Game.Tests
             return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(source), "..", ".."));
         }
 
-        private static void CopyDir(string from, string to)
+        internal static void CopyDir(string from, string to)
         {
             foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
             {

@@ -29,12 +29,7 @@ namespace Game.Tests
             if (withTeam)
             {
                 mReplies = Path.Combine(Path.GetTempPath(), "replies_" + Guid.NewGuid().ToString("N"));
-                foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-                {
-                    string target = Path.Combine(mReplies, Path.GetRelativePath(source, file));
-                    Directory.CreateDirectory(Path.GetDirectoryName(target));
-                    File.Copy(file, target);
-                }
+                NetworkTests.CopyDir(source, mReplies);
                 string login = Path.Combine(mReplies, "login.json");
                 JsonNode reply = JsonNode.Parse(File.ReadAllText(login));
                 JsonNode server = reply["data"]["worldList"][0].DeepClone();
@@ -78,6 +73,16 @@ namespace Game.Tests
         {
             Assert.NotNull(mReplies);
             File.WriteAllText(Path.Combine(mReplies, url + ".json"), json);
+        }
+
+        // Changes one answer in this server's copy of the replies (StartWithTeam) in place.
+        public void EditReply(string url, Action<JsonNode> edit)
+        {
+            Assert.NotNull(mReplies);
+            string path = Path.Combine(mReplies, url + ".json");
+            JsonNode reply = JsonNode.Parse(File.ReadAllText(path));
+            edit(reply);
+            File.WriteAllText(path, reply.ToJsonString());
         }
 
         // How many POSTs the command URL got.

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Text.Json.Nodes;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
@@ -12,31 +11,13 @@ namespace Game.Tests
     // views tapped through with the player's commands against the server stand-in on a loopback port.
     public class ShopJobTests : IDisposable
     {
-        private readonly string mReplies;
-        private readonly StringWriter mLog = new StringWriter();
-        private readonly TextWriter mSyncLog;
-        private GameServer.StandInServer mServer;
+        private readonly TestServer mServer;
         private PlayerSession mPlayer;
 
+        // The login lists a team on server 1, so the player takes the existing-user path.
         public ShopJobTests()
         {
-            mReplies = Path.Combine(Path.GetTempPath(), "replies_shops_" + Guid.NewGuid().ToString("N"));
-            string source = Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies");
-            foreach (string file in Directory.GetFiles(source, "*", SearchOption.AllDirectories))
-            {
-                string target = Path.Combine(mReplies, Path.GetRelativePath(source, file));
-                Directory.CreateDirectory(Path.GetDirectoryName(target));
-                File.Copy(file, target);
-            }
-            // The login lists a team on server 1, so the player takes the existing-user path.
-            EditReply("login.json", delegate(JsonNode reply)
-            {
-                JsonNode server = reply["data"]["worldList"][0].DeepClone();
-                server["wuid"] = 5001;
-                server["TeamNames"] = JsonNode.Parse("{\"5001\": {\"_id\": 5001, \"n\": \"Shop Testers\"}}");
-                reply["data"]["gameUserList"] = new JsonArray(server);
-            });
-            mSyncLog = TextWriter.Synchronized(mLog);
+            mServer = TestServer.StartWithTeam();
         }
 
         public void Dispose()
@@ -45,11 +26,7 @@ namespace Game.Tests
             {
                 mPlayer.Dispose();
             }
-            if (mServer != null)
-            {
-                mServer.Stop();
-            }
-            Directory.Delete(mReplies, true);
+            mServer.Dispose();
         }
 
         [Fact]
@@ -134,7 +111,7 @@ namespace Game.Tests
         public void TopBarBuysCoinsAndEnergyAndRefusesSpiritWhenFull()
         {
             // Energy below its top so it can be bought; spirit stays full.
-            EditReply("check_in.json", delegate(JsonNode reply)
+            mServer.EditReply("check_in", delegate(JsonNode reply)
             {
                 foreach (JsonNode item in reply["data"]["userbank"]["ii"].AsArray())
                 {
@@ -179,18 +156,9 @@ namespace Game.Tests
             Assert.True(p.Has("PurchaseViewPage(Clone)"), p.Dump());
         }
 
-        private void EditReply(string file, Action<JsonNode> edit)
-        {
-            string path = Path.Combine(mReplies, file);
-            JsonNode reply = JsonNode.Parse(File.ReadAllText(path));
-            edit(reply);
-            File.WriteAllText(path, reply.ToJsonString());
-        }
-
         private string Log()
         {
-            mSyncLog.Flush();
-            return mLog.ToString();
+            return mServer.Log();
         }
 
         // The top bar's diamonds once they show the expected amount (the bank may update a few frames
@@ -218,16 +186,8 @@ namespace Game.Tests
         // its first-visit windows and opens the market from the main page's "More" view.
         private PlayerSession StartAtMarket()
         {
-            mServer = new GameServer.StandInServer(0, mReplies, mSyncLog);
-            mServer.Start();
-            PlayerSession p = new PlayerSession(mServer.BaseUrl);
+            PlayerSession p = PlayerSession.SignedIn(mServer);
             mPlayer = p;
-            p.Ok("type UserName tester");
-            p.Ok("type Password secret");
-            p.Ok("click BtnLogin");
-            p.Ok("click \"ServerItem(Clone)#1\"");
-            p.Ok("click BtnConfirm");
-            Assert.Contains("MainPage(Clone)", p.WaitFor("MainPage(Clone)"));
             p.Home();
             p.Ok("click MainPage(Clone)/Bottom/BtnMore");
             p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Market");
