@@ -1,0 +1,113 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// One signed-in game (an existing team) for the inbox, invitation, news, profile, mission and
+    /// gift jobs, each opened from the main page against the server stand-in.
+    /// </summary>
+    public class EventsGame : IDisposable
+    {
+        public readonly TestServer Server = TestServer.StartWithTeam();
+        public readonly PlayerSession Player;
+
+        public EventsGame()
+        {
+            Player = PlayerSession.SignedIn(Server);
+        }
+
+        public void Dispose()
+        {
+            Player.Dispose();
+            Server.Dispose();
+        }
+    }
+
+    public class EventsJobTests : IClassFixture<EventsGame>
+    {
+        private readonly EventsGame mGame;
+        private readonly PlayerSession p;
+
+        public EventsJobTests(EventsGame game)
+        {
+            mGame = game;
+            p = game.Player;
+            p.Home();
+        }
+
+        private int Requests(string url)
+        {
+            return mGame.Server.Requests(url);
+        }
+
+        private void Dialog(string text)
+        {
+            Assert.Equal(text, p.Text("Dialog(Clone)/Content"));
+            p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+        }
+
+        [Fact]
+        public void InboxClaimsACheerAGiftAndTheCombinedCheers()
+        {
+            p.Menu("BtnNotice");
+            p.WaitFor("UIGrid/EventItem(Clone)/Info");
+            p.Ok("click EventPage(Clone)/Btn0");
+            Assert.Equal("Mesa Comets cheered you on.", p.Text("Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Info#1"));
+            Assert.Equal("Your friends cheered you 2 times.", p.Text("Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Integration/text"));
+
+            // The cheer: claimed, and no cheer back, as Mesa Comets was already cheered today.
+            p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button#1\"");
+            Assert.Equal(1, Requests("claim_frend_encourage"));
+            Assert.Contains("Friend Points+20", p.Dump());
+            Assert.Equal("Claim", p.Text("Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button/Label#1"));
+
+            // The gift: its contents, then the claim.
+            p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/SubButton#1\"");
+            Assert.Equal("Sorry for the wait!", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            Assert.Equal(0, Requests("event_claim_reward"));
+            p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button#1\"");
+            Assert.Equal(1, Requests("event_claim_reward"));
+            Assert.Equal("5000", p.Text("ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0/Count"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            Assert.False(p.Has("Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button"));
+
+            // The combined cheers: claim them all, then cheer them all back.
+            p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Integration\"");
+            Assert.Contains("type=710", mGame.Server.Log());
+            Assert.Equal("River Kings cheered you on.", p.Text("Node2/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Info#2"));
+            p.Ok("click Node2/View/Button");
+            Assert.Equal(1, Requests("claim_all_friend_encourage"));
+            Assert.Equal("Cheer all back", p.Text("Node2/View/Button/Label"));
+            p.Ok("click Node2/View/Button");
+            Assert.Equal(1, Requests("encourage_all_friend"));
+            Assert.False(p.Has("Node2/View/Button"));
+            p.Ok("click Node2/View/BtnClose");
+
+            p.Ok("click EventPage(Clone)/Btn1");
+            Assert.True(p.Has("Node1/View/MemberList"));
+            Assert.False(p.Has("Node0/View"));
+        }
+
+        [Fact]
+        public void InboxRefusesACheerClaimWhenNoneAreLeft()
+        {
+            mGame.Server.EditReply("get_friend_encourage_info", r => r["times"]["ct"] = 10);
+            try
+            {
+                p.Menu("BtnNotice");
+                p.WaitFor("UIGrid/EventItem(Clone)/Info");
+                p.Ok("click EventPage(Clone)/Btn0");
+                int before = Requests("claim_frend_encourage");
+                p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button#1\"");
+                Dialog("No cheer rewards left to claim today.");
+                Assert.Equal(before, Requests("claim_frend_encourage"));
+            }
+            finally
+            {
+                mGame.Server.EditReply("get_friend_encourage_info", r => r["times"]["ct"] = 0);
+            }
+        }
+    }
+}
