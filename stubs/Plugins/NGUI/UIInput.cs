@@ -104,6 +104,15 @@ public class UIInput : MonoBehaviour
         UpdateLabel();
     }
 
+    /// <summary>The Return key on a selected field submits it, as the keyboard's new line does.</summary>
+    void Update()
+    {
+        if (selected && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter)))
+        {
+            Submit();
+        }
+    }
+
     void UpdateLabel()
     {
         if (label == null) return;
