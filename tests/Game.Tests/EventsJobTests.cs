@@ -109,5 +109,47 @@ namespace Game.Tests
                 mGame.Server.EditReply("get_friend_encourage_info", r => r["times"]["ct"] = 0);
             }
         }
+
+        [Fact]
+        public void InvitationRewardsAndBenefitCodesFromTheSettings()
+        {
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Setting");
+            p.Ok("click item10/BtnInvitation");
+            p.WaitFor("InventionPage(Clone)/View/Code");
+            Assert.Equal("[ffff00]HAWK42[-]", p.Text("InventionPage(Clone)/View/Code"));
+            Assert.Equal("3", p.Text("InventionPage(Clone)/View/Friends"));
+            Assert.Equal("Invite [ff0000]5[-] friends", p.Text("InventionPage(Clone)/View/List/InvitationItem(Clone)/LabelInventation#2"));
+            Assert.False(p.Has("InventionPage(Clone)/View/List/InvitationItem(Clone)#2/Button"));
+
+            // The claimed reward sends nothing; the one for three friends is claimed.
+            p.Ok("click InventionPage(Clone)/View/List/InvitationItem/Button");
+            Assert.Equal(0, Requests("mgm_claim"));
+            p.Ok("click \"InvitationItem(Clone)/Button#1\"");
+            Assert.Equal(1, Requests("mgm_claim"));
+            Assert.Contains("num=3 ", mGame.Server.Log());
+            Assert.Equal("Claimed", p.Text("InvitationItem(Clone)/Button/Label#1"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+            // Benefits: an empty invitation code is refused; a friend's code and a gift code are sent.
+            p.Ok("click TabBenefits");
+            p.WaitFor("BenefitsPage(Clone)/Offset/Grid/BenefitsItem(Clone)");
+            Assert.Equal("Gift code", p.Text("BenefitsItem(Clone)/Title#1"));
+            p.Ok("click MgmInputer/BtnInput");
+            p.Ok("key Return");
+            Dialog("Please fill in every field.");
+            Assert.Equal(0, Requests("mgm_put"));
+            p.Ok("click MgmInputer/BtnInput");
+            p.Ok("type MgmInputer/BtnInput HAWK42");
+            p.Ok("key Return");
+            Assert.Equal(1, Requests("mgm_put"));
+            Assert.Contains("mgm=HAWK42", mGame.Server.Log());
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            p.Ok("click \"BenefitsItem(Clone)/BtnInput#1\"");
+            p.Ok("type \"BenefitsItem(Clone)/BtnInput#1\" GIFT2026");
+            p.Ok("key Return");
+            Assert.Contains("thetype=1 code=GIFT2026", mGame.Server.Log());
+            Assert.Equal("Your code is accepted!", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
+        }
     }
 }
