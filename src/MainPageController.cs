@@ -265,6 +265,11 @@ public class MainPageController : Page
         UIHandler.Instance.ShowPage("SettingPage");
     }
 
+    public void OnPressNotice()
+    {
+        UIHandler.Instance.ShowControl("NoticeControl");
+    }
+
     // Home entries.
     public void OnPressSign()
     {

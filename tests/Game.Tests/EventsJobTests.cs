@@ -151,5 +151,40 @@ namespace Game.Tests
             Assert.Contains("thetype=1 code=GIFT2026", mGame.Server.Log());
             Assert.Equal("Your code is accepted!", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
         }
+
+        [Fact]
+        public void ChatSystemMarqueeAndNotices()
+        {
+            // The system marquee of the main page opens the announcement board.
+            p.WaitFor("Home/SystemBroadCast/Bar/LabelInfo");
+            Assert.Contains(p.Text("Home/SystemBroadCast/Bar/LabelInfo"), "Server maintenance on Sunday 02:00. Double rewards this weekend!");
+            p.Ok("click Home/SystemBroadCast/Bar");
+            p.WaitFor("AnnouncementControl(Clone)/Offset/BtnExit");
+            p.Ok("click AnnouncementControl(Clone)/Offset/BtnExit");
+
+            // The chat: the server's messages, an empty message refused, a message sent.
+            p.Ok("click BroadcastControl(Clone)/Bar/BtnOpen");
+            Assert.Equal("[ff8400]Coach Lee[-]:\nAnyone up for a match?", p.Text("PopView/Panel/Grid/Msg1/Text"));
+            p.Ok("click PopView/BtnSubmit");
+            Dialog("Please enter a message.");
+            Assert.Equal(0, Requests("broad_cast_switch_put"));
+            p.Ok("type PopView/Input \"Good game everyone\"");
+            p.Ok("click PopView/BtnSubmit");
+            Assert.Equal(1, Requests("broad_cast_switch_put"));
+            Assert.Equal("[ff8400]Tester Team[-]:\nGood game everyone", p.Text("PopView/Panel/Grid/Msg0/Text"));
+            // Not in a club: the club tab only says so.
+            p.Ok("click PopView/Tabs/TabUnion");
+            Assert.Equal("Join a club to chat with its members.", p.Text("PopView/Note"));
+            Assert.False(p.Has("PopView/Input"));
+            p.Ok("click PopView/BtnClose");
+
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click More/Notice");
+            p.WaitFor("NoticeControl(Clone)/Offset/Window Root/UIPanel (Clipped View)/UIGrid/NoticeItem(Clone)/Title");
+            Assert.Equal("Maintenance", p.Text("UIGrid/NoticeItem(Clone)/Title#2"));
+            Assert.Equal("Servers restart on Sunday at 02:00.", p.Text("UIGrid/NoticeItem(Clone)/Info#2"));
+            p.Ok("click NoticeControl(Clone)/BtnClose");
+            Assert.False(p.Has("NoticeControl(Clone)"));
+        }
     }
 }
