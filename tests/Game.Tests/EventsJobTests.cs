@@ -153,6 +153,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HelpFromTheSettingsListsTopicsAndJumps()
+        {
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Setting");
+            p.Ok("click item10/BtnHelp");
+            p.WaitFor("BuildInRaiderPage(Clone)/Offset/Right/Panel/Grid/element:0/Title");
+            Assert.Equal("Events", p.Text("Left/Panel/Grid/element:1/Root/Title"));
+            Assert.Equal("Energy", p.Text("Right/Panel/Grid/element:1/Title"));
+            Assert.False(p.Has("Right/Panel/Grid/element:1/BtnGo"));
+            p.Ok("click Left/Panel/Grid/element:1");
+            Assert.Equal("First recharge", p.Text("Right/Panel/Grid/element:0/Title"));
+            Assert.False(p.Has("Right/Panel/Grid/element:1"));
+            p.Ok("click Left/Panel/Grid/element:0");
+            p.Ok("click Right/Panel/Grid/element:0/BtnGo");
+            p.WaitFor("FriendPage(Clone)");
+            Assert.True(p.Has("FriendPage(Clone)"));
+        }
+
+        [Fact]
         public void ChatSystemMarqueeAndNotices()
         {
             // The system marquee of the main page opens the announcement board.
@@ -185,6 +204,42 @@ namespace Game.Tests
             Assert.Equal("Servers restart on Sunday at 02:00.", p.Text("UIGrid/NoticeItem(Clone)/Info#2"));
             p.Ok("click NoticeControl(Clone)/BtnClose");
             Assert.False(p.Has("NoticeControl(Clone)"));
+        }
+    }
+}
+
+namespace Game.Tests
+{
+    // The profile pop-up and the team logo page in a game of their own: the logo page asks the
+    // guide for its first step, so the tutorial starts over once the main page shows again.
+    public class ProfileJobTests
+    {
+        [Fact]
+        public void ProfileOpensTheLogoPageWhichChangesTheLogo()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                p.Home();
+                p.Ok("click TitleBar/NameBar/BtnProfile");
+                Assert.Equal(TestServer.TeamName, p.Text("ProfileControl(Clone)/Offset/TeamName"));
+                Assert.Equal("Lv." + PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "lv"), p.Text("ProfileControl(Clone)/Offset/Level"));
+                Assert.Equal(p.Static("GameCore.GameInfo", "mPlayerID").ToString(), p.Text("ProfileControl(Clone)/Offset/PlayerId"));
+
+                p.Ok("click ProfileControl(Clone)/Offset/BtnLogo");
+                p.WaitFor("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost");
+                Assert.False(p.Has("ProfileControl(Clone)"));
+                Assert.Equal("50", p.Text("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost"));
+                p.Ok("click Offset/BtnRight");
+                p.Ok("click Offset/BtnContinue");
+                Assert.Equal("Change your team logo?", p.Text("Dialog(Clone)/Content"));
+                p.Ok("click Dialog(Clone)/ButtonCancel");
+                Assert.Equal(0, server.Requests("change_team_logo"));
+                p.Ok("click Offset/BtnContinue");
+                p.Ok("click Dialog(Clone)/ButtonConfirm");
+                Assert.Equal(1, server.Requests("change_team_logo"));
+                Assert.Contains("icon=" + p.Static("GameCore.GameInfo", "mPlayerLogoID") + " ", server.Log());
+            }
         }
     }
 }
