@@ -43,6 +43,11 @@ public class MainPageController : Page
     /// </summary>
     public GameObject active_tip;
 
+    /// <summary>
+    /// The online-time gift of the home view.
+    /// </summary>
+    public OnlineGift online_gift;
+
     private bool m_slide_enabled = true;
     private int m_bottom_index = BOTTOM_MATCH;
 
@@ -75,6 +80,10 @@ public class MainPageController : Page
         {
             UIHandler.Instance.ShowControl("AnnouncementControl");
         }
+        else
+        {
+            refresh_online_gift();
+        }
         ClientEventSys.get_single().send_event(ClientEventType.ENTER_MAIN_PAGE);
     }
 
@@ -94,6 +103,7 @@ public class MainPageController : Page
 
     void guide_check_finish_del()
     {
+        refresh_online_gift();
         if (!NaGuider.get_single().is_in_guide())
         {
             Single<LoginHelper>.Instance.LoginStart(login_finish_del);
@@ -103,6 +113,14 @@ public class MainPageController : Page
     void login_finish_del()
     {
         refresh_active_info();
+    }
+
+    void refresh_online_gift()
+    {
+        if (online_gift != null)
+        {
+            online_gift.refresh_data();
+        }
     }
 
     public void EnableSlide(bool enable)

@@ -243,3 +243,57 @@ namespace Game.Tests
         }
     }
 }
+
+namespace Game.Tests
+{
+    // The online-time gift and the rating gift of the home view, in a game whose player has not
+    // rated the game yet and whose next online gift is due a few seconds after sign-in.
+    public class HomeGiftJobTests
+    {
+        [Fact]
+        public void OnlineGiftWaitsThenClaimsAndTheRatingGiftIsClaimedOnce()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            {
+                server.EditReply("guide_get_index", r => r["data"][4] = 0);
+                server.SetReply("get_count_down_reward", "{\"t\": \"{{now+8}}\", \"ind\": 0, \"data\": []}");
+                using (PlayerSession p = PlayerSession.SignedIn(server))
+                {
+                    p.Home();
+                    // Still waiting: the gift shows the time left and lists what comes.
+                    p.WaitFor("Home/OnlineGift/Gift/Label");
+                    Assert.StartsWith("00:00:0", p.Text("Home/OnlineGift/Gift/Label"));
+                    p.Ok("click Home/OnlineGift/Gift");
+                    Assert.Equal(0, server.Requests("claim_count_down_reward"));
+                    Assert.Equal("x1000", p.Text("OnlineAwardViewer(Clone)/Offset/Lines/Line(Clone)/Item/Count#1"));
+                    Assert.Equal("After 00:40:00", p.Text("OnlineAwardViewer(Clone)/Offset/Lines/Line(Clone)/Title#2"));
+                    p.Ok("click OnlineAwardViewer(Clone)/Offset/BtnExit");
+
+                    // Due: claimed, and the next one is asked for.
+                    p.WaitFor("Label label \"Claim\"");
+                    Assert.Equal("Claim", p.Text("Home/OnlineGift/Gift/Label"));
+                    p.Ok("click Home/OnlineGift/Gift");
+                    Assert.Equal(1, server.Requests("claim_count_down_reward"));
+                    Assert.Equal(2, server.Requests("get_count_down_reward"));
+                    Assert.Equal("1000", p.Text("ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0/Count"));
+                    p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+                    // The guide's state hides the rating entry on the first visit; the next visit shows it.
+                    Assert.False(p.Has("Home/BtnVipWelfare"));
+                    p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+                    p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Setting");
+                    p.Home();
+                    p.Ok("click Home/BtnVipWelfare");
+                    Assert.Equal("x50", p.Text("JudgeGiftControl(Clone)/Offset/Items/Item0/Count"));
+                    p.Ok("click JudgeGiftControl(Clone)/Offset/BtnExit");
+                    Assert.Equal(0, server.Requests("claim_event_good_feedback_reward"));
+                    p.Ok("click Home/BtnVipWelfare");
+                    p.Ok("click JudgeGiftControl(Clone)/Offset/BtnJudge");
+                    Assert.Equal(1, server.Requests("claim_event_good_feedback_reward"));
+                    Assert.Equal("Thanks for rating the game!", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
+                    Assert.False(p.Has("Home/BtnVipWelfare"));
+                }
+            }
+        }
+    }
+}
