@@ -172,6 +172,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MissionsFromTheHomeViewAcceptAndClaim()
+        {
+            p.Ok("click Home/Mission");
+            p.WaitFor("MissionPage(Clone)/Offset/List/Item2/Name");
+            Assert.Equal("Scout", p.Text("MissionPage(Clone)/Offset/List/Item1/Name"));
+            Assert.Equal("CoinsX1000", p.Text("MissionPage(Clone)/Offset/List/Item0/Reward"));
+            Assert.False(p.Has("MissionPage(Clone)/Offset/Detail"));
+
+            p.Ok("click List/Item1/Accept");
+            Assert.Contains("/accept_task uid=" + p.Static("GameCore.GameInfo", "mUserID") + " ind=1 ", mGame.Server.Log());
+            Assert.Equal("2/5", p.Text("MissionPage(Clone)/Offset/Detail/Progress"));
+            Assert.False(p.Has("MissionPage(Clone)/Offset/List"));
+
+            p.Ok("click Detail/BtnReward");
+            Assert.Equal(1, Requests("claim_task_reward"));
+            p.WaitFor("Dialog(Clone)/Content");
+            Assert.Equal("DiamondsX20\n\nAll of today's missions are done!", p.Text("Dialog(Clone)/Content"));
+            p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+            Assert.True(p.Has("MissionPage(Clone)/Offset/List/Item1/Accept"));
+        }
+
+        [Fact]
         public void ChatSystemMarqueeAndNotices()
         {
             // The system marquee of the main page opens the announcement board.
