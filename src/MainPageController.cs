@@ -283,6 +283,11 @@ public class MainPageController : Page
         UIHandler.Instance.ShowPage("SettingPage");
     }
 
+    public void OnPressEvents()
+    {
+        UIHandler.Instance.ShowPage("ActiveTaskPage");
+    }
+
     public void OnPressNotice()
     {
         UIHandler.Instance.ShowControl("NoticeControl");

@@ -194,6 +194,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventsNewsTabShowsDetailsAndJumps()
+        {
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click More/Events");
+            p.Ok("click Tags/Grid/Tag00");
+            p.WaitFor("Views/News/Offset/Panel/Grid/Msg(Clone)/Title");
+            Assert.Equal("Friends week", p.Text("News/Offset/Panel/Grid/Msg(Clone)/Title#2"));
+            Assert.Equal("Read", p.Text("News/Offset/Panel/Grid/Msg(Clone)/BtnGo/Label#1"));
+
+            p.Ok("click \"News/Offset/Panel/Grid/Msg(Clone)/BtnGo#1\"");
+            Assert.Equal("Welcome, coach", p.Text("NewsViewControl(Clone)/Offset/Title"));
+            Assert.Equal("Sign in every day and cheer your friends for gifts.", p.Text("NewsViewControl(Clone)/Offset/Detail/Content"));
+            Assert.False(p.Has("NewsViewControl(Clone)/Offset/Detail/BtnSub"));
+            p.Ok("click NewsViewControl(Clone)/Offset/BtnMain");
+            Assert.False(p.Has("NewsViewControl(Clone)"));
+
+            p.Ok("click \"News/Offset/Panel/Grid/Msg(Clone)/BtnGo#2\"");
+            p.WaitFor("FriendPage(Clone)");
+            Assert.True(p.Has("FriendPage(Clone)"));
+        }
+
+        [Fact]
         public void ChatSystemMarqueeAndNotices()
         {
             // The system marquee of the main page opens the announcement board.
