@@ -198,7 +198,7 @@ namespace Game.Tests
         {
             p.Ok("click MainPage(Clone)/Bottom/BtnMore");
             p.Ok("click More/Events");
-            p.Ok("click Tags/Grid/Tag00");
+            p.Ok("click Tags/Grid/Tag00/ActiveTaskTag");
             p.WaitFor("Views/News/Offset/Panel/Grid/Msg(Clone)/Title");
             Assert.Equal("Friends week", p.Text("News/Offset/Panel/Grid/Msg(Clone)/Title#2"));
             Assert.Equal("Read", p.Text("News/Offset/Panel/Grid/Msg(Clone)/BtnGo/Label#1"));
@@ -213,6 +213,23 @@ namespace Game.Tests
             p.Ok("click \"News/Offset/Panel/Grid/Msg(Clone)/BtnGo#2\"");
             p.WaitFor("FriendPage(Clone)");
             Assert.True(p.Has("FriendPage(Clone)"));
+        }
+
+        [Fact]
+        public void EventsRechargeRankTabListsRanksAndPrizes()
+        {
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click More/Events");
+            p.Ok("click Tags/Grid/Tag04/ActiveTaskTag");
+            p.WaitFor("RechargeRank/Offset/Ranks/Panel/Grid/element:2/Name");
+            Assert.Equal("Recharge Rank", p.Text("Views/RechargeRank/TaskName"));
+            Assert.Equal("Not ranked yet", p.Text("RechargeRank/Offset/CurRank1"));
+            Assert.Equal("Coach Lee", p.Text("RechargeRank/Offset/Ranks/Panel/Grid/element:0/Name"));
+            // The player's own row comes last while unranked, with the amount shown.
+            Assert.Equal(TestServer.TeamName, p.Text("RechargeRank/Offset/Ranks/Panel/Grid/element:2/Name"));
+            Assert.Equal("0", p.Text("RechargeRank/Offset/Ranks/Panel/Grid/element:2/Number"));
+            Assert.Equal("No.2-3", p.Text("RechargeRank/Offset/Gifts/Panel/Grid/element:1/Rank1"));
+            Assert.Equal("50000", p.Text("RechargeRank/Offset/Gifts/Panel/Grid/element:2/Value"));
         }
 
         [Fact]
