@@ -233,6 +233,31 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventsMasterClassTeachesAPlayerAndCallsABetterMaster()
+        {
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click More/Events");
+            p.Ok("click Tags/Grid/Tag05/ActiveTaskTag");
+            p.WaitFor("Views/Teach/Offset/Life");
+            Assert.Equal("Teachings left today: 3", p.Text("Views/Teach/Offset/Life"));
+
+            p.Ok("click Teach/Offset/Player");
+            Assert.False(p.Has("ActiveTaskPage(Clone)/Offset/Tags"));
+            p.Ok("click \"Teach/Offset/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/CardMgrItem(Clone)/Info#1\"");
+            Assert.True(p.Has("ActiveTaskPage(Clone)/Offset/Tags"));
+            Assert.Equal("3", p.Text("Views/Teach/Offset/Player/Ql"));
+
+            p.Ok("click Teach/Offset/BtnTeach");
+            Assert.Equal(1, Requests("master_teach_claim"));
+            Assert.Equal("Teachings left today: 2", p.Text("Views/Teach/Offset/Life"));
+            Assert.Equal("1", p.Text("Views/Teach/Offset/Player/Ql"));
+
+            p.Ok("click Teach/Offset/BtnRefresh");
+            Assert.Equal(1, Requests("master_teach_refresh"));
+            Assert.Equal("20", p.Text("Views/Teach/Offset/BtnRefresh/Price"));
+        }
+
+        [Fact]
         public void ChatSystemMarqueeAndNotices()
         {
             // The system marquee of the main page opens the announcement board.
