@@ -258,6 +258,32 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventsLuckyWheelSpinsAndRefreshes()
+        {
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click More/Events");
+            p.Ok("click Tags/Grid/Tag06/ActiveTaskTag");
+            p.WaitFor("Wheel/Offset/Slots/Slot0/Item/Name");
+            Assert.Equal("[c600ff]Coins[-]", p.Text("Wheel/Offset/Slots/Slot0/Item/Name"));
+            Assert.True(p.Has("Wheel/Offset/Slots/Slot2/Gotted"));
+            Assert.False(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
+            Assert.Equal("10", p.Text("Wheel/Offset/BtnPlay/Price"));
+
+            p.Ok("click Wheel/Offset/BtnPlay");
+            Assert.Equal(1, Requests("ring_draw"));
+            p.WaitFor("Wheel/Offset/Gotted/BtnOk");
+            Assert.Equal("[ffffff]Coins[-]", p.Text("Wheel/Offset/Gotted/Item/Name"));
+            Assert.True(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
+            p.Ok("click Wheel/Offset/Gotted/BtnOk");
+            Assert.Equal("15", p.Text("Wheel/Offset/BtnPlay/Price"));
+
+            p.Ok("click Wheel/Offset/BtnRefresh");
+            Assert.Equal(1, Requests("ring_refresh"));
+            Assert.Equal("[3cff00]Friend Points[-]", p.Text("Wheel/Offset/Slots/Slot0/Item/Name"));
+            Assert.False(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
+        }
+
+        [Fact]
         public void ChatSystemMarqueeAndNotices()
         {
             // The system marquee of the main page opens the announcement board.
