@@ -284,6 +284,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void EventsDrinkCartGivesOneDrinkADay()
+        {
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click More/Events");
+            p.Ok("click Tags/Grid/Tag07/ActiveTaskTag");
+            p.WaitFor("Views/Drink/Offset/Title");
+            Assert.Equal("A free drink is here!", p.Text("Views/Drink/Offset/Title"));
+
+            p.Ok("click Drink/Offset/BtnDrink");
+            Assert.Equal(1, Requests("claim_cart_list"));
+            Assert.Contains("eid=1 ", mGame.Server.Log());
+            Assert.Equal("[ffffff]Energy[-]", p.Text("ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0/Name"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            Assert.Equal("You had today's drink.", p.Text("Views/Drink/Offset/Title1"));
+
+            // Today's drink is taken: the button sends nothing more.
+            p.Ok("click Drink/Offset/BtnDrink");
+            Assert.Equal(1, Requests("claim_cart_list"));
+        }
+
+        [Fact]
         public void ChatSystemMarqueeAndNotices()
         {
             // The system marquee of the main page opens the announcement board.
