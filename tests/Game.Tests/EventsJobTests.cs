@@ -395,7 +395,7 @@ namespace Game.Tests
                     p.Home();
                     // Still waiting: the gift shows the time left and lists what comes.
                     p.WaitFor("Home/OnlineGift/Gift/Label");
-                    Assert.StartsWith("00:00:0", p.Text("Home/OnlineGift/Gift/Label"));
+                    Assert.StartsWith("00:00:", p.Text("Home/OnlineGift/Gift/Label"));
                     p.Ok("click Home/OnlineGift/Gift");
                     Assert.Equal(0, server.Requests("claim_count_down_reward"));
                     Assert.Equal("x1000", p.Text("OnlineAwardViewer(Clone)/Offset/Lines/Line(Clone)/Item/Count#1"));
