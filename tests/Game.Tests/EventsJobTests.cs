@@ -330,6 +330,19 @@ namespace Game.Tests
             Assert.False(p.Has("PopView/Input"));
             p.Ok("click PopView/BtnClose");
 
+            // In a club: the club tab shows its stream and posts to it.
+            mGame.Server.SetReply("get_my_union", "{\"data\": {\"_id\": \"u2001\", \"l\": 1, \"ln\": \"Tester Team\", \"u\": {\"n\": \"Night Owls\", \"i\": 1111,"
+                + " \"lv\": 1, \"exp\": 150, \"mc\": 1, \"v\": 0, \"txt\": \"\"}}, \"ii\": [], \"quit\": false}");
+            p.Ok("click BroadcastControl(Clone)/Bar/BtnOpen");
+            p.Ok("click PopView/Tabs/TabUnion");
+            Assert.Equal("[ff8400]Coach Lee[-]:\nClub practice tonight at 8!", p.Text("PopView/Panel/Grid/Msg0/Text"));
+            p.Ok("type PopView/Input \"See you there\"");
+            p.Ok("click PopView/BtnSubmit");
+            Assert.Equal(1, Requests("put_union_stream"));
+            Assert.Contains("union_id=u2001 m=See you there", mGame.Server.Log());
+            Assert.Equal("[ff8400]Tester Team[-]:\nSee you there", p.Text("PopView/Panel/Grid/Msg0/Text"));
+            p.Ok("click PopView/BtnClose");
+
             p.Ok("click MainPage(Clone)/Bottom/BtnMore");
             p.Ok("click More/Notice");
             p.WaitFor("NoticeControl(Clone)/Offset/Window Root/UIPanel (Clipped View)/UIGrid/NoticeItem(Clone)/Title");
