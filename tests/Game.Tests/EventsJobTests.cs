@@ -41,6 +41,26 @@ namespace Game.Tests
             return mGame.Server.Requests(url);
         }
 
+        private int Sent(string url, int count)
+        {
+            return Sent(p, mGame.Server, url, count);
+        }
+
+        // How many POSTs the command URL got, once it has got the expected count (at most five
+        // seconds of wall time; a busy machine may deliver a queued request a little later), after the
+        // game has run on to take the reply.
+        internal static int Sent(PlayerSession player, TestServer server, string url, int count)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (server.Requests(url) < count && watch.Elapsed.TotalSeconds < 5)
+            {
+                System.Threading.Thread.Sleep(10);
+                player.Run(0.05f);
+            }
+            player.Ok("wait 0.2");
+            return server.Requests(url);
+        }
+
         private void Dialog(string text)
         {
             Assert.Equal(text, p.Text("Dialog(Clone)/Content"));
@@ -58,7 +78,7 @@ namespace Game.Tests
 
             // The cheer: claimed, and no cheer back, as Mesa Comets was already cheered today.
             p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button#1\"");
-            Assert.Equal(1, Requests("claim_frend_encourage"));
+            Assert.Equal(1, Sent("claim_frend_encourage", 1));
             Assert.Contains("Friend Points+20", p.Dump());
             Assert.Equal("Claim", p.Text("Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button/Label#1"));
 
@@ -68,20 +88,21 @@ namespace Game.Tests
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
             Assert.Equal(0, Requests("event_claim_reward"));
             p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button#1\"");
-            Assert.Equal(1, Requests("event_claim_reward"));
+            Assert.Equal(1, Sent("event_claim_reward", 1));
             Assert.Equal("5000", p.Text("ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0/Count"));
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
             Assert.False(p.Has("Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Button"));
 
             // The combined cheers: claim them all, then cheer them all back.
             p.Ok("click \"Node0/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Integration\"");
+            Assert.Equal(1, Sent("get_integration_event_down", 1));
             Assert.Contains("type=710", mGame.Server.Log());
             Assert.Equal("River Kings cheered you on.", p.Text("Node2/View/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/EventItem(Clone)/Info#2"));
             p.Ok("click Node2/View/Button");
-            Assert.Equal(1, Requests("claim_all_friend_encourage"));
+            Assert.Equal(1, Sent("claim_all_friend_encourage", 1));
             Assert.Equal("Cheer all back", p.Text("Node2/View/Button/Label"));
             p.Ok("click Node2/View/Button");
-            Assert.Equal(1, Requests("encourage_all_friend"));
+            Assert.Equal(1, Sent("encourage_all_friend", 1));
             Assert.False(p.Has("Node2/View/Button"));
             p.Ok("click Node2/View/BtnClose");
 
@@ -126,7 +147,7 @@ namespace Game.Tests
             p.Ok("click InventionPage(Clone)/View/List/InvitationItem/Button");
             Assert.Equal(0, Requests("mgm_claim"));
             p.Ok("click \"InvitationItem(Clone)/Button#1\"");
-            Assert.Equal(1, Requests("mgm_claim"));
+            Assert.Equal(1, Sent("mgm_claim", 1));
             Assert.Contains("num=3 ", mGame.Server.Log());
             Assert.Equal("Claimed", p.Text("InvitationItem(Clone)/Button/Label#1"));
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
@@ -142,12 +163,13 @@ namespace Game.Tests
             p.Ok("click MgmInputer/BtnInput");
             p.Ok("type MgmInputer/BtnInput HAWK42");
             p.Ok("key Return");
-            Assert.Equal(1, Requests("mgm_put"));
+            Assert.Equal(1, Sent("mgm_put", 1));
             Assert.Contains("mgm=HAWK42", mGame.Server.Log());
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
             p.Ok("click \"BenefitsItem(Clone)/BtnInput#1\"");
             p.Ok("type \"BenefitsItem(Clone)/BtnInput#1\" GIFT2026");
             p.Ok("key Return");
+            Assert.Equal(1, Sent("invitation_code", 1));
             Assert.Contains("thetype=1 code=GIFT2026", mGame.Server.Log());
             Assert.Equal("Your code is accepted!", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
         }
@@ -181,12 +203,13 @@ namespace Game.Tests
             Assert.False(p.Has("MissionPage(Clone)/Offset/Detail"));
 
             p.Ok("click List/Item1/Accept");
+            Assert.Equal(1, Sent("accept_task", 1));
             Assert.Contains("/accept_task uid=" + p.Static("GameCore.GameInfo", "mUserID") + " ind=1 ", mGame.Server.Log());
             Assert.Equal("2/5", p.Text("MissionPage(Clone)/Offset/Detail/Progress"));
             Assert.False(p.Has("MissionPage(Clone)/Offset/List"));
 
             p.Ok("click Detail/BtnReward");
-            Assert.Equal(1, Requests("claim_task_reward"));
+            Assert.Equal(1, Sent("claim_task_reward", 1));
             p.WaitFor("Dialog(Clone)/Content");
             Assert.Equal("DiamondsX20\n\nAll of today's missions are done!", p.Text("Dialog(Clone)/Content"));
             p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
@@ -248,12 +271,12 @@ namespace Game.Tests
             Assert.Equal("3", p.Text("Views/Teach/Offset/Player/Ql"));
 
             p.Ok("click Teach/Offset/BtnTeach");
-            Assert.Equal(1, Requests("master_teach_claim"));
+            Assert.Equal(1, Sent("master_teach_claim", 1));
             Assert.Equal("Teachings left today: 2", p.Text("Views/Teach/Offset/Life"));
             Assert.Equal("1", p.Text("Views/Teach/Offset/Player/Ql"));
 
             p.Ok("click Teach/Offset/BtnRefresh");
-            Assert.Equal(1, Requests("master_teach_refresh"));
+            Assert.Equal(1, Sent("master_teach_refresh", 1));
             Assert.Equal("20", p.Text("Views/Teach/Offset/BtnRefresh/Price"));
         }
 
@@ -270,7 +293,7 @@ namespace Game.Tests
             Assert.Equal("10", p.Text("Wheel/Offset/BtnPlay/Price"));
 
             p.Ok("click Wheel/Offset/BtnPlay");
-            Assert.Equal(1, Requests("ring_draw"));
+            Assert.Equal(1, Sent("ring_draw", 1));
             p.WaitFor("Wheel/Offset/Gotted/BtnOk");
             Assert.Equal("[ffffff]Coins[-]", p.Text("Wheel/Offset/Gotted/Item/Name"));
             Assert.True(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
@@ -278,7 +301,7 @@ namespace Game.Tests
             Assert.Equal("15", p.Text("Wheel/Offset/BtnPlay/Price"));
 
             p.Ok("click Wheel/Offset/BtnRefresh");
-            Assert.Equal(1, Requests("ring_refresh"));
+            Assert.Equal(1, Sent("ring_refresh", 1));
             Assert.Equal("[3cff00]Friend Points[-]", p.Text("Wheel/Offset/Slots/Slot0/Item/Name"));
             Assert.False(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
         }
@@ -293,7 +316,7 @@ namespace Game.Tests
             Assert.Equal("A free drink is here!", p.Text("Views/Drink/Offset/Title"));
 
             p.Ok("click Drink/Offset/BtnDrink");
-            Assert.Equal(1, Requests("claim_cart_list"));
+            Assert.Equal(1, Sent("claim_cart_list", 1));
             Assert.Contains("eid=1 ", mGame.Server.Log());
             Assert.Equal("[ffffff]Energy[-]", p.Text("ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0/Name"));
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
@@ -301,7 +324,7 @@ namespace Game.Tests
 
             // Today's drink is taken: the button sends nothing more.
             p.Ok("click Drink/Offset/BtnDrink");
-            Assert.Equal(1, Requests("claim_cart_list"));
+            Assert.Equal(1, Sent("claim_cart_list", 1));
         }
 
         [Fact]
@@ -322,7 +345,7 @@ namespace Game.Tests
             Assert.Equal(0, Requests("broad_cast_switch_put"));
             p.Ok("type PopView/Input \"Good game everyone\"");
             p.Ok("click PopView/BtnSubmit");
-            Assert.Equal(1, Requests("broad_cast_switch_put"));
+            Assert.Equal(1, Sent("broad_cast_switch_put", 1));
             Assert.Equal("[ff8400]Tester Team[-]:\nGood game everyone", p.Text("PopView/Panel/Grid/Msg0/Text"));
             // Not in a club: the club tab only says so.
             p.Ok("click PopView/Tabs/TabUnion");
@@ -338,7 +361,7 @@ namespace Game.Tests
             Assert.Equal("[ff8400]Coach Lee[-]:\nClub practice tonight at 8!", p.Text("PopView/Panel/Grid/Msg0/Text"));
             p.Ok("type PopView/Input \"See you there\"");
             p.Ok("click PopView/BtnSubmit");
-            Assert.Equal(1, Requests("put_union_stream"));
+            Assert.Equal(1, Sent("put_union_stream", 1));
             Assert.Contains("union_id=u2001 m=See you there", mGame.Server.Log());
             Assert.Equal("[ff8400]Tester Team[-]:\nSee you there", p.Text("PopView/Panel/Grid/Msg0/Text"));
             p.Ok("click PopView/BtnClose");
@@ -383,7 +406,7 @@ namespace Game.Tests
                 Assert.Equal(0, server.Requests("change_team_logo"));
                 p.Ok("click Offset/BtnContinue");
                 p.Ok("click Dialog(Clone)/ButtonConfirm");
-                Assert.Equal(1, server.Requests("change_team_logo"));
+                Assert.Equal(1, EventsJobTests.Sent(p, server, "change_team_logo", 1));
                 Assert.Contains("icon=" + p.Static("GameCore.GameInfo", "mPlayerLogoID") + " ", server.Log());
             }
         }
@@ -419,8 +442,8 @@ namespace Game.Tests
                     p.WaitFor("Label label \"Claim\"");
                     Assert.Equal("Claim", p.Text("Home/OnlineGift/Gift/Label"));
                     p.Ok("click Home/OnlineGift/Gift");
-                    Assert.Equal(1, server.Requests("claim_count_down_reward"));
-                    Assert.Equal(2, server.Requests("get_count_down_reward"));
+                    Assert.Equal(1, EventsJobTests.Sent(p, server, "claim_count_down_reward", 1));
+                    Assert.Equal(2, EventsJobTests.Sent(p, server, "get_count_down_reward", 2));
                     Assert.Equal("1000", p.Text("ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0/Count"));
                     p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
 
@@ -435,7 +458,7 @@ namespace Game.Tests
                     Assert.Equal(0, server.Requests("claim_event_good_feedback_reward"));
                     p.Ok("click Home/BtnVipWelfare");
                     p.Ok("click JudgeGiftControl(Clone)/Offset/BtnJudge");
-                    Assert.Equal(1, server.Requests("claim_event_good_feedback_reward"));
+                    Assert.Equal(1, EventsJobTests.Sent(p, server, "claim_event_good_feedback_reward", 1));
                     Assert.Equal("Thanks for rating the game!", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
                     Assert.False(p.Has("Home/BtnVipWelfare"));
                 }
