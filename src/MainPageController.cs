@@ -244,6 +244,11 @@ public class MainPageController : Page
         UIHandler.Instance.ShowPage("TeamSkillPage");
     }
 
+    public void OnPressTeam()
+    {
+        UIHandler.Instance.ShowPage("TeamPage");
+    }
+
     // More.
     public void OnPressMarket()
     {
