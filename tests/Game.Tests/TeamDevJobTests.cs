@@ -1,0 +1,139 @@
+using System;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The team development jobs as a player reaches them: the main page's Manage tiles (the hub,
+    // coach, talents, team skills), through the shared PlayerSession with the server stand-in on a
+    // loopback port (an existing team: login -> server select -> check-in -> main page).
+    public class TeamDevJobTests : IClassFixture<TeamDevJobTests.Server>, IDisposable
+    {
+        public sealed class Server : IDisposable
+        {
+            public readonly TestServer Stand = TestServer.StartWithTeam();
+
+            public void Dispose()
+            {
+                Stand.Dispose();
+            }
+        }
+
+        private readonly TestServer mServer;
+        private readonly PlayerSession mPlayer;
+
+        public TeamDevJobTests(Server server)
+        {
+            mServer = server.Stand;
+            mPlayer = PlayerSession.SignedIn(mServer);
+            mPlayer.Home();
+        }
+
+        public void Dispose()
+        {
+            mPlayer.Dispose();
+        }
+
+        private void OpenFromMainPage(string tile, string page)
+        {
+            mPlayer.Ok("click BtnManage");
+            mPlayer.Ok("click Manage/" + tile);
+            Expect(page + "(Clone)");
+        }
+
+        private void Expect(string path)
+        {
+            mPlayer.WaitFor(path);
+            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
+        }
+
+        private string Text(string path)
+        {
+            return mPlayer.Text(path);
+        }
+
+        private int Bank(string member)
+        {
+            return (int)PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), member);
+        }
+
+        // The dump marks an object with an enabled collider "[tap]".
+        private bool Tappable(string name)
+        {
+            foreach (string line in mPlayer.Dump().Split('\n'))
+            {
+                if (line.Trim().StartsWith(name + " "))
+                {
+                    return line.Contains("[tap]");
+                }
+            }
+            return false;
+        }
+
+        private void CloseDialog(string text)
+        {
+            Expect("Dialog(Clone)");
+            Assert.Equal(text, Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+        }
+
+        [Fact]
+        public void HubOpensTheTeamPages()
+        {
+            OpenFromMainPage("Team", "TeamPage");
+            Assert.False(mPlayer.Has("TeamPage(Clone)/Lock"));
+            mPlayer.Ok("click Entries/BtnCoach");
+            Expect("CoachTrainPage(Clone)");
+            mPlayer.Home();
+            OpenFromMainPage("Team", "TeamPage");
+            mPlayer.Ok("click Entries/BtnTeamSkill");
+            Expect("TeamSkillPage(Clone)");
+        }
+
+        [Fact]
+        public void CoachTrainsWithBenchPlayersAndLevelsUp()
+        {
+            OpenFromMainPage("Coach", "CoachTrainPage");
+            Assert.Equal("Lv.1", Text("Coach0/Lv"));
+            Assert.Equal("Lv.3", Text("Coach4/Lv"));
+
+            // The center coach is at the top level: no training.
+            mPlayer.Ok("click Coach4");
+            Assert.False(Tappable("TrainBtn"));
+            mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            Assert.True(mPlayer.Has("CoachTrainPage(Clone)/View01"));
+
+            mPlayer.Ok("click Coach0");
+            Assert.Equal("LV.1", Text("View02/TipLeft"));
+            Assert.Equal("Speed +2", Text("Now/Plus0/Label"));
+            Assert.Equal("Shooting +2", Text("Next/Tip2/Label"));
+            mPlayer.Ok("click TrainBtn");
+            Expect("CoachTrainSelectPage(Clone)");
+
+            // Nothing picked yet.
+            mPlayer.Ok("click BtnConfirm");
+            CloseDialog("Pick at least one player to train with.");
+
+            // The three bench players are listed; two of them (20 and 40 experience) lift the
+            // coach from 30 to 90, level 2.
+            Assert.Equal("Tyler Grant", Text("PlayerUnit(Clone)(Clone)/PlayerName#1"));
+            Assert.Equal("Andre Cole", Text("PlayerUnit(Clone)(Clone)/PlayerName#2"));
+            mPlayer.Ok("click \"PlayerUnit(Clone)(Clone)#1\"");
+            mPlayer.Ok("click \"PlayerUnit(Clone)(Clone)#2\"");
+            mPlayer.Ok("wait 2");
+            Assert.Equal("2", Text("Info/Count"));
+            Assert.Equal("LV.2", Text("Info/CurLV"));
+
+            // Andre Cole is of high quality: confirmed in a dialog first.
+            mServer.EditReply("get_team_coach", delegate(JsonNode reply) { reply["my"][0] = 90; });
+            mPlayer.Ok("click BtnConfirm");
+            CloseDialog("A picked player is of high quality. Train with it anyway?");
+            Expect("CoachTrainPage(Clone)");
+            mPlayer.Ok("wait 3");
+            Assert.Contains("ucids=107-108 career=0", mServer.Log());
+            Assert.Null(mPlayer.Call("GameCore.GameInfo", "GetCard", 107));
+            Assert.Equal("LV.2", Text("View02/TipLeft"));
+            Assert.Equal("Shooting +2", Text("Now/Plus2/Label"));
+        }
+    }
+}
