@@ -135,5 +135,47 @@ namespace Game.Tests
             Assert.Equal("LV.2", Text("View02/TipLeft"));
             Assert.Equal("Shooting +2", Text("Now/Plus2/Label"));
         }
+
+        [Fact]
+        public void TeamSkillsUpgradeForCoinsAndShowTheSlots()
+        {
+            OpenFromMainPage("TeamSkill", "TeamSkillPage");
+            Assert.Equal("Fast Break", Text("Top/SkillItem(Clone)/Name#1"));
+            Assert.Equal("1 / 3", Text("Top/SkillItem(Clone)/Lv#1"));
+            Assert.Equal("Full Court Press", Text("Center/SkillItem(Clone)/Name"));
+
+            // Level 1 to 2 of Fast Break costs 100 x 10 coins.
+            mPlayer.Ok("click \"SkillItem(Clone)#1\"");
+            Assert.Equal("Now: The team runs the floor: +5% speed.", Text("Des/Des2"));
+            mPlayer.Ok("click BtnUpgrade");
+            Expect("Dialog(Clone)");
+            Assert.Equal("Upgrade the skill for 1000 coins?", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.Ok("wait 2");
+            Assert.Equal(1, mServer.Requests("up_team_skill"));
+            Assert.Equal(49000, Bank("yb"));
+            Assert.Equal("49000", Text("Gold/Value"));
+            Assert.Equal("2 / 3", Text("Top/SkillItem(Clone)/Lv#1"));
+
+            // Full Court Press costs 100 x 1000 coins, more than the bank holds; Triangle Offense
+            // is locked below team level 30.
+            mPlayer.Ok("click \"SkillItem(Clone)#3\"");
+            mPlayer.Ok("click BtnUpgrade");
+            Expect("Dialog(Clone)");
+            Assert.Equal("Not enough coins: the upgrade costs 100000.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
+            mPlayer.Ok("click \"SkillItem(Clone)#4\"");
+            mPlayer.Ok("click BtnUpgrade");
+            CloseDialog("Unlocks at team level 30.");
+            Assert.Equal(1, mServer.Requests("up_team_skill"));
+
+            // Unselected, the tab button shows the skills set on the line-up slots.
+            mPlayer.Ok("click \"SkillItem(Clone)#4\"");
+            mPlayer.Ok("click Panel/Button");
+            Assert.Equal("Fast Break", Text("SetView/Slot0/Name"));
+            Assert.Equal("Zone Defense", Text("SetView/Slot3/Name"));
+            Assert.True(mPlayer.Has("SetView/Slot1/Plus"));
+            Assert.Equal("Skill list", Text("Panel/Button/Label"));
+        }
     }
 }
