@@ -177,5 +177,111 @@ namespace Game.Tests
             Assert.True(mPlayer.Has("SetView/Slot1/Plus"));
             Assert.Equal("Skill list", Text("Panel/Button/Label"));
         }
+
+        [Fact]
+        public void TeamSkillSlotsSwitchAndUpgradeFromTheTalentPage()
+        {
+            OpenFromMainPage("Talent", "TalentPage");
+            mPlayer.Ok("click SelectView/ConfirmBtn");
+            Expect("SkillMgrItem(Clone)");
+            Assert.Equal("Zone Defense", Text("SkillMgrItem(Clone)/Name#2"));
+            Assert.Equal("PF", Text("SkillMgrItem(Clone)/Checkbox/Pos#2"));
+
+            // Zone Defense goes onto the shooting guard's slot.
+            mPlayer.Ok("click \"SkillMgrItem(Clone)/Info#2\"");
+            Assert.Equal("2000", Text("Tip3/Num"));
+            mPlayer.Ok("click BtnConfirm");
+            Assert.Equal("Tyler Grant", Text("Heads/Head1/Name"));
+            mPlayer.Ok("click Heads/Head1");
+            mPlayer.Ok("wait 1");
+            Assert.Contains("switch_team_skill uid=10001 sid=15002 career=1", mServer.Log());
+            Assert.False(mPlayer.Has("SkillListPage(Clone)/PlayerView"));
+            Assert.Equal("SG", Text("SkillMgrItem(Clone)/Checkbox/Pos#2"));
+
+            mPlayer.Ok("click BtnUpgrade");
+            Expect("Dialog(Clone)");
+            Assert.Equal("Upgrade the skill for 2000 coins?", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.Ok("wait 1");
+            Assert.Equal("2/3", Text("SkillMgrItem(Clone)/Level#2"));
+            Assert.Equal(49000, Bank("yb"));
+        }
+
+        [Fact]
+        public void TalentsTakePointsResetAndChooseAType()
+        {
+            OpenFromMainPage("Talent", "TalentPage");
+            // Offense is the chosen type; one of the six points is on Sharp Shooter.
+            Assert.Equal("Shooting +2", Text("Btn0/Talent0/LabelDes"));
+            Assert.False(mPlayer.Has("Btn0/filter"));
+            Assert.True(mPlayer.Has("Btn1/filter"));
+            Assert.Equal("Talent points: [ffff00]6[-]", Text("SelectView/TalentPoints"));
+            mPlayer.Ok("click Btn0");
+            Expect("SkillMgrItem(Clone)");
+            Assert.Equal("5", Text("Tip1/Value"));
+
+            // A second point on Sharp Shooter, a first one on Quick Hands.
+            mPlayer.Ok("click Btn/BtnConfirm");
+            mPlayer.Ok("wait 1");
+            Assert.Equal("2/3", Text("SkillMgrItem(Clone)/Level#1"));
+            mPlayer.Ok("click \"SkillMgrItem(Clone)/Info#2\"");
+            mPlayer.Ok("click Btn/BtnConfirm");
+            mPlayer.Ok("wait 1");
+            Assert.Equal("1/3", Text("SkillMgrItem(Clone)/Level#2"));
+            Assert.Equal("3", Text("Tip1/Value"));
+            Assert.Equal(1, mServer.Requests("get_talent_add_point"));
+            Assert.Equal(1, mServer.Requests("active_talent"));
+
+            // Row 2: Help Side needs 20 points spent.
+            mPlayer.Ok("click Tabs/Title2");
+            mPlayer.Ok("click \"SkillMgrItem(Clone)/Info#2\"");
+            Assert.Equal("Needs 20 points spent", Text("SkillMgrItem(Clone)/Cover/Des"));
+            Assert.False(Tappable("BtnConfirm"));
+
+            // The points come back for 1000 coins.
+            mPlayer.Ok("click Btn/BtnReset");
+            Expect("Dialog(Clone)");
+            Assert.Equal("Reset the points for 1000 coins?", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.Ok("wait 1");
+            Assert.Equal("6", Text("Tip1/Value"));
+            Assert.Equal(49000, Bank("yb"));
+
+            // Back on the talent page the type is reset for 60 diamonds.
+            mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            Expect("TalentPage(Clone)");
+            mPlayer.Ok("click SelectView/ResetBtn");
+            Expect("Dialog(Clone)");
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.Ok("wait 1");
+            Assert.Equal(40, Bank("jb"));
+            Assert.False(mPlayer.Has("SelectView/ResetBtn"));
+            Assert.False(mPlayer.Has("Btn1/filter"));
+
+            // With no type chosen, Defense's first point asks to choose it first.
+            mServer.EditReply("talent_settings", delegate(JsonNode reply) { reply["data"]["settings"] = JsonNode.Parse("{\"t\": 0, \"MyTalents\": {}}"); });
+            mPlayer.Ok("click Btn1");
+            Expect("SkillListPage(Clone)");
+            mPlayer.Ok("wait 1");
+            Assert.Equal("Lockdown", Text("Tip2/Name"));
+            mPlayer.Ok("click Btn/BtnConfirm");
+            Expect("Dialog(Clone)");
+            Assert.Equal("Choose this talent type for 60 diamonds: Defense?", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.Ok("wait 1");
+            Assert.Contains("init_talent_type uid=10001 typeId=2", mServer.Log());
+            Assert.Equal(2, mServer.Requests("active_talent"));
+            Assert.Equal("5", Text("Tip1/Value"));
+
+            // Defense chosen: another type reset needs 60 diamonds, 40 are left.
+            mServer.EditReply("talent_settings", delegate(JsonNode reply) { reply["data"]["settings"] = JsonNode.Parse("{\"t\": 2, \"MyTalents\": {\"46\": {\"i\": 46, \"p\": 1}}}"); });
+            mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            Expect("SelectView/ResetBtn");
+            mPlayer.Ok("click SelectView/ResetBtn");
+            Expect("Dialog(Clone)");
+            Assert.Equal("Not enough diamonds. Recharge?", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
+            Assert.Equal(2, mServer.Requests("get_talent_reset"));
+        }
     }
 }
