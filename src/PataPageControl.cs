@@ -159,6 +159,24 @@ public class PataPageControl : Page
         }
     }
 
+    // The reward tabs (LevelUnit labels, keyed by their place in the strip).
+    void level_b(int _index)
+    {
+        if (m_awarder != null)
+        {
+            m_awarder.level_b(_index);
+        }
+    }
+
+    // The "double" bonus button.
+    void double_b()
+    {
+        if (m_play_buttoner != null)
+        {
+            m_play_buttoner.switch_active();
+        }
+    }
+
     // Reward row buttons (PataAwardItem wires them by these names, with the row index as key).
     void award_click(int _index)
     {
