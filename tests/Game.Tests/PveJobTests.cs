@@ -3,9 +3,12 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The PvE modes as a player reaches them: signed in with a team, from the main page's match menu.
-    // The tower (PataPage): the server says the best floor is 30 and the player holds 300 tower
+    // The PvE modes as a player reaches them: signed in with a team, from the main page.
+    // The tower (the match menu's tile) (PataPage): the server says the best floor is 30 and the player holds 300 tower
     // coins (check-in); the reward tabs ask for floors 20, 40, ... (pve_pata_config top_floor 100).
+    // The super star (the line-up page's button for its card): card 101 with 160 fans on the server
+    // (level 1, one talent point) and none on the player's card, two fans to claim, one of three
+    // challenges played today.
     public class PveJobTests : IDisposable
     {
         private readonly TestServer mServer;
@@ -16,7 +19,6 @@ namespace Game.Tests
             mServer = TestServer.StartWithTeam();
             mPlayer = PlayerSession.SignedIn(mServer);
             mPlayer.Home();
-            mPlayer.Ok("click BtnMatch");
         }
 
         public void Dispose()
@@ -40,6 +42,7 @@ namespace Game.Tests
         private string OpenTower()
         {
             PlayerSession p = mPlayer;
+            p.Ok("click BtnMatch");
             p.Ok("click Pata");
             return p.WaitFor("Name label \"Coin bag\"");
         }
@@ -95,6 +98,102 @@ namespace Game.Tests
             p.Ok("click ButtonConfirmOnly");
             p.Ok("click PlayButton");
             Assert.True(p.Has("Dialog(Clone)"));
+        }
+
+        private string OpenSuperStar()
+        {
+            PlayerSession p = mPlayer;
+            p.Ok("click BtnManage");
+            p.Ok("click LineUp");
+            p.Ok("click BtnSuperStar");
+            return p.WaitFor("Fans claimed today: 20/500");
+        }
+
+        [Fact]
+        public void SuperStar_FansAreClaimed_AChallengePlaysToItsResult()
+        {
+            PlayerSession p = mPlayer;
+            string dump = OpenSuperStar();
+            Assert.Contains("SuperStarPage(Clone)", dump);
+            Assert.Contains("POST /set_super_star uid=10001 c=0 ucid=101", mServer.Log());
+            Assert.Contains("[ffff00]Bay Sharks[-] became a fan of [00ff00]Marcus Reed[-]: +30 fans", dump);
+            Assert.Equal("0/100", p.Text("Root/SuperExp"));
+            Assert.Equal("Challenges left: 2/3", p.Text("Root/ChallengeCount"));
+
+            p.Ok("click BtnClaim");
+            p.WaitFor("Fans claimed today: 90/500");
+            Assert.Equal("70/100", p.Text("Root/SuperExp"));
+            Assert.Contains("Background sprite COMMON_Button_gray", p.Dump());
+
+            // Challenges are reset only when none are left.
+            p.Ok("click BtnReset");
+            Assert.Equal("Use all of today's challenges first.", p.Text("Dialog(Clone)/Content"));
+            p.Ok("click ButtonConfirmOnly");
+            Assert.Equal(0, mServer.Requests("reset_super_star_fight"));
+
+            p.Ok("click BtnChallenge");
+            dump = p.WaitFor("Sky Walkers (Lv.12)");
+            Assert.Contains("SuperStarLineupPage(Clone)", dump);
+            Assert.Contains("User label \"Tester Team (Lv.2)\"", dump);
+            p.Ok("click BtnOneClick");
+            Assert.Contains("Iron Giants (Lv.9)", p.WaitFor("Iron Giants (Lv.9)"));
+
+            p.Ok("click BtnStart");
+            p.Ok("wait 60");
+            dump = p.WaitFor("MatchSuperStarResultPage(Clone)");
+            Assert.Contains("Label label \"Victory\"", dump);
+            p.Ok("click B_close");
+            p.WaitFor("SuperStarLineupPage(Clone)");
+            Assert.Equal("Challenges left: 1/3", p.Text("SuperStarLineupPage(Clone)/Tip"));
+        }
+
+        [Fact]
+        public void SuperStar_NoChallengesLeftAreRefused_ThenReset()
+        {
+            PlayerSession p = mPlayer;
+            mServer.EditReply("get_super_star", delegate(System.Text.Json.Nodes.JsonNode reply) { reply["c"] = 3; });
+            OpenSuperStar();
+            p.Ok("click BtnChallenge");
+            Assert.Equal("No challenges left today.", p.Text("Dialog(Clone)/Content"));
+            p.Ok("click ButtonConfirmOnly");
+
+            p.Ok("click BtnReset");
+            p.WaitFor("Challenges reset.");
+            Assert.Equal(1, mServer.Requests("reset_super_star_fight"));
+            Assert.Equal(80, Convert.ToInt32(PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "jb")));
+            p.Ok("click ButtonConfirmOnly");
+            Assert.Equal("Challenges left: 3/3", p.Text("Root/ChallengeCount"));
+            Assert.Equal("Resets left: 1", p.Text("Root/ResetCount"));
+        }
+
+        [Fact]
+        public void RoadToGlory_APointGoesIntoAPath_OnlyAsManyAsTheLevelGives_ThenAllAreTakenBack()
+        {
+            PlayerSession p = mPlayer;
+            OpenSuperStar();
+            p.Ok("click BtnRoad");
+            string dump = p.WaitFor("SuperRoadStartPage(Clone)");
+            Assert.Contains("Title label \"Playmaker\"", dump);
+            p.Ok("click Path1");
+            dump = p.WaitFor("SuperRoadPage(Clone)");
+            Assert.Contains("On label \"PLAYMAKER\"", dump);
+            Assert.Contains("Tip label \"Assists +10%\"", dump);
+            Assert.Equal("1", p.Text("TalentCount"));
+
+            p.Ok("click Cup");
+            p.WaitFor("BtnReset [tap]");
+            Assert.Contains("POST /upgrade_approach uid=10001 type=1 ucid=101", mServer.Log());
+            Assert.Equal("0", p.Text("TalentCount"));
+            p.Ok("click Cup");
+            Assert.Equal("No talent points left.", p.Text("Dialog(Clone)/Content"));
+            p.Ok("click ButtonConfirmOnly");
+            Assert.Equal(1, mServer.Requests("upgrade_approach"));
+
+            p.Ok("click BtnReset");
+            p.Ok("click ButtonConfirm");
+            p.WaitFor("TalentCount label \"1\"");
+            Assert.Equal(1, mServer.Requests("reset_approach"));
+            Assert.Equal(50, Convert.ToInt32(PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "jb")));
         }
     }
 }
