@@ -142,6 +142,12 @@ namespace Game.Tests
             p.Ok("wait 60");
             dump = p.WaitFor("MatchSuperStarResultPage(Clone)");
             Assert.Contains("Label label \"Victory\"", dump);
+            // A won match is shared: the match picture is built, the link shared, the bonus paid.
+            p.Ok("click B_share");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Equal(1, mServer.Requests("facebook_build_match_texture"));
+            Assert.Equal(1, mServer.Requests("facebook_share_success_bonus"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnRight");
             p.Ok("click B_close");
             p.WaitFor("SuperStarLineupPage(Clone)");
             Assert.Equal("Challenges left: 1/3", p.Text("SuperStarLineupPage(Clone)/Tip"));
@@ -194,6 +200,48 @@ namespace Game.Tests
             p.WaitFor("TalentCount label \"1\"");
             Assert.Equal(1, mServer.Requests("reset_approach"));
             Assert.Equal(50, Convert.ToInt32(PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "jb")));
+        }
+
+        // A lost match (the rivals on the red side win) with the server's benchmark: the result
+        // offers the analysis, whose nine lines compare the two teams, and the details pages.
+        [Fact]
+        public void MatchResult_ALostMatchIsAnalysed_TheDetailsShowTheTeamsStats()
+        {
+            PlayerSession p = mPlayer;
+            mServer.EditReply("do_super_star_fight", delegate(System.Text.Json.Nodes.JsonNode reply)
+            {
+                reply["replay"]["teams"][0]["n"] = "Rivals";
+                reply["replay"]["teams"][1]["n"] = TestServer.TeamName;
+                reply["replay"]["benchmark"] = System.Text.Json.Nodes.JsonNode.Parse("[30, 40, 50, 60, 70, 80, 90, 20, 10, 60, 80, 50, 90, 70, 100, 100, 40, 20]");
+            });
+            OpenSuperStar();
+            p.Ok("click BtnChallenge");
+            p.WaitFor("BtnStart");
+            p.Ok("click BtnStart");
+            p.Ok("wait 60");
+            string dump = p.WaitFor("MatchSuperStarResultPage(Clone)");
+            Assert.Contains("Label label \"Defeat\"", dump);
+            Assert.False(p.Has("B_share"));
+
+            p.Ok("click BtnAnalyse");
+            dump = p.WaitFor("MatchAnalysePage(Clone)");
+            Assert.Equal(TestServer.TeamName, p.Text("MatchAnalysePage(Clone)/Left/Name"));
+            Assert.Equal("Rivals", p.Text("MatchAnalysePage(Clone)/Right/Name"));
+            Assert.Contains("Head label \"Player quality\"", dump);
+            Assert.Contains("Head label \"Tactics\"", dump);
+            // Quality 30 of 100 is a red bar, the rivals' 60 a blue one.
+            Assert.Contains("Line sprite match_red_bar", dump);
+            Assert.Contains("Line2 sprite match_lose_blue_bar", dump);
+            p.Ok("click MatchAnalysePage(Clone)/BtnClose");
+            Assert.False(p.Has("MatchAnalysePage(Clone)"));
+
+            p.Ok("click BtnDetail");
+            dump = p.WaitFor("MatchOverPage(Clone)");
+            Assert.Contains("Info label \"2-pointers\"", dump);
+            Assert.Contains("Info label \"Blocks\"", dump);
+            Assert.Equal("Rivals", p.Text("MatchOverPage(Clone)/P/RedInfo/Team"));
+            p.Ok("click MatchOverPage(Clone)/BtnClose");
+            Assert.Contains("MatchSuperStarResultPage(Clone)", p.WaitFor("MatchSuperStarResultPage(Clone)"));
         }
     }
 }
