@@ -243,5 +243,21 @@ namespace Game.Tests
             p.Ok("click MatchOverPage(Clone)/BtnClose");
             Assert.Contains("MatchSuperStarResultPage(Clone)", p.WaitFor("MatchSuperStarResultPage(Clone)"));
         }
+
+        // The all-matches menu, as the new league page's back opens it (UIHandler.ShowPage): its
+        // tiles open the match pages.
+        [Fact]
+        public void AllMatchPage_ItsTilesOpenTheMatchPages()
+        {
+            PlayerSession p = mPlayer;
+            object handler = p.Static("UIManager.UIHandler", "Instance");
+            handler.GetType().GetMethod("ShowPage", new Type[] { typeof(string) }).Invoke(handler, new object[] { "AllMatchPage" });
+            string dump = p.WaitFor("AllMatchPage(Clone)");
+            Assert.Contains("Label label \"Elite tower\"", dump);
+            Assert.Contains("Label label \"Gold cup\"", dump);
+            p.Ok("click AllMatchPage(Clone)/Matches/Pata");
+            Assert.Contains("PataPage(Clone)", p.WaitFor("Name label \"Coin bag\""));
+            Assert.False(p.Has("AllMatchPage(Clone)"));
+        }
     }
 }
