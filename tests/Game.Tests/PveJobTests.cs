@@ -4,8 +4,9 @@ using Xunit;
 namespace Game.Tests
 {
     // The PvE modes as a player reaches them: signed in with a team, from the main page.
-    // The tower (the match menu's tile) (PataPage): the server says the best floor is 30 and the player holds 300 tower
-    // coins (check-in); the reward tabs ask for floors 20, 40, ... (pve_pata_config top_floor 100).
+    // The tower (PataPage, the match menu's tile): the server says the best floor is 30 and the
+    // player holds 300 tower coins (check-in); the reward tabs ask for floors 20, 40, ...
+    // (pve_pata_config top_floor 100).
     // The super star (the line-up page's button for its card): card 101 with 160 fans on the server
     // (level 1, one talent point) and none on the player's card, two fans to claim, one of three
     // challenges played today.
