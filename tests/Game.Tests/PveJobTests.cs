@@ -260,5 +260,29 @@ namespace Game.Tests
             Assert.Contains("PataPage(Clone)", p.WaitFor("Name label \"Coin bag\""));
             Assert.False(p.Has("AllMatchPage(Clone)"));
         }
+
+        // The details of a ladder fight: its teams' talents, and the records of the players the
+        // server named (ret1) asked for one after the other.
+        [Fact]
+        public void MatchDetails_AskForTheNamedPlayersRecordsInTurn()
+        {
+            PlayerSession p = mPlayer;
+            p.Ok("click BtnMatch");
+            p.Ok("click Ladder");
+            p.WaitFor("JoinButton");
+            p.Ok("click JoinButton");
+            p.Ok("wait 60");
+            p.WaitFor("MatchLadderResultPage(Clone)");
+            p.Ok("click BtnDetail");
+            string dump = p.WaitFor("talent_name label \"Offense\"");
+            Assert.Contains("MatchOverPage(Clone)", dump);
+            Assert.Equal(2, Settle(delegate { return mServer.Requests("player_record_get_one_info"); }, 2));
+            string log = mServer.Log();
+            int first = log.IndexOf("player_record_get_one_info uid=10001 player_id=10001");
+            Assert.True(first >= 0 && first < log.IndexOf("player_record_get_one_info uid=10001 player_id=10002"));
+            Assert.False(p.Has("Dialog(Clone)"));
+            p.Ok("click MatchOverPage(Clone)/BtnClose");
+            Assert.Contains("MatchLadderResultPage(Clone)", p.WaitFor("MatchLadderResultPage(Clone)"));
+        }
     }
 }
