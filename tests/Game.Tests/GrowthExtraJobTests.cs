@@ -1,0 +1,131 @@
+using System;
+using System.Collections;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The other card growth and gear growth pages as a player reaches them: refine (the main page's
+    // Growth tiles), inherit, AnJin evolution, fusion, synthesis, and the gear strengthen pages from
+    // the equipment list, through the shared PlayerSession with an existing team.
+    public class GrowthExtraJobTests : IDisposable
+    {
+        private readonly TestServer mServer = TestServer.StartWithTeam();
+        private readonly PlayerSession mPlayer;
+
+        public GrowthExtraJobTests()
+        {
+            mPlayer = PlayerSession.SignedIn(mServer);
+            mPlayer.Home();
+        }
+
+        public void Dispose()
+        {
+            mPlayer.Dispose();
+            mServer.Dispose();
+        }
+
+        private void OpenFromMainPage(string tile, string page)
+        {
+            mPlayer.Ok("click BtnGrowth");
+            mPlayer.Ok("click Growth/" + tile);
+            Expect(page + "(Clone)");
+        }
+
+        private void Expect(string path)
+        {
+            mPlayer.WaitFor(path);
+            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
+        }
+
+        private string Text(string path)
+        {
+            return mPlayer.Text(path);
+        }
+
+        private object GetCard(int id)
+        {
+            return mPlayer.Call("GameCore.GameInfo", "GetCard", id);
+        }
+
+        private static string Name(object card)
+        {
+            return (string)PlayerSession.Get(card, "card", "n");
+        }
+
+        private int Bank(string member)
+        {
+            return (int)PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), member);
+        }
+
+        // The roster row (from 1) showing the card, in the select style's list.
+        private int RowOf(object card)
+        {
+            for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
+            {
+                if (Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + PlayerSession.Get(card, "lv"))
+                {
+                    return n;
+                }
+            }
+            Assert.Fail("no row for " + Name(card) + ":\n" + mPlayer.Dump());
+            return 0;
+        }
+
+        private void Pick(object card, string page)
+        {
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(card) + "\"");
+            mPlayer.Ok("click CardMgrItem(Clone)/Btn");
+            Expect(page + "(Clone)");
+        }
+
+        [Fact]
+        public void RefineMovesGrowthPointsAndKeepsTheResult()
+        {
+            OpenFromMainPage("Wash", "WashPage");
+            // Nothing picked: refining asks for a player first.
+            mPlayer.Ok("click Home/TrainB");
+            Assert.Equal("Pick a player to refine first.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+            // Card 107 has potential 6 and growth points 4 and 3; the server has no result waiting.
+            object card = GetCard(107);
+            mPlayer.Ok("click Home/Head");
+            Expect("PlayerListPage(Clone)");
+            Assert.Equal("Potential: 6", Text("CardMgrItem(Clone)/TipRoot/Tip#" + RowOf(card)));
+            Pick(card, "WashPage");
+            Assert.Equal(Name(card), Text("Home/Head/Name"));
+            Assert.Equal(1, mServer.Requests("wash_check"));
+
+            // One refine: 3 points move from attribute 0 to attribute 2, with 2 potential spent.
+            mPlayer.Ok("click Home/TrainB");
+            Expect("Result/Cost");
+            Assert.Equal("Potential-2", Text("Result/Cost"));
+            Assert.Contains("count=1", mServer.Log());
+            mPlayer.Ok("click Result/OkB");
+            Expect("Home/Head");
+            IList h = (IList)PlayerSession.Get(GetCard(107), "h");
+            Assert.Equal(new object[] { 1, 3, 5 }, new object[] { h[0], h[1], h[2] });
+            Assert.Equal(4, (int)PlayerSession.Get(GetCard(107), "ql"));
+            Assert.Equal(95, Bank("xd"));
+            Assert.Equal("95", Text("Home/PointValue"));
+            Assert.Contains("todo=1", mServer.Log());
+        }
+
+        [Fact]
+        public void RefineResultWaitingOnTheServerShowsAndDroppingItAsksFirst()
+        {
+            mServer.SetReply("wash_check", "{\"data\": {\"a1\": 2, \"a2\": 0, \"ql\": 2, \"av\": 3}}");
+            OpenFromMainPage("Wash", "WashPage");
+            mPlayer.Ok("click Home/Head");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(107), "WashPage");
+            Expect("Result/Cost");
+            mPlayer.Ok("click Result/CancelB");
+            Assert.Equal("Drop this result? The change is lost.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            Expect("Home/Head");
+            Assert.Contains("todo=0", mServer.Log());
+            Assert.Equal(6, (int)PlayerSession.Get(GetCard(107), "ql"));
+        }
+    }
+}
