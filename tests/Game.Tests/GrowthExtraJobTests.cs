@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -10,9 +11,14 @@ namespace Game.Tests
     public class GrowthExtraJobTests : IDisposable
     {
         private readonly TestServer mServer = TestServer.StartWithTeam();
-        private readonly PlayerSession mPlayer;
+        private PlayerSession mPlayer;
 
-        public GrowthExtraJobTests()
+        // An armlet (hubi gear, id block 60) one level below its quality's max level.
+        private const string Armlet = "{\"_id\": 204, \"i\": 60001, \"lv\": 4, \"s\": 0, \"num\": 1, \"data\": {\"_id\": 60001, "
+            + "\"n\": \"Power Armlet\", \"q\": 1, \"c\": 7, \"i\": [60001], \"d\": \"\", \"p\": 500, \"qh\": 0, \"e\": [], \"sp\": [], \"se\": []}, "
+            + "\"e\": {\"_base\": [{\"i\": 0, \"a\": [10, 0]}, {\"i\": 3, \"a\": [5, 1]}], \"ext\": [{\"ei\": 1, \"a\": [3]}]}}";
+
+        private void SignIn()
         {
             mPlayer = PlayerSession.SignedIn(mServer);
             mPlayer.Home();
@@ -20,7 +26,10 @@ namespace Game.Tests
 
         public void Dispose()
         {
-            mPlayer.Dispose();
+            if (mPlayer != null)
+            {
+                mPlayer.Dispose();
+            }
             mServer.Dispose();
         }
 
@@ -81,6 +90,7 @@ namespace Game.Tests
         [Fact]
         public void RefineMovesGrowthPointsAndKeepsTheResult()
         {
+            SignIn();
             OpenFromMainPage("Wash", "WashPage");
             // Nothing picked: refining asks for a player first.
             mPlayer.Ok("click Home/TrainB");
@@ -115,6 +125,7 @@ namespace Game.Tests
         public void RefineResultWaitingOnTheServerShowsAndDroppingItAsksFirst()
         {
             mServer.SetReply("wash_check", "{\"data\": {\"a1\": 2, \"a2\": 0, \"ql\": 2, \"av\": 3}}");
+            SignIn();
             OpenFromMainPage("Wash", "WashPage");
             mPlayer.Ok("click Home/Head");
             Expect("PlayerListPage(Clone)");
@@ -126,6 +137,81 @@ namespace Game.Tests
             Expect("Home/Head");
             Assert.Contains("todo=0", mServer.Log());
             Assert.Equal(6, (int)PlayerSession.Get(GetCard(107), "ql"));
+        }
+
+        private void OpenEquipment(string name)
+        {
+            mPlayer.Menu("BtnEquip");
+            Expect("EquipListPage(Clone)");
+            for (int n = 1; mPlayer.Has("EquipMgrItem(Clone)#" + n); n++)
+            {
+                if (Text("EquipMgrItem(Clone)/Name#" + n) == name)
+                {
+                    mPlayer.Ok("click EquipMgrItem(Clone)/Info#" + n);
+                    mPlayer.Ok("click EquipView/BtnUpgrade");
+                    return;
+                }
+            }
+            Assert.Fail("no " + name + ":\n" + mPlayer.Dump());
+        }
+
+        [Fact]
+        public void EquipmentStrengthenShowsThePieceAndGoesBack()
+        {
+            SignIn();
+            OpenEquipment("Court Shoes");
+            Expect("EquipStrengthenPage(Clone)");
+            Assert.Equal("Court Shoes", Text("EquipStrengthenPage(Clone)/Offset/Name"));
+            Assert.Equal("1", Text("EquipStrengthenPage(Clone)/Offset/Level"));
+            mPlayer.Ok("click EquipStrengthenPage(Clone)/Offset/BtnBack");
+            Expect("EquipListPage(Clone)");
+        }
+
+        [Fact]
+        public void ArmletStrengthensAdvancesAndWashesWithALockedLine()
+        {
+            mServer.EditReply("get_equips_down", delegate(JsonNode r) { r["data"].AsArray().Add(JsonNode.Parse(Armlet)); });
+            SignIn();
+            OpenEquipment("Power Armlet");
+            Expect("HubiQiangHuaPage(Clone)");
+            Assert.Equal("Lv 4 > [ff0000]5[-]", Text("Strength/Level"));
+            // Advancing below the max level is refused.
+            mPlayer.Ok("click Tabs/Tab3");
+            mPlayer.Ok("click Evo/BtnAdvance");
+            Assert.Equal("Strengthen the gear to its max level first.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+            // Level 4 -> 5 costs 3 of the 5 strengthening stones; at the max level it is refused.
+            mPlayer.Ok("click Tabs/Tab1");
+            mPlayer.Ok("click Strength/BtnStrengthen");
+            mPlayer.WaitFor("Lv 5");
+            Assert.Equal(2, Bank("QiangHuaStone"));
+            Assert.Equal("2", Text("Strength/Stone/Total"));
+            mPlayer.Ok("click Strength/BtnStrengthen");
+            Assert.Equal("This gear is at its max level.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+            Assert.Equal(1, mServer.Requests("hubi_qianghua"));
+
+            // Advance for 2 stones: the armlet gains an extra attribute.
+            mPlayer.Ok("click Tabs/Tab3");
+            mPlayer.Ok("click Evo/BtnAdvance");
+            mPlayer.WaitFor("Passing +4");
+            Assert.Equal(0, Bank("JinJieStone"));
+            Assert.Equal("Passing +4", Text("Evo/Extra/Att1"));
+
+            // Wash with the first line locked: the first wash is free, the lock is sent.
+            mPlayer.Ok("click Tabs/Tab2");
+            Expect("Lines/Line1/Info");
+            Assert.Equal("Passing+13", Text("Lines/Line1/Info"));
+            mPlayer.Ok("click Lines/Line0/Lock");
+            mPlayer.Ok("click Wash/BtnWash");
+            mPlayer.WaitFor("Passing+15");
+            Assert.Equal("Passing+15", Text("Lines/Line1/Info"));
+            Assert.Contains("type=1 locks=0", mServer.Log());
+            Assert.Equal("15", Text("Wash/BtnWash/Cost"));
+
+            mPlayer.Ok("click HubiQiangHuaPage(Clone)/Offset/BtnBack");
+            Expect("EquipListPage(Clone)");
         }
     }
 }
