@@ -213,5 +213,41 @@ namespace Game.Tests
             mPlayer.Ok("click HubiQiangHuaPage(Clone)/Offset/BtnBack");
             Expect("EquipListPage(Clone)");
         }
+
+        [Fact]
+        public void InheritPassesLevelsFromTheGiverToTheHeir()
+        {
+            SignIn();
+            OpenFromMainPage("Train", "PlayerTrainPage");
+            mPlayer.Ok("click Header/Tab4");
+            Expect("InheritPage(Clone)");
+            mPlayer.Ok("click Main/Card");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(103), "InheritPage");
+            mPlayer.Ok("click Data/Card");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(108), "InheritPage");
+            // The giver's level row prices both modes; the server previews the points.
+            Assert.Equal("X200", Text("PlayB/Money"));
+            Assert.Equal("X2", Text("PlayB/Notes"));
+            Assert.Equal("10", Text("Main/Ad/Num2"));
+            Assert.Contains("ucid1=108 ucid2=103", mServer.Log());
+
+            // No premium notes: refused before anything is sent.
+            mPlayer.Ok("click AdPlayB");
+            Assert.Equal("Not enough premium notes.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
+            Assert.Equal(0, mServer.Requests("inhirent"));
+
+            mPlayer.Ok("click PlayB");
+            mPlayer.WaitFor("49800");
+            Assert.Contains("mode=0", mServer.Log());
+            Assert.Equal(2, (int)PlayerSession.Get(GetCard(103), "lv"));
+            Assert.Equal(1, (int)PlayerSession.Get(GetCard(108), "lv"));
+            Assert.Equal(3, Bank("bj"));
+            Assert.Equal(110, Bank("xd"));
+            Assert.Equal("49800", Text("MoneyLine/Value"));
+            Assert.False(mPlayer.Has("Inherit/PlayB"));
+        }
     }
 }
