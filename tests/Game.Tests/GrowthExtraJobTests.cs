@@ -249,5 +249,70 @@ namespace Game.Tests
             Assert.Equal("49800", Text("MoneyLine/Value"));
             Assert.False(mPlayer.Has("Inherit/PlayB"));
         }
+
+        // Five more copies of the rare bench card 108 (ids 109 to 113).
+        private void AddRareCards()
+        {
+            mServer.EditReply("get_cards", delegate(JsonNode r)
+            {
+                JsonArray cards = r["data"].AsArray();
+                JsonNode rare = null;
+                foreach (JsonNode card in cards)
+                {
+                    if ((int)card["_id"] == 108)
+                    {
+                        rare = card;
+                    }
+                }
+                for (int id = 109; id <= 113; id++)
+                {
+                    JsonNode copy = rare.DeepClone();
+                    copy["_id"] = id;
+                    cards.Add(copy);
+                }
+            });
+        }
+
+        [Fact]
+        public void SynthesisPicksFiveRarePlayersAndTheFusionPageMergesThem()
+        {
+            AddRareCards();
+            SignIn();
+            OpenFromMainPage("Synthesis", "SynthesisPage");
+            Assert.Equal("Synthesis", Text("SynthesisPage(Clone)/Offset/Title"));
+            mPlayer.Ok("click \"Wheel/NewPortraitUnit(Clone)\"");
+            Expect("PlayerListPage(Clone)");
+            // The list's back leads to the fusion page, which fetches the fusion events first.
+            mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            Expect("FusionPage(Clone)");
+            Assert.Equal(1, mServer.Requests("fusion_init"));
+            mPlayer.Ok("click Units/Unit0");
+            Expect("PlayerListPage(Clone)");
+            for (int n = 1; n <= 5; n++)
+            {
+                mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + n + "\"");
+            }
+            // A sixth pick is refused.
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#6\"");
+            Assert.Equal("Pick at most five players.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+            mPlayer.Ok("click PlayerView/Btn");
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            Expect("Preview/Score");
+            // 5 x 62 = 310 reaches the 300 tier: its coins and players, one of them on event.
+            Assert.Equal("310", Text("Preview/Score"));
+            Assert.Equal("1000", Text("Preview/Coin"));
+            Assert.Equal("Next tier at 400 points", Text("Preview/Next"));
+            Assert.Equal("Double chance", Text("FusionViewItem(Clone)/Event/Label"));
+
+            mPlayer.Ok("click Preview/BtnFuse");
+            Expect("ItemGroupInfoControl(Clone)");
+            Assert.Equal(1, mServer.Requests("fusion"));
+            Assert.Equal(51000, Bank("yb"));
+            Assert.Null(GetCard(109));
+            Assert.Equal("Victor Hale", Name(GetCard(120)));
+            mPlayer.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            Expect("Units/Unit0/Empty");
+        }
     }
 }
