@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Runtime.Loader;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -313,6 +314,72 @@ namespace Game.Tests
             Assert.Equal("Victor Hale", Name(GetCard(120)));
             mPlayer.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
             Expect("Units/Unit0/Empty");
+        }
+
+        [Fact]
+        public void AnJinAdvanceNeedsACopyThenEvolvesTheAwakenedPlayer()
+        {
+            // Card 114: a fully awakened quality 4 player with 8 stars and fans; 115 a copy of it.
+            mServer.EditReply("get_cards", delegate(JsonNode r)
+            {
+                JsonArray cards = r["data"].AsArray();
+                JsonNode template = cards[cards.Count - 1];
+                JsonNode awakened = template.DeepClone();
+                awakened["_id"] = 114;
+                awakened["i"] = 10006;
+                awakened["x"] = 3;
+                awakened["s"] = 8;
+                awakened["lv"] = 10;
+                awakened["fs"] = 100;
+                cards.Add(awakened);
+                JsonNode copy = template.DeepClone();
+                copy["_id"] = 115;
+                copy["i"] = 10006;
+                cards.Add(copy);
+            });
+            SignIn();
+            // The page's preview deep-copies a card through BinaryFormatter, which finds the
+            // game's types by assembly name: in this session's load context.
+            using (AssemblyLoadContext.GetLoadContext(mPlayer.GameType("GameCore.GameInfo").Assembly).EnterContextualReflection())
+            {
+                AdvanceAwakenedPlayer();
+            }
+        }
+
+        private void AdvanceAwakenedPlayer()
+        {
+            mPlayer.Menu("BtnCard");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click Btns/BtnAdvance");
+            Expect("AnJinPage(Clone)");
+            mPlayer.Ok("click Before/Card");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(114), "AnJinPage");
+            Assert.Equal("Derek Stone AJ", Text("Right/CardShower/Name"));
+            Assert.Equal("5/5", Text("Progress/Num"));
+            Assert.Equal("0/1", Text("Materials/Item3/Cost"));
+
+            // No copy picked yet: refused.
+            mPlayer.Ok("click Before/BtnAdvance");
+            Assert.Equal("Not enough materials to advance.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+            mPlayer.Ok("click Before/Materials");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click CardMgrItem(Clone)/Info");
+            mPlayer.Ok("click PlayerView/Btn");
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            Expect("AnJinPage(Clone)");
+            Assert.Equal("1/1", Text("Materials/Item3/Cost"));
+            mPlayer.Ok("click Before/BtnAdvance");
+            mPlayer.Ok("wait 8");
+            Expect("After/BtnQuit");
+            Assert.Contains("ucid=114 ucids=115", mServer.Log());
+            Assert.Equal("Derek Stone AJ", Name(GetCard(114)));
+            Assert.Null(GetCard(115));
+            Assert.Equal(1, Bank("Zhufu_Stone"));
+            mPlayer.Ok("click After/BtnQuit");
+            Expect("Before/Card/Black");
         }
     }
 }
