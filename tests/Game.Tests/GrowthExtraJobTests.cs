@@ -1,0 +1,385 @@
+using System;
+using System.Collections;
+using System.Runtime.Loader;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The other card growth and gear growth pages as a player reaches them: refine (the main page's
+    // Growth tiles), inherit, AnJin evolution, fusion, synthesis, and the gear strengthen pages from
+    // the equipment list, through the shared PlayerSession with an existing team.
+    public class GrowthExtraJobTests : IDisposable
+    {
+        private readonly TestServer mServer = TestServer.StartWithTeam();
+        private PlayerSession mPlayer;
+
+        // An armlet (hubi gear, id block 60) one level below its quality's max level.
+        private const string Armlet = "{\"_id\": 204, \"i\": 60001, \"lv\": 4, \"s\": 0, \"num\": 1, \"data\": {\"_id\": 60001, "
+            + "\"n\": \"Power Armlet\", \"q\": 1, \"c\": 7, \"i\": [60001], \"d\": \"\", \"p\": 500, \"qh\": 0, \"e\": [], \"sp\": [], \"se\": []}, "
+            + "\"e\": {\"_base\": [{\"i\": 0, \"a\": [10, 0]}, {\"i\": 3, \"a\": [5, 1]}], \"ext\": [{\"ei\": 1, \"a\": [3]}]}}";
+
+        private void SignIn()
+        {
+            mPlayer = PlayerSession.SignedIn(mServer);
+            mPlayer.Home();
+        }
+
+        public void Dispose()
+        {
+            if (mPlayer != null)
+            {
+                mPlayer.Dispose();
+            }
+            mServer.Dispose();
+        }
+
+        private void OpenFromMainPage(string tile, string page)
+        {
+            mPlayer.Ok("click BtnGrowth");
+            mPlayer.Ok("click Growth/" + tile);
+            Expect(page + "(Clone)");
+        }
+
+        private void Expect(string path)
+        {
+            mPlayer.WaitFor(path);
+            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
+        }
+
+        private string Text(string path)
+        {
+            return mPlayer.Text(path);
+        }
+
+        private object GetCard(int id)
+        {
+            return mPlayer.Call("GameCore.GameInfo", "GetCard", id);
+        }
+
+        private static string Name(object card)
+        {
+            return (string)PlayerSession.Get(card, "card", "n");
+        }
+
+        private int Bank(string member)
+        {
+            return (int)PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), member);
+        }
+
+        // The roster row (from 1) showing the card, in the select style's list.
+        private int RowOf(object card)
+        {
+            for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
+            {
+                if (Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + PlayerSession.Get(card, "lv"))
+                {
+                    return n;
+                }
+            }
+            Assert.Fail("no row for " + Name(card) + ":\n" + mPlayer.Dump());
+            return 0;
+        }
+
+        private void Pick(object card, string page)
+        {
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(card) + "\"");
+            mPlayer.Ok("click CardMgrItem(Clone)/Btn");
+            Expect(page + "(Clone)");
+        }
+
+        [Fact]
+        public void RefineMovesGrowthPointsAndKeepsTheResult()
+        {
+            SignIn();
+            OpenFromMainPage("Wash", "WashPage");
+            // Nothing picked: refining asks for a player first.
+            mPlayer.Ok("click Home/TrainB");
+            Assert.Equal("Pick a player to refine first.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+            // Card 107 has potential 6 and growth points 4 and 3; the server has no result waiting.
+            object card = GetCard(107);
+            mPlayer.Ok("click Home/Head");
+            Expect("PlayerListPage(Clone)");
+            Assert.Equal("Potential: 6", Text("CardMgrItem(Clone)/TipRoot/Tip#" + RowOf(card)));
+            Pick(card, "WashPage");
+            Assert.Equal(Name(card), Text("Home/Head/Name"));
+            Assert.Equal(1, mServer.Requests("wash_check"));
+
+            // One refine: 3 points move from attribute 0 to attribute 2, with 2 potential spent.
+            mPlayer.Ok("click Home/TrainB");
+            Expect("Result/Cost");
+            Assert.Equal("Potential-2", Text("Result/Cost"));
+            Assert.Contains("count=1", mServer.Log());
+            mPlayer.Ok("click Result/OkB");
+            Expect("Home/Head");
+            IList h = (IList)PlayerSession.Get(GetCard(107), "h");
+            Assert.Equal(new object[] { 1, 3, 5 }, new object[] { h[0], h[1], h[2] });
+            Assert.Equal(4, (int)PlayerSession.Get(GetCard(107), "ql"));
+            Assert.Equal(95, Bank("xd"));
+            Assert.Equal("95", Text("Home/PointValue"));
+            Assert.Contains("todo=1", mServer.Log());
+        }
+
+        [Fact]
+        public void RefineResultWaitingOnTheServerShowsAndDroppingItAsksFirst()
+        {
+            mServer.SetReply("wash_check", "{\"data\": {\"a1\": 2, \"a2\": 0, \"ql\": 2, \"av\": 3}}");
+            SignIn();
+            OpenFromMainPage("Wash", "WashPage");
+            mPlayer.Ok("click Home/Head");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(107), "WashPage");
+            Expect("Result/Cost");
+            mPlayer.Ok("click Result/CancelB");
+            Assert.Equal("Drop this result? The change is lost.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            Expect("Home/Head");
+            Assert.Contains("todo=0", mServer.Log());
+            Assert.Equal(6, (int)PlayerSession.Get(GetCard(107), "ql"));
+        }
+
+        private void OpenEquipment(string name)
+        {
+            mPlayer.Menu("BtnEquip");
+            Expect("EquipListPage(Clone)");
+            for (int n = 1; mPlayer.Has("EquipMgrItem(Clone)#" + n); n++)
+            {
+                if (Text("EquipMgrItem(Clone)/Name#" + n) == name)
+                {
+                    mPlayer.Ok("click EquipMgrItem(Clone)/Info#" + n);
+                    mPlayer.Ok("click EquipView/BtnUpgrade");
+                    return;
+                }
+            }
+            Assert.Fail("no " + name + ":\n" + mPlayer.Dump());
+        }
+
+        [Fact]
+        public void EquipmentStrengthenShowsThePieceAndGoesBack()
+        {
+            SignIn();
+            OpenEquipment("Court Shoes");
+            Expect("EquipStrengthenPage(Clone)");
+            Assert.Equal("Court Shoes", Text("EquipStrengthenPage(Clone)/Offset/Name"));
+            Assert.Equal("1", Text("EquipStrengthenPage(Clone)/Offset/Level"));
+            mPlayer.Ok("click EquipStrengthenPage(Clone)/Offset/BtnBack");
+            Expect("EquipListPage(Clone)");
+        }
+
+        [Fact]
+        public void ArmletStrengthensAdvancesAndWashesWithALockedLine()
+        {
+            mServer.EditReply("get_equips_down", delegate(JsonNode r) { r["data"].AsArray().Add(JsonNode.Parse(Armlet)); });
+            SignIn();
+            OpenEquipment("Power Armlet");
+            Expect("HubiQiangHuaPage(Clone)");
+            Assert.Equal("Lv 4 > [ff0000]5[-]", Text("Strength/Level"));
+            // Advancing below the max level is refused.
+            mPlayer.Ok("click Tabs/Tab3");
+            mPlayer.Ok("click Evo/BtnAdvance");
+            Assert.Equal("Strengthen the gear to its max level first.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+            // Level 4 -> 5 costs 3 of the 5 strengthening stones; at the max level it is refused.
+            mPlayer.Ok("click Tabs/Tab1");
+            mPlayer.Ok("click Strength/BtnStrengthen");
+            mPlayer.WaitFor("Lv 5");
+            Assert.Equal(2, Bank("QiangHuaStone"));
+            Assert.Equal("2", Text("Strength/Stone/Total"));
+            mPlayer.Ok("click Strength/BtnStrengthen");
+            Assert.Equal("This gear is at its max level.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+            Assert.Equal(1, mServer.Requests("hubi_qianghua"));
+
+            // Advance for 2 stones: the armlet gains an extra attribute.
+            mPlayer.Ok("click Tabs/Tab3");
+            mPlayer.Ok("click Evo/BtnAdvance");
+            mPlayer.WaitFor("Passing +4");
+            Assert.Equal(0, Bank("JinJieStone"));
+            Assert.Equal("Passing +4", Text("Evo/Extra/Att1"));
+
+            // Wash with the first line locked: the first wash is free, the lock is sent.
+            mPlayer.Ok("click Tabs/Tab2");
+            Expect("Lines/Line1/Info");
+            Assert.Equal("Passing+13", Text("Lines/Line1/Info"));
+            mPlayer.Ok("click Lines/Line0/Lock");
+            mPlayer.Ok("click Wash/BtnWash");
+            mPlayer.WaitFor("Passing+15");
+            Assert.Equal("Passing+15", Text("Lines/Line1/Info"));
+            Assert.Contains("type=1 locks=0", mServer.Log());
+            Assert.Equal("15", Text("Wash/BtnWash/Cost"));
+
+            mPlayer.Ok("click HubiQiangHuaPage(Clone)/Offset/BtnBack");
+            Expect("EquipListPage(Clone)");
+        }
+
+        [Fact]
+        public void InheritPassesLevelsFromTheGiverToTheHeir()
+        {
+            SignIn();
+            OpenFromMainPage("Train", "PlayerTrainPage");
+            mPlayer.Ok("click Header/Tab4");
+            Expect("InheritPage(Clone)");
+            mPlayer.Ok("click Main/Card");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(103), "InheritPage");
+            mPlayer.Ok("click Data/Card");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(108), "InheritPage");
+            // The giver's level row prices both modes; the server previews the points.
+            Assert.Equal("X200", Text("PlayB/Money"));
+            Assert.Equal("X2", Text("PlayB/Notes"));
+            Assert.Equal("10", Text("Main/Ad/Num2"));
+            Assert.Contains("ucid1=108 ucid2=103", mServer.Log());
+
+            // No premium notes: refused before anything is sent.
+            mPlayer.Ok("click AdPlayB");
+            Assert.Equal("Not enough premium notes.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
+            Assert.Equal(0, mServer.Requests("inhirent"));
+
+            mPlayer.Ok("click PlayB");
+            mPlayer.WaitFor("49800");
+            Assert.Contains("mode=0", mServer.Log());
+            Assert.Equal(2, (int)PlayerSession.Get(GetCard(103), "lv"));
+            Assert.Equal(1, (int)PlayerSession.Get(GetCard(108), "lv"));
+            Assert.Equal(3, Bank("bj"));
+            Assert.Equal(110, Bank("xd"));
+            Assert.Equal("49800", Text("MoneyLine/Value"));
+            Assert.False(mPlayer.Has("Inherit/PlayB"));
+        }
+
+        // Five more copies of the rare bench card 108 (ids 109 to 113).
+        private void AddRareCards()
+        {
+            mServer.EditReply("get_cards", delegate(JsonNode r)
+            {
+                JsonArray cards = r["data"].AsArray();
+                JsonNode rare = null;
+                foreach (JsonNode card in cards)
+                {
+                    if ((int)card["_id"] == 108)
+                    {
+                        rare = card;
+                    }
+                }
+                for (int id = 109; id <= 113; id++)
+                {
+                    JsonNode copy = rare.DeepClone();
+                    copy["_id"] = id;
+                    cards.Add(copy);
+                }
+            });
+        }
+
+        [Fact]
+        public void SynthesisPicksFiveRarePlayersAndTheFusionPageMergesThem()
+        {
+            AddRareCards();
+            SignIn();
+            OpenFromMainPage("Synthesis", "SynthesisPage");
+            Assert.Equal("Synthesis", Text("SynthesisPage(Clone)/Offset/Title"));
+            mPlayer.Ok("click \"Wheel/NewPortraitUnit(Clone)\"");
+            Expect("PlayerListPage(Clone)");
+            // The list's back leads to the fusion page, which fetches the fusion events first.
+            mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            Expect("FusionPage(Clone)");
+            Assert.Equal(1, mServer.Requests("fusion_init"));
+            mPlayer.Ok("click Units/Unit0");
+            Expect("PlayerListPage(Clone)");
+            for (int n = 1; n <= 5; n++)
+            {
+                mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + n + "\"");
+            }
+            // A sixth pick is refused.
+            mPlayer.Ok("click \"CardMgrItem(Clone)/Info#6\"");
+            Assert.Equal("Pick at most five players.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+            mPlayer.Ok("click PlayerView/Btn");
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            Expect("Preview/Score");
+            // 5 x 62 = 310 reaches the 300 tier: its coins and players, one of them on event.
+            Assert.Equal("310", Text("Preview/Score"));
+            Assert.Equal("1000", Text("Preview/Coin"));
+            Assert.Equal("Next tier at 400 points", Text("Preview/Next"));
+            Assert.Equal("Double chance", Text("FusionViewItem(Clone)/Event/Label"));
+
+            mPlayer.Ok("click Preview/BtnFuse");
+            Expect("ItemGroupInfoControl(Clone)");
+            Assert.Equal(1, mServer.Requests("fusion"));
+            Assert.Equal(51000, Bank("yb"));
+            Assert.Null(GetCard(109));
+            Assert.Equal("Victor Hale", Name(GetCard(120)));
+            mPlayer.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            Expect("Units/Unit0/Empty");
+        }
+
+        [Fact]
+        public void AnJinAdvanceNeedsACopyThenEvolvesTheAwakenedPlayer()
+        {
+            // Card 114: a fully awakened quality 4 player with 8 stars and fans; 115 a copy of it.
+            mServer.EditReply("get_cards", delegate(JsonNode r)
+            {
+                JsonArray cards = r["data"].AsArray();
+                JsonNode template = cards[cards.Count - 1];
+                JsonNode awakened = template.DeepClone();
+                awakened["_id"] = 114;
+                awakened["i"] = 10006;
+                awakened["x"] = 3;
+                awakened["s"] = 8;
+                awakened["lv"] = 10;
+                awakened["fs"] = 1500;
+                cards.Add(awakened);
+                JsonNode copy = template.DeepClone();
+                copy["_id"] = 115;
+                copy["i"] = 10006;
+                cards.Add(copy);
+            });
+            SignIn();
+            // The page's preview deep-copies a card through BinaryFormatter, which finds the
+            // game's types by assembly name: in this session's load context.
+            using (AssemblyLoadContext.GetLoadContext(mPlayer.GameType("GameCore.GameInfo").Assembly).EnterContextualReflection())
+            {
+                AdvanceAwakenedPlayer();
+            }
+        }
+
+        private void AdvanceAwakenedPlayer()
+        {
+            mPlayer.Menu("BtnCard");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click Btns/BtnAdvance");
+            Expect("AnJinPage(Clone)");
+            mPlayer.Ok("click Before/Card");
+            Expect("PlayerListPage(Clone)");
+            Pick(GetCard(114), "AnJinPage");
+            Assert.Equal("Derek Stone AJ", Text("Right/CardShower/Name"));
+            Assert.Equal("5/5", Text("Progress/Num"));
+            Assert.Equal("0/1", Text("Materials/Item3/Cost"));
+
+            // No copy picked yet: refused.
+            mPlayer.Ok("click Before/BtnAdvance");
+            Assert.Equal("Not enough materials to advance.", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+            mPlayer.Ok("click Before/Materials");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click CardMgrItem(Clone)/Info");
+            mPlayer.Ok("click PlayerView/Btn");
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            Expect("AnJinPage(Clone)");
+            Assert.Equal("1/1", Text("Materials/Item3/Cost"));
+            mPlayer.Ok("click Before/BtnAdvance");
+            mPlayer.Ok("wait 8");
+            Expect("After/BtnQuit");
+            Assert.Contains("ucid=114 ucids=115", mServer.Log());
+            Assert.Equal("Derek Stone AJ", Name(GetCard(114)));
+            Assert.Null(GetCard(115));
+            Assert.Equal(1, Bank("Zhufu_Stone"));
+            mPlayer.Ok("click After/BtnQuit");
+            Expect("Before/Card/Black");
+        }
+    }
+}
