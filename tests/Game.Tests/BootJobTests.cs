@@ -45,7 +45,7 @@ namespace Game.Tests
             p.Ok("click ButtonConfirmOnly");
             p.Ok("type Password secret");
             p.Ok("click BtnLogin");
-            string dump = p.Dump();
+            string dump = p.WaitFor("ServerPage(Clone)");
             Assert.Contains("ServerPage(Clone)", dump);
             Assert.Contains("\"Server 1\"", dump);
             Assert.Contains("\"Server 2\"", dump);
