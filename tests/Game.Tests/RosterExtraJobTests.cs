@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The roster's side screens and pop-ups as a player reaches them: one game signed in through an
+    // existing team, then the pages from the main page, the top bar's menu or the page that opens them.
+    public class RosterExtraJobTests : IClassFixture<RosterExtraJobTests.Session>
+    {
+        public sealed class Session : IDisposable
+        {
+            public readonly TestServer Server = TestServer.StartWithTeam();
+            public readonly PlayerSession Player;
+
+            public Session()
+            {
+                Player = PlayerSession.SignedIn(Server);
+            }
+
+            public void Dispose()
+            {
+                Player.Dispose();
+                Server.Dispose();
+            }
+        }
+
+        private readonly TestServer mServer;
+        private readonly PlayerSession mPlayer;
+
+        public RosterExtraJobTests(Session session)
+        {
+            mServer = session.Server;
+            mPlayer = session.Player;
+            mPlayer.Home();
+        }
+
+        private void Expect(string path)
+        {
+            mPlayer.WaitFor(path);
+            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
+        }
+
+        private string Text(string path)
+        {
+            return mPlayer.Text(path);
+        }
+
+        // The ladder page's trend button: the most used players of a position, a tab for each.
+        [Fact]
+        public void TrendPlayersListsEachPositionsRank()
+        {
+            mPlayer.Ok("click BtnMatch");
+            mPlayer.Ok("click Ladder");
+            Expect("RankSelf");
+            mPlayer.Ok("click BtnTrend");
+            Expect("TrendPlayerPage(Clone)/Panel/Grid/Unit(Clone)#3");
+            Assert.Equal("Ladder trending players", Text("TrendPlayerPage(Clone)/Title"));
+            Assert.Equal("Most used PG players this week", Text("TrendPlayerPage(Clone)/Tip"));
+            Assert.Equal("Andre Cole", Text("Grid/Unit(Clone)/Name#1"));
+            Assert.Equal("3", Text("Grid/Unit(Clone)/Rank#3"));
+
+            int before = mServer.Requests("player_record_get_trend_rank");
+            mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab2");
+            Assert.Equal("Most used SF players this week", Text("TrendPlayerPage(Clone)/Tip"));
+            Assert.Contains("position=2", mServer.Log());
+            // The tab already shown asks nothing again.
+            mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab2");
+            Assert.Equal(before + 1, mServer.Requests("player_record_get_trend_rank"));
+            Assert.False(mPlayer.Has("Grid/Unit(Clone)#4"));
+        }
+    }
+}
