@@ -69,5 +69,35 @@ namespace Game.Tests
             Assert.Equal(before + 1, mServer.Requests("player_record_get_trend_rank"));
             Assert.False(mPlayer.Has("Grid/Unit(Clone)#4"));
         }
+            // The roster's fragments tab: owned fragments first (orange's bar topped up by the universal
+        // orange fragments), then the shown unowned ones; a row short of fragments hides the fuse
+        // button; the full row fuses into its card after the effect.
+        [Fact]
+        public void CardFragmentsFuseIntoACard()
+        {
+            mPlayer.Menu("BtnCard");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click Tabs/Title3");
+            Expect("FragmentView/Panel/Grid/element:2");
+            Assert.Equal("5", Text("FragmentView/Spec/Orange"));
+            Assert.Equal("Derek Stone", Text("element:0/Name"));
+            Assert.Equal("6+4 / 10", Text("element:0/Total"));
+            Assert.Equal("Andre Cole", Text("element:1/Name"));
+            Assert.Equal("0 / 10", Text("element:2/Total"));
+
+            mPlayer.Ok("click Grid/element:1");
+            Assert.False(mPlayer.Has("FragmentView/BtnFuse"));
+            mPlayer.Ok("click Grid/element:0");
+            mPlayer.Ok("click FragmentView/BtnFuse");
+            Assert.Equal("Fuse the fragments into Derek Stone?", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.WaitFor("Orange label \"1\"");
+            mPlayer.Ok("wait 8");
+            Assert.Equal("crumid=30201", System.Text.RegularExpressions.Regex.Match(mServer.Log(), "crumid=\\d+").Value);
+            Assert.Contains(PlayerSession.Items(mPlayer.Static("GameCore.GameInfo", "Cards")), delegate(object c) { return Convert.ToInt32(PlayerSession.Get(c, "_id")) == 109; });
+            Assert.Equal("1", Text("FragmentView/Spec/Orange"));
+            Assert.Equal("Andre Cole", Text("element:0/Name"));
+            Assert.False(mPlayer.Has("Grid/element:2"));
+        }
     }
 }
