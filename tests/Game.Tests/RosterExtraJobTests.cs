@@ -99,5 +99,23 @@ namespace Game.Tests
             Assert.Equal("Andre Cole", Text("element:0/Name"));
             Assert.False(mPlayer.Has("Grid/element:2"));
         }
+            // The gear list's info button: the gear's details (base and special bonuses at its level),
+        // read-only with a close button.
+        [Fact]
+        public void GearDetailsShowTheBonusesAndClose()
+        {
+            mPlayer.Menu("BtnEquip");
+            Expect("EquipListPage(Clone)");
+            mPlayer.Ok("click \"EquipMgrItem(Clone)/itemInfo#3\"");
+            Expect("DetailInfoControl(Clone)");
+            Assert.Equal("Gear details", Text("DetailInfoControl(Clone)/Offset/Title"));
+            Assert.Equal("[c600ff]Headband[-]", Text("DetailInfoControl(Clone)/Offset/Name"));
+            Assert.Equal("Base: Shooting +17   Defense +9   ", Text("EquipInfo/Base"));
+            Assert.Equal("Special: [00ff00]Block +4[-]", Text("EquipInfo/Special"));
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/BtnSwitch"));
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/ItemInfo"));
+            mPlayer.Ok("click DetailInfoControl(Clone)/Offset/BtnClose");
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)"));
+        }
     }
 }
