@@ -117,5 +117,48 @@ namespace Game.Tests
             mPlayer.Ok("click DetailInfoControl(Clone)/Offset/BtnClose");
             Assert.False(mPlayer.Has("DetailInfoControl(Clone)"));
         }
+            // The lineup's record button: the position's records as cards (best quality in the centre),
+        // a card's record bests, the portrait of the player whose record broke, its points claimed
+        // (red points for a purple player), orange points exchanged; too few red points -> dialog.
+        [Fact]
+        public void PlayerRecordsClaimAndExchangePoints()
+        {
+            mPlayer.Ok("click MainPage(Clone)/Bottom/BtnManage");
+            mPlayer.Ok("click MainPage(Clone)/SlidePanel/Views/Manage/LineUp");
+            Expect("LineUpPage(Clone)");
+            mPlayer.Ok("click LineUpPage(Clone)/BtnPoint");
+            Expect("PlayerRecordPage(Clone)/Cards/Card6/Name");
+            Assert.Equal("Derek Stone", Text("Cards/Card4/Name"));
+            Assert.Equal("Andre Cole", Text("Cards/Card5/Name"));
+            Assert.True(mPlayer.Has("Cards/Card5/BreakVfxTrans"));
+            Assert.Equal("120", Text("PlayerRecordPage(Clone)/OrangePoint"));
+
+            mPlayer.Ok("click Cards/Card4");
+            Expect("PlayerRecordInfoController(Clone)");
+            Assert.Equal("12", Text("Values/Value0"));
+            Assert.True(mPlayer.Has("Values/Value3/New"));
+            Assert.False(mPlayer.Has("Values/Value1/New"));
+            mPlayer.Ok("click PlayerRecordInfoController(Clone)/Offset/BtnClose");
+
+            // The portrait goes to the broken record's player: Andre Cole, a small forward.
+            mPlayer.Ok("click PlayerRecordPage(Clone)/Portrait");
+            Assert.Contains("pos=2", mServer.Log());
+            Assert.Equal("Andre Cole", Text("Cards/Card4/Name"));
+            mPlayer.Ok("click PlayerRecordPage(Clone)/Break");
+            Assert.Contains("player_record_get_point uid=10001 player_id=10003", mServer.Log());
+            Assert.Equal("40", Text("PlayerRecordPage(Clone)/RedPoint"));
+            Assert.False(mPlayer.Has("Portrait/Offset"));
+
+            mPlayer.Ok("click OrangePoint/changeButton");
+            Expect("ItemGroupInfoControl(Clone)");
+            Assert.Equal("20", Text("PlayerRecordPage(Clone)/OrangePoint"));
+            Assert.Equal(5, Convert.ToInt32(mPlayer.Call("GameCore.GameInfo", "GetAttElement", mPlayer.Enum("GameCore.BankAttType", "Zhufu_Stone"))));
+            mPlayer.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+            int exchanges = mServer.Requests("player_record_exchange_point");
+            mPlayer.Ok("click RedPoint/changeButton");
+            Assert.Equal("Not enough points to exchange.", Text("Dialog(Clone)/Content"));
+            Assert.Equal(exchanges, mServer.Requests("player_record_exchange_point"));
+        }
     }
 }
