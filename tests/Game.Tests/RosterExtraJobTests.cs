@@ -97,7 +97,9 @@ namespace Game.Tests
             Assert.Contains(PlayerSession.Items(mPlayer.Static("GameCore.GameInfo", "Cards")), delegate(object c) { return Convert.ToInt32(PlayerSession.Get(c, "_id")) == 109; });
             Assert.Equal("1", Text("FragmentView/Spec/Orange"));
             Assert.Equal("Andre Cole", Text("element:0/Name"));
-            Assert.False(mPlayer.Has("Grid/element:2"));
+            Assert.Equal("Derek Stone", Text("element:1/Name"));
+            Assert.Equal("0 / 10", Text("element:1/Total"));
+            Assert.False(mPlayer.Has("element:1/Btn"));
         }
             // The gear list's info button: the gear's details (base and special bonuses at its level),
         // read-only with a close button.
@@ -159,6 +161,35 @@ namespace Game.Tests
             mPlayer.Ok("click RedPoint/changeButton");
             Assert.Equal("Not enough points to exchange.", Text("Dialog(Clone)/Content"));
             Assert.Equal(exchanges, mServer.Requests("player_record_exchange_point"));
+        }
+            // A fragment row's info on an orange player: the card's details, then where to get its
+        // pieces: the fragments owned against those needed; no chapter drops this one.
+        [Fact]
+        public void PlayerResourceShowsTheFragmentsOfAnOrangeCard()
+        {
+            mPlayer.Menu("BtnCard");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click Tabs/Title3");
+            Expect("FragmentView/Panel/Grid/element:2");
+            string row = Text("element:0/Name") == "Derek Stone" ? "element:0" : "element:1";
+            mPlayer.Ok("click " + row + "/Info");
+            Expect("CardInfoControl(Clone)/Offset/BtnResource");
+            int chapters = mServer.Requests("get_legend_chapter");
+            mPlayer.Ok("click CardInfoControl(Clone)/Offset/BtnResource");
+            Expect("PlayerResourceControl(Clone)/Offset/NoResource");
+            Assert.Equal(chapters + 1, mServer.Requests("get_legend_chapter"));
+            Dictionary<int, int> fragments = new Dictionary<int, int>();
+            foreach (object pair in PlayerSession.Items(mPlayer.Call("GameCore.GameInfo", "GetFlagmentGroup")))
+            {
+                fragments[Convert.ToInt32(PlayerSession.Get(pair, "Key"))] = Convert.ToInt32(PlayerSession.Get(pair, "Value"));
+            }
+            int owned = fragments.ContainsKey(30201) ? fragments[30201] : 0;
+            Assert.Equal(owned + "/10", Text("PlayerResourceControl(Clone)/Offset/Percent"));
+            Assert.Equal("[ff8400]Derek Stone[-]", Text("Offset/Portrait/Name"));
+            Assert.False(mPlayer.Has("PlayerResourceControl(Clone)/Offset/Root"));
+            mPlayer.Ok("click PlayerResourceControl(Clone)/Offset/BtnClose");
+            Assert.False(mPlayer.Has("PlayerResourceControl(Clone)"));
+            mPlayer.Ok("click CardInfoControl(Clone)/Mask");
         }
     }
 }
