@@ -191,5 +191,30 @@ namespace Game.Tests
             Assert.False(mPlayer.Has("PlayerResourceControl(Clone)"));
             mPlayer.Ok("click CardInfoControl(Clone)/Mask");
         }
+            // A legend stage swept for enough team exp: the team levels up (2 -> 3) and the level-up
+        // pop-up shows the new level until the player closes it.
+        [Fact]
+        public void LevelUpPopsUpWhenTheTeamLevelRises()
+        {
+            Assert.Equal(2, Convert.ToInt32(PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), "lv")));
+            mServer.EditReply("get_legend_quick_play", delegate(System.Text.Json.Nodes.JsonNode reply)
+            {
+                reply["data"]["i1"][1]["a"] = 320;
+            });
+            mPlayer.Ok("click BtnMatch");
+            mPlayer.Ok("click Legend");
+            mPlayer.WaitFor("Unit0");
+            mPlayer.Ok("click Unit0");
+            mPlayer.WaitFor("LegendItemMode1(Clone)");
+            mPlayer.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#1\"");
+            Expect("LegendResultPage(Clone)");
+            mPlayer.Ok("click B_close");
+            Expect("LevelUpControl(Clone)");
+            Assert.Equal("3", Text("LevelUpControl(Clone)/Offset/Level"));
+            mPlayer.Ok("click LevelUpControl(Clone)/Offset/BtnClose");
+            Assert.False(mPlayer.Has("LevelUpControl(Clone)"));
+            mPlayer.Ok("wait 1");
+            Assert.False(mPlayer.Has("LevelUpControl(Clone)"));
+        }
     }
 }
