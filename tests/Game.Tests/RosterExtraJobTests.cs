@@ -46,6 +46,17 @@ namespace Game.Tests
             return mPlayer.Text(path);
         }
 
+        // The card fragments owned: id -> count.
+        private Dictionary<int, int> Fragments()
+        {
+            Dictionary<int, int> fragments = new Dictionary<int, int>();
+            foreach (object pair in PlayerSession.Items(mPlayer.Call("GameCore.GameInfo", "GetFlagmentGroup")))
+            {
+                fragments[Convert.ToInt32(PlayerSession.Get(pair, "Key"))] = Convert.ToInt32(PlayerSession.Get(pair, "Value"));
+            }
+            return fragments;
+        }
+
         // The ladder page's trend button: the most used players of a position, a tab for each.
         [Fact]
         public void TrendPlayersListsEachPositionsRank()
@@ -151,11 +162,18 @@ namespace Game.Tests
             Assert.Equal("40", Text("PlayerRecordPage(Clone)/RedPoint"));
             Assert.False(mPlayer.Has("Portrait/Offset"));
 
+            // The exchange's reward: 5 Andre Cole fragments (3 -> 8); a fragment's tap shows its details.
             mPlayer.Ok("click OrangePoint/changeButton");
             Expect("ItemGroupInfoControl(Clone)");
             Assert.Equal("20", Text("PlayerRecordPage(Clone)/OrangePoint"));
-            Assert.Equal(5, Convert.ToInt32(mPlayer.Call("GameCore.GameInfo", "GetAttElement", mPlayer.Enum("GameCore.BankAttType", "Zhufu_Stone"))));
-            mPlayer.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            Assert.Equal(8, Fragments()[30202]);
+            Assert.Equal("[c600ff]Andre Cole Fragment[-]", Text("Grid/element:0/Name"));
+            Assert.Equal("5", Text("Grid/element:0/Count"));
+            mPlayer.Ok("click ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0");
+            Expect("DetailInfoControl(Clone)/Offset/ItemInfo");
+            Assert.Equal("Twenty fragments make Andre Cole.", Text("ItemInfo/Description"));
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/EquipInfo"));
+            mPlayer.Ok("click DetailInfoControl(Clone)/Offset/BtnClose");
 
             int exchanges = mServer.Requests("player_record_exchange_point");
             mPlayer.Ok("click RedPoint/changeButton");
@@ -178,11 +196,7 @@ namespace Game.Tests
             mPlayer.Ok("click CardInfoControl(Clone)/Offset/BtnResource");
             Expect("PlayerResourceControl(Clone)/Offset/NoResource");
             Assert.Equal(chapters + 1, mServer.Requests("get_legend_chapter"));
-            Dictionary<int, int> fragments = new Dictionary<int, int>();
-            foreach (object pair in PlayerSession.Items(mPlayer.Call("GameCore.GameInfo", "GetFlagmentGroup")))
-            {
-                fragments[Convert.ToInt32(PlayerSession.Get(pair, "Key"))] = Convert.ToInt32(PlayerSession.Get(pair, "Value"));
-            }
+            Dictionary<int, int> fragments = Fragments();
             int owned = fragments.ContainsKey(30201) ? fragments[30201] : 0;
             Assert.Equal(owned + "/10", Text("PlayerResourceControl(Clone)/Offset/Percent"));
             Assert.Equal("[ff8400]Derek Stone[-]", Text("Offset/Portrait/Name"));
