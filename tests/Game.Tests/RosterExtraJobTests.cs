@@ -79,6 +79,13 @@ namespace Game.Tests
             mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab2");
             Assert.Equal(before + 1, mServer.Requests("player_record_get_trend_rank"));
             Assert.False(mPlayer.Has("Grid/Unit(Clone)#4"));
+
+            // The server refuses a rank: its message in a dialog.
+            string ranks = System.IO.File.ReadAllText(System.IO.Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies", "player_record_get_trend_rank.json"));
+            mServer.SetReply("player_record_get_trend_rank", "{\"code\": 3, \"msg\": \"The ranks are being counted.\"}");
+            mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab4");
+            Assert.Equal("The ranks are being counted.", Text("Dialog(Clone)/Content"));
+            mServer.SetReply("player_record_get_trend_rank", ranks);
         }
             // The roster's fragments tab: owned fragments first (orange's bar topped up by the universal
         // orange fragments), then the shown unowned ones; a row short of fragments hides the fuse
