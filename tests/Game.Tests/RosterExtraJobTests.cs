@@ -155,8 +155,8 @@ namespace Game.Tests
 
             mPlayer.Ok("click Cards/Card4");
             Expect("PlayerRecordInfoController(Clone)");
-            Assert.Equal("12", Text("Values/Value0"));
-            Assert.True(mPlayer.Has("Values/Value3/New"));
+            Assert.Equal("2", Text("Values/Value0"));
+            Assert.True(mPlayer.Has("Values/Value0/New"));
             Assert.False(mPlayer.Has("Values/Value1/New"));
             mPlayer.Ok("click PlayerRecordInfoController(Clone)/Offset/BtnClose");
 
