@@ -1,0 +1,241 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The roster's side screens and pop-ups as a player reaches them: one game signed in through an
+    // existing team, then the pages from the main page, the top bar's menu or the page that opens them.
+    public class RosterExtraJobTests : IClassFixture<RosterExtraJobTests.Session>
+    {
+        public sealed class Session : IDisposable
+        {
+            public readonly TestServer Server = TestServer.StartWithTeam();
+            public readonly PlayerSession Player;
+
+            public Session()
+            {
+                Player = PlayerSession.SignedIn(Server);
+            }
+
+            public void Dispose()
+            {
+                Player.Dispose();
+                Server.Dispose();
+            }
+        }
+
+        private readonly TestServer mServer;
+        private readonly PlayerSession mPlayer;
+
+        public RosterExtraJobTests(Session session)
+        {
+            mServer = session.Server;
+            mPlayer = session.Player;
+            mPlayer.Home();
+        }
+
+        private void Expect(string path)
+        {
+            mPlayer.WaitFor(path);
+            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
+        }
+
+        private string Text(string path)
+        {
+            return mPlayer.Text(path);
+        }
+
+        // The card fragments owned: id -> count.
+        private Dictionary<int, int> Fragments()
+        {
+            Dictionary<int, int> fragments = new Dictionary<int, int>();
+            foreach (object pair in PlayerSession.Items(mPlayer.Call("GameCore.GameInfo", "GetFlagmentGroup")))
+            {
+                fragments[Convert.ToInt32(PlayerSession.Get(pair, "Key"))] = Convert.ToInt32(PlayerSession.Get(pair, "Value"));
+            }
+            return fragments;
+        }
+
+        // The ladder page's trend button: the most used players of a position, a tab for each.
+        [Fact]
+        public void TrendPlayersListsEachPositionsRank()
+        {
+            mPlayer.Ok("click BtnMatch");
+            mPlayer.Ok("click Ladder");
+            Expect("RankSelf");
+            mPlayer.Ok("click BtnTrend");
+            Expect("TrendPlayerPage(Clone)/Panel/Grid/Unit(Clone)#3");
+            Assert.Equal("Ladder trending players", Text("TrendPlayerPage(Clone)/Title"));
+            Assert.Equal("Most used PG players this week", Text("TrendPlayerPage(Clone)/Tip"));
+            Assert.Equal("Andre Cole", Text("Grid/Unit(Clone)/Name#1"));
+            Assert.Equal("3", Text("Grid/Unit(Clone)/Rank#3"));
+
+            int before = mServer.Requests("player_record_get_trend_rank");
+            mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab2");
+            Assert.Equal("Most used SF players this week", Text("TrendPlayerPage(Clone)/Tip"));
+            Assert.Contains("position=2", mServer.Log());
+            // The tab already shown asks nothing again.
+            mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab2");
+            Assert.Equal(before + 1, mServer.Requests("player_record_get_trend_rank"));
+            Assert.False(mPlayer.Has("Grid/Unit(Clone)#4"));
+
+            // The server refuses a rank: its message in a dialog.
+            string ranks = System.IO.File.ReadAllText(System.IO.Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies", "player_record_get_trend_rank.json"));
+            mServer.SetReply("player_record_get_trend_rank", "{\"code\": 3, \"msg\": \"The ranks are being counted.\"}");
+            mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab4");
+            Assert.Equal("The ranks are being counted.", Text("Dialog(Clone)/Content"));
+            mServer.SetReply("player_record_get_trend_rank", ranks);
+        }
+            // The roster's fragments tab: owned fragments first (orange's bar topped up by the universal
+        // orange fragments), then the shown unowned ones; a row short of fragments hides the fuse
+        // button; the full row fuses into its card after the effect.
+        [Fact]
+        public void CardFragmentsFuseIntoACard()
+        {
+            mPlayer.Menu("BtnCard");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click Tabs/Title3");
+            Expect("FragmentView/Panel/Grid/element:2");
+            Assert.Equal("5", Text("FragmentView/Spec/Orange"));
+            Assert.Equal("Derek Stone", Text("element:0/Name"));
+            Assert.Equal("6+4 / 10", Text("element:0/Total"));
+            Assert.Equal("Andre Cole", Text("element:1/Name"));
+            Assert.Equal("0 / 10", Text("element:2/Total"));
+
+            mPlayer.Ok("click Grid/element:1");
+            Assert.False(mPlayer.Has("FragmentView/BtnFuse"));
+            mPlayer.Ok("click Grid/element:0");
+            mPlayer.Ok("click FragmentView/BtnFuse");
+            Assert.Equal("Fuse the fragments into Derek Stone?", Text("Dialog(Clone)/Content"));
+            mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
+            mPlayer.WaitFor("Orange label \"1\"");
+            mPlayer.Ok("wait 8");
+            Assert.Equal("crumid=30201", System.Text.RegularExpressions.Regex.Match(mServer.Log(), "crumid=\\d+").Value);
+            Assert.Contains(PlayerSession.Items(mPlayer.Static("GameCore.GameInfo", "Cards")), delegate(object c) { return Convert.ToInt32(PlayerSession.Get(c, "_id")) == 109; });
+            Assert.Equal("1", Text("FragmentView/Spec/Orange"));
+            Assert.Equal("Andre Cole", Text("element:0/Name"));
+            Assert.Equal("Derek Stone", Text("element:1/Name"));
+            Assert.Equal("0 / 10", Text("element:1/Total"));
+            Assert.False(mPlayer.Has("element:1/Btn"));
+        }
+            // The gear list's info button: the gear's details (base and special bonuses at its level),
+        // read-only with a close button.
+        [Fact]
+        public void GearDetailsShowTheBonusesAndClose()
+        {
+            mPlayer.Menu("BtnEquip");
+            Expect("EquipListPage(Clone)");
+            mPlayer.Ok("click \"EquipMgrItem(Clone)/itemInfo#3\"");
+            Expect("DetailInfoControl(Clone)");
+            Assert.Equal("Gear details", Text("DetailInfoControl(Clone)/Offset/Title"));
+            Assert.Equal("[c600ff]Headband[-]", Text("DetailInfoControl(Clone)/Offset/Name"));
+            Assert.Equal("Base: Shooting +17   Defense +9   ", Text("EquipInfo/Base"));
+            Assert.Equal("Special: [00ff00]Block +4[-]", Text("EquipInfo/Special"));
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/BtnSwitch"));
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/ItemInfo"));
+            mPlayer.Ok("click DetailInfoControl(Clone)/Offset/BtnClose");
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)"));
+        }
+            // The lineup's record button: the position's records as cards (best quality in the centre),
+        // a card's record bests, the portrait of the player whose record broke, its points claimed
+        // (red points for a purple player), orange points exchanged; too few red points -> dialog.
+        [Fact]
+        public void PlayerRecordsClaimAndExchangePoints()
+        {
+            mPlayer.Ok("click MainPage(Clone)/Bottom/BtnManage");
+            mPlayer.Ok("click MainPage(Clone)/SlidePanel/Views/Manage/LineUp");
+            Expect("LineUpPage(Clone)");
+            mPlayer.Ok("click LineUpPage(Clone)/BtnPoint");
+            Expect("PlayerRecordPage(Clone)/Cards/Card6/Name");
+            Assert.Equal("Derek Stone", Text("Cards/Card4/Name"));
+            Assert.Equal("Andre Cole", Text("Cards/Card5/Name"));
+            Assert.True(mPlayer.Has("Cards/Card5/BreakVfxTrans"));
+            Assert.Equal("120", Text("PlayerRecordPage(Clone)/OrangePoint"));
+
+            mPlayer.Ok("click Cards/Card4");
+            Expect("PlayerRecordInfoController(Clone)");
+            Assert.Equal("2", Text("Values/Value0"));
+            Assert.True(mPlayer.Has("Values/Value0/New"));
+            Assert.False(mPlayer.Has("Values/Value1/New"));
+            mPlayer.Ok("click PlayerRecordInfoController(Clone)/Offset/BtnClose");
+
+            // The portrait goes to the broken record's player: Andre Cole, a small forward.
+            mPlayer.Ok("click PlayerRecordPage(Clone)/Portrait");
+            Assert.Contains("pos=2", mServer.Log());
+            Assert.Equal("Andre Cole", Text("Cards/Card4/Name"));
+            mPlayer.Ok("click PlayerRecordPage(Clone)/Break");
+            Assert.Contains("player_record_get_point uid=10001 player_id=10003", mServer.Log());
+            Assert.Equal("40", Text("PlayerRecordPage(Clone)/RedPoint"));
+            Assert.False(mPlayer.Has("Portrait/Offset"));
+
+            // The exchange's reward: 5 Andre Cole fragments (3 -> 8); a fragment's tap shows its details.
+            mPlayer.Ok("click OrangePoint/changeButton");
+            Expect("ItemGroupInfoControl(Clone)");
+            Assert.Equal("20", Text("PlayerRecordPage(Clone)/OrangePoint"));
+            Assert.Equal(8, Fragments()[30202]);
+            Assert.Equal("[c600ff]Andre Cole Fragment[-]", Text("Grid/element:0/Name"));
+            Assert.Equal("5", Text("Grid/element:0/Count"));
+            mPlayer.Ok("click ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0");
+            Expect("DetailInfoControl(Clone)/Offset/ItemInfo");
+            Assert.Equal("Twenty fragments make Andre Cole.", Text("ItemInfo/Description"));
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/EquipInfo"));
+            mPlayer.Ok("click DetailInfoControl(Clone)/Offset/BtnClose");
+
+            int exchanges = mServer.Requests("player_record_exchange_point");
+            mPlayer.Ok("click RedPoint/changeButton");
+            Assert.Equal("Not enough points to exchange.", Text("Dialog(Clone)/Content"));
+            Assert.Equal(exchanges, mServer.Requests("player_record_exchange_point"));
+        }
+            // A fragment row's info on an orange player: the card's details, then where to get its
+        // pieces: the fragments owned against those needed; no chapter drops this one.
+        [Fact]
+        public void PlayerResourceShowsTheFragmentsOfAnOrangeCard()
+        {
+            mPlayer.Menu("BtnCard");
+            Expect("PlayerListPage(Clone)");
+            mPlayer.Ok("click Tabs/Title3");
+            Expect("FragmentView/Panel/Grid/element:2");
+            string row = Text("element:0/Name") == "Derek Stone" ? "element:0" : "element:1";
+            mPlayer.Ok("click " + row + "/Info");
+            Expect("CardInfoControl(Clone)/Offset/BtnResource");
+            int chapters = mServer.Requests("get_legend_chapter");
+            mPlayer.Ok("click CardInfoControl(Clone)/Offset/BtnResource");
+            Expect("PlayerResourceControl(Clone)/Offset/NoResource");
+            Assert.Equal(chapters + 1, mServer.Requests("get_legend_chapter"));
+            Dictionary<int, int> fragments = Fragments();
+            int owned = fragments.ContainsKey(30201) ? fragments[30201] : 0;
+            Assert.Equal(owned + "/10", Text("PlayerResourceControl(Clone)/Offset/Percent"));
+            Assert.Equal("[ff8400]Derek Stone[-]", Text("Offset/Portrait/Name"));
+            Assert.False(mPlayer.Has("PlayerResourceControl(Clone)/Offset/Root"));
+            mPlayer.Ok("click PlayerResourceControl(Clone)/Offset/BtnClose");
+            Assert.False(mPlayer.Has("PlayerResourceControl(Clone)"));
+            mPlayer.Ok("click CardInfoControl(Clone)/Mask");
+        }
+            // A legend stage swept for enough team exp: the team levels up (2 -> 3) and the level-up
+        // pop-up shows the new level until the player closes it.
+        [Fact]
+        public void LevelUpPopsUpWhenTheTeamLevelRises()
+        {
+            Assert.Equal(2, Convert.ToInt32(PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), "lv")));
+            mServer.EditReply("get_legend_quick_play", delegate(System.Text.Json.Nodes.JsonNode reply)
+            {
+                reply["data"]["i1"][1]["a"] = 320;
+            });
+            mPlayer.Ok("click BtnMatch");
+            mPlayer.Ok("click Legend");
+            mPlayer.WaitFor("Unit0");
+            mPlayer.Ok("click Unit0");
+            mPlayer.WaitFor("LegendItemMode1(Clone)");
+            mPlayer.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#1\"");
+            Expect("LegendResultPage(Clone)");
+            mPlayer.Ok("click B_close");
+            Expect("LevelUpControl(Clone)");
+            Assert.Equal("3", Text("LevelUpControl(Clone)/Offset/Level"));
+            mPlayer.Ok("click LevelUpControl(Clone)/Offset/BtnClose");
+            Assert.False(mPlayer.Has("LevelUpControl(Clone)"));
+            mPlayer.Ok("wait 1");
+            Assert.False(mPlayer.Has("LevelUpControl(Clone)"));
+        }
+    }
+}
