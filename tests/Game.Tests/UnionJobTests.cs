@@ -1,3 +1,4 @@
+using System.IO;
 using Xunit;
 
 namespace Game.Tests
@@ -47,6 +48,80 @@ namespace Game.Tests
                 Dialog(p, "Not enough diamonds to change the emblem.");
                 Assert.True(p.Has("Dialog(Clone)/ButtonCharge"));
                 Assert.Equal(1, server.Requests("change_union_logo"));
+            }
+        }
+
+        [Fact]
+        public void LeaderViewsMembersInvitesCancelsAnExpulsionAndAcceptsApplicants()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                OpenUnion(server, p);
+                p.Ok("click Root/BtnMember");
+                p.WaitFor("UnionMemberItem(Clone)/Member/Name");
+                // The leader first, then by club points; the expelled member's row takes the expulsion back.
+                Assert.Equal("4/15", p.Text("UnionMemberPage(Clone)/Offset/Members/Num"));
+                Assert.Equal("Tester Team", p.Text("UnionMemberItem(Clone)/Member/Name#1"));
+                Assert.Equal("Leader", p.Text("UnionMemberItem(Clone)/Member/Identity#1"));
+                Assert.Equal("Mesa Comets", p.Text("UnionMemberItem(Clone)/Member/Name#2"));
+                Assert.Equal("3 days ago", p.Text("UnionMemberItem(Clone)/Member/LastLog#3"));
+                Assert.Equal("Cancel expulsion", p.Text("UnionMemberItem(Clone)/Member/BtnView/Label#3"));
+
+                // Lake Lions: neither a friend nor asked, so the leader may add them.
+                p.Ok("click \"UnionMemberItem(Clone)/Member/BtnView#2\"");
+                Assert.Equal("Lake Lions", p.Text("MemberDetailBox/Name"));
+                Assert.True(p.Has("MemberDetailBox/BtnTransfer"));
+                p.Ok("click MemberDetailBox/BtnInvite");
+                Assert.Contains("POST /apply_friend uid=10001 twuid=2006 ", server.Log());
+                Assert.False(p.Has("MemberDetailBox/BtnInvite"));
+                p.Ok("click MemberDetailBox/CloseButton");
+                p.Ok("click \"UnionMemberItem(Clone)/Member/BtnView#3\"");
+                Assert.Contains("POST /cancel_fire uid=10001 union_member_id=2003 ", server.Log());
+
+                // Applications: the higher team value first; the second accept finds the club full.
+                p.Ok("click BtnApproval");
+                p.WaitFor("UnionMemberItem(Clone)/Applicant/Name");
+                Assert.Equal("Bay Bulls", p.Text("UnionMemberItem(Clone)/Applicant/Name#1"));
+                p.Ok("click \"UnionMemberItem(Clone)/Applicant/BtnAccept#1\"");
+                Assert.Contains("union_member_id=3001 status=3 ", server.Log());
+                server.SetReply("checkout_union_apply", "{\"data\": 2}");
+                p.Ok("click \"UnionMemberItem(Clone)/Applicant/BtnAccept#2\"");
+                Dialog(p, "The club is full.");
+                Assert.Equal(2, server.Requests("checkout_union_apply"));
+            }
+        }
+
+        [Fact]
+        public void MemberLeavesTheClubAndTakesItBack()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                OpenUnion(server, p);
+                server.EditReply("get_my_union", r => r["data"]["l"] = 2002);
+                p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+                p.Ok("click BtnMore");
+                p.Ok("click More/Union");
+                p.WaitFor("UnionMainPage(Clone)/Root/Name");
+                Assert.False(p.Has("Emblem/ChangeCollider"));
+                p.Ok("click Root/BtnMember");
+                p.WaitFor("UnionMemberItem(Clone)/Member/Name");
+                p.Ok("click \"UnionMemberItem(Clone)/Member/BtnView#2\"");
+                Dialog(p, "Leave the club?");
+                p.Ok("click Dialog(Clone)/ButtonCancel");
+                Assert.Equal(0, server.Requests("union_quit"));
+
+                // (The reply is edited as text: its time placeholders hold a '+'.)
+                string members = File.ReadAllText(Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies", "get_union_memeber_list.json"));
+                server.SetReply("get_union_memeber_list", members.Replace("\"quit\": [", "\"quit\": [{\"_id\": 1001, \"isFired\": false}, "));
+                p.Ok("click \"UnionMemberItem(Clone)/Member/BtnView#2\"");
+                p.Ok("click Dialog(Clone)/ButtonConfirm");
+                Assert.Equal(1, server.Requests("union_quit"));
+                p.WaitFor("Take back");
+                Assert.Equal("Take back", p.Text("UnionMemberItem(Clone)/Member/BtnView/Label#2"));
+                p.Ok("click \"UnionMemberItem(Clone)/Member/BtnView#2\"");
+                Assert.Contains("POST /cancel_quit uid=10001 union_member_id=1001 ", server.Log());
             }
         }
     }
