@@ -124,5 +124,55 @@ namespace Game.Tests
                 Assert.Contains("POST /cancel_quit uid=10001 union_member_id=1001 ", server.Log());
             }
         }
+
+        [Fact]
+        public void DonationsRankingAndDailyTasks()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                OpenUnion(server, p);
+                p.Ok("click Cards/BtnBuild");
+                p.WaitFor("UnionBuildPage(Clone)/Root");
+                Assert.Equal("50/200", p.Text("UnionBuildPage(Clone)/Root/Bar/Label"));
+                // Two diamond donations made today: the third and last one is offered.
+                Assert.Equal("x 100", p.Text("Items/Item1/Num"));
+                Assert.Equal("1", p.Text("Items/Item1/Left"));
+                p.Ok("click Items/Item0/BtnDonate");
+                Assert.Contains("POST /union_do_donate uid=10001 c=1 ", server.Log());
+                Assert.Equal("60/200", p.Text("UnionBuildPage(Clone)/Root/Bar/Label"));
+                Assert.Equal("10", p.Text("UnionBuildPage(Clone)/Root/Points/Label"));
+                Assert.Equal("x 2000", p.Text("Items/Item0/Num"));
+                Assert.Equal(49000, PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "yb"));
+                // No tickets: that donation is refused without a request.
+                p.Ok("click Items/Item2/BtnDonate");
+                Dialog(p, "Not enough tickets.");
+                Assert.Equal(1, server.Requests("union_do_donate"));
+                p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+
+                p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+                p.WaitFor("UnionMainPage(Clone)/Root/Name");
+                p.Ok("click Root/BtnRanking");
+                p.WaitFor("UnionLeaderboardItem(Clone)/Name");
+                Assert.Equal("Harbor Ballers", p.Text("UnionLeaderboardItem(Clone)/Name#1"));
+                Assert.Equal("3", p.Text("UnionLeaderboardItem(Clone)/Rank#3"));
+
+                // Daily tasks: one of four done; a task's detail jumps to where it is played.
+                p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+                p.WaitFor("UnionMainPage(Clone)/Root/Name");
+                p.Ok("click Root/BtnDonation");
+                p.WaitFor("DetailActiveItem/Name");
+                Assert.Equal("1/4", p.Text("UnionDailyTaskPage(Clone)/Offset/Boss/Done"));
+                Assert.Equal("Play 3 legend matches (0/3)", p.Text("DetailActiveItem/InfoDetail"));
+                p.Ok("click \"ActiveItem(Clone)#1\"");
+                Assert.Equal("Donate to the club 1 time (1/1)", p.Text("DetailActiveItem/InfoDetail"));
+                Assert.False(p.Has("DetailActiveItem/Button"));
+                p.Ok("click \"ActiveItem(Clone)#2\"");
+                Assert.Equal("Reward: Club Points x15, Club Exp x10", p.Text("DetailActiveItem/Num"));
+                p.Ok("click DetailActiveItem/Button");
+                p.WaitFor("FriendPage(Clone)");
+                Assert.True(p.Has("FriendPage(Clone)"));
+            }
+        }
     }
 }
