@@ -126,7 +126,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DonationsRankingAndDailyTasks()
+        public void DonationsTrainingRankingAndDailyTasks()
         {
             using (TestServer server = TestServer.StartWithTeam())
             using (PlayerSession p = PlayerSession.SignedIn(server))
@@ -150,6 +150,11 @@ namespace Game.Tests
                 Assert.Equal(1, server.Requests("union_do_donate"));
                 p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
 
+                p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+                p.WaitFor("UnionMainPage(Clone)/Root/Name");
+                // Training: its page holds the upgrade box its skill rows fill.
+                p.Ok("click Cards/BtnTrain");
+                Assert.Equal("Club training", p.Text("UnionTrainPage(Clone)/Offset/Title"));
                 p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
                 p.WaitFor("UnionMainPage(Clone)/Root/Name");
                 p.Ok("click Root/BtnRanking");
