@@ -179,5 +179,64 @@ namespace Game.Tests
                 Assert.True(p.Has("FriendPage(Clone)"));
             }
         }
+
+        // The campaign as the server tells it once the club has picked stage 2 and the player fought it once today.
+        private const string PveFighting = "{\"data\": {\"unionInfo\": {\"pveGk\": 2, \"selPveGk\": 2, \"pvePreGkId\": 1},"
+            + " \"pveResult\": {\"_id\": \"r1\", \"eId\": 1, \"unId\": \"u2001\", \"gkId\": 2, \"p\": 1500}, \"pveUser\": {\"d\": 0, \"c\": 1, \"p\": 300}}}";
+
+        [Fact]
+        public void LeaderPicksACampaignStageThenMembersFightIt()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                OpenUnion(server, p);
+                p.Ok("click Cards/BtnPve");
+                p.WaitFor("UnionPveMapPage(Clone)/Offset/State/Label");
+                // Stages up to the club's progress (2) open; the leader is asked to pick one.
+                Assert.Equal("Pick the club's next stage.", p.Text("UnionPveMapPage(Clone)/Offset/State/Label"));
+                Assert.True(p.Has("Stage2/Arrow"));
+                Assert.False(p.Has("Stage3/Highlight"));
+                p.Ok("click Stage2/Logo");
+                Assert.Equal("Stage: Iron Giants", p.Text("UnionPveStagePage(Clone)/Offset/Title"));
+                Assert.Equal("x2000", p.Text("StageRewards/Grid/Item(Clone)/Count"));
+                p.Ok("click UnionPveStagePage(Clone)/Offset/BtnFight");
+                Dialog(p, "Make Iron Giants the club's stage?");
+                server.SetReply("union_pve_get_stage", PveFighting);
+                p.Ok("click Dialog(Clone)/ButtonConfirm");
+                Assert.Contains("POST /union_pve_set_stage uid=10001 gkId=2 ", server.Log());
+                p.WaitFor("UnionPveMapPage(Clone)/Offset/State");
+
+                // Stage 2 is the club's: its page counts the points and today's challenges.
+                p.Ok("click Stage2/Logo");
+                p.WaitFor("Challenges: 1/3");
+                Assert.Equal("Club points: 1500", p.Text("UnionPveStagePage(Clone)/Offset/UnionPoint"));
+                p.Ok("click UnionPveStagePage(Clone)/Offset/BtnRank");
+                Assert.Equal("Tester Team", p.Text("UnionPveRankViewControl(Clone)/Offset/Panel/Grid/Item/Name"));
+                Assert.Equal("Leader", p.Text("UnionPveRankViewControl(Clone)/Offset/Panel/Grid/Item/Degree"));
+                p.Ok("click UnionPveRankViewControl(Clone)/Offset/BtnExit");
+                p.Ok("click UnionPveStagePage(Clone)/Offset/BtnFight");
+                Assert.Equal(1, server.Requests("union_pve_fight"));
+                Assert.Equal(p.Enum("GameCore.REPLAY_TYPE", "UNION_TOUR"), p.Static("GameCore.GameInfo", "mReplayType"));
+            }
+        }
+
+        [Fact]
+        public void NoCampaignFightOnceTodaysChallengesAreUsed()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                server.SetReply("union_pve_get_stage", PveFighting.Replace("\"c\": 1", "\"c\": 3"));
+                OpenUnion(server, p);
+                p.Ok("click Cards/BtnPve");
+                p.WaitFor("UnionPveMapPage(Clone)/Offset/State");
+                p.Ok("click Stage2/Logo");
+                p.WaitFor("Challenges: 3/3");
+                p.Ok("click UnionPveStagePage(Clone)/Offset/BtnFight");
+                Dialog(p, "No challenges left today.");
+                Assert.Equal(0, server.Requests("union_pve_fight"));
+            }
+        }
     }
 }
