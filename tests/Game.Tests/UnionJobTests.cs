@@ -238,5 +238,40 @@ namespace Game.Tests
                 Assert.Equal(0, server.Requests("union_pve_fight"));
             }
         }
+
+        [Fact]
+        public void BettingBoardTakesABidClampedToTheClubPoints()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                // The club's reply carries the player's 500 club points.
+                OpenUnion(server, p);
+                server.SetReply("get_my_union", MyUnion.Replace("\"ii\": []", "\"ii\": [{\"i\": 30026, \"t\": 0, \"a\": 500}]"));
+                p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+                p.Ok("click BtnMore");
+                p.Ok("click More/Union");
+                p.WaitFor("UnionMainPage(Clone)/Root/Name");
+                p.Ok("click Cards/BtnPve");
+                p.WaitFor("UnionPveMapPage(Clone)/Offset/BtnAH");
+                p.Ok("click UnionPveMapPage(Clone)/Offset/BtnAH");
+                p.WaitFor("UnionAHPage(Clone)/Offset/Points/Label");
+                Assert.Equal("500", p.Text("UnionAHPage(Clone)/Offset/Points/Label"));
+                Assert.Equal("Bid 110", p.Text("UnionAHPage(Clone)/Offset/Panel/Grid/Item/BtnBet/Label"));
+                // Mesa Comets' 600 needs more points than the player has: that bid can't be opened.
+                Assert.Equal("Mesa Comets", p.Text("Grid/Item(Clone)/NewOwner"));
+                Assert.Matches("BtnBet\\n *Label label \"Bid 610\"", p.Dump());
+
+                p.Ok("click UnionAHPage(Clone)/Offset/Panel/Grid/Item/BtnBet");
+                Assert.Equal("120", p.Text("NumberInputView(Clone)/Offset/Input/Label"));
+                // A bid over the player's points is cut to them.
+                p.Ok("type NumberInputView(Clone)/Offset/Input 9999");
+                p.Ok("click NumberInputView(Clone)/Offset/BtnLeft");
+                Assert.Contains("POST /union_pve_set_bet uid=10001 _id=b1 cp=100 p=500 ", server.Log());
+                p.WaitFor("\"380\"");
+                Assert.Equal("380", p.Text("UnionAHPage(Clone)/Offset/Points/Label"));
+                Assert.Equal(2, server.Requests("union_pve_get_bet"));
+            }
+        }
     }
 }
