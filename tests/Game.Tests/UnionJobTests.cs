@@ -273,5 +273,59 @@ namespace Game.Tests
                 Assert.Equal(2, server.Requests("union_pve_get_bet"));
             }
         }
+
+        [Fact]
+        public void StrongholdsRankingRewardsCooldownResetAndChallenge()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                OpenUnion(server, p);
+                p.Ok("click Cards/BtnPvp");
+                // The page asks for the strongholds once a minute, the first time a minute after it opens.
+                p.Ok("wait 61");
+                Assert.Equal(1, server.Requests("union_pvp_index"));
+                Assert.Equal("Night Owls", p.Text("Points/Point0/Union"));
+                Assert.True(p.Has("Points/Point0/Mine"));
+                Assert.Equal("Robot Club 3", p.Text("Points/Point1/Union"));
+
+                p.Ok("click UnionPVPPage(Clone)/Offset/BtnRank");
+                Assert.Equal("Harbor Ballers", p.Text("UnionPVPRankControl(Clone)/Offset/Panel/Grid/Line(Clone)/Name#1"));
+                Assert.Equal("Your club's rank: 2", p.Text("UnionPVPRankControl(Clone)/Offset/Self/Label"));
+                p.Ok("click UnionPVPRankControl(Clone)/Offset/BtnExit");
+                p.Ok("click UnionPVPPage(Clone)/Offset/BtnShowAward");
+                Assert.Equal("1000", p.Text("UnionPvpAwardViewer(Clone)/Offset/Panel/Grid/Line(Clone)/Items/Item(Clone)/Count"));
+                p.Ok("click UnionPvpAwardViewer(Clone)/Offset/BtnRedeem");
+                Assert.Equal(1, server.Requests("union_pvp_redeem"));
+                Assert.Equal(51000, PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "yb"));
+                p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+                // A stronghold's five arenas: three teams and two robots; the player's challenge is cooling down.
+                p.Ok("click Points/Point0");
+                p.Ok("wait 11");
+                Assert.Equal("Harbor Gate", p.Text("UnionPvpSubPage(Clone)/Offset/Title"));
+                Assert.Equal("Bay Bulls", p.Text("Units/Unit2/Team"));
+                Assert.Equal("Robot Club 4", p.Text("Units/Unit3/Union"));
+                Assert.Equal("30", p.Text("Root/BtnReset/Cost"));
+                p.Ok("click Units/Unit2");
+                Assert.Equal("Team: Bay Bulls", p.Text("PvpChallengeControl(Clone)/Offset/Team"));
+                p.Ok("click PvpChallengeControl(Clone)/Offset/BtnChallenge");
+                Dialog(p, "Your challenge is cooling down.");
+                Assert.Equal(0, server.Requests("union_pvp_fighting"));
+                p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+                p.Ok("click PvpChallengeControl(Clone)/Offset/BtnClose");
+
+                // 30 diamonds end the cooldown; then the challenge is fought.
+                string index = File.ReadAllText(Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies", "union_pvp_index.json"));
+                server.SetReply("union_pvp_index", index.Replace("\"cdTime\": \"{{now+300}}\"", "\"cdTime\": 0"));
+                p.Ok("click Root/BtnReset");
+                Assert.Equal(1, server.Requests("union_pvp_reset_cd"));
+                Assert.Equal(70, PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "jb"));
+                p.Ok("click Units/Unit2");
+                p.Ok("click PvpChallengeControl(Clone)/Offset/BtnChallenge");
+                Assert.Contains("POST /union_pvp_fighting uid=10001 id=2 wuid=3001 ", server.Log());
+                Assert.Equal(p.Enum("GameCore.REPLAY_TYPE", "UNION_PVP"), p.Static("GameCore.GameInfo", "mReplayType"));
+            }
+        }
     }
 }
