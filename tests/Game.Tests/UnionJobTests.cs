@@ -293,6 +293,9 @@ namespace Game.Tests
                 Assert.Equal("Harbor Ballers", p.Text("UnionPVPRankControl(Clone)/Offset/Panel/Grid/Line(Clone)/Name#1"));
                 Assert.Equal("Your club's rank: 2", p.Text("UnionPVPRankControl(Clone)/Offset/Self/Label"));
                 p.Ok("click UnionPVPRankControl(Clone)/Offset/BtnExit");
+                p.Ok("click UnionPVPPage(Clone)/Offset/BtnAward");
+                Assert.Equal("4", p.Text("UnionPvpAwardControl(Clone)/Offset/Panel/Grid/Line(Clone)/Rank#4"));
+                p.Ok("click UnionPvpAwardControl(Clone)/Offset/BtnExit");
                 p.Ok("click UnionPVPPage(Clone)/Offset/BtnShowAward");
                 Assert.Equal("1000", p.Text("UnionPvpAwardViewer(Clone)/Offset/Panel/Grid/Line(Clone)/Items/Item(Clone)/Count"));
                 p.Ok("click UnionPvpAwardViewer(Clone)/Offset/BtnRedeem");
