@@ -75,7 +75,11 @@ namespace Game.Tests
                 p.Ok("click MemberDetailBox/BtnInvite");
                 Assert.Contains("POST /apply_friend uid=10001 twuid=2006 ", server.Log());
                 Assert.False(p.Has("MemberDetailBox/BtnInvite"));
-                p.Ok("click MemberDetailBox/CloseButton");
+                p.Ok("click MemberDetailBox/BtnDismiss");
+                Dialog(p, "Expel this member?");
+                p.Ok("click Dialog(Clone)/ButtonConfirm");
+                Assert.Contains("POST /union_fire_member uid=10001 union_member_id=2006 ", server.Log());
+                Assert.False(p.Has("MemberDetailBox"));
                 p.Ok("click \"UnionMemberItem(Clone)/Member/BtnView#3\"");
                 Assert.Contains("POST /cancel_fire uid=10001 union_member_id=2003 ", server.Log());
 
@@ -89,6 +93,19 @@ namespace Game.Tests
                 p.Ok("click \"UnionMemberItem(Clone)/Applicant/BtnAccept#2\"");
                 Dialog(p, "The club is full.");
                 Assert.Equal(2, server.Requests("checkout_union_apply"));
+                p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+                p.Ok("click Applicants/BtnRejectAll");
+                Assert.Equal(1, server.Requests("union_all_reject"));
+
+                // Handing the club to Mesa Comets takes the leader's buttons away at once.
+                p.Ok("click BtnMembers");
+                p.WaitFor("UnionMemberItem(Clone)/Member/Name");
+                p.Ok("click \"UnionMemberItem(Clone)/Member/BtnView#1\"");
+                p.Ok("click MemberDetailBox/BtnTransfer");
+                Dialog(p, "Hand the club over to this member?");
+                p.Ok("click Dialog(Clone)/ButtonConfirm");
+                Assert.Contains("POST /union_resign uid=10001 union_member_id=2002 union_member_name=Mesa Comets ", server.Log());
+                Assert.False(p.Has("MemberDetailBox/BtnTransfer"));
             }
         }
 
