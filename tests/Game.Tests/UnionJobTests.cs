@@ -106,6 +106,10 @@ namespace Game.Tests
                 p.Ok("click Dialog(Clone)/ButtonConfirm");
                 Assert.Contains("POST /union_resign uid=10001 union_member_id=2002 union_member_name=Mesa Comets ", server.Log());
                 Assert.False(p.Has("MemberDetailBox/BtnTransfer"));
+                // A friendly match with a member.
+                p.Ok("click MemberDetailBox/BtnChallenge");
+                Assert.Contains("POST /fighting_friend uid=10001 twuid=2002 ", server.Log());
+                Assert.Equal(p.Enum("GameCore.REPLAY_TYPE", "UNION"), p.Static("GameCore.GameInfo", "mReplayType"));
             }
         }
 
