@@ -82,7 +82,8 @@ namespace Game.Tests
             string path = Path.Combine(mReplies, url + ".json");
             JsonNode reply = JsonNode.Parse(File.ReadAllText(path));
             edit(reply);
-            File.WriteAllText(path, reply.ToJsonString());
+            // Relaxed escaping keeps the "{{now+N}}" placeholders' "+" as it is.
+            File.WriteAllText(path, reply.ToJsonString(new System.Text.Json.JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }));
         }
 
         // How many POSTs the command URL got.
