@@ -57,5 +57,42 @@ namespace Game.Tests
                 Assert.Equal(2, server.Requests("claim_cart_list"));
             }
         }
+
+        [Fact]
+        public void RechargeGiftsClaimTheReachedStep()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                // 50 recharged: the x30 step is open, the x100 one locked.
+                OpenTab(p, "Tag05", "RechargeGift/Offset/Gifts/Gift0/Item");
+                Assert.Equal("50", p.Text("RechargeGift/Offset/CurCount"));
+                Assert.Equal("x30", p.Text("Gifts/Gift0/Description"));
+                Assert.Equal("x100", p.Text("Gifts/Gift1/Description"));
+                Assert.False(p.Has("Gifts/Gift0/Item/Lock"));
+                Assert.True(p.Has("Gifts/Gift1/Item/Lock"));
+                Assert.False(p.Has("Gifts/Gift2"));
+                p.WaitFor("Event time:");
+                Assert.Equal("Event time: December 1 - December 31", p.Text("RechargeGift/Offset/LeftTime"));
+
+                // The locked step only shows what its pack holds.
+                p.Ok("click Gifts/Gift1/Item");
+                string pack = p.WaitFor("ItemGroupInfoControl(Clone)");
+                Assert.Contains("Recharge Gift", pack);
+                Assert.Contains("Value Pack: diamonds and coins", pack);
+                Assert.Equal(0, server.Requests("claim_recharge_gift"));
+                p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+                // The reached step is claimed, then shows as done.
+                p.Ok("click Gifts/Gift0/Item");
+                Assert.Equal(1, server.Requests("claim_recharge_gift"));
+                Assert.Contains("eid=1101 iid=3", server.Log());
+                Assert.Contains("2000", p.WaitFor("ItemGroupInfoControl(Clone)"));
+                p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+                Assert.True(p.Has("Gifts/Gift0/Item/Done"));
+                Assert.False(p.Has("Gifts/Gift0/Item/Lock"));
+                Assert.False(p.Has("Tag05/ActiveTaskTag/Gift"));
+            }
+        }
     }
 }
