@@ -12,6 +12,19 @@ namespace Game.Tests
             p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
         }
 
+        // The count of this command's requests once it reaches count (a timed request), at most five
+        // seconds of wall time.
+        private static int Requests(TestServer server, PlayerSession p, string url, int count)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (server.Requests(url) < count && watch.Elapsed.TotalSeconds < 5)
+            {
+                System.Threading.Thread.Sleep(50);
+                p.Run(0.1f);
+            }
+            return server.Requests(url);
+        }
+
         // The events page from the announcement board's events entry, on the tab of this name.
         private static void OpenTab(PlayerSession p, string tab, string panel)
         {
@@ -92,6 +105,43 @@ namespace Game.Tests
                 Assert.True(p.Has("Gifts/Gift0/Item/Done"));
                 Assert.False(p.Has("Gifts/Gift0/Item/Lock"));
                 Assert.False(p.Has("Tag05/ActiveTaskTag/Gift"));
+            }
+        }
+
+        [Fact]
+        public void RechargeRankListsTheTopAndTheRewards()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                // The player is second of three; the others' totals are hidden.
+                OpenTab(p, "Tag06", "RechargeRank/Offset/Ranks/Grid");
+                Assert.Equal("Top spenders this week win prizes.", p.Text("RechargeRank/Offset/Description"));
+                Assert.Equal("120", p.Text("RechargeRank/Offset/CurCount"));
+                Assert.Equal("No.2", p.Text("RechargeRank/Offset/CurRank"));
+                Assert.False(p.Has("RechargeRank/Offset/CurRank1"));
+                Assert.Equal("Coach Lee", p.Text("Ranks/Grid/element:0/Name"));
+                Assert.Equal("Tester Team", p.Text("Ranks/Grid/element:1/Name"));
+                Assert.Equal("120", p.Text("Ranks/Grid/element:1/Number"));
+                Assert.Equal("??????", p.Text("Ranks/Grid/element:2/Number"));
+                Assert.True(p.Has("Ranks/Grid/element:1/Light2"));
+
+                // The rewards by place; the page asks for the ranking again while it is shown.
+                Assert.Equal("No.1", p.Text("Rewards/Grid/element:0/Rank"));
+                Assert.Equal("No.2-3", p.Text("Rewards/Grid/element:1/Rank1"));
+                Assert.Equal("No.4-10", p.Text("Rewards/Grid/element:2/Rank1"));
+                p.WaitFor("Ends in ");
+                Assert.StartsWith("Ends in ", p.Text("RechargeRank/Offset/LeftTime"));
+                Assert.Equal(2, Requests(server, p, "recharge_rank", 2));
+
+                // A pack's contents open from its icon; a plain item's icon opens nothing.
+                p.Ok("click Rewards/Grid/element:0/Icon");
+                string pack = p.WaitFor("ItemGroupInfoControl(Clone)");
+                Assert.Contains("Rank Reward", pack);
+                Assert.Contains("Value Pack: diamonds and coins", pack);
+                p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+                p.Ok("click Rewards/Grid/element:2/Icon");
+                Assert.False(p.Has("ItemGroupInfoControl(Clone)"));
             }
         }
     }
