@@ -144,5 +144,49 @@ namespace Game.Tests
                 Assert.False(p.Has("ItemGroupInfoControl(Clone)"));
             }
         }
+
+        [Fact]
+        public void MasterClassRerollsAndTrainsAPlayer()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                // Three sessions left, the master at the first of four moods, no player chosen yet (its
+                // card field holds the empty card Unity's serializer gives it).
+                OpenTab(p, "Tag07", "Teach/Offset/Life");
+                Assert.Equal("Training sessions left today: 3", p.Text("Teach/Offset/Life"));
+                Assert.Equal("Potential+80", p.Text("Tiers/Tier4/Cost"));
+                Assert.Equal("10", p.Text("Teach/Offset/Refresh/Money"));
+
+                // A reroll for 10 diamonds raises the mood; the next one costs more than is left.
+                object bank = p.Static("GameCore.GameInfo", "Bank");
+                int diamonds = (int)PlayerSession.Get(bank, "jb");
+                p.Ok("click Teach/Offset/Refresh/BtnRefresh");
+                Assert.Equal(1, server.Requests("master_teach_refresh"));
+                Assert.Contains("sprite t2a", p.Dump());
+                Assert.True(p.Has("Teach/Offset/Effect/Up"));
+                Assert.Equal(diamonds - 10, (int)PlayerSession.Get(bank, "jb"));
+                Assert.Equal("200", p.Text("Teach/Offset/Refresh/Money"));
+                p.Ok("click Teach/Offset/Refresh/BtnRefresh");
+                Dialog(p, "Not enough diamonds. Recharge now?");
+                Assert.Equal(1, server.Requests("master_teach_refresh"));
+
+                // The player picker lists the roster; the first player is chosen, then trained once.
+                p.Ok("click Teach/Offset/BtnSelect");
+                Assert.Equal("Andre Cole", p.Text("UIGrid/Head(Clone)/Name#1"));
+                Assert.True(p.Has("UIGrid/Head(Clone)/Name#2"));
+                p.Ok("click UIGrid/Head(Clone)/Info#1");
+                Assert.False(p.Has("Teach/MemberList"));
+                Assert.Equal("[c600ff]Andre Cole[-]", p.Text("Teach/Offset/Player/Name"));
+                Assert.Equal("Potential+80", p.Text("Tiers/Tier4/Cost"));
+                string left = p.Text("Teach/Offset/Player/Ql");
+                p.Ok("click Teach/Offset/BtnTrain");
+                Assert.Equal(1, server.Requests("master_teach_claim"));
+                Assert.Contains("card_id=", server.Log());
+                Assert.Equal("Training sessions left today: 2", p.Text("Teach/Offset/Life"));
+                Assert.Equal((int.Parse(left) - 20).ToString(), p.Text("Teach/Offset/Player/Ql"));
+                Assert.Contains("Potential+20", p.Dump());
+            }
+        }
     }
 }
