@@ -188,5 +188,48 @@ namespace Game.Tests
                 Assert.Contains("Potential+20", p.Dump());
             }
         }
+
+        [Fact]
+        public void LuckyRingRefreshesAndSpins()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                // Six prizes, the top ones marked; a spin costs 10 diamonds, a refresh 50.
+                OpenTab(p, "Tag08", "Turntable/Offset/Cells/Cell5/Item/Name");
+                Assert.Equal("[3cff00]Coins[-]", p.Text("Cells/Cell0/Item/Name"));
+                Assert.Equal("x50", p.Text("Cells/Cell2/Item/Count"));
+                Assert.True(p.Has("Cells/Cell2/Top"));
+                Assert.False(p.Has("Cells/Cell0/Top"));
+                Assert.Equal("Ends on December 31", p.Text("Turntable/Offset/EndTime"));
+                Assert.Equal("Free refresh in 60 min", p.Text("Turntable/Offset/RefreshTime"));
+                Assert.Equal("10", p.Text("Turntable/Offset/Play/Money"));
+                Assert.Equal("50", p.Text("Turntable/Offset/Refresh/Money"));
+
+                // A refresh for 50 diamonds deals new prizes.
+                p.Ok("click Turntable/Offset/Refresh/BtnRefresh");
+                Assert.Equal(1, server.Requests("ring_refresh"));
+                Assert.Equal("x10000", p.Text("Cells/Cell0/Item/Count"));
+                object bank = p.Static("GameCore.GameInfo", "Bank");
+                Assert.Equal(50, (int)PlayerSession.Get(bank, "jb"));
+
+                // A spin: the ring turns, stops on the first prize and shows what was won.
+                p.Ok("click Turntable/Offset/Play/BtnPlay");
+                Assert.Equal(1, server.Requests("ring_draw"));
+                Assert.False(p.Has("Turntable/Offset/Play/BtnPlay"));
+                p.Ok("wait 12");
+                Assert.Equal("x10000", p.Text("Turntable/Offset/Gotted/Item/Count"));
+                Assert.True(p.Has("Cells/Cell0/Gotted"));
+                p.Ok("click Turntable/Offset/Gotted/BtnOk");
+                Assert.Equal("20", p.Text("Turntable/Offset/Play/Money"));
+                Assert.Equal(60000, (int)PlayerSession.Get(bank, "yb"));
+
+                // 40 diamonds left: a refresh is refused with the recharge offer, and nothing is sent.
+                p.Ok("click Turntable/Offset/Refresh/BtnRefresh");
+                Assert.Equal("Not enough diamonds. Recharge now?", p.Text("Dialog(Clone)/Content"));
+                p.Ok("click Dialog(Clone)/ButtonCancel");
+                Assert.Equal(1, server.Requests("ring_refresh"));
+            }
+        }
     }
 }
