@@ -231,5 +231,35 @@ namespace Game.Tests
                 Assert.Equal(1, server.Requests("ring_refresh"));
             }
         }
+
+        [Fact]
+        public void NewsTabListsNewsAndJumpsToAnEvent()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                // A sale that ends in two hours and links to the energy supply, and one that is over.
+                server.SetReply("get_news_list", "{\"data\": ["
+                    + "{\"id\": 3, \"ti\": \"Energy sale\", \"co\": \"Energy drinks at half price.\", \"bn\": \"Go\", \"bt\": 1, \"bp\": \"1011_12\","
+                    + " \"sbp\": \"\", \"sht\": 1, \"st\": 0, \"et\": 0, \"eet\": \"{{now+7200}}\"},"
+                    + "{\"id\": 4, \"ti\": \"Spring draft\", \"co\": \"Double stars in the draft.\", \"bn\": \"Go\", \"bt\": 1, \"bp\": \"1011_2\","
+                    + " \"sbp\": \"\", \"sht\": 2, \"st\": 0, \"et\": 0, \"eet\": 1700000000}]}");
+                OpenTab(p, "Tag00", "News/Offset/Panel/Grid/Msg(Clone)/Title");
+                Assert.Equal(1, server.Requests("get_news_list"));
+                Assert.Contains("type=2", server.Log());
+                Assert.Equal("Energy sale", p.Text("Grid/Msg(Clone)/Title#1"));
+                Assert.Equal("Double stars in the draft.", p.Text("Grid/Msg(Clone)/Content#2"));
+                Assert.False(p.Has("Tag00/ActiveTaskTag/New"));
+                p.WaitFor("Ends in ");
+                Assert.StartsWith("Ends in ", p.Text("Grid/Msg(Clone)/LeftTime/Label#1"));
+                Assert.Equal("This event has ended.", p.Text("Grid/Msg(Clone)/LeftTime/Label#2"));
+
+                // The ended one's button goes nowhere; the sale's opens the energy supply.
+                p.Ok("click Grid/Msg(Clone)/Btn#2");
+                Assert.False(p.Has("SupplyControl(Clone)"));
+                p.Ok("click Grid/Msg(Clone)/Btn#1");
+                Assert.Contains("SupplyControl(Clone)", p.WaitFor("SupplyControl(Clone)"));
+            }
+        }
     }
 }
