@@ -2,8 +2,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The events page's other panels (drink cart, recharge gifts, recharge rank...), each opened from
-    // its tab as a player would, against the server stand-in.
+    // The events page's other panels (drink cart, recharge gifts, recharge rank, master class, lucky
+    // ring, news), each opened from its tab as a player would, against the server stand-in.
     public class ActiveTaskPanelJobTests
     {
         private static void Dialog(PlayerSession p, string text)
