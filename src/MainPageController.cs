@@ -71,6 +71,11 @@ public class MainPageController : Page
         show_bottom_view(m_bottom_index);
         refresh_active_info();
 
+        // The VIP window shown as a control (Market, draft) draws from the last GetVIP reply.
+        NetworkFrame.NetworkArgument vipArg = new NetworkFrame.NetworkArgument();
+        vipArg.AddParam("uid", GameInfo.mUserID.ToString());
+        NetworkFrame.NetworkHandler.Instance.Request((uint)CommonCmd.GetVIP, vipArg, null);
+
         if (!GameInfo.init)
         {
             UIHandler.Instance.ShowControl("AnnouncementControl");
@@ -248,6 +253,11 @@ public class MainPageController : Page
     public void OnPressMarket()
     {
         UIHandler.Instance.ShowPage("MarketPage");
+    }
+
+    public void OnPressShop()
+    {
+        UIHandler.Instance.ShowControl("ShopSelectionPage");
     }
 
     public void OnPressUnion()

@@ -1,0 +1,130 @@
+using System;
+using System.Text.Json.Nodes;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The draft (scouting), shop selector, token shop, ticket and market VIP jobs as the player
+    // joins them from the main page, against the server stand-in on a loopback port.
+    public class DraftShopJobTests : IDisposable
+    {
+        private readonly TestServer mServer;
+        private PlayerSession mPlayer;
+
+        public DraftShopJobTests()
+        {
+            mServer = TestServer.StartWithTeam();
+        }
+
+        public void Dispose()
+        {
+            if (mPlayer != null)
+            {
+                mPlayer.Dispose();
+            }
+            mServer.Dispose();
+        }
+
+        [Fact]
+        public void DraftRefusesADraftItCannotAffordThenDraftsAndKeepsThePickedCard()
+        {
+            PlayerSession p = StartAtMarket();
+            int cards = PlayerSession.Items(p.Static("GameCore.GameInfo", "Cards")).Count;
+            p.Ok("click MarketPage(Clone)/Entries/BtnDraft");
+            p.WaitFor("DraftItem(Clone)");
+            Assert.True(p.Has("DraftItem(Clone)#2") && !p.Has("DraftItem(Clone)#3"), p.Dump());
+            Assert.Equal("Lucky points: 0/10", p.Text("DraftViewPage(Clone)/Luck/Label"));
+
+            // Star Draft (300 diamonds) with 100: a recharge-or-cancel dialog, and nothing is drafted.
+            p.Ok("click \"DraftItem(Clone)/BtnDraft#2\"");
+            p.WaitFor("DraftDetailItem(Clone)");
+            p.Ok("click DraftDetailPage(Clone)/BtnDraft");
+            Assert.Equal("Not enough diamonds. Recharge now?", p.Text("Dialog(Clone)/Content"));
+            Assert.Equal(0, mServer.Requests("draft_card"));
+            p.Ok("click Dialog(Clone)/ButtonCancel");
+            p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            p.WaitFor("DraftItem(Clone)");
+
+            // Rookie Draft (30): its detail lists the three players it may give; five cards come up
+            // and the third is picked.
+            p.Ok("click \"DraftItem(Clone)/BtnDraft#1\"");
+            p.WaitFor("DraftDetailItem(Clone)#3");
+            Assert.Equal("Andre Cole", p.Text("DraftDetailItem(Clone)/Name#3"));
+            p.Ok("click DraftDetailPage(Clone)/BtnDraft");
+            p.WaitFor("Card4 [tap]");
+            Assert.Contains("/draft_card uid=10001 iid=1 count=1 price=30", mServer.Log());
+            Assert.Equal("70", p.Text("ShowCardsPage(Clone)/Bank/Diamond"));
+            p.Ok("click ShowCardsPage(Clone)/Cards/Card2");
+            p.WaitFor("BtnOk [tap]");
+            Assert.Contains("/draft_card_confirm uid=10001 ci=2", mServer.Log());
+            Assert.Equal(cards + 1, PlayerSession.Items(p.Static("GameCore.GameInfo", "Cards")).Count);
+            Assert.Equal("30", p.Text("ShowCardsPage(Clone)/Buttons/BtnRePick/Cost/Label"));
+        }
+
+        [Fact]
+        public void ACashDraftIsAnsweredUnpaidAndDraftsNothing()
+        {
+            mServer.EditReply("pick_data", delegate(JsonNode reply)
+            {
+                reply["data"][1]["en_nt"] = 1;
+                reply["data"][1]["en_c"] = 4.99;
+            });
+            PlayerSession p = StartAtMarket();
+            p.Ok("click MarketPage(Clone)/Entries/BtnDraft");
+            p.WaitFor("DraftItem(Clone)#2");
+            Assert.Equal("$4.99", p.Text("DraftItem(Clone)/BtnDraft/Cash/Label"));
+            p.Ok("click \"DraftItem(Clone)/BtnDraft#2\"");
+            p.WaitFor("DraftDetailItem(Clone)");
+            p.Ok("click DraftDetailPage(Clone)/BtnDraft");
+            p.Run(1f);
+            Assert.Contains("/recharge_pay_draftitem_init uid=10001 iid=2", mServer.Log());
+            Assert.Equal(0, mServer.Requests("recharge_pay_draftitem"));
+            Assert.Equal(0, mServer.Requests("draft_card"));
+            Assert.True(p.Has("DraftDetailPage(Clone)"), p.Dump());
+        }
+
+        [Fact]
+        public void ShopSelectorOpensTheDraftAndTheShop()
+        {
+            PlayerSession p = PlayerSession.SignedIn(mServer);
+            mPlayer = p;
+            p.Home();
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Shop");
+            p.WaitFor("ShopSelectionPage(Clone)");
+            p.Ok("click ShopSelectionPage(Clone)/BtnDraft");
+            p.WaitFor("DraftItem(Clone)");
+            Assert.False(p.Has("ShopSelectionPage(Clone)"), p.Dump());
+
+            p.Home();
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Shop");
+            p.WaitFor("ShopSelectionPage(Clone)");
+            p.Ok("click ShopSelectionPage(Clone)/BtnMarket");
+            p.WaitFor("ShopItem(Clone)");
+            Assert.False(p.Has("ShopSelectionPage(Clone)"), p.Dump());
+        }
+
+        [Fact]
+        public void MarketVipButtonShowsTheVipWindowFromTheMainPagesVipData()
+        {
+            PlayerSession p = StartAtMarket();
+            Assert.Equal(1, mServer.Requests("vip_data"));
+            p.Ok("click MarketPage(Clone)/BtnVip");
+            p.WaitFor("VipPage(Clone)");
+            Assert.Equal("VIP 0", p.Text("VipPage(Clone)/Offset/Head/Level"));
+        }
+
+        // Signs in, closes the first-visit windows and opens the market from the "More" view.
+        private PlayerSession StartAtMarket()
+        {
+            PlayerSession p = PlayerSession.SignedIn(mServer);
+            mPlayer = p;
+            p.Home();
+            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Market");
+            p.WaitFor("MarketPage(Clone)");
+            return p;
+        }
+    }
+}
