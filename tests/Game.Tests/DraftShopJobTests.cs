@@ -106,6 +106,47 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HonorShopBuysTwoOfAnItemAndRefreshesItsStock()
+        {
+            PlayerSession p = StartAtLadderShop();
+            Assert.Equal("120", p.Text("CommonShopViewPage(Clone)/Main/Currency/Label"));
+            Assert.True(p.Has("CommonShopItem(Clone)#2") && !p.Has("CommonShopItem(Clone)#3"), p.Dump());
+            Assert.Equal("Energy Drink", p.Text("CommonShopItem(Clone)/Name#1"));
+
+            // Two of the three energy drinks left: 40 honor.
+            p.Ok("click \"CommonShopItem(Clone)/BtnBuy#1\"");
+            p.WaitFor("CommonShopDetailControl(Clone)/Root");
+            Assert.Equal("Honor shop", p.Text("CommonShopDetailControl(Clone)/Root/Title"));
+            p.Ok("click CommonShopDetailControl(Clone)/Root/Count/BtnPlus");
+            Assert.Equal("40", p.Text("CommonShopDetailControl(Clone)/Root/Cost/Label"));
+            p.Ok("click CommonShopDetailControl(Clone)/Root/BtnBuy");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Contains("/common_shop_buy_item uid=10001 id=1 n=2 type=1", mServer.Log());
+            Assert.False(p.Has("CommonShopDetailControl(Clone)/Root"), p.Dump());
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+
+            // The refresh costs 10 diamonds and brings the stock in a new order.
+            Assert.Equal("10", p.Text("CommonShopViewPage(Clone)/Main/BtnRefresh/Cost"));
+            p.Ok("click CommonShopViewPage(Clone)/Main/BtnRefresh");
+            p.WaitFor("TopTitleControl(Clone)/TitleBar/Diamond/LabelDiamond label \"90\"");
+            Assert.Contains("/common_shop_refresh_market_info uid=10001 type=1", mServer.Log());
+            Assert.Equal("Protein Bar", p.Text("CommonShopItem(Clone)/Name#1"));
+            Assert.Equal("20", p.Text("CommonShopViewPage(Clone)/Main/BtnRefresh/Cost"));
+        }
+
+        [Fact]
+        public void HonorShopRefreshRefusedByTheServerShowsWhyAndKeepsTheStock()
+        {
+            mServer.SetReply("common_shop_refresh_market_info", "{\"code\": 1, \"msg\": \"Not enough diamonds.\"}");
+            PlayerSession p = StartAtLadderShop();
+            p.Ok("click CommonShopViewPage(Clone)/Main/BtnRefresh");
+            p.WaitFor("Dialog(Clone)");
+            Assert.Equal("Not enough diamonds.", p.Text("Dialog(Clone)/Content"));
+            Assert.Equal("Energy Drink", p.Text("CommonShopItem(Clone)/Name#1"));
+            Assert.True(p.Has("CommonShopViewPage(Clone)/Main"), p.Dump());
+        }
+
+        [Fact]
         public void MarketVipButtonShowsTheVipWindowFromTheMainPagesVipData()
         {
             PlayerSession p = StartAtMarket();
@@ -113,6 +154,20 @@ namespace Game.Tests
             p.Ok("click MarketPage(Clone)/BtnVip");
             p.WaitFor("VipPage(Clone)");
             Assert.Equal("VIP 0", p.Text("VipPage(Clone)/Offset/Head/Level"));
+        }
+
+        // The ladder page from the main page's match view, then its honor shop button.
+        private PlayerSession StartAtLadderShop()
+        {
+            PlayerSession p = PlayerSession.SignedIn(mServer);
+            mPlayer = p;
+            p.Home();
+            p.Ok("click MainPage(Clone)/Bottom/BtnMatch");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/Match/Ladder");
+            p.WaitFor("RankSelf");
+            p.Ok("click BtnAward");
+            p.WaitFor("CommonShopItem(Clone)");
+            return p;
         }
 
         // Signs in, closes the first-visit windows and opens the market from the "More" view.
