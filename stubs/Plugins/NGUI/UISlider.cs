@@ -105,6 +105,16 @@ public class UISlider : MonoBehaviour
         }
     }
 
+    // A press on the slider (its collider) moves the value to the pressed point, as NGUI's
+    // UISlider does: the point's offset from the foreground's start over the full size.
+    void OnPress(bool pressed)
+    {
+        if (!pressed || foreground == null || mSize == Vector2.zero) return;
+        Vector3 local = transform.InverseTransformPoint(UICamera.lastHit.point);
+        Vector3 start = foreground.localPosition;
+        sliderValue = direction == Direction.Horizontal ? (local.x - start.x) / mSize.x : (local.y - start.y) / mSize.y;
+    }
+
     public void ForceUpdate()
     {
         Set(rawValue, true);
