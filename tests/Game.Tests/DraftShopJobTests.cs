@@ -147,6 +147,58 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TicketWindowBuysTheTicketsTheSliderPicksForDiamonds()
+        {
+            mServer.SetReply("buy_item_type1", "{\"i1\": [{\"i\": 30004, \"t\": 0, \"a\": 50}, {\"i\": 30014, \"t\": 0, \"a\": 50}], \"i2\": [], \"cards\": []}");
+            PlayerSession p = StartAtMarket();
+            // The market's exchange dialog and the betting shop open it (no main-page button yet).
+            ShowControl(p, "BuyTicketsControl");
+            p.WaitFor("BuyTicketsControl(Clone)");
+            // No tickets chosen: the buy button takes no tap.
+            p.Ok("click BuyTicketsControl(Clone)/Offset/BtnConfirm");
+            Assert.Equal(0, mServer.Requests("buy_item_type1"));
+
+            // A tap at the middle of the slider: half of the 100 diamonds, one ticket a diamond.
+            p.Ok("click BuyTicketsControl(Clone)/Offset/Slider");
+            p.Run(0.2f);
+            Assert.Equal("50", p.Text("BuyTicketsControl(Clone)/Offset/Ticket/Label"));
+            p.Ok("click BuyTicketsControl(Clone)/Offset/BtnConfirm");
+            p.Run(1f);
+            Assert.Contains("/buy_item_type1 uid=10001 iid=30014 count=50", mServer.Log());
+            Assert.Equal(50, (int)PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "QiuPiao"));
+            Assert.False(p.Has("BuyTicketsControl(Clone)"), p.Dump());
+        }
+
+        [Fact]
+        public void BetWindowStakesTheTicketsTheSliderPicks()
+        {
+            mServer.EditReply("check_in", delegate(JsonNode reply)
+            {
+                foreach (JsonNode item in reply["data"]["userbank"]["ii"].AsArray())
+                {
+                    if ((int)item["i"] == 30014)
+                    {
+                        item["a"] = 40;
+                    }
+                }
+            });
+            PlayerSession p = StartAtMarket();
+            // A match's bet button on the betting page opens it.
+            ShowControl(p, "AddTicketsControl");
+            p.WaitFor("AddTicketsControl(Clone)");
+            p.Ok("click AddTicketsControl(Clone)/Offset/BtnConfirm");
+            Assert.Equal(0, mServer.Requests("bet_create_bet"));
+
+            p.Ok("click AddTicketsControl(Clone)/Offset/Slider");
+            p.Run(0.2f);
+            Assert.Equal("Bet: 20 tickets", p.Text("AddTicketsControl(Clone)/Offset/Support"));
+            p.Ok("click AddTicketsControl(Clone)/Offset/BtnConfirm");
+            p.Run(1f);
+            Assert.Contains("ticketNumber=20", mServer.Log());
+            Assert.False(p.Has("AddTicketsControl(Clone)"), p.Dump());
+        }
+
+        [Fact]
         public void MarketVipButtonShowsTheVipWindowFromTheMainPagesVipData()
         {
             PlayerSession p = StartAtMarket();
@@ -168,6 +220,13 @@ namespace Game.Tests
             p.Ok("click BtnAward");
             p.WaitFor("CommonShopItem(Clone)");
             return p;
+        }
+
+        // Shows a control as its opener does (UIHandler.Instance.ShowControl).
+        private static void ShowControl(PlayerSession p, string name)
+        {
+            object handler = p.Static("UIManager.UIHandler", "Instance");
+            handler.GetType().GetMethod("ShowControl", new Type[] { typeof(string) }).Invoke(handler, new object[] { name });
         }
 
         // Signs in, closes the first-visit windows and opens the market from the "More" view.
