@@ -135,6 +135,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HonorShopListsWhatEachShopLevelUnlocks()
+        {
+            PlayerSession p = StartAtLadderShop();
+            p.Ok("click CommonShopViewPage(Clone)/Main/BtnUnlock");
+            p.WaitFor("Template(Clone)");
+            Assert.True(p.Has("Template(Clone)#2") && !p.Has("Template(Clone)#3"), p.Dump());
+            Assert.Equal("At 1500 ladder points", p.Text("Template(Clone)/Title#2"));
+            Assert.Equal("Training Manual", p.Text("Template(Clone)/Item0/Name#2"));
+            Assert.False(p.Has("Template(Clone)/Item1#2"), p.Dump());
+            p.Ok("click CommonShopUnlockControl(Clone)/Root/BtnClose");
+            Assert.False(p.Has("CommonShopUnlockControl(Clone)/Root"), p.Dump());
+        }
+
+        [Fact]
         public void HonorShopRefreshRefusedByTheServerShowsWhyAndKeepsTheStock()
         {
             mServer.SetReply("common_shop_refresh_market_info", "{\"code\": 1, \"msg\": \"Not enough diamonds.\"}");
