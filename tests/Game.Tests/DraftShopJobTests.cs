@@ -59,6 +59,9 @@ namespace Game.Tests
             Assert.Contains("/draft_card_confirm uid=10001 ci=2", mServer.Log());
             Assert.Equal(cards + 1, PlayerSession.Items(p.Static("GameCore.GameInfo", "Cards")).Count);
             Assert.Equal("30", p.Text("ShowCardsPage(Clone)/Buttons/BtnRePick/Cost/Label"));
+            p.Ok("click ShowCardsPage(Clone)/Buttons/BtnOk");
+            p.WaitFor("DraftItem(Clone)");
+            Assert.True(p.Has("DraftViewPage(Clone)") && !p.Has("ShowCardsPage(Clone)"), p.Dump());
         }
 
         [Fact]
