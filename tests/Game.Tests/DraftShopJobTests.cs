@@ -38,6 +38,12 @@ namespace Game.Tests
             // Star Draft (300 diamonds) with 100: a recharge-or-cancel dialog, and nothing is drafted.
             p.Ok("click \"DraftItem(Clone)/BtnDraft#2\"");
             p.WaitFor("DraftDetailItem(Clone)");
+            // Its bonus: two energy drinks.
+            Assert.Equal("Bonus", p.Text("DraftDetailPage(Clone)/Gift/Activity/Label"));
+            p.Ok("click DraftDetailPage(Clone)/Gift");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Equal("Draft bonus", p.Text("ItemGroupInfoControl(Clone)/Title"));
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
             p.Ok("click DraftDetailPage(Clone)/BtnDraft");
             Assert.Equal("Not enough diamonds. Recharge now?", p.Text("Dialog(Clone)/Content"));
             Assert.Equal(0, mServer.Requests("draft_card"));
