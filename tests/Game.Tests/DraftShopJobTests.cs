@@ -71,6 +71,43 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LegendStageWithoutEnergyOrCoinsOffersTheDraftPickPage()
+        {
+            mServer.EditReply("check_in", delegate(JsonNode reply)
+            {
+                foreach (JsonNode item in reply["data"]["userbank"]["ii"].AsArray())
+                {
+                    if ((int)item["i"] == 30005 || (int)item["i"] == 30003)
+                    {
+                        item["a"] = 0;
+                    }
+                }
+            });
+            mServer.SetReply("get_legend_chapter", "{\"code\": 0, \"msg\": \"ok\", \"czj\": 40001, \"r_id\": 0, \"ns\": 0, \"t\": []}");
+            PlayerSession p = PlayerSession.SignedIn(mServer);
+            mPlayer = p;
+            p.Home();
+            p.Ok("click MainPage(Clone)/Bottom/BtnMatch");
+            p.Ok("click MainPage(Clone)/SlidePanel/Views/Match/Legend");
+            p.WaitFor("Unit0");
+            p.Ok("click Unit0");
+            p.WaitFor("LegendItemMode1(Clone)");
+            p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#2\"");
+            Assert.Equal("Not enough energy or coins. Draft new players instead?", p.Text("Dialog(Clone)/Content"));
+            p.Ok("click Dialog(Clone)/ButtonConfirm");
+            p.WaitFor("PickItem(Clone)#2");
+            Assert.Equal("Jamal Price", p.Text("PickItem(Clone)/Card/Name#2"));
+
+            p.Ok("click \"PickItem(Clone)/BtnPick#2\"");
+            Assert.Equal("Not enough diamonds. Recharge now?", p.Text("Dialog(Clone)/Content"));
+            p.Ok("click Dialog(Clone)/ButtonCancel");
+            Assert.Equal(0, mServer.Requests("draft_card"));
+            p.Ok("click \"PickItem(Clone)/BtnPick#1\"");
+            p.WaitFor("ShowCardsPage(Clone)");
+            Assert.Contains("/draft_card uid=10001 iid=1 count=1 price=30", mServer.Log());
+        }
+
+        [Fact]
         public void ACashDraftIsAnsweredUnpaidAndDraftsNothing()
         {
             mServer.EditReply("pick_data", delegate(JsonNode reply)
