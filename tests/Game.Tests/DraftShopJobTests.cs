@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.Equal("Draft bonus", p.Text("ItemGroupInfoControl(Clone)/Title"));
             p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
             p.Ok("click DraftDetailPage(Clone)/BtnDraft");
-            Assert.Equal("Not enough diamonds. Recharge?", p.Text("Dialog(Clone)/Content"));
+            Assert.Equal("Not enough diamonds. Recharge now?", p.Text("Dialog(Clone)/Content"));
             Assert.Equal(0, mServer.Requests("draft_card"));
             p.Ok("click Dialog(Clone)/ButtonCancel");
             p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
