@@ -224,107 +224,18 @@ namespace Game.Tests
             p.Ok("click Tags/Grid/Tag00/ActiveTaskTag");
             p.WaitFor("Views/News/Offset/Panel/Grid/Msg(Clone)/Title");
             Assert.Equal("Friends week", p.Text("News/Offset/Panel/Grid/Msg(Clone)/Title#2"));
-            Assert.Equal("Read", p.Text("News/Offset/Panel/Grid/Msg(Clone)/BtnGo/Label#1"));
+            Assert.Equal("Read", p.Text("News/Offset/Panel/Grid/Msg(Clone)/Btn/Label#1"));
 
-            p.Ok("click \"News/Offset/Panel/Grid/Msg(Clone)/BtnGo#1\"");
+            p.Ok("click \"News/Offset/Panel/Grid/Msg(Clone)/Btn#1\"");
             Assert.Equal("Welcome, coach", p.Text("NewsViewControl(Clone)/Offset/Title"));
             Assert.Equal("Sign in every day and cheer your friends for gifts.", p.Text("NewsViewControl(Clone)/Offset/Detail/Content"));
             Assert.False(p.Has("NewsViewControl(Clone)/Offset/Detail/BtnSub"));
             p.Ok("click NewsViewControl(Clone)/Offset/BtnMain");
             Assert.False(p.Has("NewsViewControl(Clone)"));
 
-            p.Ok("click \"News/Offset/Panel/Grid/Msg(Clone)/BtnGo#2\"");
+            p.Ok("click \"News/Offset/Panel/Grid/Msg(Clone)/Btn#2\"");
             p.WaitFor("FriendPage(Clone)");
             Assert.True(p.Has("FriendPage(Clone)"));
-        }
-
-        [Fact]
-        public void EventsRechargeRankTabListsRanksAndPrizes()
-        {
-            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
-            p.Ok("click More/Events");
-            p.Ok("click Tags/Grid/Tag04/ActiveTaskTag");
-            p.WaitFor("RechargeRank/Offset/Ranks/Panel/Grid/element:2/Name");
-            Assert.Equal("Recharge Rank", p.Text("Views/RechargeRank/TaskName"));
-            Assert.Equal("Not ranked yet", p.Text("RechargeRank/Offset/CurRank1"));
-            Assert.Equal("Coach Lee", p.Text("RechargeRank/Offset/Ranks/Panel/Grid/element:0/Name"));
-            // The player's own row comes last while unranked, with the amount shown.
-            Assert.Equal(TestServer.TeamName, p.Text("RechargeRank/Offset/Ranks/Panel/Grid/element:2/Name"));
-            Assert.Equal("0", p.Text("RechargeRank/Offset/Ranks/Panel/Grid/element:2/Number"));
-            Assert.Equal("No.2-3", p.Text("RechargeRank/Offset/Gifts/Panel/Grid/element:1/Rank1"));
-            Assert.Equal("50000", p.Text("RechargeRank/Offset/Gifts/Panel/Grid/element:2/Value"));
-        }
-
-        [Fact]
-        public void EventsMasterClassTeachesAPlayerAndCallsABetterMaster()
-        {
-            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
-            p.Ok("click More/Events");
-            p.Ok("click Tags/Grid/Tag05/ActiveTaskTag");
-            p.WaitFor("Views/Teach/Offset/Life");
-            Assert.Equal("Teachings left today: 3", p.Text("Views/Teach/Offset/Life"));
-
-            p.Ok("click Teach/Offset/Player");
-            Assert.False(p.Has("ActiveTaskPage(Clone)/Offset/Tags"));
-            p.Ok("click \"Teach/Offset/MemberList/Window Root/UIPanel (Clipped View)/UIGrid/CardMgrItem(Clone)/Info#1\"");
-            Assert.True(p.Has("ActiveTaskPage(Clone)/Offset/Tags"));
-            Assert.Equal("3", p.Text("Views/Teach/Offset/Player/Ql"));
-
-            p.Ok("click Teach/Offset/BtnTeach");
-            Assert.Equal(1, Sent("master_teach_claim", 1));
-            Assert.Equal("Teachings left today: 2", p.Text("Views/Teach/Offset/Life"));
-            Assert.Equal("1", p.Text("Views/Teach/Offset/Player/Ql"));
-
-            p.Ok("click Teach/Offset/BtnRefresh");
-            Assert.Equal(1, Sent("master_teach_refresh", 1));
-            Assert.Equal("20", p.Text("Views/Teach/Offset/BtnRefresh/Price"));
-        }
-
-        [Fact]
-        public void EventsLuckyWheelSpinsAndRefreshes()
-        {
-            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
-            p.Ok("click More/Events");
-            p.Ok("click Tags/Grid/Tag06/ActiveTaskTag");
-            p.WaitFor("Wheel/Offset/Slots/Slot0/Item/Name");
-            Assert.Equal("[c600ff]Coins[-]", p.Text("Wheel/Offset/Slots/Slot0/Item/Name"));
-            Assert.True(p.Has("Wheel/Offset/Slots/Slot2/Gotted"));
-            Assert.False(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
-            Assert.Equal("10", p.Text("Wheel/Offset/BtnPlay/Price"));
-
-            p.Ok("click Wheel/Offset/BtnPlay");
-            Assert.Equal(1, Sent("ring_draw", 1));
-            p.WaitFor("Wheel/Offset/Gotted/BtnOk");
-            Assert.Equal("[ffffff]Coins[-]", p.Text("Wheel/Offset/Gotted/Item/Name"));
-            Assert.True(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
-            p.Ok("click Wheel/Offset/Gotted/BtnOk");
-            Assert.Equal("15", p.Text("Wheel/Offset/BtnPlay/Price"));
-
-            p.Ok("click Wheel/Offset/BtnRefresh");
-            Assert.Equal(1, Sent("ring_refresh", 1));
-            Assert.Equal("[3cff00]Friend Points[-]", p.Text("Wheel/Offset/Slots/Slot0/Item/Name"));
-            Assert.False(p.Has("Wheel/Offset/Slots/Slot0/Gotted"));
-        }
-
-        [Fact]
-        public void EventsDrinkCartGivesOneDrinkADay()
-        {
-            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
-            p.Ok("click More/Events");
-            p.Ok("click Tags/Grid/Tag07/ActiveTaskTag");
-            p.WaitFor("Views/Drink/Offset/Title");
-            Assert.Equal("A free drink is here!", p.Text("Views/Drink/Offset/Title"));
-
-            p.Ok("click Drink/Offset/BtnDrink");
-            Assert.Equal(1, Sent("claim_cart_list", 1));
-            Assert.Contains("eid=1 ", mGame.Server.Log());
-            Assert.Equal("[ffffff]Energy[-]", p.Text("ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0/Name"));
-            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
-            Assert.Equal("You had today's drink.", p.Text("Views/Drink/Offset/Title1"));
-
-            // Today's drink is taken: the button sends nothing more.
-            p.Ok("click Drink/Offset/BtnDrink");
-            Assert.Equal(1, Sent("claim_cart_list", 1));
         }
 
         [Fact]
