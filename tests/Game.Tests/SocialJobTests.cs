@@ -110,7 +110,7 @@ namespace Game.Tests
 
             Do("click Detail/Button");
             Assert.Equal(1, Requests("achievement_claim"));
-            Assert.Equal("Achievement reward claimed.", Label("ItemGroupInfoControl(Clone)/Table/Description"));
+            Assert.Equal("Reward received.", Label("ItemGroupInfoControl(Clone)/Table/Description"));
             Assert.Equal("Regular Manager", Label("List/Panel/AchieveItem(Clone)/Name#1"));
             Do("click ItemGroupInfoControl(Clone)/BtnExit");
 
