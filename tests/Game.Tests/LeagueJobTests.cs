@@ -1,0 +1,149 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The leagues, betting, east-west battle and world league as a player uses them: signed in with an
+    // existing team (TestServer.StartWithTeam), from the main page's match menu. The server stand-in
+    // answers from a temp copy of the replies, so a test can change an answer (e.g. the player's
+    // league state) before a tap. Each test gets the game in a load context of its own.
+    public class LeagueJobTests : IDisposable
+    {
+        private readonly TestServer mServer;
+        private readonly PlayerSession mPlayer;
+
+        public LeagueJobTests()
+        {
+            mServer = TestServer.StartWithTeam();
+            mPlayer = PlayerSession.SignedIn(mServer);
+            mPlayer.Home();
+        }
+
+        public void Dispose()
+        {
+            mPlayer.Dispose();
+            mServer.Dispose();
+        }
+
+        private string ServerLog()
+        {
+            return mServer.Log();
+        }
+
+        // newleague_get_info as a member of group A (type 2, group t 1) with five league players.
+        private void JoinedNewLeague()
+        {
+            mServer.SetReply("newleague_get_info", "{\"data\": {\"type\": 2, \"t\": \"{{now+86400}}\", \"s\": 1, "
+                + "\"config\": {\"a\": {\"w\": [10004], \"d\": [10003]}, \"s\": {\"w\": [], \"d\": []}}, "
+                + "\"group\": {\"t\": 1, \"ca\": [101, 102, 103, 104, 105], \"it\": [], \"e\": []}}}");
+        }
+
+        // The match tab's league tile: LeaguePage_New.
+        private string OpenNewLeague(string shows)
+        {
+            PlayerSession p = mPlayer;
+            p.Ok("click BtnMatch");
+            p.Ok("click League");
+            return p.WaitFor(shows);
+        }
+
+        [Fact]
+        public void NewLeague_OutsideALeagueCountsDownToTheNextOne()
+        {
+            int asked = mServer.Requests("newleague_get_info");
+            string dump = OpenNewLeague("View1/TimeLabel");
+            Assert.Contains("TimeLabel label \"League opens in 23:59:", dump);
+            mPlayer.Ok("wait 2");
+            Assert.Equal(asked + 1, mServer.Requests("newleague_get_info"));
+            Assert.DoesNotContain("newleague_get_main_state", ServerLog());
+        }
+
+        [Fact]
+        public void NewLeague_ShowsStandingRanksAndRecords_ARecordReplaysToTheLeagueResult()
+        {
+            JoinedNewLeague();
+            PlayerSession p = mPlayer;
+            string dump = OpenNewLeague("View2/Root/Info");
+            Assert.Contains("Group label \"Group A\"", dump);
+            Assert.Contains("Stage label \"Bronze stage\"", dump);
+            Assert.Contains("Rank label \"5\"", dump);
+            Assert.Contains("Status label \"Promotion zone\"", dump);
+            Assert.Contains("Name label \"[3cff00]Jamal Price[-]\"", dump);
+            Assert.Contains("Type label \"[b69200]D\"", dump);
+            Assert.Contains("Text label \"Find a match\"", dump);
+
+            p.Ok("click BtnRank");
+            dump = p.Dump();
+            Assert.Contains("Name label \"Sky Walkers\"", dump);
+            Assert.Contains("Name label \"[00ff00]Tester Team\"", dump);
+            Assert.Contains("Name label \"...\"", dump);
+            Assert.Contains("Info sprite LEAGUE_Icon_Relegation", dump);
+            p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            Assert.DoesNotContain("RankItem(Clone)", p.Dump());
+
+            p.Ok("click BtnHistory");
+            dump = p.WaitFor("HistoryItem(Clone)");
+            Assert.Contains("Date label \"2026-12-12\"", dump);
+            Assert.Contains("Date label \"2026-12-11\"", dump);
+            p.Ok("click \"HistoryItem(Clone)/MatchButton#1\"");
+            dump = p.Dump();
+            Assert.Contains("Name label \"Bay Sharks\"", dump);
+            Assert.Contains("Score label \"75 - 81\"", dump);
+            Assert.Contains("WL sprite LEAGUE_ICON_loss", dump);
+
+            p.Ok("click HistoryView/Fight1/Replay");
+            p.Ok("wait 60");
+            dump = p.WaitFor("MatchNewLeagueResultPage(Clone)");
+            Assert.Contains("POST /newleague_get_record_replay uid=10001 index=7 tid=1", ServerLog());
+            Assert.Contains("Team label \"Tester Team\"", dump);
+            Assert.Contains("Label label \"Victory\"", dump);
+
+            // Back from a record's replay, the page opens on the records again.
+            p.Ok("click B_close");
+            dump = p.WaitFor("HistoryItem(Clone)");
+            Assert.Contains("LeaguePage_New(Clone)", dump);
+            Assert.Equal(2, mServer.Requests("newleague_get_record"));
+        }
+
+        [Fact]
+        public void NewLeagueMatch_RefreshAndPlayAllAreRefused_ThenAMatchPlaysToTheLeagueResult()
+        {
+            JoinedNewLeague();
+            PlayerSession p = mPlayer;
+            OpenNewLeague("View2/Root/Info");
+            p.Ok("click SearchButton");
+            string dump = p.WaitFor("LeagueMatchPage(Clone)/Teams");
+            Assert.Equal(1, mServer.Requests("newleague_search_fight"));
+            Assert.Contains("Name label \"Sky Walkers\"", dump);
+            Assert.Contains("Name label \"Harbor Hawks\"", dump);
+            Assert.Contains("Score label \"88 - 80\"", dump);
+            Assert.Contains("Point label \"24\"", dump);
+
+            // New opponents cost 200 diamonds (the team has 100); play all needs VIP 3.
+            p.Ok("click BtnRefresh");
+            Assert.Contains("Not enough to refresh the opponents.", p.Dump());
+            p.Ok("click ButtonCancel");
+            p.Ok("click BtnPlayAll");
+            Assert.Contains("Play all needs a higher VIP level.", p.Dump());
+            p.Ok("click ButtonCancel");
+            Assert.Equal(1, mServer.Requests("newleague_search_fight"));
+            Assert.Equal(0, mServer.Requests("newleague_fight_all"));
+
+            // A played match's points.
+            p.Ok("click Team0/PlayInfo/itemInfo");
+            dump = p.Dump();
+            Assert.Contains("P0 label \"6\"", dump);
+            Assert.Contains("P3 label \"16\"", dump);
+            p.Ok("click ReplayView/BtnClose");
+
+            p.Ok("click Team2/StartButton");
+            p.Ok("wait 60");
+            dump = p.WaitFor("MatchNewLeagueResultPage(Clone)");
+            Assert.Equal(1, mServer.Requests("newleague_fight_one"));
+            Assert.Contains("Team label \"Rivals\"", dump);
+            p.Ok("click B_close");
+            Assert.Contains("LeagueMatchPage(Clone)", p.WaitFor("LeagueMatchPage(Clone)/Teams"));
+            Assert.Equal(2, mServer.Requests("newleague_get_fight_state"));
+        }
+    }
+}
