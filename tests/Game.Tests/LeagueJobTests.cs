@@ -145,5 +145,33 @@ namespace Game.Tests
             Assert.Contains("LeagueMatchPage(Clone)", p.WaitFor("LeagueMatchPage(Clone)/Teams"));
             Assert.Equal(2, mServer.Requests("newleague_get_fight_state"));
         }
+
+        [Fact]
+        public void NewLeagueRewards_ClaimTheSeasonReward_AndListTheRewardTable()
+        {
+            JoinedNewLeague();
+            PlayerSession p = mPlayer;
+            OpenNewLeague("View2/Root/Info");
+            p.Ok("click BtnReward");
+            string dump = p.WaitFor("RewardView/Reward0");
+            Assert.Contains("POST /newleague_get_reward_state uid=10001 rankS=1", ServerLog());
+            Assert.Contains("Label label \"Earned this season: 120 A coins\"", dump);
+            Assert.Contains("Label label \"Claimed\"", dump);
+
+            p.Ok("click Reward0/offset/Buttons/Claim");
+            dump = p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Contains("POST /newleague_get_reward uid=10001 iid=0", ServerLog());
+            Assert.Contains("Count label \"5000\"", dump);
+            Assert.Contains("LabelGold label \"55,000\"", dump);
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnRight");
+
+            p.Ok("click BtnCheck");
+            dump = p.Dump();
+            Assert.Contains("LabelState1 label \"2-3\"", dump);
+            Assert.Contains("Label1Value label \"800\"", dump);
+            p.Ok("click RewardCheckView/BtnClose");
+            p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            Assert.Contains("LeaguePage_New(Clone)", p.WaitFor("View2/Root/Info"));
+        }
     }
 }
