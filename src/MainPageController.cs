@@ -194,6 +194,11 @@ public class MainPageController : Page
         UIHandler.Instance.ShowPage("LeaguePage_New");
     }
 
+    public void OnPressNationalLeague()
+    {
+        UIHandler.Instance.ShowPage("LeaguePage");
+    }
+
     // Card growth.
     public void OnPressTrain()
     {
