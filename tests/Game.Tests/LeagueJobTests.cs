@@ -1,4 +1,5 @@
 using System;
+using System.Text.Json.Nodes;
 using Xunit;
 
 namespace Game.Tests
@@ -172,6 +173,92 @@ namespace Game.Tests
             p.Ok("click RewardCheckView/BtnClose");
             p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
             Assert.Contains("LeaguePage_New(Clone)", p.WaitFor("View2/Root/Info"));
+        }
+
+        // The match tab's National League tile: LeaguePage on today's schedule of the player's group.
+        private string OpenNationalLeague(string shows)
+        {
+            PlayerSession p = mPlayer;
+            p.Ok("click BtnMatch");
+            p.Ok("click NationalLeague");
+            return p.WaitFor(shows);
+        }
+
+        [Fact]
+        public void NationalLeague_ShowsScheduleStandingsAndRewards_AFightReplaysToItsResult()
+        {
+            PlayerSession p = mPlayer;
+            string dump = OpenNationalLeague("InfoBand(Clone)");
+            Assert.Contains("LeagueName label \"League week 1\"", dump);
+            Assert.Contains("GroupName label \"S league\"", dump);
+            Assert.Contains("PosInfo label \"Group 3\"", dump);
+            Assert.Contains("RedTeam label \"Tester Team\"", dump);
+            Assert.Contains("RedPoint label \"90\"", dump);
+            Assert.Contains("Label label \"Sun\"", dump);
+            Assert.Contains("POST /league_get_fight uid=10001 group=2", ServerLog());
+
+            p.Ok("click SwitchButton");
+            dump = p.Dump();
+            Assert.Contains("Name label \"Sky Walkers\"", dump);
+            Assert.Contains("Name label \"2.   Tester Team\"", dump);
+            Assert.Contains("Win label \"W 6 / L 1\"", dump);
+            p.Ok("click \"Rank/Element(Clone)/Collider#1\"");
+            p.WaitFor("FriendDetailBox(Clone)");
+            Assert.Contains("POST /get_friend_info uid=10001 twuid=2002", ServerLog());
+            p.Ok("click FriendDetailBox(Clone)/CloseButton");
+            p.Ok("click SwitchButton");
+
+            // Another league's group, then back to the player's own.
+            p.Ok("click Grade1");
+            p.Ok("click SelfButton");
+            Assert.Contains("POST /league_get_fight uid=10001 group=4", ServerLog());
+            Assert.Equal(3, mServer.Requests("league_get_rank"));
+
+            p.Ok("click AwardButton");
+            dump = p.WaitFor("AwardItem(Clone)");
+            Assert.Contains("Champion label \"Desert Kings\"", dump);
+            Assert.Contains("League label \"-C league-\"", dump);
+            Assert.Contains("Win label \"10000\"", dump);
+            p.Ok("click BtnLeague");
+
+            p.Ok("click GetAwardButton");
+            dump = p.WaitFor("Dialog(Clone)");
+            Assert.Contains("Your league reward was claimed.", dump);
+            Assert.Contains("LabelGold label \"55,000\"", dump);
+            p.Ok("click ButtonConfirmOnly");
+
+            p.Ok("click \"InfoBand(Clone)/Play#1\"");
+            p.Ok("wait 60");
+            dump = p.WaitFor("MatchNewLeagueResultPage(Clone)");
+            Assert.Contains("POST /view_replay uid=10001 fid=lg", ServerLog());
+            Assert.Contains("Team label \"Rivals\"", dump);
+        }
+
+        [Fact]
+        public void NationalLeague_OutsideTheLeagueMyGroupIsRefused()
+        {
+            mServer.EditReply("league_get_my_info", delegate(JsonNode reply) { reply["group"] = -1; });
+            PlayerSession p = mPlayer;
+            string dump = OpenNationalLeague("InfoBand(Clone)");
+            Assert.Contains("PosInfo label \"Not in the league\"", dump);
+            Assert.Contains("Label label \"Join\"", dump);
+            p.Ok("click SelfButton");
+            Assert.Contains("You are not in the league this week.", p.Dump());
+            p.Ok("click ButtonConfirmOnly");
+            Assert.Contains("POST /league_get_fight uid=10001 group=0", ServerLog());
+        }
+
+        [Fact]
+        public void NationalLeague_WithNoScheduleShowsTheWaitUntilTheNextLeague()
+        {
+            mServer.EditReply("league_get_my_info", delegate(JsonNode reply) { reply["schedule"] = null; });
+            mServer.SetReply("league_get_info", System.IO.File.ReadAllText(System.IO.Path.Combine(NetworkTests.RepoDir(),
+                "stubs", "GameServer", "replies", "league_get_info.json")).Replace("\"{{now}}\"", "\"{{now+93600}}\""));
+            string dump = OpenNationalLeague("LeagueDummyPage(Clone)");
+            Assert.Contains("The next league starts in 1 days 1 h 59 min", dump);
+            Assert.Contains("LadderName label \"4 groups\"", dump);
+            Assert.Contains("Name label \"S league\"", dump);
+            Assert.DoesNotContain("league_get_fight", ServerLog());
         }
     }
 }
