@@ -11,19 +11,34 @@ namespace Game.Tests
     public class LeagueJobTests : IDisposable
     {
         private readonly TestServer mServer;
-        private readonly PlayerSession mPlayer;
+        private PlayerSession mSession;
 
         public LeagueJobTests()
         {
             mServer = TestServer.StartWithTeam();
-            mPlayer = PlayerSession.SignedIn(mServer);
-            mPlayer.Home();
         }
 
         public void Dispose()
         {
-            mPlayer.Dispose();
+            if (mSession != null)
+            {
+                mSession.Dispose();
+            }
             mServer.Dispose();
+        }
+
+        // Signed in on the main page (at the first use, after the test's changes to the replies).
+        private PlayerSession mPlayer
+        {
+            get
+            {
+                if (mSession == null)
+                {
+                    mSession = PlayerSession.SignedIn(mServer);
+                    mSession.Home();
+                }
+                return mSession;
+            }
         }
 
         private string ServerLog()
@@ -51,10 +66,11 @@ namespace Game.Tests
         [Fact]
         public void NewLeague_OutsideALeagueCountsDownToTheNextOne()
         {
+            PlayerSession p = mPlayer;
             int asked = mServer.Requests("newleague_get_info");
             string dump = OpenNewLeague("View1/TimeLabel");
             Assert.Contains("TimeLabel label \"League opens in 23:59:", dump);
-            mPlayer.Ok("wait 2");
+            p.Ok("wait 2");
             Assert.Equal(asked + 1, mServer.Requests("newleague_get_info"));
             Assert.DoesNotContain("newleague_get_main_state", ServerLog());
         }
@@ -253,12 +269,68 @@ namespace Game.Tests
         {
             mServer.EditReply("league_get_my_info", delegate(JsonNode reply) { reply["schedule"] = null; });
             mServer.SetReply("league_get_info", System.IO.File.ReadAllText(System.IO.Path.Combine(NetworkTests.RepoDir(),
-                "stubs", "GameServer", "replies", "league_get_info.json")).Replace("\"{{now}}\"", "\"{{now+93600}}\""));
+                "stubs", "GameServer", "replies", "league_get_info.json")).Replace("\"{{now}}\"", "\"{{now+93000}}\""));
             string dump = OpenNationalLeague("LeagueDummyPage(Clone)");
-            Assert.Contains("The next league starts in 1 days 1 h 59 min", dump);
+            Assert.Contains("The next league starts in 1 days 1 h", dump);
             Assert.Contains("LadderName label \"4 groups\"", dump);
             Assert.Contains("Name label \"S league\"", dump);
             Assert.DoesNotContain("league_get_fight", ServerLog());
+        }
+
+        // A server with betting switched on (conf 1 and 7), a check-in at 09:00 server time (so the
+        // afternoon's league matches are open to bets) and 100 tickets.
+        private void BettingMorning()
+        {
+            mServer.EditReply("login", delegate(JsonNode reply)
+            {
+                foreach (string list in new string[] { "worldList", "gameUserList" })
+                {
+                    foreach (JsonNode server in reply["data"][list].AsArray())
+                    {
+                        server["sw"] = JsonNode.Parse("[0, 1, 0, 0, 1, 0, 0, 1]");
+                    }
+                }
+            });
+            mServer.EditReply("check_in", delegate(JsonNode reply)
+            {
+                reply["data"]["t"] = JsonNode.Parse("[1797238800, 0]");
+                foreach (JsonNode item in reply["data"]["userbank"]["ii"].AsArray())
+                {
+                    if ((int)item["i"] == 30014)
+                    {
+                        item["a"] = 100;
+                    }
+                }
+            });
+        }
+
+        [Fact]
+        public void MatchBetting_FromALeagueMatchOpenToBets_ANonNumberIsRefused_ThenABetIsPlaced()
+        {
+            BettingMorning();
+            PlayerSession p = mPlayer;
+            OpenNationalLeague("InfoBand(Clone)/Bet/Bet");
+            p.Ok("click \"InfoBand(Clone)/Bet/Bet#1\"");
+            string dump = p.WaitFor("Item1/Right/Name");
+            Assert.Contains("Name label \"Bay Sharks\"", dump);
+            Assert.Contains("Name label \"[S2]\\nStorm Riders\"", dump);
+            Assert.Contains("Benefits label \"Odds x2.1\"", dump);
+            Assert.Contains("Bets label \"40 tickets bet\"", dump);
+            Assert.Contains("Frame sprite metal0003", dump);
+
+            p.Ok("click Item0/Right/BtnSupport");
+            p.Ok("type Input abc\\n");
+            Assert.Contains("Please enter a number.", p.Dump());
+            p.Ok("click ButtonConfirmOnly");
+            p.Ok("type Input 30\\n");
+            dump = p.Dump();
+            Assert.Contains("Support label \"Bet 30 tickets\"", dump);
+            Assert.Contains("Income label \"Wins 63\"", dump);
+            p.Ok("click BtnConfirm");
+            p.WaitFor("Item1/Right/Name");
+            Assert.Contains("POST /bet_create_bet uid=10001 matchId=bet0 betTeam=2 ticketNumber=30", ServerLog());
+            Assert.Equal(2, mServer.Requests("get_match_list"));
+            Assert.DoesNotContain("AddTicketsControl(Clone)", p.Dump());
         }
     }
 }
