@@ -199,6 +199,11 @@ public class MainPageController : Page
         UIHandler.Instance.ShowPage("LeaguePage");
     }
 
+    public void OnPressEastWest()
+    {
+        UIHandler.Instance.ShowPage("EastWestFightPage");
+    }
+
     // Card growth.
     public void OnPressTrain()
     {
