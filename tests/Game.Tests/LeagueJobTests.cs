@@ -332,5 +332,86 @@ namespace Game.Tests
             Assert.Equal(2, mServer.Requests("get_match_list"));
             Assert.DoesNotContain("AddTicketsControl(Clone)", p.Dump());
         }
+
+        // The match tab's East-West tile: EastWestFightPage on dks_index's state.
+        private string OpenEastWest(string shows)
+        {
+            PlayerSession p = mPlayer;
+            p.Ok("click BtnMatch");
+            p.Ok("click EastWest");
+            return p.WaitFor(shows);
+        }
+
+        [Fact]
+        public void EastWest_PickASide_ABoostIsRefused_ThenAFightPlaysToItsResult()
+        {
+            PlayerSession p = mPlayer;
+            OpenEastWest("Select/Fx/East");
+            mServer.EditReply("dks_index", delegate(JsonNode reply) { reply["data"]["sideId"] = 2; reply["data"]["point"] = 36; });
+            p.Ok("click Select/Fx/West");
+            string dump = p.WaitFor("Views/Fight/Matches");
+            Assert.Contains("POST /dks_initside uid=10001 sideId=2", ServerLog());
+            Assert.Contains("ScoreEast label \"1240\"", dump);
+            Assert.Contains("Side sprite west-small", dump);
+            Assert.Contains("Point label \"36\"", dump);
+            // The news and latest fights scroll in on the page's clock (wall time).
+            dump = p.WaitFor("Notifies/Notify1");
+            Assert.Contains("Name label \"Sky Walkers won 5 in a row\"", dump);
+            Assert.Contains("EastName label \"Bay Sharks\"", dump);
+            Assert.Contains("WinAgain1 label \"Streak ended!\"", dump);
+            Assert.Contains("Left label \"3 boosts left\"", dump);
+
+            // A boost costs 200 diamonds; the team has 100.
+            p.Ok("click BtnBuy");
+            Assert.Contains("Not enough diamonds.", p.Dump());
+            p.Ok("click ButtonCancel");
+            Assert.Equal(0, mServer.Requests("dks_buyam"));
+
+            // Joined, the page asks for a fight on its ten-second beat (wall time).
+            p.Ok("click BtnJoin");
+            Assert.Contains("State1 label \"Searching... 0s\"", p.Dump());
+            p.WaitFor("MatchReadyPage(Clone)");
+            p.Ok("wait 60");
+            dump = p.WaitFor("EastWestResultPage(Clone)");
+            Assert.Equal(1, mServer.Requests("dks_fight"));
+            Assert.Contains("Team label \"Rivals\"", dump);
+            Assert.Contains("Label label \"+1000\"", dump);
+            p.Ok("click B_close");
+            Assert.Contains("EastWestFightPage(Clone)", p.WaitFor("Views/Fight/Matches"));
+        }
+
+        [Fact]
+        public void EastWest_AfterTheBattleTheRewardIsClaimed_AndTheTiersListed()
+        {
+            mServer.EditReply("dks_index", delegate(JsonNode reply)
+            {
+                reply["data"]["eventStatus"] = 3;
+                reply["data"]["sideId"] = 1;
+                reply["data"]["winCounter"] = 7;
+                reply["data"]["lostCounter"] = 2;
+                reply["data"]["maxB2bWins"] = 4;
+                reply["data"]["EventReward"] = JsonNode.Parse("[{\"a\": 5000, \"n\": \"Coins\", \"icon\": [30003], \"q\": 1}]");
+            });
+            PlayerSession p = mPlayer;
+            string dump = OpenEastWest("Views/Result/Rewards");
+            Assert.Contains("Win label \"Your side won!\"", dump);
+            Assert.Contains("Record label \"W 7 / L 2\"", dump);
+            Assert.Contains("Streak label \"Best streak 4\"", dump);
+            Assert.Contains("Count label \"x5000\"", dump);
+
+            p.Ok("click BtnAccept");
+            dump = p.WaitFor("ItemGroupInfoControl(Clone)");
+            Assert.Equal(1, mServer.Requests("dks_redeem"));
+            Assert.Contains("LabelGold label \"55,000\"", dump);
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnRight");
+
+            p.Ok("click Views/Result/BtnDetail");
+            dump = p.Dump();
+            Assert.Contains("Title label \"0-99\"", dump);
+            Assert.Contains("Title label \"100\"", dump);
+            Assert.Contains("DrawTitle label \"Draw\"", dump);
+            p.Ok("click Views/Rewards/BtnBack");
+            Assert.True(p.Has("Views/Wait/BtnAbout"));
+        }
     }
 }
