@@ -204,6 +204,11 @@ public class MainPageController : Page
         UIHandler.Instance.ShowPage("EastWestFightPage");
     }
 
+    public void OnPressWorldLeague()
+    {
+        WorldLeagueController.Instance.ShowJoin();
+    }
+
     // Card growth.
     public void OnPressTrain()
     {

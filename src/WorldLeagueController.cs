@@ -37,6 +37,14 @@ public class WorldLeagueController
 
     void JoinCallBack(uint msgId, object msg)
     {
+        ShowJoin();
+    }
+
+    /// <summary>
+    /// Fetches the sign-up state and shows it in the join control (the main page's entry).
+    /// </summary>
+    public void ShowJoin()
+    {
         NetworkArgument arg = new NetworkArgument();
         arg.AddParam("uid", GameInfo.mUserID.ToString());
         NetworkHandler.Instance.Request(168003u, arg, JoinInfoCallBack, ErrorMessageCallBack);

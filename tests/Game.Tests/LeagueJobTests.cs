@@ -413,5 +413,37 @@ namespace Game.Tests
             p.Ok("click Views/Rewards/BtnBack");
             Assert.True(p.Has("Views/Wait/BtnAbout"));
         }
+
+        // world_league_join_get: whether the team may sign up and whether it has (the start time a
+        // placeholder, so the text is written as it is).
+        private void JoinState(int canApply, int isApplied)
+        {
+            mServer.SetReply("world_league_join_get", "{\"code\": 0, \"data\": {\"nextEventStartDate\": \"{{now+172800}}\", "
+                + "\"totalApplyCount\": 37, \"isApplied\": " + isApplied + ", \"canApply\": " + canApply + "}}");
+        }
+
+        [Fact]
+        public void WorldLeague_ANonCandidateCannotSignUp_ACandidateSignsUp()
+        {
+            JoinState(0, 0);
+            PlayerSession p = mPlayer;
+            p.Ok("click BtnMatch");
+            p.Ok("click WorldLeague");
+            string dump = p.WaitFor("WorldLeagueJoinControl(Clone)/Condidate");
+            Assert.Contains("JoinCount label \"37\"", dump);
+            Assert.False(p.Has("WorldLeagueJoinControl(Clone)/BtnJoin"));
+            p.Ok("click WorldLeagueJoinControl(Clone)/BtnExit");
+            Assert.False(p.Has("WorldLeagueJoinControl(Clone)"));
+
+            JoinState(1, 0);
+            p.Ok("click WorldLeague");
+            p.WaitFor("WorldLeagueJoinControl(Clone)/BtnJoin");
+            JoinState(1, 1);
+            p.Ok("click WorldLeagueJoinControl(Clone)/BtnJoin");
+            p.WaitFor("WorldLeagueJoinControl(Clone)/IsJoined");
+            Assert.Equal(1, mServer.Requests("world_league_join_claim"));
+            Assert.Equal(3, mServer.Requests("world_league_join_get"));
+            Assert.False(p.Has("WorldLeagueJoinControl(Clone)/BtnJoin"));
+        }
     }
 }
