@@ -120,6 +120,14 @@ namespace Game.Tests
             dump = p.WaitFor("HistoryItem(Clone)");
             Assert.Contains("LeaguePage_New(Clone)", dump);
             Assert.Equal(2, mServer.Requests("newleague_get_record"));
+
+            // Leaving the league asks first, then reloads the page.
+            p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
+            p.Ok("click BtnExit");
+            Assert.Contains("Leave the league? Your league team is released.", p.Dump());
+            p.Ok("click ButtonConfirm");
+            p.WaitFor("View2/Root/Info");
+            Assert.Equal(1, mServer.Requests("newleague_quit"));
         }
 
         [Fact]
@@ -145,6 +153,14 @@ namespace Game.Tests
             p.Ok("click ButtonCancel");
             Assert.Equal(1, mServer.Requests("newleague_search_fight"));
             Assert.Equal(0, mServer.Requests("newleague_fight_all"));
+
+            // An opponent's team.
+            p.Ok("click Team3/TeamInfo");
+            dump = p.WaitFor("FriendDetailBox(Clone)");
+            Assert.Contains("POST /newleague_get_team_info uid=10001 tid=3", ServerLog());
+            Assert.Contains("Desert Kings", dump);
+            p.Ok("click FriendDetailBox(Clone)/CloseButton");
+            Assert.False(p.Has("FriendDetailBox(Clone)"));
 
             // A played match's points.
             p.Ok("click Team0/PlayInfo/itemInfo");
