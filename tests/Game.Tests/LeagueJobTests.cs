@@ -461,5 +461,36 @@ namespace Game.Tests
             Assert.Equal(3, mServer.Requests("world_league_join_get"));
             Assert.False(p.Has("WorldLeagueJoinControl(Clone)/BtnJoin"));
         }
+
+        [Fact]
+        public void EastWest_BoostsAreBoughtUpToTheDailyLimit()
+        {
+            mServer.EditReply("check_in", delegate(JsonNode reply)
+            {
+                foreach (JsonNode item in reply["data"]["userbank"]["ii"].AsArray())
+                {
+                    if ((int)item["i"] == 30004)
+                    {
+                        item["a"] = 1000;
+                    }
+                }
+            });
+            mServer.EditReply("dks_index", delegate(JsonNode reply) { reply["data"]["sideId"] = 1; reply["data"]["amCounter"] = 2; });
+            PlayerSession p = mPlayer;
+            string dump = OpenEastWest("Views/Fight/Matches");
+            Assert.Contains("Left label \"1 boosts left\"", dump);
+
+            mServer.EditReply("dks_index", delegate(JsonNode reply) { reply["data"]["amCounter"] = 3; });
+            p.Ok("click BtnBuy");
+            dump = p.WaitFor("0 boosts left");
+            Assert.Equal(1, mServer.Requests("dks_buyam"));
+            Assert.Contains("LabelDiamond label \"800\"", dump);
+            Assert.Contains("Bought label \"3\"", dump);
+
+            p.Ok("click BtnBuy");
+            Assert.Contains("No more boosts today.", p.Dump());
+            p.Ok("click ButtonConfirmOnly");
+            Assert.Equal(1, mServer.Requests("dks_buyam"));
+        }
     }
 }
