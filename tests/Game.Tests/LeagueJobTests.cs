@@ -76,6 +76,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NewLeague_SignUpShowsTheStageRules_GroupSClosed()
+        {
+            mServer.SetReply("newleague_get_info", "{\"data\": {\"type\": 1, \"t\": \"{{now+86400}}\", \"s\": 0, \"config\": null, \"group\": null}}");
+            PlayerSession p = mPlayer;
+            string dump = OpenNewLeague("View0/BtnA");
+            Assert.Contains("SMask sprite LEAGUE_Mask", dump);
+            Assert.Contains("UpRank label \"Top 3 go up a stage\"", dump);
+            Assert.Contains("DownRank label \"From rank 8 down a stage\"", dump);
+            p.Ok("click HelpView/RightArrow");
+            Assert.Contains("UpRank label \"Top 2 go up a stage\"", p.Dump());
+            p.Ok("click HelpView/BtnClose");
+            Assert.False(p.Has("HelpView/Panel"));
+
+            p.Ok("click View0/BtnA");
+            Assert.Contains("Join group A with a team of your players?", p.Dump());
+            p.Ok("click ButtonCancel");
+            Assert.True(p.Has("View0/BtnA"));
+            Assert.DoesNotContain("newleague_get_main_state", ServerLog());
+        }
+
+        [Fact]
         public void NewLeague_ShowsStandingRanksAndRecords_ARecordReplaysToTheLeagueResult()
         {
             JoinedNewLeague();
