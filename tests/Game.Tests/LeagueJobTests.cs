@@ -201,6 +201,41 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void NewLeagueMatch_PlayAllAtVip3PlaysTheRestOfTheDay_ToANewBest()
+        {
+            mServer.EditReply("check_in", delegate(JsonNode reply) { reply["data"]["vip"][0] = 3; });
+            JoinedNewLeague();
+            PlayerSession p = mPlayer;
+            OpenNewLeague("View2/Root/Info");
+            p.Ok("click SearchButton");
+            p.WaitFor("LeagueMatchPage(Clone)/Teams");
+
+            // After the run the server has all eight played and a new best.
+            mServer.EditReply("newleague_get_fight_state", delegate(JsonNode reply)
+            {
+                JsonNode data = reply["data"];
+                data["fight"]["n"] = 8;
+                data["rank"]["tp"] = 80;
+                data["rank"]["bp"] = 80;
+                JsonArray points = new JsonArray();
+                for (int i = 0; i < 8; i++)
+                {
+                    points.Add(JsonNode.Parse("[1, 90, 80, 10, 4, 3, 3]"));
+                }
+                data["rank"]["p"] = points;
+                data["scoreF"] = 1;
+            });
+            p.Ok("click BtnPlayAll");
+            p.Ok("wait 12");
+            string dump = p.WaitFor("RecordView/Points");
+            Assert.Equal(1, mServer.Requests("newleague_fight_all"));
+            Assert.Contains("Points label \"New best: 80 points!\"", dump);
+            Assert.Contains("Label label \"[342217]Play all\"", dump);
+            Assert.Equal(2, mServer.Requests("newleague_get_fight_state"));
+            p.Ok("click RecordView/BtnClose");
+        }
+
+        [Fact]
         public void NewLeagueRewards_ClaimTheSeasonReward_AndListTheRewardTable()
         {
             JoinedNewLeague();
