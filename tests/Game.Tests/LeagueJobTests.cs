@@ -110,6 +110,13 @@ namespace Game.Tests
             Assert.Contains("Type label \"[b69200]D\"", dump);
             Assert.Contains("Text label \"Find a match\"", dump);
 
+            // The league team: the five players the league info lists.
+            p.Ok("click View2/Root/BtnPlayers");
+            dump = p.Dump();
+            Assert.Contains("Name label \"Marcus Reed\"", dump);
+            Assert.Contains("Position sprite mainUI_Cards_C", dump);
+            p.Ok("click PlayerView/BtnClose");
+
             p.Ok("click BtnRank");
             dump = p.Dump();
             Assert.Contains("Name label \"Sky Walkers\"", dump);
