@@ -398,14 +398,14 @@ namespace Game.Tests
             Assert.Contains("Frame sprite metal0003", dump);
 
             p.Ok("click Item0/Right/BtnSupport");
-            p.Ok("type Input abc\\n");
+            p.Ok("type AddTicketsControl(Clone)/Offset/Input abc\\n");
             Assert.Contains("Please enter a number.", p.Dump());
             p.Ok("click ButtonConfirmOnly");
-            p.Ok("type Input 30\\n");
+            p.Ok("type AddTicketsControl(Clone)/Offset/Input 30\\n");
             dump = p.Dump();
-            Assert.Contains("Support label \"Bet 30 tickets\"", dump);
-            Assert.Contains("Income label \"Wins 63\"", dump);
-            p.Ok("click BtnConfirm");
+            Assert.Contains("Support label \"Bet: 30 tickets\"", dump);
+            Assert.Contains("Income label \"Win: 63 tickets\"", dump);
+            p.Ok("click AddTicketsControl(Clone)/Offset/BtnConfirm");
             p.WaitFor("Item1/Right/Name");
             Assert.Contains("POST /bet_create_bet uid=10001 matchId=bet0 betTeam=2 ticketNumber=30", ServerLog());
             Assert.Equal(2, mServer.Requests("get_match_list"));
