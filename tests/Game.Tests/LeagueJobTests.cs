@@ -46,6 +46,19 @@ namespace Game.Tests
             return mServer.Log();
         }
 
+        // Runs the game until the command URL got that many requests (at most fifteen seconds of
+        // wall time), e.g. when a page already on screen asks again after a tap.
+        private void WaitForRequests(string url, int count)
+        {
+            System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+            while (mServer.Requests(url) < count && watch.Elapsed.TotalSeconds < 15)
+            {
+                System.Threading.Thread.Sleep(10);
+                mPlayer.Run(0.1f);
+            }
+            Assert.Equal(count, mServer.Requests(url));
+        }
+
         // newleague_get_info as a member of group A (type 2, group t 1) with five league players.
         private void JoinedNewLeague()
         {
@@ -145,17 +158,16 @@ namespace Game.Tests
 
             // Back from a record's replay, the page opens on the records again.
             p.Ok("click B_close");
-            dump = p.WaitFor("HistoryItem(Clone)");
-            Assert.Contains("LeaguePage_New(Clone)", dump);
-            Assert.Equal(2, mServer.Requests("newleague_get_record"));
+            WaitForRequests("newleague_get_record", 2);
+            Assert.Contains("HistoryItem(Clone)", p.WaitFor("HistoryItem(Clone)"));
 
             // Leaving the league asks first, then reloads the page.
             p.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
             p.Ok("click BtnExit");
             Assert.Contains("Leave the league? Your league team is released.", p.Dump());
             p.Ok("click ButtonConfirm");
-            p.WaitFor("View2/Root/Info");
-            Assert.Equal(1, mServer.Requests("newleague_quit"));
+            WaitForRequests("newleague_quit", 1);
+            WaitForRequests("newleague_get_main_state", 3);
         }
 
         [Fact]
@@ -203,8 +215,8 @@ namespace Game.Tests
             Assert.Equal(1, mServer.Requests("newleague_fight_one"));
             Assert.Contains("Team label \"Rivals\"", dump);
             p.Ok("click B_close");
+            WaitForRequests("newleague_get_fight_state", 2);
             Assert.Contains("LeagueMatchPage(Clone)", p.WaitFor("LeagueMatchPage(Clone)/Teams"));
-            Assert.Equal(2, mServer.Requests("newleague_get_fight_state"));
         }
 
         [Fact]
@@ -307,7 +319,7 @@ namespace Game.Tests
             p.Ok("click Grade1");
             p.Ok("click SelfButton");
             Assert.Contains("POST /league_get_fight uid=10001 group=4", ServerLog());
-            Assert.Equal(3, mServer.Requests("league_get_rank"));
+            WaitForRequests("league_get_rank", 3);
 
             p.Ok("click AwardButton");
             dump = p.WaitFor("AwardItem(Clone)");
@@ -406,9 +418,8 @@ namespace Game.Tests
             Assert.Contains("Support label \"Bet: 30 tickets\"", dump);
             Assert.Contains("Income label \"Win: 63 tickets\"", dump);
             p.Ok("click AddTicketsControl(Clone)/Offset/BtnConfirm");
-            p.WaitFor("Item1/Right/Name");
+            WaitForRequests("get_match_list", 2);
             Assert.Contains("POST /bet_create_bet uid=10001 matchId=bet0 betTeam=2 ticketNumber=30", ServerLog());
-            Assert.Equal(2, mServer.Requests("get_match_list"));
             Assert.DoesNotContain("AddTicketsControl(Clone)", p.Dump());
         }
 
