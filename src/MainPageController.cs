@@ -217,6 +217,21 @@ public class MainPageController : Page
         UIHandler.Instance.ShowPage("LeaguePage_New");
     }
 
+    public void OnPressNationalLeague()
+    {
+        UIHandler.Instance.ShowPage("LeaguePage");
+    }
+
+    public void OnPressEastWest()
+    {
+        UIHandler.Instance.ShowPage("EastWestFightPage");
+    }
+
+    public void OnPressWorldLeague()
+    {
+        WorldLeagueController.Instance.ShowJoin();
+    }
+
     // Card growth.
     public void OnPressTrain()
     {

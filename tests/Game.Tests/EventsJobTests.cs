@@ -171,7 +171,7 @@ namespace Game.Tests
             p.Ok("key Return");
             Assert.Equal(1, Sent("invitation_code", 1));
             Assert.Contains("thetype=1 code=GIFT2026", mGame.Server.Log());
-            Assert.Equal("Your code is accepted!", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
+            Assert.Equal("You received:", p.Text("ItemGroupInfoControl(Clone)/Table/Description"));
         }
 
         [Fact]
