@@ -82,7 +82,8 @@ namespace Game.Tests
             PlayerSession p = mPlayer;
             int asked = mServer.Requests("newleague_get_info");
             string dump = OpenNewLeague("View1/TimeLabel");
-            Assert.Contains("TimeLabel label \"League opens in 23:59:", dump);
+            // A day ahead of the reply's time: 24:00:00 while the client's clock is still on that second.
+            Assert.Matches("TimeLabel label \"League opens in (23:59:|24:00:00)", dump);
             p.Ok("wait 2");
             Assert.Equal(asked + 1, mServer.Requests("newleague_get_info"));
             Assert.DoesNotContain("newleague_get_main_state", ServerLog());
