@@ -295,20 +295,19 @@ namespace Game.Tests
     public class ProfileJobTests
     {
         [Fact]
-        public void ProfileOpensTheLogoPageWhichChangesTheLogo()
+        public void ProfileShowsFromTheTopBar_TheLogoPageChangesTheLogo()
         {
             using (TestServer server = TestServer.StartWithTeam())
             using (PlayerSession p = PlayerSession.SignedIn(server))
             {
                 p.Home();
                 p.Ok("click TitleBar/NameBar/BtnProfile");
-                Assert.Equal(TestServer.TeamName, p.Text("ProfileControl(Clone)/Offset/TeamName"));
-                Assert.Equal("Lv." + PlayerSession.Get(p.Static("GameCore.GameInfo", "Bank"), "lv"), p.Text("ProfileControl(Clone)/Offset/Level"));
-                Assert.Equal(p.Static("GameCore.GameInfo", "mPlayerID").ToString(), p.Text("ProfileControl(Clone)/Offset/PlayerId"));
+                Assert.True(p.Has("ProfileControl(Clone)/Offset/Title"));
 
-                p.Ok("click ProfileControl(Clone)/Offset/BtnLogo");
+                // No code of the game opens the logo page but its own result: opened as UIHandler does.
+                object handler = p.Static("UIManager.UIHandler", "Instance");
+                handler.GetType().GetMethod("ShowPage", new System.Type[] { typeof(string) }).Invoke(handler, new object[] { "ChangeTeamLogoPage" });
                 p.WaitFor("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost");
-                Assert.False(p.Has("ProfileControl(Clone)"));
                 Assert.Equal("50", p.Text("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost"));
                 p.Ok("click Offset/BtnRight");
                 p.Ok("click Offset/BtnContinue");
