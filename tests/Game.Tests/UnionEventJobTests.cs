@@ -96,6 +96,13 @@ namespace Game.Tests
                 Assert.Equal(1, server.Requests("claim_level_gift"));
                 Assert.Contains("lv=1 ", server.Log());
                 Assert.Contains("5000", p.WaitFor("ItemGroupInfoControl(Clone)"));
+                // The list is asked for again after the claim; its answer takes wall time.
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                while (p.Text("LevelUp/Offset/Panel/Grid/element:0/Title") != "Level\n5" && watch.Elapsed.TotalSeconds < 15)
+                {
+                    System.Threading.Thread.Sleep(10);
+                    p.Run(0.1f);
+                }
                 Assert.Equal("Level\n5", p.Text("LevelUp/Offset/Panel/Grid/element:0/Title"));
                 p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
 
