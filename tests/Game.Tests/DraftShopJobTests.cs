@@ -6,24 +6,8 @@ namespace Game.Tests
 {
     // The draft (scouting), shop selector, token shop, ticket and market VIP jobs as the player
     // joins them from the main page, against the server stand-in on a loopback port.
-    public class DraftShopJobTests : IDisposable
+    public class DraftShopJobTests : MarketJobTests
     {
-        private readonly TestServer mServer;
-        private PlayerSession mPlayer;
-
-        public DraftShopJobTests()
-        {
-            mServer = TestServer.StartWithTeam();
-        }
-
-        public void Dispose()
-        {
-            if (mPlayer != null)
-            {
-                mPlayer.Dispose();
-            }
-            mServer.Dispose();
-        }
 
         [Fact]
         public void DraftRefusesADraftItCannotAffordThenDraftsAndKeepsThePickedCard()
@@ -212,7 +196,7 @@ namespace Game.Tests
             mServer.SetReply("buy_item_type1", "{\"i1\": [{\"i\": 30004, \"t\": 0, \"a\": 50}, {\"i\": 30014, \"t\": 0, \"a\": 50}], \"i2\": [], \"cards\": []}");
             PlayerSession p = StartAtMarket();
             // The market's exchange dialog and the betting shop open it (no main-page button yet).
-            ShowControl(p, "BuyTicketsControl");
+            p.Show("ShowControl", "BuyTicketsControl");
             p.WaitFor("BuyTicketsControl(Clone)");
             // No tickets chosen: the buy button takes no tap.
             p.Ok("click BuyTicketsControl(Clone)/Offset/BtnConfirm");
@@ -244,7 +228,7 @@ namespace Game.Tests
             });
             PlayerSession p = StartAtMarket();
             // A match's bet button on the betting page opens it.
-            ShowControl(p, "AddTicketsControl");
+            p.Show("ShowControl", "AddTicketsControl");
             p.WaitFor("AddTicketsControl(Clone)");
             p.Ok("click AddTicketsControl(Clone)/Offset/BtnConfirm");
             Assert.Equal(0, mServer.Requests("bet_create_bet"));
@@ -279,25 +263,6 @@ namespace Game.Tests
             p.WaitFor("RankSelf");
             p.Ok("click BtnAward");
             p.WaitFor("CommonShopItem(Clone)");
-            return p;
-        }
-
-        // Shows a control as its opener does (UIHandler.Instance.ShowControl).
-        private static void ShowControl(PlayerSession p, string name)
-        {
-            object handler = p.Static("UIManager.UIHandler", "Instance");
-            handler.GetType().GetMethod("ShowControl", new Type[] { typeof(string) }).Invoke(handler, new object[] { name });
-        }
-
-        // Signs in, closes the first-visit windows and opens the market from the "More" view.
-        private PlayerSession StartAtMarket()
-        {
-            PlayerSession p = PlayerSession.SignedIn(mServer);
-            mPlayer = p;
-            p.Home();
-            p.Ok("click MainPage(Clone)/Bottom/BtnMore");
-            p.Ok("click MainPage(Clone)/SlidePanel/Views/More/Market");
-            p.WaitFor("MarketPage(Clone)");
             return p;
         }
     }

@@ -305,8 +305,7 @@ namespace Game.Tests
                 Assert.True(p.Has("ProfileControl(Clone)/Offset/Title"));
 
                 // No code of the game opens the logo page but its own result: opened as UIHandler does.
-                object handler = p.Static("UIManager.UIHandler", "Instance");
-                handler.GetType().GetMethod("ShowPage", new System.Type[] { typeof(string) }).Invoke(handler, new object[] { "ChangeTeamLogoPage" });
+                p.Show("ShowPage", "ChangeTeamLogoPage");
                 p.WaitFor("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost");
                 Assert.Equal("50", p.Text("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost"));
                 p.Ok("click Offset/BtnRight");

@@ -38,18 +38,7 @@ namespace Game.Tests
         {
             mPlayer.Ok("click BtnGrowth");
             mPlayer.Ok("click Growth/" + tile);
-            Expect(page + "(Clone)");
-        }
-
-        private void Expect(string path)
-        {
-            mPlayer.WaitFor(path);
-            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
-        }
-
-        private string Text(string path)
-        {
-            return mPlayer.Text(path);
+            mPlayer.Expect(page + "(Clone)");
         }
 
         private object GetCard(int id)
@@ -62,17 +51,12 @@ namespace Game.Tests
             return (string)PlayerSession.Get(card, "card", "n");
         }
 
-        private int Bank(string member)
-        {
-            return (int)PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), member);
-        }
-
         // The roster row (from 1) showing the card, in the select style's list.
         private int RowOf(object card)
         {
             for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
             {
-                if (Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + PlayerSession.Get(card, "lv"))
+                if (mPlayer.Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && mPlayer.Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + PlayerSession.Get(card, "lv"))
                 {
                     return n;
                 }
@@ -85,7 +69,7 @@ namespace Game.Tests
         {
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(card) + "\"");
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
-            Expect(page + "(Clone)");
+            mPlayer.Expect(page + "(Clone)");
         }
 
         [Fact]
@@ -95,30 +79,30 @@ namespace Game.Tests
             OpenFromMainPage("Wash", "WashPage");
             // Nothing picked: refining asks for a player first.
             mPlayer.Ok("click Home/TrainB");
-            Assert.Equal("Pick a player to refine first.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Pick a player to refine first.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
 
             // Card 107 has potential 6 and growth points 4 and 3; the server has no result waiting.
             object card = GetCard(107);
             mPlayer.Ok("click Home/Head");
-            Expect("PlayerListPage(Clone)");
-            Assert.Equal("Potential: 6", Text("CardMgrItem(Clone)/TipRoot/Tip#" + RowOf(card)));
+            mPlayer.Expect("PlayerListPage(Clone)");
+            Assert.Equal("Potential: 6", mPlayer.Text("CardMgrItem(Clone)/TipRoot/Tip#" + RowOf(card)));
             Pick(card, "WashPage");
-            Assert.Equal(Name(card), Text("Home/Head/Name"));
+            Assert.Equal(Name(card), mPlayer.Text("Home/Head/Name"));
             Assert.Equal(1, mServer.Requests("wash_check"));
 
             // One refine: 3 points move from attribute 0 to attribute 2, with 2 potential spent.
             mPlayer.Ok("click Home/TrainB");
-            Expect("Result/Cost");
-            Assert.Equal("Potential-2", Text("Result/Cost"));
+            mPlayer.Expect("Result/Cost");
+            Assert.Equal("Potential-2", mPlayer.Text("Result/Cost"));
             Assert.Contains("count=1", mServer.Log());
             mPlayer.Ok("click Result/OkB");
-            Expect("Home/Head");
+            mPlayer.Expect("Home/Head");
             IList h = (IList)PlayerSession.Get(GetCard(107), "h");
             Assert.Equal(new object[] { 1, 3, 5 }, new object[] { h[0], h[1], h[2] });
             Assert.Equal(4, (int)PlayerSession.Get(GetCard(107), "ql"));
-            Assert.Equal(95, Bank("xd"));
-            Assert.Equal("95", Text("Home/PointValue"));
+            Assert.Equal(95, mPlayer.Bank("xd"));
+            Assert.Equal("95", mPlayer.Text("Home/PointValue"));
             Assert.Contains("todo=1", mServer.Log());
         }
 
@@ -129,13 +113,13 @@ namespace Game.Tests
             SignIn();
             OpenFromMainPage("Wash", "WashPage");
             mPlayer.Ok("click Home/Head");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             Pick(GetCard(107), "WashPage");
-            Expect("Result/Cost");
+            mPlayer.Expect("Result/Cost");
             mPlayer.Ok("click Result/CancelB");
-            Assert.Equal("Drop this result? The change is lost.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Drop this result? The change is lost.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
-            Expect("Home/Head");
+            mPlayer.Expect("Home/Head");
             Assert.Contains("todo=0", mServer.Log());
             Assert.Equal(6, (int)PlayerSession.Get(GetCard(107), "ql"));
         }
@@ -143,10 +127,10 @@ namespace Game.Tests
         private void OpenEquipment(string name)
         {
             mPlayer.Menu("BtnEquip");
-            Expect("EquipListPage(Clone)");
+            mPlayer.Expect("EquipListPage(Clone)");
             for (int n = 1; mPlayer.Has("EquipMgrItem(Clone)#" + n); n++)
             {
-                if (Text("EquipMgrItem(Clone)/Name#" + n) == name)
+                if (mPlayer.Text("EquipMgrItem(Clone)/Name#" + n) == name)
                 {
                     mPlayer.Ok("click EquipMgrItem(Clone)/Info#" + n);
                     mPlayer.Ok("click EquipView/BtnUpgrade");
@@ -161,11 +145,11 @@ namespace Game.Tests
         {
             SignIn();
             OpenEquipment("Court Shoes");
-            Expect("EquipStrengthenPage(Clone)");
-            Assert.Equal("Court Shoes", Text("EquipStrengthenPage(Clone)/Offset/Name"));
-            Assert.Equal("1", Text("EquipStrengthenPage(Clone)/Offset/Level"));
+            mPlayer.Expect("EquipStrengthenPage(Clone)");
+            Assert.Equal("Court Shoes", mPlayer.Text("EquipStrengthenPage(Clone)/Offset/Name"));
+            Assert.Equal("1", mPlayer.Text("EquipStrengthenPage(Clone)/Offset/Level"));
             mPlayer.Ok("click EquipStrengthenPage(Clone)/Offset/BtnBack");
-            Expect("EquipListPage(Clone)");
+            mPlayer.Expect("EquipListPage(Clone)");
         }
 
         [Fact]
@@ -174,22 +158,22 @@ namespace Game.Tests
             mServer.EditReply("get_equips_down", delegate(JsonNode r) { r["data"].AsArray().Add(JsonNode.Parse(Armlet)); });
             SignIn();
             OpenEquipment("Power Armlet");
-            Expect("HubiQiangHuaPage(Clone)");
-            Assert.Equal("Lv 4 > [ff0000]5[-]", Text("Strength/Level"));
+            mPlayer.Expect("HubiQiangHuaPage(Clone)");
+            Assert.Equal("Lv 4 > [ff0000]5[-]", mPlayer.Text("Strength/Level"));
             // Advancing below the max level is refused.
             mPlayer.Ok("click Tabs/Tab3");
             mPlayer.Ok("click Evo/BtnAdvance");
-            Assert.Equal("Strengthen the gear to its max level first.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Strengthen the gear to its max level first.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
 
             // Level 4 -> 5 costs 3 of the 5 strengthening stones; at the max level it is refused.
             mPlayer.Ok("click Tabs/Tab1");
             mPlayer.Ok("click Strength/BtnStrengthen");
             mPlayer.WaitFor("Lv 5");
-            Assert.Equal(2, Bank("QiangHuaStone"));
-            Assert.Equal("2", Text("Strength/Stone/Total"));
+            Assert.Equal(2, mPlayer.Bank("QiangHuaStone"));
+            Assert.Equal("2", mPlayer.Text("Strength/Stone/Total"));
             mPlayer.Ok("click Strength/BtnStrengthen");
-            Assert.Equal("This gear is at its max level.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("This gear is at its max level.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
             Assert.Equal(1, mServer.Requests("hubi_qianghua"));
 
@@ -197,22 +181,22 @@ namespace Game.Tests
             mPlayer.Ok("click Tabs/Tab3");
             mPlayer.Ok("click Evo/BtnAdvance");
             mPlayer.WaitFor("Passing +4");
-            Assert.Equal(0, Bank("JinJieStone"));
-            Assert.Equal("Passing +4", Text("Evo/Extra/Att1"));
+            Assert.Equal(0, mPlayer.Bank("JinJieStone"));
+            Assert.Equal("Passing +4", mPlayer.Text("Evo/Extra/Att1"));
 
             // Wash with the first line locked: the first wash is free, the lock is sent.
             mPlayer.Ok("click Tabs/Tab2");
-            Expect("Lines/Line1/Info");
-            Assert.Equal("Passing+13", Text("Lines/Line1/Info"));
+            mPlayer.Expect("Lines/Line1/Info");
+            Assert.Equal("Passing+13", mPlayer.Text("Lines/Line1/Info"));
             mPlayer.Ok("click Lines/Line0/Lock");
             mPlayer.Ok("click Wash/BtnWash");
             mPlayer.WaitFor("Passing+15");
-            Assert.Equal("Passing+15", Text("Lines/Line1/Info"));
+            Assert.Equal("Passing+15", mPlayer.Text("Lines/Line1/Info"));
             Assert.Contains("type=1 locks=0", mServer.Log());
-            Assert.Equal("15", Text("Wash/BtnWash/Cost"));
+            Assert.Equal("15", mPlayer.Text("Wash/BtnWash/Cost"));
 
             mPlayer.Ok("click HubiQiangHuaPage(Clone)/Offset/BtnBack");
-            Expect("EquipListPage(Clone)");
+            mPlayer.Expect("EquipListPage(Clone)");
         }
 
         [Fact]
@@ -221,22 +205,22 @@ namespace Game.Tests
             SignIn();
             OpenFromMainPage("Train", "PlayerTrainPage");
             mPlayer.Ok("click Header/Tab4");
-            Expect("InheritPage(Clone)");
+            mPlayer.Expect("InheritPage(Clone)");
             mPlayer.Ok("click Main/Card");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             Pick(GetCard(103), "InheritPage");
             mPlayer.Ok("click Data/Card");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             Pick(GetCard(108), "InheritPage");
             // The giver's level row prices both modes; the server previews the points.
-            Assert.Equal("X200", Text("PlayB/Money"));
-            Assert.Equal("X2", Text("PlayB/Notes"));
-            Assert.Equal("10", Text("Main/Ad/Num2"));
+            Assert.Equal("X200", mPlayer.Text("PlayB/Money"));
+            Assert.Equal("X2", mPlayer.Text("PlayB/Notes"));
+            Assert.Equal("10", mPlayer.Text("Main/Ad/Num2"));
             Assert.Contains("ucid1=108 ucid2=103", mServer.Log());
 
             // No premium notes: refused before anything is sent.
             mPlayer.Ok("click AdPlayB");
-            Assert.Equal("Not enough premium notes.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Not enough premium notes.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
             Assert.Equal(0, mServer.Requests("inhirent"));
 
@@ -245,9 +229,9 @@ namespace Game.Tests
             Assert.Contains("mode=0", mServer.Log());
             Assert.Equal(2, (int)PlayerSession.Get(GetCard(103), "lv"));
             Assert.Equal(1, (int)PlayerSession.Get(GetCard(108), "lv"));
-            Assert.Equal(3, Bank("bj"));
-            Assert.Equal(110, Bank("xd"));
-            Assert.Equal("49800", Text("MoneyLine/Value"));
+            Assert.Equal(3, mPlayer.Bank("bj"));
+            Assert.Equal(110, mPlayer.Bank("xd"));
+            Assert.Equal("49800", mPlayer.Text("MoneyLine/Value"));
             Assert.False(mPlayer.Has("Inherit/PlayB"));
         }
 
@@ -280,40 +264,40 @@ namespace Game.Tests
             AddRareCards();
             SignIn();
             OpenFromMainPage("Synthesis", "SynthesisPage");
-            Assert.Equal("Synthesis", Text("SynthesisPage(Clone)/Offset/Title"));
+            Assert.Equal("Synthesis", mPlayer.Text("SynthesisPage(Clone)/Offset/Title"));
             mPlayer.Ok("click \"Wheel/NewPortraitUnit(Clone)\"");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             // The list's back leads to the fusion page, which fetches the fusion events first.
             mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
-            Expect("FusionPage(Clone)");
+            mPlayer.Expect("FusionPage(Clone)");
             Assert.Equal(1, mServer.Requests("fusion_init"));
             mPlayer.Ok("click Units/Unit0");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             for (int n = 1; n <= 5; n++)
             {
                 mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + n + "\"");
             }
             // A sixth pick is refused.
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#6\"");
-            Assert.Equal("Pick at most five players.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Pick at most five players.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
             mPlayer.Ok("click PlayerView/Btn");
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
-            Expect("Preview/Score");
+            mPlayer.Expect("Preview/Score");
             // 5 x 62 = 310 reaches the 300 tier: its coins and players, one of them on event.
-            Assert.Equal("310", Text("Preview/Score"));
-            Assert.Equal("1000", Text("Preview/Coin"));
-            Assert.Equal("Next tier at 400 points", Text("Preview/Next"));
-            Assert.Equal("Double chance", Text("FusionViewItem(Clone)/Event/Label"));
+            Assert.Equal("310", mPlayer.Text("Preview/Score"));
+            Assert.Equal("1000", mPlayer.Text("Preview/Coin"));
+            Assert.Equal("Next tier at 400 points", mPlayer.Text("Preview/Next"));
+            Assert.Equal("Double chance", mPlayer.Text("FusionViewItem(Clone)/Event/Label"));
 
             mPlayer.Ok("click Preview/BtnFuse");
-            Expect("ItemGroupInfoControl(Clone)");
+            mPlayer.Expect("ItemGroupInfoControl(Clone)");
             Assert.Equal(1, mServer.Requests("fusion"));
-            Assert.Equal(51000, Bank("yb"));
+            Assert.Equal(51000, mPlayer.Bank("yb"));
             Assert.Null(GetCard(109));
             Assert.Equal("Victor Hale", Name(GetCard(120)));
             mPlayer.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
-            Expect("Units/Unit0/Empty");
+            mPlayer.Expect("Units/Unit0/Empty");
         }
 
         [Fact]
@@ -349,37 +333,37 @@ namespace Game.Tests
         private void AdvanceAwakenedPlayer()
         {
             mPlayer.Menu("BtnCard");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             mPlayer.Ok("click Btns/BtnAdvance");
-            Expect("AnJinPage(Clone)");
+            mPlayer.Expect("AnJinPage(Clone)");
             mPlayer.Ok("click Before/Card");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             Pick(GetCard(114), "AnJinPage");
-            Assert.Equal("Derek Stone AJ", Text("Right/CardShower/Name"));
-            Assert.Equal("5/5", Text("Progress/Num"));
-            Assert.Equal("0/1", Text("Materials/Item3/Cost"));
+            Assert.Equal("Derek Stone AJ", mPlayer.Text("Right/CardShower/Name"));
+            Assert.Equal("5/5", mPlayer.Text("Progress/Num"));
+            Assert.Equal("0/1", mPlayer.Text("Materials/Item3/Cost"));
 
             // No copy picked yet: refused.
             mPlayer.Ok("click Before/BtnAdvance");
-            Assert.Equal("Not enough materials to advance.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Not enough materials to advance.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
 
             mPlayer.Ok("click Before/Materials");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             mPlayer.Ok("click CardMgrItem(Clone)/Info");
             mPlayer.Ok("click PlayerView/Btn");
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
-            Expect("AnJinPage(Clone)");
-            Assert.Equal("1/1", Text("Materials/Item3/Cost"));
+            mPlayer.Expect("AnJinPage(Clone)");
+            Assert.Equal("1/1", mPlayer.Text("Materials/Item3/Cost"));
             mPlayer.Ok("click Before/BtnAdvance");
             mPlayer.Ok("wait 8");
-            Expect("After/BtnQuit");
+            mPlayer.Expect("After/BtnQuit");
             Assert.Contains("ucid=114 ucids=115", mServer.Log());
             Assert.Equal("Derek Stone AJ", Name(GetCard(114)));
             Assert.Null(GetCard(115));
-            Assert.Equal(1, Bank("Zhufu_Stone"));
+            Assert.Equal(1, mPlayer.Bank("Zhufu_Stone"));
             mPlayer.Ok("click After/BtnQuit");
-            Expect("Before/Card/Black");
+            mPlayer.Expect("Before/Card/Black");
         }
     }
 }

@@ -37,18 +37,7 @@ namespace Game.Tests
         {
             mPlayer.Ok("click BtnGrowth");
             mPlayer.Ok("click Growth/" + tile);
-            Expect(page + "(Clone)");
-        }
-
-        private void Expect(string path)
-        {
-            mPlayer.WaitFor(path);
-            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
-        }
-
-        private string Text(string path)
-        {
-            return mPlayer.Text(path);
+            mPlayer.Expect(page + "(Clone)");
         }
 
         private object GetCard(int id)
@@ -69,11 +58,6 @@ namespace Game.Tests
         private static string Name(object card)
         {
             return (string)PlayerSession.Get(card, "card", "n");
-        }
-
-        private int Bank(string member)
-        {
-            return (int)PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), member);
         }
 
         private int LevelTable(int lv, int column)
@@ -105,7 +89,7 @@ namespace Game.Tests
         {
             for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
             {
-                if (Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + Lv(card))
+                if (mPlayer.Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && mPlayer.Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + Lv(card))
                 {
                     return n;
                 }
@@ -137,75 +121,75 @@ namespace Game.Tests
         public void TrainingSeatsACardTrainsClaimsSpeedsUpAndTrainsAtOnce()
         {
             OpenFromMainPage("Train", "PlayerTrainPage");
-            Assert.Equal("Tap to train", Text("Unit0/Tip"));
-            Assert.Equal("Training done", Text("Unit2/Tip"));
+            Assert.Equal("Tap to train", mPlayer.Text("Unit0/Tip"));
+            Assert.Equal("Training done", mPlayer.Text("Unit2/Tip"));
 
             // An empty slot opens the roster to pick a card; a card at the team level can't be
             // picked (its row says why), one below it can.
             mPlayer.Ok("click Unit0/Clicker");
-            Expect("PlayerListPage(Clone)");
-            object high = FindCard(delegate(object c) { return Lv(c) >= Bank("lv"); });
-            object low = FindCard(delegate(object c) { return Lv(c) < Bank("lv") && !Training(c); });
+            mPlayer.Expect("PlayerListPage(Clone)");
+            object high = FindCard(delegate(object c) { return Lv(c) >= mPlayer.Bank("lv"); });
+            object low = FindCard(delegate(object c) { return Lv(c) < mPlayer.Bank("lv") && !Training(c); });
             int row = RowOf(high);
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + row + "\"");
-            Assert.Equal("Team level too low", Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
+            Assert.Equal("Team level too low", mPlayer.Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
             Assert.False(Tappable("CardMgrItem(Clone)/Btn"));
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(low) + "\"");
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
-            Expect("PlayerTrainPage(Clone)");
-            Assert.Equal("Ready to train", Text("Unit0/Tip"));
-            Assert.Equal(Name(low), Text("TrainInfoer/CardShower/Name"));
+            mPlayer.Expect("PlayerTrainPage(Clone)");
+            Assert.Equal("Ready to train", mPlayer.Text("Unit0/Tip"));
+            Assert.Equal(Name(low), mPlayer.Text("TrainInfoer/CardShower/Name"));
 
             // Train it: the level's coins are paid.
-            int coins = Bank("yb");
+            int coins = mPlayer.Bank("yb");
             int cost = LevelTable(Lv(low), (int)PlayerSession.Get(low, "card", "q") * 2 + 1);
             mPlayer.Ok("click Panel3/ContinueB");
             mPlayer.Ok("wait 1");
-            Assert.Equal(coins - cost, Bank("yb"));
-            Assert.Equal((coins - cost).ToString(), Text("MoneyLine/Value"));
+            Assert.Equal(coins - cost, mPlayer.Bank("yb"));
+            Assert.Equal((coins - cost).ToString(), mPlayer.Text("MoneyLine/Value"));
 
             // The finished slot: claim the level; the attribute change pop-up shows it.
             object done = GetCard(104);
             int level = Lv(done);
             mPlayer.Ok("click Unit2/Clicker");
             mPlayer.Ok("click Panel3/FinishB");
-            Expect("CardAttrChangeControl(Clone)");
+            mPlayer.Expect("CardAttrChangeControl(Clone)");
             Assert.Equal(level + 1, Lv(done));
-            Assert.Equal(Name(done), Text("CardAttrChangeControl(Clone)/Offset/Name"));
+            Assert.Equal(Name(done), mPlayer.Text("CardAttrChangeControl(Clone)/Offset/Name"));
             mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
             Assert.False(mPlayer.Has("CardAttrChangeControl(Clone)"));
 
             // The slot still training: speed it up for the diamonds the server charged.
-            int diamonds = Bank("jb");
+            int diamonds = mPlayer.Bank("jb");
             mPlayer.Ok("click Unit3/Clicker");
             Assert.True(mPlayer.Has("Panel3/QuickB"));
             mPlayer.Ok("click Panel3/QuickB");
-            Expect("CardAttrChangeControl(Clone)");
-            Assert.Equal(diamonds - 24, Bank("jb"));
+            mPlayer.Expect("CardAttrChangeControl(Clone)");
+            Assert.Equal(diamonds - 24, mPlayer.Bank("jb"));
             mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
 
             // Instant training: no level picked, so confirm is off; one level up costs tokens.
             mPlayer.Ok("click Unit1/Clicker");
-            Expect("PlayerListPage(Clone)");
-            object next = FindCard(delegate(object c) { return Lv(c) < Bank("lv") && !Training(c) && Id(c) != Id(low); });
+            mPlayer.Expect("PlayerListPage(Clone)");
+            object next = FindCard(delegate(object c) { return Lv(c) < mPlayer.Bank("lv") && !Training(c) && Id(c) != Id(low); });
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(next) + "\"");
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
-            Expect("PlayerTrainPage(Clone)");
+            mPlayer.Expect("PlayerTrainPage(Clone)");
             mPlayer.Ok("click Panel3/DirectB");
-            Expect("ProTrainView/PlayerView");
+            mPlayer.Expect("ProTrainView/PlayerView");
             Assert.False(Tappable("PlayerView/ConfirmButton"));
             mPlayer.Ok("click PlayerView/ConfirmButton");
             Assert.False(mPlayer.Has("Dialog(Clone)"));
             int from = Lv(next);
             mPlayer.Ok("click PlayerView/Panel/UPButton");
-            Assert.Equal("Lv." + from + "->Lv." + (from + 1), Text("PlayerView/Lv"));
-            Assert.Equal(LevelTable(from, 20).ToString(), Text("PlayerView/Cost/Value"));
+            Assert.Equal("Lv." + from + "->Lv." + (from + 1), mPlayer.Text("PlayerView/Lv"));
+            Assert.Equal(LevelTable(from, 20).ToString(), mPlayer.Text("PlayerView/Cost/Value"));
             mPlayer.Ok("click PlayerView/ConfirmButton");
-            Expect("Dialog(Clone)");
+            mPlayer.Expect("Dialog(Clone)");
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
-            Expect("CardAttrChangeControl(Clone)");
+            mPlayer.Expect("CardAttrChangeControl(Clone)");
             Assert.Equal(from + 1, Lv(next));
-            Assert.Equal(15, Bank("Pro_Train_Token"));
+            Assert.Equal(15, mPlayer.Bank("Pro_Train_Token"));
             Assert.False(mPlayer.Has("ProTrainView"));
             mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
         }
@@ -217,32 +201,32 @@ namespace Game.Tests
             // Nothing picked yet: no star-up button.
             Assert.False(mPlayer.Has("Panel2/UpgradeB"));
             mPlayer.Ok("click Panel2/CardBox");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             // The server stand-in answers the star up for card 101.
             object card = GetCard(101);
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(card) + "\"");
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
-            Expect("StarUpPage(Clone)");
-            Assert.Equal(Name(card), Text("Panel2/CardBox/CardShower/Name"));
-            Assert.Equal("Costs Blessing Stone x 2", Text("DataBox/Num1"));
-            Assert.Equal("Success rate: 90%", Text("DataBox/Rate"));
+            mPlayer.Expect("StarUpPage(Clone)");
+            Assert.Equal(Name(card), mPlayer.Text("Panel2/CardBox/CardShower/Name"));
+            Assert.Equal("Costs Blessing Stone x 2", mPlayer.Text("DataBox/Num1"));
+            Assert.Equal("Success rate: 90%", mPlayer.Text("DataBox/Rate"));
 
-            int coins = Bank("yb");
-            int stones = Bank("Zhufu_Stone");
+            int coins = mPlayer.Bank("yb");
+            int stones = mPlayer.Bank("Zhufu_Stone");
             mPlayer.Ok("click Panel2/UpgradeB");
-            Expect("CardAttrChangeControl(Clone)");
-            Assert.Equal(coins - 2000, Bank("yb"));
-            Assert.Equal(stones - 2, Bank("Zhufu_Stone"));
+            mPlayer.Expect("CardAttrChangeControl(Clone)");
+            Assert.Equal(coins - 2000, mPlayer.Bank("yb"));
+            Assert.Equal(stones - 2, mPlayer.Bank("Zhufu_Stone"));
             Assert.Equal(2, (int)PlayerSession.Get(GetCard(101), "s"));
-            Assert.Equal("Star up", Text("CardAttrChangeControl(Clone)/Offset/StarUpTitle"));
-            Assert.Equal("[00ff00]2[-]", Text("CardAttrChangeControl(Clone)/Offset/To"));
+            Assert.Equal("Star up", mPlayer.Text("CardAttrChangeControl(Clone)/Offset/StarUpTitle"));
+            Assert.Equal("[00ff00]2[-]", mPlayer.Text("CardAttrChangeControl(Clone)/Offset/To"));
             mPlayer.Ok("click CardAttrChangeControl(Clone)/Offset/BtnClose");
 
             // The next star costs 3 stones, more than are left: refused in a dialog, nothing sent.
-            Assert.Equal("Costs [ff0000]Blessing Stone x 3[-]", Text("DataBox/Num1").Replace("[ff0000]Costs ", "Costs [ff0000]"));
+            Assert.Equal("Costs [ff0000]Blessing Stone x 3[-]", mPlayer.Text("DataBox/Num1").Replace("[ff0000]Costs ", "Costs [ff0000]"));
             mPlayer.Ok("click Panel2/UpgradeB");
-            Expect("Dialog(Clone)");
-            Assert.Equal("Not enough blessing stones. Exchange for more?", Text("Dialog(Clone)/Content"));
+            mPlayer.Expect("Dialog(Clone)");
+            Assert.Equal("Not enough blessing stones. Exchange for more?", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
             Assert.Equal(2, (int)PlayerSession.Get(GetCard(101), "s"));
         }
@@ -251,40 +235,40 @@ namespace Game.Tests
         public void AwakenNeedsACopyFedThenAwakensTheCard()
         {
             OpenFromMainPage("Awake", "AwakePage");
-            Assert.Equal("Tap to pick a player to awaken", Text("Home/AddTip"));
+            Assert.Equal("Tap to pick a player to awaken", mPlayer.Text("Home/AddTip"));
 
             // Card 108 has had its copy fed (ca 1 of 1): awaken it.
             mPlayer.Ok("click Home/Main");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             object fed = GetCard(108);
             int row = RowOf(fed);
-            Assert.Equal("Copies fed: 1/1", Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
+            Assert.Equal("Copies fed: 1/1", mPlayer.Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + row + "\"");
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
-            Expect("AwakePage(Clone)");
-            Assert.Equal(Name(fed), Text("Home/Main/Name"));
+            mPlayer.Expect("AwakePage(Clone)");
+            Assert.Equal(Name(fed), mPlayer.Text("Home/Main/Name"));
             mPlayer.Ok("click Home/BtnUpgrade");
             mPlayer.Ok("wait 8");
             Assert.Equal(1, (int)PlayerSession.Get(GetCard(108), "x"));
 
             // Card 103 has no copy fed: awakening sends nothing; its slot feeds the copy 108.
             mPlayer.Ok("click Home/Main");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             object main = GetCard(103);
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(main) + "\"");
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
-            Expect("AwakePage(Clone)");
-            Assert.Equal("Add a copy", Text("Home/Data1/AddTip"));
+            mPlayer.Expect("AwakePage(Clone)");
+            Assert.Equal("Add a copy", mPlayer.Text("Home/Data1/AddTip"));
             mPlayer.Ok("click Home/BtnUpgrade");
             Assert.Equal(0, (int)PlayerSession.Get(GetCard(103), "x"));
             Assert.False(mPlayer.Has("Dialog(Clone)"));
             mPlayer.Ok("click Home/Data1");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             mPlayer.Ok("click CardMgrItem(Clone)/Info");
             mPlayer.Ok("click PlayerView/Btn");
-            Expect("Dialog(Clone)");
+            mPlayer.Expect("Dialog(Clone)");
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
-            Expect("AwakePage(Clone)");
+            mPlayer.Expect("AwakePage(Clone)");
             Assert.Null(GetCard(108));
         }
     }

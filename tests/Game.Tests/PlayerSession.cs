@@ -255,6 +255,27 @@ namespace Game.Tests
             return mOutput.ToString().Substring(from);
         }
 
+        // Waits for an active object with this path and fails with the dump when none shows.
+        public void Expect(string path)
+        {
+            WaitFor(path);
+            Assert.True(Has(path), "no " + path + ":\n" + Dump());
+        }
+
+        // A member of the player's bank (GameInfo.Bank), e.g. "yb" for coins.
+        public int Bank(string member)
+        {
+            return (int)Get(Static("GameCore.GameInfo", "Bank"), member);
+        }
+
+        // Opens a page or shows a control as a caller of UIHandler.Instance.ShowPage / ShowControl does,
+        // for the views whose only opener lies outside the player's reach.
+        public void Show(string method, string name)
+        {
+            object handler = Static("UIManager.UIHandler", "Instance");
+            handler.GetType().GetMethod(method, new Type[] { typeof(string) }).Invoke(handler, new object[] { name });
+        }
+
         // Runs the game until the dump shows the text or an active object has it as its path, at
         // most fifteen seconds of wall time (the timing settings don't wait for the server, whose
         // replies take wall time); returns the dump.

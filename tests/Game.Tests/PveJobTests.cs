@@ -251,8 +251,7 @@ namespace Game.Tests
         public void AllMatchPage_ItsTilesOpenTheMatchPages()
         {
             PlayerSession p = mPlayer;
-            object handler = p.Static("UIManager.UIHandler", "Instance");
-            handler.GetType().GetMethod("ShowPage", new Type[] { typeof(string) }).Invoke(handler, new object[] { "AllMatchPage" });
+            p.Show("ShowPage", "AllMatchPage");
             string dump = p.WaitFor("AllMatchPage(Clone)");
             Assert.Contains("Label label \"Elite tower\"", dump);
             Assert.Contains("Label label \"Gold cup\"", dump);

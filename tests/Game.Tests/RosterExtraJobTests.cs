@@ -35,17 +35,6 @@ namespace Game.Tests
             mPlayer.Home();
         }
 
-        private void Expect(string path)
-        {
-            mPlayer.WaitFor(path);
-            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
-        }
-
-        private string Text(string path)
-        {
-            return mPlayer.Text(path);
-        }
-
         // The card fragments owned: id -> count.
         private Dictionary<int, int> Fragments()
         {
@@ -63,17 +52,17 @@ namespace Game.Tests
         {
             mPlayer.Ok("click BtnMatch");
             mPlayer.Ok("click Ladder");
-            Expect("RankSelf");
+            mPlayer.Expect("RankSelf");
             mPlayer.Ok("click BtnTrend");
-            Expect("TrendPlayerPage(Clone)/Panel/Grid/Unit(Clone)#3");
-            Assert.Equal("Ladder trending players", Text("TrendPlayerPage(Clone)/Title"));
-            Assert.Equal("Most used PG players this week", Text("TrendPlayerPage(Clone)/Tip"));
-            Assert.Equal("Andre Cole", Text("Grid/Unit(Clone)/Name#1"));
-            Assert.Equal("3", Text("Grid/Unit(Clone)/Rank#3"));
+            mPlayer.Expect("TrendPlayerPage(Clone)/Panel/Grid/Unit(Clone)#3");
+            Assert.Equal("Ladder trending players", mPlayer.Text("TrendPlayerPage(Clone)/Title"));
+            Assert.Equal("Most used PG players this week", mPlayer.Text("TrendPlayerPage(Clone)/Tip"));
+            Assert.Equal("Andre Cole", mPlayer.Text("Grid/Unit(Clone)/Name#1"));
+            Assert.Equal("3", mPlayer.Text("Grid/Unit(Clone)/Rank#3"));
 
             int before = mServer.Requests("player_record_get_trend_rank");
             mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab2");
-            Assert.Equal("Most used SF players this week", Text("TrendPlayerPage(Clone)/Tip"));
+            Assert.Equal("Most used SF players this week", mPlayer.Text("TrendPlayerPage(Clone)/Tip"));
             Assert.Contains("position=2", mServer.Log());
             // The tab already shown asks nothing again.
             mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab2");
@@ -84,7 +73,7 @@ namespace Game.Tests
             string ranks = System.IO.File.ReadAllText(System.IO.Path.Combine(NetworkTests.RepoDir(), "stubs", "GameServer", "replies", "player_record_get_trend_rank.json"));
             mServer.SetReply("player_record_get_trend_rank", "{\"code\": 3, \"msg\": \"The ranks are being counted.\"}");
             mPlayer.Ok("click TrendPlayerPage(Clone)/Tabs/Tab4");
-            Assert.Equal("The ranks are being counted.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("The ranks are being counted.", mPlayer.Text("Dialog(Clone)/Content"));
             mServer.SetReply("player_record_get_trend_rank", ranks);
         }
             // The roster's fragments tab: owned fragments first (orange's bar topped up by the universal
@@ -94,29 +83,29 @@ namespace Game.Tests
         public void CardFragmentsFuseIntoACard()
         {
             mPlayer.Menu("BtnCard");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             mPlayer.Ok("click Tabs/Title3");
-            Expect("FragmentView/Panel/Grid/element:2");
-            Assert.Equal("5", Text("FragmentView/Spec/Orange"));
-            Assert.Equal("Derek Stone", Text("element:0/Name"));
-            Assert.Equal("6+4 / 10", Text("element:0/Total"));
-            Assert.Equal("Andre Cole", Text("element:1/Name"));
-            Assert.Equal("0 / 10", Text("element:2/Total"));
+            mPlayer.Expect("FragmentView/Panel/Grid/element:2");
+            Assert.Equal("5", mPlayer.Text("FragmentView/Spec/Orange"));
+            Assert.Equal("Derek Stone", mPlayer.Text("element:0/Name"));
+            Assert.Equal("6+4 / 10", mPlayer.Text("element:0/Total"));
+            Assert.Equal("Andre Cole", mPlayer.Text("element:1/Name"));
+            Assert.Equal("0 / 10", mPlayer.Text("element:2/Total"));
 
             mPlayer.Ok("click Grid/element:1");
             Assert.False(mPlayer.Has("FragmentView/BtnFuse"));
             mPlayer.Ok("click Grid/element:0");
             mPlayer.Ok("click FragmentView/BtnFuse");
-            Assert.Equal("Fuse the fragments into Derek Stone?", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Fuse the fragments into Derek Stone?", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
             mPlayer.WaitFor("Orange label \"1\"");
             mPlayer.Ok("wait 8");
             Assert.Equal("crumid=30201", System.Text.RegularExpressions.Regex.Match(mServer.Log(), "crumid=\\d+").Value);
             Assert.Contains(PlayerSession.Items(mPlayer.Static("GameCore.GameInfo", "Cards")), delegate(object c) { return Convert.ToInt32(PlayerSession.Get(c, "_id")) == 109; });
-            Assert.Equal("1", Text("FragmentView/Spec/Orange"));
-            Assert.Equal("Andre Cole", Text("element:0/Name"));
-            Assert.Equal("Derek Stone", Text("element:1/Name"));
-            Assert.Equal("0 / 10", Text("element:1/Total"));
+            Assert.Equal("1", mPlayer.Text("FragmentView/Spec/Orange"));
+            Assert.Equal("Andre Cole", mPlayer.Text("element:0/Name"));
+            Assert.Equal("Derek Stone", mPlayer.Text("element:1/Name"));
+            Assert.Equal("0 / 10", mPlayer.Text("element:1/Total"));
             Assert.False(mPlayer.Has("element:1/Btn"));
         }
             // The gear list's info button: the gear's details (base and special bonuses at its level),
@@ -125,13 +114,13 @@ namespace Game.Tests
         public void GearDetailsShowTheBonusesAndClose()
         {
             mPlayer.Menu("BtnEquip");
-            Expect("EquipListPage(Clone)");
+            mPlayer.Expect("EquipListPage(Clone)");
             mPlayer.Ok("click \"EquipMgrItem(Clone)/itemInfo#3\"");
-            Expect("DetailInfoControl(Clone)");
-            Assert.Equal("Gear details", Text("DetailInfoControl(Clone)/Offset/Title"));
-            Assert.Equal("[c600ff]Headband[-]", Text("DetailInfoControl(Clone)/Offset/Name"));
-            Assert.Equal("Base: Shooting +17   Defense +9   ", Text("EquipInfo/Base"));
-            Assert.Equal("Special: [00ff00]Block +4[-]", Text("EquipInfo/Special"));
+            mPlayer.Expect("DetailInfoControl(Clone)");
+            Assert.Equal("Gear details", mPlayer.Text("DetailInfoControl(Clone)/Offset/Title"));
+            Assert.Equal("[c600ff]Headband[-]", mPlayer.Text("DetailInfoControl(Clone)/Offset/Name"));
+            Assert.Equal("Base: Shooting +17   Defense +9   ", mPlayer.Text("EquipInfo/Base"));
+            Assert.Equal("Special: [00ff00]Block +4[-]", mPlayer.Text("EquipInfo/Special"));
             Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/BtnSwitch"));
             Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/ItemInfo"));
             mPlayer.Ok("click DetailInfoControl(Clone)/Offset/BtnClose");
@@ -145,17 +134,17 @@ namespace Game.Tests
         {
             mPlayer.Ok("click MainPage(Clone)/Bottom/BtnManage");
             mPlayer.Ok("click MainPage(Clone)/SlidePanel/Views/Manage/LineUp");
-            Expect("LineUpPage(Clone)");
+            mPlayer.Expect("LineUpPage(Clone)");
             mPlayer.Ok("click LineUpPage(Clone)/BtnPoint");
-            Expect("PlayerRecordPage(Clone)/Cards/Card6/Name");
-            Assert.Equal("Derek Stone", Text("Cards/Card4/Name"));
-            Assert.Equal("Andre Cole", Text("Cards/Card5/Name"));
+            mPlayer.Expect("PlayerRecordPage(Clone)/Cards/Card6/Name");
+            Assert.Equal("Derek Stone", mPlayer.Text("Cards/Card4/Name"));
+            Assert.Equal("Andre Cole", mPlayer.Text("Cards/Card5/Name"));
             Assert.True(mPlayer.Has("Cards/Card5/BreakVfxTrans"));
-            Assert.Equal("120", Text("PlayerRecordPage(Clone)/OrangePoint"));
+            Assert.Equal("120", mPlayer.Text("PlayerRecordPage(Clone)/OrangePoint"));
 
             mPlayer.Ok("click Cards/Card4");
-            Expect("PlayerRecordInfoController(Clone)");
-            Assert.Equal("2", Text("Values/Value0"));
+            mPlayer.Expect("PlayerRecordInfoController(Clone)");
+            Assert.Equal("2", mPlayer.Text("Values/Value0"));
             Assert.True(mPlayer.Has("Values/Value0/New"));
             Assert.False(mPlayer.Has("Values/Value1/New"));
             mPlayer.Ok("click PlayerRecordInfoController(Clone)/Offset/BtnClose");
@@ -163,28 +152,28 @@ namespace Game.Tests
             // The portrait goes to the broken record's player: Andre Cole, a small forward.
             mPlayer.Ok("click PlayerRecordPage(Clone)/Portrait");
             Assert.Contains("pos=2", mServer.Log());
-            Assert.Equal("Andre Cole", Text("Cards/Card4/Name"));
+            Assert.Equal("Andre Cole", mPlayer.Text("Cards/Card4/Name"));
             mPlayer.Ok("click PlayerRecordPage(Clone)/Break");
             Assert.Contains("player_record_get_point uid=10001 player_id=10003", mServer.Log());
-            Assert.Equal("40", Text("PlayerRecordPage(Clone)/RedPoint"));
+            Assert.Equal("40", mPlayer.Text("PlayerRecordPage(Clone)/RedPoint"));
             Assert.False(mPlayer.Has("Portrait/Offset"));
 
             // The exchange's reward: 5 Andre Cole fragments (3 -> 8); a fragment's tap shows its details.
             mPlayer.Ok("click OrangePoint/changeButton");
-            Expect("ItemGroupInfoControl(Clone)");
-            Assert.Equal("20", Text("PlayerRecordPage(Clone)/OrangePoint"));
+            mPlayer.Expect("ItemGroupInfoControl(Clone)");
+            Assert.Equal("20", mPlayer.Text("PlayerRecordPage(Clone)/OrangePoint"));
             Assert.Equal(8, Fragments()[30202]);
-            Assert.Equal("[c600ff]Andre Cole Fragment[-]", Text("Grid/element:0/Name"));
-            Assert.Equal("5", Text("Grid/element:0/Count"));
+            Assert.Equal("[c600ff]Andre Cole Fragment[-]", mPlayer.Text("Grid/element:0/Name"));
+            Assert.Equal("5", mPlayer.Text("Grid/element:0/Count"));
             mPlayer.Ok("click ItemGroupInfoControl(Clone)/Table/Items/Panel/Grid/element:0");
-            Expect("DetailInfoControl(Clone)/Offset/ItemInfo");
-            Assert.Equal("Twenty fragments make Andre Cole.", Text("ItemInfo/Description"));
+            mPlayer.Expect("DetailInfoControl(Clone)/Offset/ItemInfo");
+            Assert.Equal("Twenty fragments make Andre Cole.", mPlayer.Text("ItemInfo/Description"));
             Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/EquipInfo"));
             mPlayer.Ok("click DetailInfoControl(Clone)/Offset/BtnClose");
 
             int exchanges = mServer.Requests("player_record_exchange_point");
             mPlayer.Ok("click RedPoint/changeButton");
-            Assert.Equal("Not enough points to exchange.", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Not enough points to exchange.", mPlayer.Text("Dialog(Clone)/Content"));
             Assert.Equal(exchanges, mServer.Requests("player_record_exchange_point"));
         }
             // A fragment row's info on an orange player: the card's details, then where to get its
@@ -193,20 +182,20 @@ namespace Game.Tests
         public void PlayerResourceShowsTheFragmentsOfAnOrangeCard()
         {
             mPlayer.Menu("BtnCard");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             mPlayer.Ok("click Tabs/Title3");
-            Expect("FragmentView/Panel/Grid/element:2");
-            string row = Text("element:0/Name") == "Derek Stone" ? "element:0" : "element:1";
+            mPlayer.Expect("FragmentView/Panel/Grid/element:2");
+            string row = mPlayer.Text("element:0/Name") == "Derek Stone" ? "element:0" : "element:1";
             mPlayer.Ok("click " + row + "/Info");
-            Expect("CardInfoControl(Clone)/Offset/BtnResource");
+            mPlayer.Expect("CardInfoControl(Clone)/Offset/BtnResource");
             int chapters = mServer.Requests("get_legend_chapter");
             mPlayer.Ok("click CardInfoControl(Clone)/Offset/BtnResource");
-            Expect("PlayerResourceControl(Clone)/Offset/NoResource");
+            mPlayer.Expect("PlayerResourceControl(Clone)/Offset/NoResource");
             Assert.Equal(chapters + 1, mServer.Requests("get_legend_chapter"));
             Dictionary<int, int> fragments = Fragments();
             int owned = fragments.ContainsKey(30201) ? fragments[30201] : 0;
-            Assert.Equal(owned + "/10", Text("PlayerResourceControl(Clone)/Offset/Percent"));
-            Assert.Equal("[ff8400]Derek Stone[-]", Text("Offset/Portrait/Name"));
+            Assert.Equal(owned + "/10", mPlayer.Text("PlayerResourceControl(Clone)/Offset/Percent"));
+            Assert.Equal("[ff8400]Derek Stone[-]", mPlayer.Text("Offset/Portrait/Name"));
             Assert.False(mPlayer.Has("PlayerResourceControl(Clone)/Offset/Root"));
             mPlayer.Ok("click PlayerResourceControl(Clone)/Offset/BtnClose");
             Assert.False(mPlayer.Has("PlayerResourceControl(Clone)"));
@@ -228,10 +217,10 @@ namespace Game.Tests
             mPlayer.Ok("click Unit0");
             mPlayer.WaitFor("LegendItemMode1(Clone)");
             mPlayer.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#1\"");
-            Expect("LegendResultPage(Clone)");
+            mPlayer.Expect("LegendResultPage(Clone)");
             mPlayer.Ok("click B_close");
-            Expect("LevelUpControl(Clone)");
-            Assert.Equal("3", Text("LevelUpControl(Clone)/Offset/Level"));
+            mPlayer.Expect("LevelUpControl(Clone)");
+            Assert.Equal("3", mPlayer.Text("LevelUpControl(Clone)/Offset/Level"));
             mPlayer.Ok("click LevelUpControl(Clone)/Offset/BtnClose");
             Assert.False(mPlayer.Has("LevelUpControl(Clone)"));
             mPlayer.Ok("wait 1");

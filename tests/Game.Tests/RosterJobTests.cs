@@ -38,13 +38,7 @@ namespace Game.Tests
         private void OpenRoster()
         {
             mPlayer.Menu("BtnCard");
-            Expect("PlayerListPage(Clone)");
-        }
-
-        private void Expect(string path)
-        {
-            mPlayer.WaitFor(path);
-            Assert.True(mPlayer.Has(path), "no " + path + ":\n" + mPlayer.Dump());
+            mPlayer.Expect("PlayerListPage(Clone)");
         }
 
         private int Rows()
@@ -56,11 +50,6 @@ namespace Game.Tests
                 n++;
             }
             return n;
-        }
-
-        private string Text(string path)
-        {
-            return mPlayer.Text(path);
         }
 
         private List<object> Cards()
@@ -82,7 +71,7 @@ namespace Game.Tests
 
             mPlayer.Ok("click QualityInfo/BtnQuality");
             mPlayer.Ok("click QualityInfo/List/Quality2");
-            Assert.Equal("Purple (3)", Text("QualityInfo/BtnQuality/Label"));
+            Assert.Equal("Purple (3)", mPlayer.Text("QualityInfo/BtnQuality/Label"));
             int purple = Cards().FindAll(delegate(object c) { return Convert.ToInt32(PlayerSession.Get(c, "card", "q")) == 3; }).Count;
             Assert.Equal(purple, Rows());
         }
@@ -103,19 +92,19 @@ namespace Game.Tests
 
             mPlayer.Ok("click CardMgrItem(Clone)/Info");
             mPlayer.Ok("click CardMgrItem(Clone)/Info#2");
-            Assert.Equal("2", Text("PlayerView/Tip1/Value"));
+            Assert.Equal("2", mPlayer.Text("PlayerView/Tip1/Value"));
             mPlayer.Ok("click PlayerView/Btn");
-            Expect("SellInfo");
-            Assert.Equal("2", Text("SellInfo/Count/Value"));
+            mPlayer.Expect("SellInfo");
+            Assert.Equal("2", mPlayer.Text("SellInfo/Count/Value"));
             mPlayer.Ok("click SellInfo/BtnConfirm");
-            Assert.Equal("Sell the selected players for 5 coins?", Text("Dialog(Clone)/Content"));
+            Assert.Equal("Sell the selected players for 5 coins?", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
-            Expect("PlayerView/Btn3");
+            mPlayer.Expect("PlayerView/Btn3");
 
             Assert.Equal(before - 2, Cards().Count);
             Assert.Equal(rows - 2, Rows());
             Assert.Equal(50005, Convert.ToInt32(PlayerSession.Get(mPlayer.Static("GameCore.GameInfo", "Bank"), "yb")));
-            Assert.Equal("50,005", Text("TopTitleControl(Clone)/TitleBar/Gold/LabelGold"));
+            Assert.Equal("50,005", mPlayer.Text("TopTitleControl(Clone)/TitleBar/Gold/LabelGold"));
             Assert.False(mPlayer.Has("SellInfo"));
         }
 
@@ -124,13 +113,13 @@ namespace Game.Tests
         {
             OpenRoster();
             mPlayer.Ok("click CardMgrItem(Clone)/itemInfo");
-            Expect("CardInfoControl(Clone)");
-            string name = Text("CardMgrItem(Clone)/Name");
-            Assert.Equal(name, Text("CardInfoControl(Clone)/Offset/Title"));
-            Assert.Equal(name, Text("CardInfoControl(Clone)/Offset/PlayerCard/Name"));
-            Assert.Contains("Shooting touch", Text("AttDetailState/Offset/Label0"));
+            mPlayer.Expect("CardInfoControl(Clone)");
+            string name = mPlayer.Text("CardMgrItem(Clone)/Name");
+            Assert.Equal(name, mPlayer.Text("CardInfoControl(Clone)/Offset/Title"));
+            Assert.Equal(name, mPlayer.Text("CardInfoControl(Clone)/Offset/PlayerCard/Name"));
+            Assert.Contains("Shooting touch", mPlayer.Text("AttDetailState/Offset/Label0"));
             Assert.False(mPlayer.Has("AttDetailState/Offset/Label2"));
-            Assert.NotEqual("[40c0ff][-]", Text("Attribute/Values/Value0"));
+            Assert.NotEqual("[40c0ff][-]", mPlayer.Text("Attribute/Values/Value0"));
 
             mPlayer.Ok("click CardInfoControl(Clone)/Mask");
             Assert.False(mPlayer.Has("CardInfoControl(Clone)"));
@@ -142,14 +131,14 @@ namespace Game.Tests
             // The main page's team management view: its LineUp button.
             mPlayer.Ok("click MainPage(Clone)/Bottom/BtnManage");
             mPlayer.Ok("click MainPage(Clone)/SlidePanel/Views/Manage/LineUp");
-            Expect("LineUpPage(Clone)");
-            Assert.Equal(PlayerSession.Get(LayoutCard("LayoutPosition_PG"), "card", "n"), Text("LineUpPage(Clone)/Card/Name"));
-            Assert.Equal("Fast Break", Text("LineUpPage(Clone)/TeamSkill/Label"));
+            mPlayer.Expect("LineUpPage(Clone)");
+            Assert.Equal(PlayerSession.Get(LayoutCard("LayoutPosition_PG"), "card", "n"), mPlayer.Text("LineUpPage(Clone)/Card/Name"));
+            Assert.Equal("Fast Break", mPlayer.Text("LineUpPage(Clone)/TeamSkill/Label"));
 
             // The second position button is PF, whose team skill differs; C has none.
             mPlayer.Ok("click Positions/Pos1");
-            Assert.Equal(PlayerSession.Get(LayoutCard("LayoutPosition_PF"), "card", "n"), Text("LineUpPage(Clone)/Card/Name"));
-            Assert.Equal("Zone Defense", Text("LineUpPage(Clone)/TeamSkill/Label"));
+            Assert.Equal(PlayerSession.Get(LayoutCard("LayoutPosition_PF"), "card", "n"), mPlayer.Text("LineUpPage(Clone)/Card/Name"));
+            Assert.Equal("Zone Defense", mPlayer.Text("LineUpPage(Clone)/TeamSkill/Label"));
             mPlayer.Ok("click Positions/Pos2");
             Assert.False(mPlayer.Has("LineUpPage(Clone)/TeamSkill"));
 
@@ -158,15 +147,15 @@ namespace Game.Tests
             mPlayer.Ok("click Positions/Pos1");
             object old = LayoutCard("LayoutPosition_PF");
             mPlayer.Ok("click LineUpPage(Clone)/Card");
-            Expect("CardInfoControl(Clone)/Offset/BtnSwitch");
+            mPlayer.Expect("CardInfoControl(Clone)/Offset/BtnSwitch");
             mPlayer.Ok("click CardInfoControl(Clone)/Offset/BtnSwitch");
-            Expect("PlayerListPage(Clone)");
+            mPlayer.Expect("PlayerListPage(Clone)");
             Assert.Equal(1, Rows());
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
-            Expect("LineUpPage(Clone)");
+            mPlayer.Expect("LineUpPage(Clone)");
             object now = LayoutCard("LayoutPosition_PF");
             Assert.NotEqual(PlayerSession.Get(old, "_id"), PlayerSession.Get(now, "_id"));
-            Assert.Equal(PlayerSession.Get(now, "card", "n"), Text("LineUpPage(Clone)/Card/Name"));
+            Assert.Equal(PlayerSession.Get(now, "card", "n"), mPlayer.Text("LineUpPage(Clone)/Card/Name"));
         }
     }
 }

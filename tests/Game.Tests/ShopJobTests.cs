@@ -9,25 +9,8 @@ namespace Game.Tests
     // The shop, recharge, VIP and top-bar purchase jobs as the player joins them: the existing-user
     // path to the main page, the main page's "More" view and its market tile (MarketPage), then the
     // views tapped through with the player's commands against the server stand-in on a loopback port.
-    public class ShopJobTests : IDisposable
+    public class ShopJobTests : MarketJobTests
     {
-        private readonly TestServer mServer;
-        private PlayerSession mPlayer;
-
-        // The login lists a team on server 1, so the player takes the existing-user path.
-        public ShopJobTests()
-        {
-            mServer = TestServer.StartWithTeam();
-        }
-
-        public void Dispose()
-        {
-            if (mPlayer != null)
-            {
-                mPlayer.Dispose();
-            }
-            mServer.Dispose();
-        }
 
         [Fact]
         public void ShopBuysAPackAndAnItemAndRefusesAPackItCannotAfford()
@@ -182,9 +165,27 @@ namespace Game.Tests
             controller.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance).Invoke(controller, null);
         }
 
-        // Starts the server and the player, takes the existing-user path to the main page, closes
-        // its first-visit windows and opens the market from the main page's "More" view.
-        private PlayerSession StartAtMarket()
+    }
+
+    // A server whose login lists a team on server 1 (the existing-user path) and a player started
+    // at the market, for the market's jobs.
+    public abstract class MarketJobTests : IDisposable
+    {
+        protected readonly TestServer mServer = TestServer.StartWithTeam();
+        protected PlayerSession mPlayer;
+
+        public void Dispose()
+        {
+            if (mPlayer != null)
+            {
+                mPlayer.Dispose();
+            }
+            mServer.Dispose();
+        }
+
+        // Signs in, closes the main page's first-visit windows and opens the market from its
+        // "More" view.
+        protected PlayerSession StartAtMarket()
         {
             PlayerSession p = PlayerSession.SignedIn(mServer);
             mPlayer = p;
