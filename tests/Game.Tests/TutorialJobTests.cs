@@ -1,0 +1,70 @@
+using System;
+using Xunit;
+
+namespace Game.Tests
+{
+    // The tutorial (NaGuider and its guides) as a player meets it: the coach's board, the arrow and
+    // the mask over the pages, and the taps that move each guide on and save its index.
+    public class TutorialJobTests : IDisposable
+    {
+        private TestServer mServer;
+        private PlayerSession mPlayer;
+
+        public void Dispose()
+        {
+            if (mPlayer != null)
+            {
+                mPlayer.Dispose();
+            }
+            mServer.Dispose();
+        }
+
+        // Reads the coach's line on the board, then taps on until the board moves past it (a tap
+        // while it types shows the whole line, the next one goes on).
+        private void Talk(PlayerSession p, string line)
+        {
+            string shown = "Msg label \"" + line + "\"";
+            string dump = p.WaitFor(shown);
+            Assert.True(dump.Contains(shown), dump);
+            for (int i = 0; i < 3 && p.Dump().Contains(shown); i++)
+            {
+                p.Ok("click \"GuideBoard(Clone)/Back\"");
+            }
+        }
+
+        [Fact]
+        public void AfterTheFirstLegendMatch_TheTrainGuideLeadsToTheTrainPage_ThenTheNextLegendGuideStarts()
+        {
+            mServer = TestServer.Start();
+            PlayerSession p = mPlayer = new PlayerSession(mServer.BaseUrl);
+            foreach (string line in new string[]
+            {
+                "type UserName tester", "type Password secret", "click BtnLogin", "click \"ServerItem(Clone)#1\"",
+                "click BtnConfirm", "click \"GuideBoard(Clone)/Back\"", "click BtnContinue",
+                "type TeamName \"Harbor Hawks\"", "click BtnCreate", "click \"GuideBoard(Clone)/Back\"",
+                "click \"Card/Mask\"", "click \"Infoer/Button\"", "wait 6", "click B_close", "wait 4",
+            })
+            {
+                p.Ok(line);
+            }
+            // The first match raised the team's level; the guides wait while its window is open.
+            p.Ok("click LevelUpControl(Clone)/Offset/BtnClose");
+
+            Talk(p, "Your players grow stronger with training.");
+            Talk(p, "Let's train a player now.");
+            Assert.True(p.Has("GuideArrow(Clone)"));
+            p.Ok("click Bottom/BtnGrowth");
+            p.Ok("click Growth/Train");
+            Assert.True(p.Has("PlayerTrainPage(Clone)"));
+            // The stand-in's players are already trained, so the guide closes with its last line.
+            Talk(p, "Training done. Your player got stronger!");
+            p.WaitFor("MainPage(Clone)");
+            Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=3 ", mServer.Log());
+
+            // The next guide (NgLegend2) greets and points at the Legend match.
+            Talk(p, "Ready for the next Legend match?");
+            Assert.True(p.Has("Match/Legend"));
+            Assert.True(p.Has("GuideArrow(Clone)"));
+        }
+    }
+}
