@@ -66,5 +66,50 @@ namespace Game.Tests
             Assert.True(p.Has("Match/Legend"));
             Assert.True(p.Has("GuideArrow(Clone)"));
         }
+
+        // A team whose saved tutorial index (guide_get_index) is the given one.
+        private PlayerSession AtGuide(int index)
+        {
+            mServer = TestServer.StartWithTeam();
+            mServer.EditReply("guide_get_index", r => r["data"][0] = index);
+            return mPlayer = PlayerSession.SignedIn(mServer);
+        }
+
+        [Fact]
+        public void TheGiftGuideLeadsThroughTheMenuToAnAchievementClaim_ThenTheEquipGuideStarts()
+        {
+            PlayerSession p = AtGuide(7);
+            Talk(p, "You won a gift box. Let's open it.");
+            p.Ok("click TopTitleControl(Clone)/TitleBar/Right/BtnMenu");
+            p.Ok("wait 1.5");
+            p.Ok("click TopTitleControl(Clone)/MenuBar/BtnAchieve");
+            p.Ok("click \"AchieveClass(Clone)/Tab#1\"");
+            p.Ok("click \"AchieveItem(Clone)/Back#1\"");
+            p.Ok("click AchievePage(Clone)/Offset/Detail/Button");
+            p.WaitFor("ItemGroupInfoControl(Clone)");
+            p.Ok("click ItemGroupInfoControl(Clone)/BtnExit");
+            p.WaitFor("POST /guide_set_index");
+            Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=8 ", mServer.Log());
+
+            Talk(p, "Open the box to see your reward.");
+            Talk(p, "Equipment makes your players stronger.");
+            Assert.True(p.Has("MainPage(Clone)"));
+        }
+
+        [Fact]
+        public void TheCupGuideOpensTheMatchMenuAndTheCupPage_ThenTheLadderGuideStarts()
+        {
+            PlayerSession p = AtGuide(9);
+            Talk(p, "The Gold Cup is open!");
+            Talk(p, "Open the Gold Cup from the match menu.");
+            Assert.True(p.Has("GuideArrow(Clone)"));
+            p.Ok("click Match/Cup");
+            Assert.True(p.Has("GoldCupPage(Clone)"));
+            Talk(p, "Win cup matches to earn rewards.");
+            Talk(p, "Sign up to take part in the cup.");
+            Talk(p, "Open the Ladder from the match menu.");
+            Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=10 ", mServer.Log());
+            Assert.True(p.Has("MainPage(Clone)"));
+        }
     }
 }
