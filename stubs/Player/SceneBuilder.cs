@@ -67,7 +67,12 @@ namespace Player
             Wire(Child(panel, "LoginDebuger").AddComponent("LoginDebuger"));
             GameObject guider = Child(panel, "NaGuider");
             guider.AddComponent<NaGuider>().game_list = new GameObject[] { guideMasker };
-            Wire(Child(guider, "NaGuideTexture").AddComponent("NaGuideTexture"));
+            NaGuideTexture guideTexture = Child(guider, "NaGuideTexture").AddComponent<NaGuideTexture>();
+            Wire(guideTexture);
+            // A tap on the tutorial picture's collider goes on to the next picture (NaGuideTexture.OnTap).
+            UIButtonMessage tapTexture = guideTexture.m_collider.gameObject.AddComponent<UIButtonMessage>();
+            tapTexture.target = guideTexture.gameObject;
+            tapTexture.functionName = "OnTap";
             uiRoot.SetActive(true);
 
             Root("NLocalizeBank").AddComponent<NLocalizeBank>().gameObject.SetActive(true);
