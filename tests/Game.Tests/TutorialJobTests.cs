@@ -111,5 +111,22 @@ namespace Game.Tests
             Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=10 ", mServer.Log());
             Assert.True(p.Has("MainPage(Clone)"));
         }
+
+        [Fact]
+        public void TheStarUpGuideLeadsFromGrowthToTheStarUpTab_ItsPictureTappedAway_ThenTheRefineGuideStarts()
+        {
+            PlayerSession p = AtGuide(11);
+            Talk(p, "Rank Up is now open!");
+            p.Ok("click Bottom/BtnGrowth");
+            p.Ok("click Growth/Train");
+            Talk(p, "Open the Rank Up tab.");
+            p.Ok("click Header/Tab1");
+            Assert.True(p.Has("StarUpPage(Clone)"));
+            p.WaitFor("m_front texture Caption_02Rank Up");
+            p.Ok("click NaGuideTexture/m_collider");
+            // The refine guide follows at once and shows the main page.
+            Talk(p, "Refining is now open!");
+            Assert.True(p.Has("MainPage(Clone)"));
+        }
     }
 }
