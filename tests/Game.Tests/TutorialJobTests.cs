@@ -113,7 +113,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheStarUpGuideLeadsFromGrowthToTheStarUpTab_ItsPictureTappedAway_ThenTheRefineGuideStarts()
+        public void TheStarUpRefineAndCoachGuides_LeadOverTheGrowthAndManageTabsToTheirPages_ThenTheTeamSkillGuideStarts()
         {
             PlayerSession p = AtGuide(11);
             Talk(p, "Rank Up is now open!");
@@ -124,8 +124,25 @@ namespace Game.Tests
             Assert.True(p.Has("StarUpPage(Clone)"));
             p.WaitFor("m_front texture Caption_02Rank Up");
             p.Ok("click NaGuideTexture/m_collider");
-            // The refine guide follows at once and shows the main page.
+
+            // The refine guide follows at once over the same tabs.
             Talk(p, "Refining is now open!");
+            p.Ok("click Bottom/BtnGrowth");
+            p.Ok("click Growth/Train");
+            Talk(p, "Open the Refine tab.");
+            p.Ok("click Header/Tab2");
+            Assert.True(p.Has("WashPage(Clone)"));
+            p.WaitFor("m_front texture Caption_03Development");
+            p.Ok("click NaGuideTexture/m_collider");
+
+            Talk(p, "Coach training is now open!");
+            p.Ok("click Bottom/BtnManage");
+            p.Ok("click Manage/Coach");
+            Assert.True(p.Has("CoachTrainPage(Clone)"));
+            Talk(p, "Coaches make your whole team stronger.");
+            Talk(p, "Pick a coach and train him.");
+            Talk(p, "Team skills are now open!");
+            Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=14 ", mServer.Log());
             Assert.True(p.Has("MainPage(Clone)"));
         }
     }
