@@ -145,5 +145,30 @@ namespace Game.Tests
             Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=14 ", mServer.Log());
             Assert.True(p.Has("MainPage(Clone)"));
         }
+
+        [Fact]
+        public void TheTalentAndAwakenGuides_LeadToTheTalentPageAndTheAwakenTab_ThenTheTutorialEnds()
+        {
+            PlayerSession p = AtGuide(15);
+            Talk(p, "Talents are now open!");
+            p.Ok("click Bottom/BtnManage");
+            p.Ok("click Manage/Talent");
+            Talk(p, "Talents raise your team's power.");
+            Talk(p, "Open the talent page.");
+            Talk(p, "Learn a talent.");
+
+            Talk(p, "Awakening is now open!");
+            Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=16 ", mServer.Log());
+            p.Ok("click Bottom/BtnGrowth");
+            p.Ok("click Growth/Train");
+            Talk(p, "Open the Awaken tab.");
+            p.Ok("click Header/Tab3");
+            Assert.True(p.Has("AwakePage(Clone)"));
+            p.WaitFor("m_front texture Caption_");
+            p.Ok("click NaGuideTexture/m_collider");
+            p.Ok("wait 1");
+            Assert.Null(PlayerSession.Get(p.Call("NaGuider", "get_single"), "m_current_guide"));
+            Assert.False(p.Has("GuideArrow(Clone)"));
+        }
     }
 }
