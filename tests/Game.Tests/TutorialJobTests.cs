@@ -170,5 +170,30 @@ namespace Game.Tests
             Assert.Null(PlayerSession.Get(p.Call("NaGuider", "get_single"), "m_current_guide"));
             Assert.False(p.Has("GuideArrow(Clone)"));
         }
+
+        [Fact]
+        public void TheLadderGuideLeadsOverTheRulesBackAndToTheHonorShop_ThenSaves11()
+        {
+            PlayerSession p = AtGuide(10);
+            Talk(p, "Open the Ladder from the match menu.");
+            p.Ok("click Match/Ladder");
+            Talk(p, "These are the Ladder rules.");
+            Talk(p, "Close the rules to go on.");
+            // The guide points at the rules button; the rules dialog opens and, closed, goes on.
+            p.Ok("click Buttons/BtnInfo");
+            p.Ok("click HelpDialog(Clone)/ButtonConfirmOnly");
+            Talk(p, "Close the rules to go on.");
+            p.Ok("wait 3");
+            Talk(p, "Close the rewards to go on.");
+            p.Ok("click TitleBar/BtnBack");
+            Assert.True(p.Has("MainPage(Clone)"));
+            // Back on the ladder page the guide points at the honor shop; its line saves the guide.
+            p.Ok("click Match/Ladder");
+            p.Ok("click Buttons/BtnAward");
+            Assert.True(p.Has("CommonShopViewPage(Clone)"));
+            Talk(p, "These are the Ladder rewards.");
+            p.WaitFor("POST /guide_set_index");
+            Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=11 ", mServer.Log());
+        }
     }
 }
