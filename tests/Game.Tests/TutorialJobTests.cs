@@ -172,9 +172,27 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheLadderGuideLeadsOverTheRulesBackAndToTheHonorShop_ThenSaves11()
+        public void TheEquipGuideEquipsGearAndSaves9_ThenTheLadderGuideLeadsOverTheRulesAndTheHonorShopAndSaves11()
         {
-            PlayerSession p = AtGuide(10);
+            PlayerSession p = AtGuide(8);
+            Talk(p, "Equipment makes your players stronger.");
+            p.Ok("click Bottom/BtnManage");
+            p.Ok("click Manage/LineUp");
+            p.Ok("click Equips/Equip1");
+            p.Ok("click EquipMgrItem(Clone)/Btn");
+            Assert.Equal(1, mServer.Requests("switch_equip"));
+            // The guide's reward card flies out before the board takes taps again; the team's copy
+            // of the reward card has c under 5, so the guide skips the line-up steps to the match menu.
+            p.Ok("wait 4");
+            Talk(p, "Equipment is ready.");
+            Talk(p, "Equip your player with this item.");
+            p.Ok("click Bottom/BtnMatch");
+            Talk(p, "Now play a Legend match with your new gear.");
+            p.WaitFor("POST /guide_set_index");
+            Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=9 ", mServer.Log());
+
+            // The team is past the cup's level: the cup guide starts as the equip guide finishes
+            // and the equip guide's own save closes it, so the ladder guide (10) comes next.
             Talk(p, "Open the Ladder from the match menu.");
             p.Ok("click Match/Ladder");
             Talk(p, "These are the Ladder rules.");
@@ -192,7 +210,7 @@ namespace Game.Tests
             p.Ok("click Buttons/BtnAward");
             Assert.True(p.Has("CommonShopViewPage(Clone)"));
             Talk(p, "These are the Ladder rewards.");
-            p.WaitFor("POST /guide_set_index");
+            p.WaitFor("value=11 ");
             Assert.Contains("POST /guide_set_index uid=10001 ind=0 value=11 ", mServer.Log());
         }
     }
