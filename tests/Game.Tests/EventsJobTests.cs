@@ -3,33 +3,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// One signed-in game (an existing team) for the inbox, invitation, news, profile, mission and
-    /// gift jobs, each opened from the main page against the server stand-in.
-    /// </summary>
-    public class EventsGame : IDisposable
+    // The inbox, invitation, news, profile, mission and gift jobs, each opened from the main page of
+    // one signed-in game against the server stand-in.
+    public class EventsJobTests : IClassFixture<SignedInGame>
     {
-        public readonly TestServer Server = TestServer.StartWithTeam();
-        public readonly PlayerSession Player;
-
-        public EventsGame()
-        {
-            Player = PlayerSession.SignedIn(Server);
-        }
-
-        public void Dispose()
-        {
-            Player.Dispose();
-            Server.Dispose();
-        }
-    }
-
-    public class EventsJobTests : IClassFixture<EventsGame>
-    {
-        private readonly EventsGame mGame;
+        private readonly SignedInGame mGame;
         private readonly PlayerSession p;
 
-        public EventsJobTests(EventsGame game)
+        public EventsJobTests(SignedInGame game)
         {
             mGame = game;
             p = game.Player;

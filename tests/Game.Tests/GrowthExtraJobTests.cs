@@ -9,10 +9,9 @@ namespace Game.Tests
     // The other card growth and gear growth pages as a player reaches them: refine (the main page's
     // Growth tiles), inherit, AnJin evolution, fusion, synthesis, and the gear strengthen pages from
     // the equipment list, through the shared PlayerSession with an existing team.
-    public class GrowthExtraJobTests : IDisposable
+    public class GrowthExtraJobTests : GrowthJobs, IDisposable
     {
         private readonly TestServer mServer = TestServer.StartWithTeam();
-        private PlayerSession mPlayer;
 
         // An armlet (hubi gear, id block 60) one level below its quality's max level.
         private const string Armlet = "{\"_id\": 204, \"i\": 60001, \"lv\": 4, \"s\": 0, \"num\": 1, \"data\": {\"_id\": 60001, "
@@ -32,37 +31,6 @@ namespace Game.Tests
                 mPlayer.Dispose();
             }
             mServer.Dispose();
-        }
-
-        private void OpenFromMainPage(string tile, string page)
-        {
-            mPlayer.Ok("click BtnGrowth");
-            mPlayer.Ok("click Growth/" + tile);
-            mPlayer.Expect(page + "(Clone)");
-        }
-
-        private object GetCard(int id)
-        {
-            return mPlayer.Call("GameCore.GameInfo", "GetCard", id);
-        }
-
-        private static string Name(object card)
-        {
-            return (string)PlayerSession.Get(card, "card", "n");
-        }
-
-        // The roster row (from 1) showing the card, in the select style's list.
-        private int RowOf(object card)
-        {
-            for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
-            {
-                if (mPlayer.Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && mPlayer.Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + PlayerSession.Get(card, "lv"))
-                {
-                    return n;
-                }
-            }
-            Assert.Fail("no row for " + Name(card) + ":\n" + mPlayer.Dump());
-            return 0;
         }
 
         private void Pick(object card, string page)

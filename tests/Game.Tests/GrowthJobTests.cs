@@ -7,22 +7,10 @@ namespace Game.Tests
     // The card growth jobs as a player reaches them: the main page's Growth tiles, then taps through
     // each page's view, through the shared PlayerSession with the server stand-in on a loopback port
     // (an existing team: login -> server select -> check-in -> main page).
-    public class GrowthJobTests : IClassFixture<GrowthJobTests.Server>, IDisposable
+    public class GrowthJobTests : GrowthJobs, IClassFixture<TeamServer>, IDisposable
     {
-        public sealed class Server : IDisposable
-        {
-            public readonly TestServer Stand = TestServer.StartWithTeam();
-
-            public void Dispose()
-            {
-                Stand.Dispose();
-            }
-        }
-
         // A session a test: these jobs change the cards and the bank.
-        private readonly PlayerSession mPlayer;
-
-        public GrowthJobTests(Server server)
+        public GrowthJobTests(TeamServer server)
         {
             mPlayer = PlayerSession.SignedIn(server.Stand);
             mPlayer.Home();
@@ -33,31 +21,9 @@ namespace Game.Tests
             mPlayer.Dispose();
         }
 
-        private void OpenFromMainPage(string tile, string page)
-        {
-            mPlayer.Ok("click BtnGrowth");
-            mPlayer.Ok("click Growth/" + tile);
-            mPlayer.Expect(page + "(Clone)");
-        }
-
-        private object GetCard(int id)
-        {
-            return mPlayer.Call("GameCore.GameInfo", "GetCard", id);
-        }
-
         private static int Id(object card)
         {
             return (int)PlayerSession.Get(card, "_id");
-        }
-
-        private static int Lv(object card)
-        {
-            return (int)PlayerSession.Get(card, "lv");
-        }
-
-        private static string Name(object card)
-        {
-            return (string)PlayerSession.Get(card, "card", "n");
         }
 
         private int LevelTable(int lv, int column)
@@ -84,39 +50,6 @@ namespace Game.Tests
             return null;
         }
 
-        // The roster row (from 1) showing the card, in the select style's list.
-        private int RowOf(object card)
-        {
-            for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
-            {
-                if (mPlayer.Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && mPlayer.Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + Lv(card))
-                {
-                    return n;
-                }
-            }
-            Assert.Fail("no row for " + Name(card) + ":\n" + mPlayer.Dump());
-            return 0;
-        }
-
-        private bool Tappable(string path)
-        {
-            return mPlayer.Has(path) && TapMark(path);
-        }
-
-        // The dump marks an object with an enabled collider "[tap]".
-        private bool TapMark(string path)
-        {
-            string name = path.Substring(path.LastIndexOf('/') + 1);
-            foreach (string line in mPlayer.Dump().Split('\n'))
-            {
-                if (line.Trim().StartsWith(name + " "))
-                {
-                    return line.Contains("[tap]");
-                }
-            }
-            return false;
-        }
-
         [Fact]
         public void TrainingSeatsACardTrainsClaimsSpeedsUpAndTrainsAtOnce()
         {
@@ -133,7 +66,7 @@ namespace Game.Tests
             int row = RowOf(high);
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + row + "\"");
             Assert.Equal("Team level too low", mPlayer.Text("CardMgrItem(Clone)/TipRoot/Tip#" + row));
-            Assert.False(Tappable("CardMgrItem(Clone)/Btn"));
+            Assert.False(mPlayer.Tappable("CardMgrItem(Clone)/Btn"));
             mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + RowOf(low) + "\"");
             mPlayer.Ok("click CardMgrItem(Clone)/Btn");
             mPlayer.Expect("PlayerTrainPage(Clone)");
@@ -177,7 +110,7 @@ namespace Game.Tests
             mPlayer.Expect("PlayerTrainPage(Clone)");
             mPlayer.Ok("click Panel3/DirectB");
             mPlayer.Expect("ProTrainView/PlayerView");
-            Assert.False(Tappable("PlayerView/ConfirmButton"));
+            Assert.False(mPlayer.Tappable("PlayerView/ConfirmButton"));
             mPlayer.Ok("click PlayerView/ConfirmButton");
             Assert.False(mPlayer.Has("Dialog(Clone)"));
             int from = Lv(next);
@@ -270,6 +203,48 @@ namespace Game.Tests
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
             mPlayer.Expect("AwakePage(Clone)");
             Assert.Null(GetCard(108));
+        }
+    }
+
+    // The growth pages' common steps: the main page's Growth tiles and the cards as the game holds them.
+    public abstract class GrowthJobs
+    {
+        protected PlayerSession mPlayer;
+
+        protected void OpenFromMainPage(string tile, string page)
+        {
+            mPlayer.Ok("click BtnGrowth");
+            mPlayer.Ok("click Growth/" + tile);
+            mPlayer.Expect(page + "(Clone)");
+        }
+
+        protected object GetCard(int id)
+        {
+            return mPlayer.Call("GameCore.GameInfo", "GetCard", id);
+        }
+
+        protected static int Lv(object card)
+        {
+            return (int)PlayerSession.Get(card, "lv");
+        }
+
+        protected static string Name(object card)
+        {
+            return (string)PlayerSession.Get(card, "card", "n");
+        }
+
+        // The roster row (from 1) showing the card, in the select style's list.
+        protected int RowOf(object card)
+        {
+            for (int n = 1; mPlayer.Has("CardMgrItem(Clone)#" + n); n++)
+            {
+                if (mPlayer.Text("CardMgrItem(Clone)/Name#" + n) == Name(card) && mPlayer.Text("CardMgrItem(Clone)/Level#" + n) == "Lv" + Lv(card))
+                {
+                    return n;
+                }
+            }
+            Assert.Fail("no row for " + Name(card) + ":\n" + mPlayer.Dump());
+            return 0;
         }
     }
 }

@@ -108,6 +108,36 @@ namespace Game.Tests
         }
     }
 
+    // A class fixture: one server whose login lists the team, for a class whose tests each sign in anew.
+    public sealed class TeamServer : IDisposable
+    {
+        public readonly TestServer Stand = TestServer.StartWithTeam();
+
+        public void Dispose()
+        {
+            Stand.Dispose();
+        }
+    }
+
+    // A class fixture: one game signed in through the team (login lists it, server select,
+    // check-in, loading, main page), shared by a class's tests.
+    public sealed class SignedInGame : IDisposable
+    {
+        public readonly TestServer Server = TestServer.StartWithTeam();
+        public readonly PlayerSession Player;
+
+        public SignedInGame()
+        {
+            Player = PlayerSession.SignedIn(Server);
+        }
+
+        public void Dispose()
+        {
+            Player.Dispose();
+            Server.Dispose();
+        }
+    }
+
     // The player host in a load context of its own, so every static of the game and the engine starts
     // afresh as in a new start of the program: Settings.Parse, SceneBuilder.Build, Tools.Add and
     // Commands as Player's Main uses them, with the timing settings that keep waits short, and a data
@@ -260,6 +290,25 @@ namespace Game.Tests
         {
             WaitFor(path);
             Assert.True(Has(path), "no " + path + ":\n" + Dump());
+        }
+
+        // Whether an active object with this path shows with an enabled collider: the dump marks
+        // its line "[tap]".
+        public bool Tappable(string path)
+        {
+            if (!Has(path))
+            {
+                return false;
+            }
+            string name = path.Substring(path.LastIndexOf('/') + 1);
+            foreach (string line in Dump().Split('\n'))
+            {
+                if (line.Trim().StartsWith(name + " "))
+                {
+                    return line.Contains("[tap]");
+                }
+            }
+            return false;
         }
 
         // A member of the player's bank (GameInfo.Bank), e.g. "yb" for coins.

@@ -6,29 +6,12 @@ namespace Game.Tests
 {
     // The roster's side screens and pop-ups as a player reaches them: one game signed in through an
     // existing team, then the pages from the main page, the top bar's menu or the page that opens them.
-    public class RosterExtraJobTests : IClassFixture<RosterExtraJobTests.Session>
+    public class RosterExtraJobTests : IClassFixture<SignedInGame>
     {
-        public sealed class Session : IDisposable
-        {
-            public readonly TestServer Server = TestServer.StartWithTeam();
-            public readonly PlayerSession Player;
-
-            public Session()
-            {
-                Player = PlayerSession.SignedIn(Server);
-            }
-
-            public void Dispose()
-            {
-                Player.Dispose();
-                Server.Dispose();
-            }
-        }
-
         private readonly TestServer mServer;
         private readonly PlayerSession mPlayer;
 
-        public RosterExtraJobTests(Session session)
+        public RosterExtraJobTests(SignedInGame session)
         {
             mServer = session.Server;
             mPlayer = session.Player;

@@ -7,28 +7,11 @@ namespace Game.Tests
     // The roster jobs as a player reaches them: one game signed in through an existing team (the
     // server stand-in's login lists it), login -> server select -> check-in -> loading -> main page,
     // then the pages through the top bar's menu and the main page's buttons.
-    public class RosterJobTests : IClassFixture<RosterJobTests.Session>
+    public class RosterJobTests : IClassFixture<SignedInGame>
     {
-        public sealed class Session : IDisposable
-        {
-            public readonly TestServer Server = TestServer.StartWithTeam();
-            public readonly PlayerSession Player;
-
-            public Session()
-            {
-                Player = PlayerSession.SignedIn(Server);
-            }
-
-            public void Dispose()
-            {
-                Player.Dispose();
-                Server.Dispose();
-            }
-        }
-
         private readonly PlayerSession mPlayer;
 
-        public RosterJobTests(Session session)
+        public RosterJobTests(SignedInGame session)
         {
             mPlayer = session.Player;
             mPlayer.Home();

@@ -3,33 +3,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>
-    /// One game for the social jobs: the player signed in through an existing team (login lists it,
-    /// server select, check-in, loading, main page) against the server stand-in.
-    /// </summary>
-    public class SocialGame : IDisposable
+    // The social jobs, each opened from the main page of one signed-in game against the server stand-in.
+    public class SocialJobTests : IClassFixture<SignedInGame>
     {
-        public readonly TestServer Server = TestServer.StartWithTeam();
-        public readonly PlayerSession Player;
-
-        public SocialGame()
-        {
-            Player = PlayerSession.SignedIn(Server);
-        }
-
-        public void Dispose()
-        {
-            Player.Dispose();
-            Server.Dispose();
-        }
-    }
-
-    public class SocialJobTests : IClassFixture<SocialGame>
-    {
-        private readonly SocialGame mGame;
+        private readonly SignedInGame mGame;
         private readonly PlayerSession mPlayer;
 
-        public SocialJobTests(SocialGame game)
+        public SocialJobTests(SignedInGame game)
         {
             mGame = game;
             mPlayer = game.Player;

@@ -7,22 +7,12 @@ namespace Game.Tests
     // The team development jobs as a player reaches them: the main page's Manage tiles (the hub,
     // coach, talents, team skills), through the shared PlayerSession with the server stand-in on a
     // loopback port (an existing team: login -> server select -> check-in -> main page).
-    public class TeamDevJobTests : IClassFixture<TeamDevJobTests.Server>, IDisposable
+    public class TeamDevJobTests : IClassFixture<TeamServer>, IDisposable
     {
-        public sealed class Server : IDisposable
-        {
-            public readonly TestServer Stand = TestServer.StartWithTeam();
-
-            public void Dispose()
-            {
-                Stand.Dispose();
-            }
-        }
-
         private readonly TestServer mServer;
         private readonly PlayerSession mPlayer;
 
-        public TeamDevJobTests(Server server)
+        public TeamDevJobTests(TeamServer server)
         {
             mServer = server.Stand;
             mPlayer = PlayerSession.SignedIn(mServer);
@@ -39,19 +29,6 @@ namespace Game.Tests
             mPlayer.Ok("click BtnManage");
             mPlayer.Ok("click Manage/" + tile);
             mPlayer.Expect(page + "(Clone)");
-        }
-
-        // The dump marks an object with an enabled collider "[tap]".
-        private bool Tappable(string name)
-        {
-            foreach (string line in mPlayer.Dump().Split('\n'))
-            {
-                if (line.Trim().StartsWith(name + " "))
-                {
-                    return line.Contains("[tap]");
-                }
-            }
-            return false;
         }
 
         private void CloseDialog(string text)
@@ -83,7 +60,7 @@ namespace Game.Tests
 
             // The center coach is at the top level: no training.
             mPlayer.Ok("click Coach4");
-            Assert.False(Tappable("TrainBtn"));
+            Assert.False(mPlayer.Tappable("TrainBtn"));
             mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
             Assert.True(mPlayer.Has("CoachTrainPage(Clone)/View01"));
 
@@ -220,7 +197,7 @@ namespace Game.Tests
             mPlayer.Ok("click Tabs/Title2");
             mPlayer.Ok("click \"SkillMgrItem(Clone)/Info#2\"");
             Assert.Equal("Needs 20 points spent", mPlayer.Text("SkillMgrItem(Clone)/Cover/Des"));
-            Assert.False(Tappable("BtnConfirm"));
+            Assert.False(mPlayer.Tappable("BtnConfirm"));
 
             // The points come back for 1000 coins.
             mPlayer.Ok("click Btn/BtnReset");
