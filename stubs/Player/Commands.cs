@@ -144,12 +144,6 @@ namespace Player
                 text = space < 0 ? string.Empty : rest.Substring(space + 1);
             }
             text = Unquote(text);
-            // A text ending in \n (backslash, n) presses Enter after it: the input submits the text.
-            bool enter = text.EndsWith("\\n");
-            if (enter)
-            {
-                text = text.Substring(0, text.Length - 2);
-            }
             GameObject go = WaitFor(path);
             UIInput input = go != null ? go.GetComponent<UIInput>() : null;
             if (input == null && go != null)
@@ -159,10 +153,6 @@ namespace Player
             if (input != null)
             {
                 input.text = text;
-                if (enter)
-                {
-                    input.Submit();
-                }
             }
             else if (go != null)
             {

@@ -411,10 +411,14 @@ namespace Game.Tests
             Assert.Contains("Frame sprite metal0003", dump);
 
             p.Ok("click Item0/Right/BtnSupport");
-            p.Ok("type AddTicketsControl(Clone)/Offset/Input abc\\n");
+            p.Ok("click AddTicketsControl(Clone)/Offset/Input");
+            p.Ok("type AddTicketsControl(Clone)/Offset/Input abc");
+            p.Ok("key Return");
             Assert.Contains("Please enter a number.", p.Dump());
             p.Ok("click ButtonConfirmOnly");
-            p.Ok("type AddTicketsControl(Clone)/Offset/Input 30\\n");
+            p.Ok("click AddTicketsControl(Clone)/Offset/Input");
+            p.Ok("type AddTicketsControl(Clone)/Offset/Input 30");
+            p.Ok("key Return");
             dump = p.Dump();
             Assert.Contains("Support label \"Bet: 30 tickets\"", dump);
             Assert.Contains("Income label \"Win: 63 tickets\"", dump);
