@@ -200,7 +200,8 @@ public class HotfixManager{
 
     public bool TryDoHotfix(HotfixPoint injectPoint, string argument, string luaFuncName, Delegate callback, params object[] args)
     {
-        return false;
+        object[] returnValues;
+        return TryDoHotfix(injectPoint, argument, luaFuncName, callback, out returnValues, args);
     }
 
     void CheckPageTypeAndExecute(HotfixPoint injectPoint, object[] args)

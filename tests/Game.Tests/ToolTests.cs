@@ -25,6 +25,26 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// LuaHotfixTesting (CN): each button installs one hotfix script for DailyAttendControl's show
+        /// callback and shows the control; UIHandler's hook point runs it through HotfixManager. Before
+        /// runs ahead of the callback, Replace instead of it, After behind it.
+        /// </summary>
+        [Theory]
+        [InlineData("Before", "Before Callback ")]
+        [InlineData("Replace", "Replace ")]
+        [InlineData("After", "Callback After ")]
+        public void LuaHotfixTestingRunsTheInstalledScriptAtTheHookPoint(string button, string marks)
+        {
+            using (TestServer server = TestServer.Start())
+            using (PlayerSession p = PlayerSession.Tool("LuaHotfixTesting", "--locale", "CN", "--login-server", server.BaseUrl))
+            {
+                p.ClickGui(button);
+                p.Expect("DailyAttendControl(Clone)");
+                Assert.EndsWith(")" + marks, p.Text("DailyAttendControl(Clone)/Title"));
+            }
+        }
+
+        /// <summary>
         /// TestDownLoad: "BasketballCourt" downloads ios/Prefabs/GamePages/MainPage.unity3d through
         /// DownLoader from the server stand-in's res folder (the login server's, as the login reply
         /// gives it) and instantiates the bundle's main asset.
