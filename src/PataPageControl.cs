@@ -177,6 +177,26 @@ public class PataPageControl : Page
         }
     }
 
+    // The play button: the server fights the next floor and answers with its match.
+    void play_b()
+    {
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("uid", GameInfo.mUserID.ToString());
+        NetworkHandler.Instance.Request(159002u, arg, play_del, error_del);
+    }
+
+    // The result page counts up the tower coins the fight won.
+    void play_del(uint msgId, object msg)
+    {
+        MsgPataResult result = (MsgPataResult)msg;
+        GameInfo.mRewardInfo = new MatchRewardInfo();
+        GameInfo.mRewardInfo.magic_num = GameInfo.GetAddedBankInfo(result.data.i1, (int)BankAttType.Pata_Coin);
+        GameInfo.AddItems(result.data.i1, result.data.i2, result.data.cards);
+        GameInfo.mReplayInfo = result.replay;
+        GameInfo.mReplayType = REPLAY_TYPE.PATA;
+        UIHandler.Instance.ShowPage("MatchReadyPage", null, true);
+    }
+
     // Reward row buttons (PataAwardItem wires them by these names, with the row index as key).
     void award_click(int _index)
     {

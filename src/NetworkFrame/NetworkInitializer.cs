@@ -257,7 +257,7 @@ namespace NetworkFrame
             R(158022,  "newleague_do_exchange",             "LeagueExchangeResult",            0),
             R(159000,  "pata_get_info",                     "MsgPataInfo",                     0),
             R(159001,  "pata_get_level_info",               null,                              0),
-            R(159002,  "pata_play",                         null,                              0),
+            R(159002,  "pata_play",                         "MsgPataResult",                   0),
             R(159003,  "pata_get_award_info",               "MsgPataAwardInfo",                0),
             R(159004,  "pata_get_award",                    "MsgBaseRewardRoot",               0),
             R(159005,  "pata_auto_play",                    null,                              0),

@@ -6,7 +6,7 @@ namespace Game.Tests
     // The PvE modes as a player reaches them: signed in with a team, from the main page.
     // The tower (PataPage, the match menu's tile): the server says the best floor is 30 and the
     // player holds 300 tower coins (check-in); the reward tabs ask for floors 20, 40, ...
-    // (pve_pata_config top_floor 100).
+    // (pve_pata_config top_floor 100). A fight wins 40 coins.
     // The super star (the line-up page's button for its card): card 101 with 160 fans on the server
     // (level 1, one talent point) and none on the player's card, two fans to claim, one of three
     // challenges played today.
@@ -99,6 +99,32 @@ namespace Game.Tests
             p.Ok("click ButtonConfirmOnly");
             p.Ok("click PlayButton");
             Assert.True(p.Has("Dialog(Clone)"));
+        }
+
+        [Fact]
+        public void Tower_PlayFightsTheNextFloorToTheTowerResult()
+        {
+            PlayerSession p = mPlayer;
+            OpenTower();
+            // The server's state after the fight: floor 40 is the best.
+            mServer.EditReply("pata_get_info", r => r["data"]["h"] = 40);
+            p.Ok("click BtnPlay");
+            p.Ok("wait 60");
+            string dump = p.WaitFor("MatchPataResultPage(Clone)");
+            Assert.Contains("MatchPataResultPage(Clone)", dump);
+            Assert.Equal(1, mServer.Requests("pata_play"));
+            Assert.Contains("Team label \"Tower Guards\"", dump);
+            Assert.Contains("Label label \"Victory\"", dump);
+            // The coins won count up: +40.
+            Assert.Contains("Flag sprite add", dump);
+            Assert.Contains("D1 sprite 4", dump);
+
+            p.Ok("click B_close");
+            p.WaitFor("PataPage(Clone)");
+            Assert.Equal("340", p.Text("PataPage(Clone)/Coins"));
+            p.Ok("click \"LevelUnit(Clone)/Label#1\"");
+            Assert.Contains("Name label \"Diamond pouch\"", p.WaitFor("LevelValue label \"Floor 40\""));
+            Assert.Equal(2, mServer.Requests("pata_get_info"));
         }
 
         private string OpenSuperStar()
