@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 using NetworkFrame;
 using GameCore;
 using UIManager;
@@ -195,6 +196,35 @@ public class PataPageControl : Page
         GameInfo.mReplayInfo = result.replay;
         GameInfo.mReplayType = REPLAY_TYPE.PATA;
         UIHandler.Instance.ShowPage("MatchReadyPage", null, true);
+    }
+
+    // The auto-climb button: the server climbs from the current floor and the climb screen plays it.
+    void auto_b()
+    {
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("uid", GameInfo.mUserID.ToString());
+        NetworkHandler.Instance.Request(159005u, arg, auto_del, error_del);
+    }
+
+    void auto_del(uint msgId, object msg)
+    {
+        MsgPataAutoResult result = (MsgPataAutoResult)msg;
+        List<AttElement> changed = GameInfo.GetAddedBankInfo(result.i1);
+        GameInfo.AddItems(result.i1, result.i2, result.cards);
+        if (m_autoer != null)
+        {
+            m_autoer.switch_active(true);
+            m_autoer.play(result, m_sys.get_pata_info().data.c, changed);
+        }
+    }
+
+    // The climb screen's button, shown once the climb is over.
+    void auto_close_b()
+    {
+        if (m_autoer != null)
+        {
+            m_autoer.switch_active(false);
+        }
     }
 
     // Reward row buttons (PataAwardItem wires them by these names, with the row index as key).

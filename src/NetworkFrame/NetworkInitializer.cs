@@ -260,7 +260,7 @@ namespace NetworkFrame
             R(159002,  "pata_play",                         "MsgPataResult",                   0),
             R(159003,  "pata_get_award_info",               "MsgPataAwardInfo",                0),
             R(159004,  "pata_get_award",                    "MsgBaseRewardRoot",               0),
-            R(159005,  "pata_auto_play",                    null,                              0),
+            R(159005,  "pata_auto_play",                    "MsgPataAutoResult",               0),
             R(159006,  "pata_buy_double",                   "MsgPataBuyDoubleResult",          0),
             R(160000,  "guide_get_index",                   "MsgGuideIndexInfo",               0),
             R(160001,  "guide_set_index",                   null,                              0),

@@ -6,7 +6,8 @@ namespace Game.Tests
     // The PvE modes as a player reaches them: signed in with a team, from the main page.
     // The tower (PataPage, the match menu's tile): the server says the best floor is 30 and the
     // player holds 300 tower coins (check-in); the reward tabs ask for floors 20, 40, ...
-    // (pve_pata_config top_floor 100). A fight wins 40 coins.
+    // (pve_pata_config top_floor 100). Its current floor is 30: a fight wins 40 coins, an
+    // auto-climb reaches floor 36 with 120 coins.
     // The super star (the line-up page's button for its card): card 101 with 160 fans on the server
     // (level 1, one talent point) and none on the player's card, two fans to claim, one of three
     // challenges played today.
@@ -125,6 +126,28 @@ namespace Game.Tests
             p.Ok("click \"LevelUnit(Clone)/Label#1\"");
             Assert.Contains("Name label \"Diamond pouch\"", p.WaitFor("LevelValue label \"Floor 40\""));
             Assert.Equal(2, mServer.Requests("pata_get_info"));
+        }
+
+        [Fact]
+        public void Tower_AutoClimbPlaysTheFloorsTheServerClimbed()
+        {
+            PlayerSession p = mPlayer;
+            OpenTower();
+            Assert.False(p.Has("PataPage(Clone)/Auto"));
+            p.Ok("click BtnAuto");
+            p.WaitFor("Auto/Button");
+            Assert.Equal(1, mServer.Requests("pata_auto_play"));
+            Assert.Equal("Target: floor 36", p.Text("Auto/Level"));
+            string floors = p.Text("Auto/Panel/Info");
+            Assert.StartsWith("Floor 31 cleared\n", floors);
+            Assert.EndsWith("Floor 36 cleared\n", floors);
+            Assert.Equal(6, floors.Split('\n').Length - 1);
+            Assert.Equal("120", p.Text("Auto/Total/reward1/Label"));
+            Assert.False(p.Has("Auto/Total/reward2"));
+            Assert.Equal("420", p.Text("PataPage(Clone)/Coins"));
+
+            p.Ok("click Auto/Button");
+            Assert.False(p.Has("PataPage(Clone)/Auto"));
         }
 
         private string OpenSuperStar()
