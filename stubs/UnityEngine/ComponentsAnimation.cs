@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: legacy Animation. Nothing moves; a clip "plays" for its length (0 by default) on the game clock.
+// Stand-in for the Unity engine: legacy Animation. Nothing moves; a clip "plays" for its length (0 by default) on the game clock
+// and sends its events (function name and time) to the object's scripts as it passes them.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -20,15 +21,23 @@ namespace UnityEngine
         StopAll = 4
     }
 
+    public sealed class AnimationEvent
+    {
+        public string functionName = string.Empty;
+        public float time;
+    }
+
     public sealed partial class AnimationClip : Object
     {
         [SerializeField] float m_Length;
         [SerializeField] float m_FrameRate = 60f;
         [SerializeField] WrapMode m_WrapMode;
+        [SerializeField] AnimationEvent[] m_Events = new AnimationEvent[0];
 
         public float length { get { return m_Length; } set { m_Length = value; } }
         public float frameRate { get { return m_FrameRate; } set { m_FrameRate = value; } }
         public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+        public AnimationEvent[] events { get { return m_Events; } set { m_Events = value; } }
     }
 
     public sealed partial class AnimationState
@@ -39,6 +48,7 @@ namespace UnityEngine
         float m_BaseClock;
         float m_Speed = 1f;
         bool m_Enabled;
+        float m_EventTime = -1f;
 
         public float weight = 1f;
         public int layer;
@@ -95,6 +105,7 @@ namespace UnityEngine
             {
                 m_BaseTime = value;
                 m_BaseClock = Time.time;
+                m_EventTime = value > 0f ? value : -1f;
             }
         }
 
@@ -123,6 +134,21 @@ namespace UnityEngine
             }
         }
 
+        // The clip's events passed since the last frame go to the object, as SendMessage (a looping
+        // clip sends them on its first pass only).
+        internal void SendEvents(GameObject go)
+        {
+            float now = time;
+            foreach (AnimationEvent e in m_Clip.events)
+            {
+                if (e.time > m_EventTime && e.time <= now)
+                {
+                    go.SendMessage(e.functionName);
+                }
+            }
+            m_EventTime = now;
+        }
+
         void Rebase()
         {
             m_BaseTime = time;
@@ -138,6 +164,8 @@ namespace UnityEngine
         [SerializeField] WrapMode m_WrapMode;
 
         [System.NonSerialized] List<AnimationState> m_States;
+
+        static readonly List<Animation> s_Playing = new List<Animation>();
 
         public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
         public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
@@ -248,7 +276,33 @@ namespace UnityEngine
                 state.time = state.speed >= 0f ? 0f : state.length;
             }
             state.enabled = true;
+            if (!s_Playing.Contains(this))
+            {
+                s_Playing.Add(this);
+            }
             return true;
+        }
+
+        // Each frame after Update: the playing clips' events on active objects.
+        internal static void SendEvents()
+        {
+            foreach (Animation a in s_Playing.ToArray())
+            {
+                if (a != null && a.enabled && a.gameObject.activeInHierarchy)
+                {
+                    foreach (AnimationState state in a.States.ToArray())
+                    {
+                        if (state.enabled)
+                        {
+                            state.SendEvents(a.gameObject);
+                        }
+                    }
+                }
+                if (a == null || !a.isPlaying)
+                {
+                    s_Playing.Remove(a);
+                }
+            }
         }
 
         public bool Play(string animation, PlayMode mode)

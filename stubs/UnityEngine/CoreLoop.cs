@@ -473,6 +473,7 @@ namespace UnityEngine
             CallAll(Phase.Update);
             RunInvokes();
             RunCoroutines(false);
+            Animation.SendEvents();
             CallAll(Phase.LateUpdate);
             GUI.BeginPass();
             try
