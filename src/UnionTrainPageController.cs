@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using UnityEngine;
+using NetworkFrame;
+using ResourceLoad;
 
 /// <summary>
-/// Guild training page. Its skill rows (UnionTrainItemController) push the selected skill's
-/// next-level info here, shown in the upgrade box: name, next effect and cost, or the max-level
-/// note instead of the button once the skill is at its cap.
+/// Guild training page: one row (UnionTrainItemController) a skill of union_gym_list at the club's
+/// level for it. The rows push the selected skill's next-level info here, shown in the upgrade box:
+/// name, next effect and cost, or the max-level note instead of the button once the skill is at its
+/// cap.
 /// </summary>
 public class UnionTrainPageController : Page
 {
@@ -12,8 +16,12 @@ public class UnionTrainPageController : Page
     public UILabel CostLabel;
     public GameObject UpgradeButton;
     public GameObject MaxLevelTip;
+    public UIGrid Grid;
 
     static UnionTrainPageController instance = null;
+
+    List<UnionTrainItemController> mItems = new List<UnionTrainItemController>();
+    int mSelected = 0;
 
     public static UnionTrainPageController get_single()
     {
@@ -63,5 +71,53 @@ public class UnionTrainPageController : Page
         {
             MaxLevelTip.SetActive(_is_level_max);
         }
+    }
+
+    public override void PageStart()
+    {
+        NetworkArgument args = new NetworkArgument();
+        args.AddParam("uid", GameCore.GameInfo.mUserID.ToString());
+        NetworkHandler.Instance.Request(169024u, args, get_train_del, UnionInfo.default_union_error_logic);
+    }
+
+    void get_train_del(uint msgId, object ms)
+    {
+        MsgUnionTrainInfo data = (MsgUnionTrainInfo)ms;
+        ResourceHandler.Instance.LoadRes("Prefabs/CustomItem/UnionTrainItem", (UnityEngine.Object prefab) =>
+        {
+            List<StaticUnionSkillInfo> skills = GameCore.NewStaticData.Instance.UnionSkillList;
+            for (int i = 0; i < skills.Count; i++)
+            {
+                if (i >= mItems.Count)
+                {
+                    GameObject obj = ResourceHandler.Instance.Instantiate(prefab, Grid.transform);
+                    mItems.Add(obj.GetComponent<UnionTrainItemController>());
+                }
+                mItems[i].SetInfo(skills[i], gameObject, i, i == mSelected, data.data[i]);
+            }
+            Grid.Reposition();
+            // Every row's refresh fills the upgrade box, so the selected one goes last.
+            mItems[mSelected].Refresh();
+        });
+    }
+
+    void OnPressSkillBtn(int key)
+    {
+        mItems[mSelected].UpdateInfo(false);
+        mSelected = key;
+        mItems[mSelected].UpdateInfo(true);
+    }
+
+    void OnPressUpgradeBtn()
+    {
+        NetworkArgument args = new NetworkArgument();
+        args.AddParam("uid", GameCore.GameInfo.mUserID.ToString());
+        args.AddParam("id", mSelected.ToString());
+        NetworkHandler.Instance.Request(169025u, args, upgrade_del, UnionInfo.default_union_error_logic);
+    }
+
+    void upgrade_del(uint msgId, object ms)
+    {
+        mItems[mSelected].UpdateInfo(true, ((MsgUnionTrainInfo)ms).data[mSelected]);
     }
 }

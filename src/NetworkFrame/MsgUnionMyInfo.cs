@@ -58,6 +58,14 @@ namespace NetworkFrame
     }
 
     /// <summary>
+    /// The club's training levels, one a skill in union_gym_list order.
+    /// </summary>
+    public class MsgUnionTrainInfo : NetMsg
+    {
+        public List<int> data;
+    }
+
+    /// <summary>
     /// A member who left the guild; isFired is true when the member was removed.
     /// </summary>
     public class MsgUnionMemeberInfo

@@ -2,7 +2,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The emblem picker of a new club, in a signed-in game against the server stand-in.
+    // The club's training page from the guild home, and the emblem picker of a new club, in one
+    // signed-in game against the server stand-in.
     public class UnionTrainEmblemJobTests : IClassFixture<SignedInGame>
     {
         private readonly SignedInGame mGame;
@@ -13,6 +14,35 @@ namespace Game.Tests
             mGame = game;
             p = game.Player;
             p.Home();
+        }
+
+        [Fact]
+        public void TrainingListsTheSkillsAndUpgradesTheSelectedOne()
+        {
+            // A level 1 club trains its skills up to level 2.
+            mGame.Server.SetReply("get_my_union", "{\"data\": {\"_id\": \"u2001\", \"l\": 1001, \"ln\": \"Tester Team\", \"u\": {\"n\": \"Night Owls\","
+                + " \"i\": 1111, \"lv\": 1, \"exp\": 150, \"mc\": 2, \"v\": 300, \"txt\": \"\"}}, \"ii\": [], \"quit\": false}");
+            p.Ok("click BtnMore");
+            p.Ok("click More/Union");
+            p.Ok("click Cards/BtnTrain");
+            p.WaitFor("UnionTrainItem(Clone)/Name");
+            Assert.Equal(1, mGame.Server.Requests("union_get_train"));
+            Assert.Equal("Shooting drills", p.Text("UnionTrainItem(Clone)/Name#1"));
+            Assert.Equal("Lv.0/2", p.Text("UnionTrainItem(Clone)/Level#2"));
+            Assert.Equal("Stamina +6", p.Text("UnionTrainItem(Clone)/Tips#3"));
+            // The first skill is selected: the box offers its level 2.
+            Assert.Equal("Shooting +12", p.Text("UnionTrainPage(Clone)/Offset/Upgrade/Tip"));
+            Assert.Equal("120", p.Text("UnionTrainPage(Clone)/Offset/Upgrade/Cost"));
+
+            p.Ok("click \"UnionTrainItem(Clone)#2\"");
+            Assert.Equal("Defense drills", p.Text("UnionTrainPage(Clone)/Offset/Upgrade/Name"));
+            Assert.Equal("100", p.Text("UnionTrainPage(Clone)/Offset/Upgrade/Cost"));
+            p.Ok("click UnionTrainPage(Clone)/Offset/Upgrade/BtnUpgrade");
+            Assert.Contains("POST /union_upgrade_train uid=10001 id=1 ", mGame.Server.Log());
+            // The reply's level 1: the row and the box move on to level 2.
+            Assert.Equal("Lv.1/2", p.Text("UnionTrainItem(Clone)/Level#2"));
+            Assert.Equal("Defense +12", p.Text("UnionTrainPage(Clone)/Offset/Upgrade/Tip"));
+            Assert.Equal("120", p.Text("UnionTrainPage(Clone)/Offset/Upgrade/Cost"));
         }
 
         [Fact]
