@@ -52,4 +52,22 @@ namespace NetworkFrame
         public List<Equip> i2;
         public List<Card> cards;
     }
+
+    /// <summary>
+    /// Reply of pre_equip: the level one strengthen takes the piece to, and its cost in coins.
+    /// </summary>
+    public class EquipPreData : NetMsg
+    {
+        public int lv;
+        public int yb;
+    }
+
+    /// <summary>
+    /// Reply of play_equip and autoplay_equip: the piece's new level and the bank values changed.
+    /// </summary>
+    public class EquipPlayData : NetMsg
+    {
+        public int lv;
+        public List<AttElement> i1;
+    }
 }

@@ -108,16 +108,55 @@ namespace Game.Tests
             Assert.Fail("no " + name + ":\n" + mPlayer.Dump());
         }
 
+        // Court Shoes (lv 1, cap qh 10): the page previews the next level (pre_equip), strengthens
+        // once for the previewed coins, then automatically to the cap, where both buttons stop and
+        // the gear list shows the piece at its max level.
         [Fact]
-        public void EquipmentStrengthenShowsThePieceAndGoesBack()
+        public void EquipmentStrengthensOnceThenAutomaticallyToTheCap()
         {
             SignIn();
             OpenEquipment("Court Shoes");
-            mPlayer.Expect("EquipStrengthenPage(Clone)");
+            mPlayer.WaitFor("X100");
             Assert.Equal("Court Shoes", mPlayer.Text("EquipStrengthenPage(Clone)/Offset/Name"));
-            Assert.Equal("1", mPlayer.Text("EquipStrengthenPage(Clone)/Offset/Level"));
-            mPlayer.Ok("click EquipStrengthenPage(Clone)/Offset/BtnBack");
+            Assert.Equal("Lv 1 > [ff0000]2[-]", mPlayer.Text("Offset/Level"));
+            Assert.Equal("Speed +11   Defense +5   \n> [ff0000]Speed +12   Defense +6   [-]", mPlayer.Text("Offset/Att"));
+            Assert.Equal("X100", mPlayer.Text("Offset/Cost"));
+
+            mServer.EditReply("pre_equip", delegate(JsonNode r) { r["lv"] = 3; r["yb"] = 150; });
+            mPlayer.Ok("click Offset/BtnStrengthen");
+            mPlayer.WaitFor("X150");
+            Assert.Equal("Lv 2 > [ff0000]3[-]", mPlayer.Text("Offset/Level"));
+            Assert.Equal(49900, mPlayer.Bank("yb"));
+            Assert.Equal("49,900", mPlayer.Text("TopTitleControl(Clone)/TitleBar/Gold/LabelGold"));
+
+            mPlayer.Ok("click Offset/BtnAuto");
+            mPlayer.WaitFor("47,300");
+            Assert.Equal("Lv 10", mPlayer.Text("Offset/Level"));
+            Assert.Equal("X0", mPlayer.Text("Offset/Cost"));
+            Assert.False(mPlayer.Tappable("Offset/BtnStrengthen"));
+            Assert.False(mPlayer.Tappable("Offset/BtnAuto"));
+            Assert.Matches("POST /play_equip uid=\\d+ uiid=201 ", mServer.Log());
+            Assert.Matches("POST /autoplay_equip uid=\\d+ uiid=201 ", mServer.Log());
+            // No preview is asked for at the cap.
+            Assert.Equal(2, mServer.Requests("pre_equip"));
+
+            mPlayer.Ok("click Offset/BtnBack");
             mPlayer.Expect("EquipListPage(Clone)");
+            Assert.Equal("Max level", mPlayer.Text("EquipMgrItem(Clone)/Tip"));
+            Assert.False(mPlayer.Tappable("EquipView/BtnUpgrade"));
+        }
+
+        // A strengthen that costs more coins than the bank holds offers to buy coins and sends nothing.
+        [Fact]
+        public void EquipmentStrengthenShortOfCoinsSendsNothing()
+        {
+            mServer.EditReply("pre_equip", delegate(JsonNode r) { r["yb"] = 60000; });
+            SignIn();
+            OpenEquipment("Court Shoes");
+            mPlayer.WaitFor("X60000");
+            mPlayer.Ok("click Offset/BtnAuto");
+            Assert.Equal("Not enough coins: the upgrade costs 60000.", mPlayer.Text("Dialog(Clone)/Content"));
+            Assert.Equal(0, mServer.Requests("autoplay_equip"));
         }
 
         [Fact]
