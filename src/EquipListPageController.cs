@@ -995,6 +995,20 @@ public class EquipListPageController : Page
             Label2_Name.text = NLocalizer.get_single().get_info(51010);
             Label2_Value.text = GameInfo.GetLayoutName(mPosition);
         }
+        else if (mPageStyle == UIManager.PageStyle.PS_DEFAULT)
+        {
+            FragmentView.SetActive(true);
+            Single<TimerMgr>.Instance.Wait(0f, delegate()
+            {
+                EquipView.SetActive(false);
+            });
+            SellInfo.SetActive(false);
+
+            Label_Title1.enabled = true;
+            Label_Title1_Bold.enabled = false;
+            Label_Title2.enabled = true;
+            Label_Title2_Bold.enabled = false;
+        }
     }
 
     /// <summary>
