@@ -1,8 +1,7 @@
 using NetworkFrame;
 
 /// <summary>
-/// What the sign-up control shows. The text fields that carry no server value keep what the
-/// control's owner puts in them.
+/// What the sign-up control shows.
 /// </summary>
 public class WorldLeagueJoinModel
 {
@@ -17,6 +16,10 @@ public class WorldLeagueJoinModel
 
     public void ConvertFrom(WorldLeagueJoinState state)
     {
+        Title = NLocalizer.get_single().get_info(3000149);
+        JoinPrefix = NLocalizer.get_single().get_info(3000150);
+        IsJoinedStr = NLocalizer.get_single().get_info(3000151);
+        IWantJoin = NLocalizer.get_single().get_info(3000152);
         JoinCount = state.totalApplyCount.ToString();
         StartTime = MonoTimer.ServerTimeToClientTimeBySecond(state.nextEventStartDate).ToString("MM/dd HH:mm");
         IsJoined = state.isApplied != 0;

@@ -525,6 +525,8 @@ namespace Game.Tests
             p.Ok("click BtnMatch");
             p.Ok("click WorldLeague");
             string dump = p.WaitFor("WorldLeagueJoinControl(Clone)/Condidate");
+            Assert.Contains("Title label \"World League\"", dump);
+            Assert.Contains("JoinPrefix label \"Teams signed up:\"", dump);
             Assert.Contains("JoinCount label \"37\"", dump);
             Assert.False(p.Has("WorldLeagueJoinControl(Clone)/BtnJoin"));
             p.Ok("click WorldLeagueJoinControl(Clone)/BtnExit");
@@ -533,9 +535,11 @@ namespace Game.Tests
             JoinState(1, 0);
             p.Ok("click WorldLeague");
             p.WaitFor("WorldLeagueJoinControl(Clone)/BtnJoin");
+            Assert.Equal("Sign up", p.Text("WorldLeagueJoinControl(Clone)/BtnJoin/Label"));
             JoinState(1, 1);
             p.Ok("click WorldLeagueJoinControl(Clone)/BtnJoin");
             p.WaitFor("WorldLeagueJoinControl(Clone)/IsJoined");
+            Assert.Equal("You are signed up.", p.Text("WorldLeagueJoinControl(Clone)/IsJoined"));
             Assert.Equal(1, mServer.Requests("world_league_join_claim"));
             Assert.Equal(3, mServer.Requests("world_league_join_get"));
             Assert.False(p.Has("WorldLeagueJoinControl(Clone)/BtnJoin"));
