@@ -229,7 +229,7 @@ public class MainPageController : Page
 
     public void OnPressWorldLeague()
     {
-        WorldLeagueController.Instance.ShowJoin();
+        WorldLeagueController.Instance.ShowLeague();
     }
 
     // Card growth.

@@ -1,11 +1,12 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using NetworkFrame;
 using GameCore;
 
 /// <summary>
-/// Lazily created singleton for the world league: sign-up, replays of bracket matches and the way
-/// back from a replay.
+/// Lazily created singleton for the world league: sign-up, the bracket, a series' games, the
+/// player's own series, replays of bracket matches and the way back from a replay.
 /// </summary>
 public class WorldLeagueController
 {
@@ -69,6 +70,94 @@ public class WorldLeagueController
     }
 
     /// <summary>
+    /// The main page's entry: while sign-up is open the join control, afterwards the bracket, with
+    /// the button to the player's own matches when the player is in it.
+    /// </summary>
+    public void ShowLeague()
+    {
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("uid", GameInfo.mUserID.ToString());
+        NetworkHandler.Instance.Request(168000u, arg, MatchesCallBack, ErrorMessageCallBack);
+    }
+
+    void MatchesCallBack(uint msgId, object msg)
+    {
+        WorldLeagueMatchesInfo info = msg as WorldLeagueMatchesInfo;
+        if (info == null || info.data == null)
+        {
+            return;
+        }
+        if (info.data.canApply != 0)
+        {
+            ShowJoin();
+            return;
+        }
+        List<WorldLeagueMatchModel> matches = new List<WorldLeagueMatchModel>();
+        foreach (WorldLeagueMatch match in info.data.matches)
+        {
+            matches.Add(new WorldLeagueMatchModel(match));
+        }
+        UIManager.UIHandler.Instance.ShowControl("WorldLeagueDetailControl", delegate(GameObject control)
+        {
+            control.GetComponent<WorldLeagueMatchMapView>().DataList = matches;
+            GameObject myButton = control.transform.Find("BtnMy").gameObject;
+            myButton.SetActive(info.data.hasMe != 0);
+            UIEventListener.Get(myButton).onClick = delegate(GameObject go)
+            {
+                ShowMyLeague();
+            };
+        });
+    }
+
+    /// <summary>
+    /// Fetches the games of one bracket slot's series and shows them under the bracket.
+    /// </summary>
+    public void ShowDetails(int serialId, int matchId)
+    {
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("uid", GameInfo.mUserID.ToString());
+        arg.AddParam("serialId", serialId.ToString());
+        arg.AddParam("matchId", matchId.ToString());
+        NetworkHandler.Instance.Request(168001u, arg, DetailsCallBack, ErrorMessageCallBack);
+    }
+
+    void DetailsCallBack(uint msgId, object msg)
+    {
+        ShowSeries("WorldLeagueDetailControl", msg as WorldLeaguePlayoffsInfo);
+    }
+
+    /// <summary>
+    /// Fetches the player's own series and shows it in the player's league control.
+    /// </summary>
+    public void ShowMyLeague()
+    {
+        NetworkArgument arg = new NetworkArgument();
+        arg.AddParam("uid", GameInfo.mUserID.ToString());
+        NetworkHandler.Instance.Request(168002u, arg, MyLeagueCallBack, ErrorMessageCallBack);
+    }
+
+    void MyLeagueCallBack(uint msgId, object msg)
+    {
+        ShowSeries("MyWorldLeagueControl", msg as WorldLeaguePlayoffsInfo);
+    }
+
+    void ShowSeries(string controlName, WorldLeaguePlayoffsInfo info)
+    {
+        if (info == null || info.data == null)
+        {
+            return;
+        }
+        SemiQuarterPageModel series = new SemiQuarterPageModel();
+        series.Home = NLocalizer.get_single().get_info(3000153);
+        series.Away = NLocalizer.get_single().get_info(3000154);
+        series.ConvertForm(info);
+        UIManager.UIHandler.Instance.ShowControl(controlName, delegate(GameObject control)
+        {
+            control.GetComponentInChildren<SemiQuarterPageView>().Data = series;
+        });
+    }
+
+    /// <summary>
     /// Fetches the replay of a finished bracket match and plays it; MatchMain comes back through
     /// ReturnFormReplay when it ends.
     /// </summary>
@@ -98,14 +187,14 @@ public class WorldLeagueController
 
     /// <summary>
     /// Replays start from the league controls over the main page, so the way back is the main page
-    /// with the player's own league control on top.
+    /// with the player's own league control on top, fetched again.
     /// </summary>
     public void ReturnFormReplay()
     {
         GameInfo.mReplayInfo = null;
         UIManager.UIHandler.Instance.ShowPage("MainPage", delegate(GameObject page)
         {
-            UIManager.UIHandler.Instance.ShowControl("MyWorldLeagueControl");
+            ShowMyLeague();
         });
     }
 

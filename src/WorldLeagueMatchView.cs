@@ -2,6 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// One bracket slot on the league map; SerialID and MatchID are set in the prefab and name the slot.
+/// A tap on a slot with a fixture shows that series' games.
 /// </summary>
 public class WorldLeagueMatchView : GUIView<WorldLeagueMatchModel>
 {
@@ -30,6 +31,14 @@ public class WorldLeagueMatchView : GUIView<WorldLeagueMatchModel>
         if (AwayWin != null)
         {
             AwayWin.text = _data.IsEmpty ? string.Empty : _data.AwayWin;
+        }
+    }
+
+    void OnClick()
+    {
+        if (!_data.IsEmpty)
+        {
+            WorldLeagueController.Instance.ShowDetails(_data.SerialID, _data.MatchID);
         }
     }
 }

@@ -510,9 +510,13 @@ namespace Game.Tests
         }
 
         // world_league_join_get: whether the team may sign up and whether it has (the start time a
-        // placeholder, so the text is written as it is).
+        // placeholder, so the text is written as it is); world_league_matches: sign-up is open.
         private void JoinState(int canApply, int isApplied)
         {
+            mServer.EditReply("world_league_matches", delegate(JsonNode reply)
+            {
+                reply["data"]["canApply"] = 1;
+            });
             mServer.SetReply("world_league_join_get", "{\"code\": 0, \"data\": {\"nextEventStartDate\": \"{{now+172800}}\", "
                 + "\"totalApplyCount\": 37, \"isApplied\": " + isApplied + ", \"canApply\": " + canApply + "}}");
         }
@@ -543,6 +547,60 @@ namespace Game.Tests
             Assert.Equal(1, mServer.Requests("world_league_join_claim"));
             Assert.Equal(3, mServer.Requests("world_league_join_get"));
             Assert.False(p.Has("WorldLeagueJoinControl(Clone)/BtnJoin"));
+        }
+
+        private void HasMe(int hasMe)
+        {
+            mServer.EditReply("world_league_matches", delegate(JsonNode reply)
+            {
+                reply["data"]["hasMe"] = hasMe;
+            });
+        }
+
+        [Fact]
+        public void WorldLeague_TheBracket_ASlotsSeries_TheOwnSeriesAndAGamesReplayBackToIt()
+        {
+            HasMe(0);
+            PlayerSession p = mPlayer;
+            p.Ok("click BtnMatch");
+            p.Ok("click WorldLeague");
+            p.Expect("WorldLeagueDetailControl(Clone)/Final");
+            Assert.False(p.Has("WorldLeagueDetailControl(Clone)/BtnMy"));
+            p.Ok("click WorldLeagueDetailControl(Clone)/BtnExit");
+
+            HasMe(1);
+            p.Ok("click WorldLeague");
+            p.Expect("WorldLeagueDetailControl(Clone)/BtnMy");
+            Assert.False(p.Has("WorldLeagueJoinControl(Clone)"));
+            Assert.Equal("[S3]Desert Kings", p.Text("Semi1/Away"));
+            Assert.Equal("1", p.Text("Semi1/AwayWin"));
+
+            // A slot without a fixture has no series; a slot's series shows its games under the bracket.
+            p.Ok("click Final");
+            p.Ok("click Quarter2");
+            string dump = p.WaitFor("Detail/Grid/Row(Clone)");
+            Assert.Equal(1, mServer.Requests("world_league_details"));
+            Assert.Contains("POST /world_league_details uid=10001 serialId=1 matchId=2", ServerLog());
+            Assert.Equal("Iron Giants", p.Text("Detail/AwayName"));
+            Assert.Equal("Games played: 3", p.Text("Detail/PassTimes"));
+            Assert.Contains("HomeScore label \"101\"", dump);
+
+            p.Ok("click BtnMy");
+            dump = p.WaitFor("MyWorldLeagueControl(Clone)/Grid/Row(Clone)");
+            Assert.Equal("Tester Team", p.Text("MyWorldLeagueControl(Clone)/HomeName"));
+            Assert.Equal("Desert Kings", p.Text("MyWorldLeagueControl(Clone)/AwayName"));
+            Assert.Contains("WinLose label \"[0097FF]Win\"", dump);
+            Assert.Contains("WinLose label \"[FF0000]Loss\"", dump);
+
+            p.Ok("click \"MyWorldLeagueControl(Clone)/Grid/Row/PlayBtn\"");
+            p.Ok("wait 60");
+            dump = p.WaitFor("MatchSimpleResultPage(Clone)");
+            Assert.Contains("Team label \"Desert Kings\"", dump);
+            Assert.Contains("POST /world_league_replay uid=10001 fid=wl2101", ServerLog());
+            p.Ok("click B_close");
+            p.Expect("MyWorldLeagueControl(Clone)/Grid/Row(Clone)");
+            Assert.True(p.Has("MainPage(Clone)"));
+            Assert.Equal(2, mServer.Requests("my_world_league"));
         }
 
         [Fact]
