@@ -59,8 +59,8 @@ public class FusionPageController : Page
 
     void Start()
     {
-        // The event info fetched here is read by UpdateFusionPlayerList once a full selection
-        // comes back, so that step depends on this reply having arrived.
+        // UpdateFusionPlayerList reads the event info fetched here; a selection handed over
+        // before the reply is shown once it is in.
         NetworkArgument param = new NetworkArgument();
         param.AddParam("uid", GameInfo.mUserID.ToString());
         NetworkHandler.Instance.Request((uint)MESSAGE_ID.CARD_FUSION_INIT, param, FusionInitCallback, MsgErrorCallback);
@@ -148,7 +148,10 @@ public class FusionPageController : Page
             totalScore += mCards[i].card.sc;
         }
         TotalScore.text = totalScore.ToString();
-        UpdateFusionPlayerList(totalScore);
+        if (mEventInfo != null)
+        {
+            UpdateFusionPlayerList(totalScore);
+        }
     }
 
     void UpdateFusionPlayerList(int totalScore)
@@ -236,6 +239,10 @@ public class FusionPageController : Page
     void FusionInitCallback(uint msgId, object msg)
     {
         mEventInfo = msg as FusionEventInfo;
+        if (mCards != null)
+        {
+            SetInfo(mCards);
+        }
     }
 
     void MsgErrorCallback(uint msgId, object err)

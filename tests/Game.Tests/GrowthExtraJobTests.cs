@@ -235,12 +235,6 @@ namespace Game.Tests
             Assert.Equal("Synthesis", mPlayer.Text("SynthesisPage(Clone)/Offset/Title"));
             mPlayer.Ok("click \"Wheel/NewPortraitUnit(Clone)\"");
             mPlayer.Expect("PlayerListPage(Clone)");
-            // The list's back leads to the fusion page, which fetches the fusion events first.
-            mPlayer.Ok("click TopTitleControl(Clone)/TitleBar/BtnBack");
-            mPlayer.Expect("FusionPage(Clone)");
-            Assert.Equal(1, mServer.Requests("fusion_init"));
-            mPlayer.Ok("click Units/Unit0");
-            mPlayer.Expect("PlayerListPage(Clone)");
             for (int n = 1; n <= 5; n++)
             {
                 mPlayer.Ok("click \"CardMgrItem(Clone)/Info#" + n + "\"");
@@ -250,8 +244,10 @@ namespace Game.Tests
             Assert.Equal("Pick at most five players.", mPlayer.Text("Dialog(Clone)/Content"));
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirmOnly");
             mPlayer.Ok("click PlayerView/Btn");
+            // The fusion page opens with the picks and shows them once its fusion events are in.
             mPlayer.Ok("click Dialog(Clone)/ButtonConfirm");
-            mPlayer.Expect("Preview/Score");
+            mPlayer.Expect("FusionViewItem(Clone)/Event/Label");
+            Assert.Equal(1, mServer.Requests("fusion_init"));
             // 5 x 62 = 310 reaches the 300 tier: its coins and players, one of them on event.
             Assert.Equal("310", mPlayer.Text("Preview/Score"));
             Assert.Equal("1000", mPlayer.Text("Preview/Coin"));
