@@ -271,33 +271,48 @@ namespace Game.Tests
 
 namespace Game.Tests
 {
-    // The profile pop-up and the team logo page in a game of their own: the logo page asks the
-    // guide for its first step, so the tutorial starts over once the main page shows again.
+    // The profile pop-up and the team logo page in a game of their own. The logo page asks the
+    // guide for its first step: that starts nothing for a team past all 17 guides as the game
+    // saves it (17), while the stand-in's 50 leaves the guides queued and the tutorial starts over.
     public class ProfileJobTests
     {
         [Fact]
-        public void ProfileShowsFromTheTopBar_TheLogoPageChangesTheLogo()
+        public void ProfileFromTheTopBarOpensTheLogoPageWhichChangesTheLogo()
         {
             using (TestServer server = TestServer.StartWithTeam())
-            using (PlayerSession p = PlayerSession.SignedIn(server))
             {
-                p.Home();
-                p.Ok("click TitleBar/NameBar/BtnProfile");
-                Assert.True(p.Has("ProfileControl(Clone)/Offset/Title"));
+                server.EditReply("guide_get_index", r => r["data"][0] = 17);
+                using (PlayerSession p = PlayerSession.SignedIn(server))
+                {
+                    p.Home();
+                    p.Ok("click TitleBar/NameBar/BtnProfile");
+                    Assert.Equal(TestServer.TeamName, p.Text("ProfileControl(Clone)/Offset/TeamName"));
+                    Assert.Equal("Lv." + p.Bank("lv"), p.Text("ProfileControl(Clone)/Offset/Level"));
+                    string dump = p.Dump();
+                    Assert.Contains("Logo texture " + p.Static("GameCore.GameInfo", "mPlayerLogoID") + "\n", dump.Substring(dump.IndexOf("ProfileControl(Clone)")));
 
-                // No code of the game opens the logo page but its own result: opened as UIHandler does.
-                p.Show("ShowPage", "ChangeTeamLogoPage");
-                p.WaitFor("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost");
-                Assert.Equal("50", p.Text("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost"));
-                p.Ok("click Offset/BtnRight");
-                p.Ok("click Offset/BtnContinue");
-                Assert.Equal("Change your team logo?", p.Text("Dialog(Clone)/Content"));
-                p.Ok("click Dialog(Clone)/ButtonCancel");
-                Assert.Equal(0, server.Requests("change_team_logo"));
-                p.Ok("click Offset/BtnContinue");
-                p.Ok("click Dialog(Clone)/ButtonConfirm");
-                Assert.Equal(1, EventsJobTests.Sent(p, server, "change_team_logo", 1));
-                Assert.Contains("icon=" + p.Static("GameCore.GameInfo", "mPlayerLogoID") + " ", server.Log());
+                    p.Ok("click ProfileControl(Clone)/Offset/BtnLogo");
+                    p.WaitFor("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost");
+                    Assert.False(p.Has("ProfileControl(Clone)"));
+                    Assert.Equal("50", p.Text("ChangeTeamLogoPage(Clone)/Panel/Offset/Cost"));
+                    p.Ok("click Offset/BtnRight");
+                    p.Ok("click Offset/BtnContinue");
+                    Assert.Equal("Change your team logo?", p.Text("Dialog(Clone)/Content"));
+                    p.Ok("click Dialog(Clone)/ButtonCancel");
+                    Assert.Equal(0, server.Requests("change_team_logo"));
+                    p.Ok("click Offset/BtnContinue");
+                    p.Ok("click Dialog(Clone)/ButtonConfirm");
+                    Assert.Equal(1, EventsJobTests.Sent(p, server, "change_team_logo", 1));
+                    object logo = p.Static("GameCore.GameInfo", "mPlayerLogoID");
+                    Assert.Contains("icon=" + logo + " ", server.Log());
+
+                    // Back on the main page with the profile showing the new logo; it closes by its button.
+                    p.Expect("ProfileControl(Clone)/Offset/BtnClose");
+                    dump = p.Dump();
+                    Assert.Contains("Logo texture " + logo + "\n", dump.Substring(dump.IndexOf("ProfileControl(Clone)")));
+                    p.Ok("click ProfileControl(Clone)/Offset/BtnClose");
+                    Assert.False(p.Has("ProfileControl(Clone)"));
+                }
             }
         }
     }
