@@ -65,8 +65,8 @@ public class CardCollectPageController : MonoBehaviour
         // Show draws only after something sets changed to true.
         if (!changed) return;
 
-        // Both data sets must have arrived before anything is drawn.
-        if(cardList == null || cardBalanceList == null)
+        // The shown list's data must have arrived before anything is drawn.
+        if((pageState == 0 && cardList == null) || (pageState == 1 && cardBalanceList == null))
         {
             return;
         }
@@ -151,6 +151,7 @@ public class CardCollectPageController : MonoBehaviour
             cardList.Add(card);
         }
 
+        changed = true;
         Show();
     }
 

@@ -323,6 +323,11 @@ public class MainPageController : Page
         UIHandler.Instance.ShowControl("NoticeControl");
     }
 
+    public void OnPressCardCollect()
+    {
+        UIHandler.Instance.ShowPage("CardCollectPage");
+    }
+
     // Home entries.
     public void OnPressSign()
     {

@@ -209,5 +209,23 @@ namespace Game.Tests
             mPlayer.Ok("wait 1");
             Assert.False(mPlayer.Has("LevelUpControl(Clone)"));
         }
+
+        // The album from the main page's More menu: every card of the static data, highest quality
+        // first, those missing from the team's viewed cards (10001 to 10005) greyed out.
+        [Fact]
+        public void CardAlbumShowsEveryCardAndGreysTheOnesNotCollected()
+        {
+            mPlayer.Ok("click MainPage(Clone)/Bottom/BtnMore");
+            mPlayer.Ok("click More/Album");
+            mPlayer.Expect("CardCollectPage(Clone)/List/Panel/Table/Item(Clone)6");
+            Assert.Contains("/get_card_viewed uid=" + mPlayer.Static("GameCore.GameInfo", "mUserID") + " ", mServer.Log());
+            Assert.Equal("5", mPlayer.Text("Table/Item(Clone)0/Quality"));
+            Assert.Equal("4", mPlayer.Text("Table/Item(Clone)1/Quality"));
+            Assert.True(mPlayer.Has("Table/Item(Clone)0/Gray"));
+            Assert.True(mPlayer.Has("Table/Item(Clone)1/Gray"));
+            Assert.Equal("3", mPlayer.Text("Table/Item(Clone)2/Quality"));
+            Assert.False(mPlayer.Has("Table/Item(Clone)2/Gray"));
+            Assert.False(mPlayer.Has("Table/Item(Clone)6/Gray"));
+        }
     }
 }
