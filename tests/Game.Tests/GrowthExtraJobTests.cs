@@ -8,14 +8,15 @@ namespace Game.Tests
 {
     // The other card growth and gear growth pages as a player reaches them: refine (the main page's
     // Growth tiles), inherit, AnJin evolution, fusion, synthesis, and the gear strengthen pages from
-    // the equipment list, through the shared PlayerSession with an existing team.
+    // the equipment list, and the armlet on its line-up slot, through the shared PlayerSession with an
+    // existing team.
     public class GrowthExtraJobTests : GrowthJobs, IDisposable
     {
         private readonly TestServer mServer = TestServer.StartWithTeam();
 
         // An armlet (hubi gear, id block 60) one level below its quality's max level.
         private const string Armlet = "{\"_id\": 204, \"i\": 60001, \"lv\": 4, \"s\": 0, \"num\": 1, \"data\": {\"_id\": 60001, "
-            + "\"n\": \"Power Armlet\", \"q\": 1, \"c\": 7, \"i\": [60001], \"d\": \"\", \"p\": 500, \"qh\": 0, \"e\": [], \"sp\": [], \"se\": []}, "
+            + "\"n\": \"Power Armlet\", \"q\": 1, \"c\": 7, \"i\": [60001], \"d\": \"\", \"p\": 500, \"qh\": 0, \"e\": [], \"sp\": [{\"_id\": 0, \"n\": \"\"}], \"se\": []}, "
             + "\"e\": {\"_base\": [{\"i\": 0, \"a\": [10, 0]}, {\"i\": 3, \"a\": [5, 1]}], \"ext\": [{\"ei\": 1, \"a\": [3]}]}}";
 
         private void SignIn()
@@ -165,6 +166,31 @@ namespace Game.Tests
 
             mPlayer.Ok("click HubiQiangHuaPage(Clone)/Offset/BtnBack");
             mPlayer.Expect("EquipListPage(Clone)");
+        }
+
+        // The line-up's armlet slot (7) takes the armlet through switch_hubi; tapped again, the
+        // armlet's details have no close button there, so a tap outside closes them.
+        [Fact]
+        public void ArmletGoesOnTheLineUpAndItsDetailsCloseByATapOutside()
+        {
+            mServer.EditReply("get_equips_down", delegate(JsonNode r) { r["data"].AsArray().Add(JsonNode.Parse(Armlet)); });
+            SignIn();
+            mPlayer.Ok("click Bottom/BtnManage");
+            mPlayer.Ok("click Manage/LineUp");
+            mPlayer.Expect("LineUpPage(Clone)");
+            mPlayer.Ok("click Equips/Equip7");
+            mPlayer.Expect("EquipListPage(Clone)");
+            mPlayer.Ok("click EquipMgrItem(Clone)/Btn");
+            mPlayer.Expect("LineUpPage(Clone)");
+            Assert.Contains("POST /switch_hubi uid=10001 career=0 slot=7 uiid=204 ", mServer.Log());
+
+            mPlayer.Ok("click Equips/Equip7");
+            mPlayer.Expect("DetailInfoControl(Clone)");
+            Assert.Equal("[3cff00]Power Armlet[-]", mPlayer.Text("DetailInfoControl(Clone)/Offset/Name"));
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)/Offset/BtnClose"));
+            mPlayer.Ok("click DetailInfoControl(Clone)/Mask");
+            Assert.False(mPlayer.Has("DetailInfoControl(Clone)"));
+            Assert.True(mPlayer.Has("LineUpPage(Clone)"));
         }
 
         [Fact]

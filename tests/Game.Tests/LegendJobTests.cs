@@ -121,6 +121,52 @@ namespace Game.Tests
             Assert.Contains("LegendChapterPage(Clone)", p.WaitFor("LegendChapterPage(Clone)"));
         }
 
+        // Stage 1 has no attempts left today and no reset used: the reset is sold for the stage's
+        // price (50 coins). Stage 2 has used the one reset a VIP 0 team has (vip_config).
+        [Fact]
+        public void Reset_AStageOutOfAttemptsIsResetForCoinsUntilTheVipResetsAreUsed()
+        {
+            PlayerSession p = mPlayer;
+            // t: the day (since 1970) the counts are from.
+            int today = (int)(DateTime.Now - new DateTime(1970, 1, 1)).TotalDays;
+            mServer.SetReply("get_legend_sections", "{\"code\": 0, \"msg\": \"ok\", \"ugk\": ["
+                + "{\"g\": 400011, \"s\": 3, \"m\": {\"m\": 0, \"c\": 0, \"t\": " + today + "}}, "
+                + "{\"g\": 400012, \"s\": 3, \"m\": {\"m\": 0, \"c\": 1, \"t\": " + today + "}}], \"zdgq\": 400013, \"zdjy\": 0}");
+            OpenChapter();
+            p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#1\"");
+            p.Ok("click Dialog(Clone)/ButtonConfirm");
+            p.WaitFor("49,950");
+            Assert.Contains("POST /get_legend_section_reset uid=10001 gkid=400011 zjid=40001", mServer.Log());
+            Assert.Equal(49950, p.Bank("yb"));
+            Assert.Equal(0, mServer.Requests("get_legend_quick_play"));
+
+            p.Ok("click \"LegendItemMode1(Clone)/Detail/BtnChallenge#2\"");
+            Assert.Equal("No resets left", p.Text("Dialog(Clone)/Title"));
+            Assert.True(p.Has("Dialog(Clone)/ButtonCharge"));
+            p.Ok("click Dialog(Clone)/ButtonCancel");
+            Assert.Equal(1, mServer.Requests("get_legend_section_reset"));
+        }
+
+        // Every star of the chapter: its reward row pays the diamonds and plays its claim
+        // animation, and its claim button goes.
+        [Fact]
+        public void ChapterReward_AllStarsClaimTheDiamonds()
+        {
+            PlayerSession p = mPlayer;
+            mServer.SetReply("get_legend_sections", "{\"code\": 0, \"msg\": \"ok\", \"ugk\": ["
+                + "{\"g\": 400011, \"s\": 3, \"m\": {\"m\": 99, \"c\": 0, \"t\": 0}}, {\"g\": 400012, \"s\": 3, \"m\": {\"m\": 99, \"c\": 0, \"t\": 0}}, "
+                + "{\"g\": 400013, \"s\": 3, \"m\": {\"m\": 99, \"c\": 0, \"t\": 0}}], \"zdgq\": 400013, \"zdjy\": 0}");
+            OpenChapter();
+            Assert.Equal("[ff8400]Stars 9/9: reward 20 diamonds[-]", p.Text("LegendItemMode2(Clone)/Des"));
+            p.Ok("click LegendItemMode2(Clone)/Diamond");
+            p.Ok("wait 2");
+            Assert.Contains("POST /get_legend_reward_zhangjie uid=10001 zjid=40001", mServer.Log());
+            Assert.Equal(120, p.Bank("jb"));
+            Assert.Contains("Anim sprite legend_fx_2", p.Dump());
+            p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+            Assert.False(p.Has("LegendItemMode2(Clone)/Diamond"));
+        }
+
         [Fact]
         public void NextChapter_ShowsItsIntroThenItsStages()
         {

@@ -67,6 +67,29 @@ namespace Game.Tests
             Assert.True(p.Has("PurchaseViewPage(Clone)"), p.Dump());
         }
 
+        // A free row (t 0, a 2) opens the offers window; the stand-in has no video ready.
+        [Fact]
+        public void AFreeRowOpensTheOffersWindow()
+        {
+            mServer.EditReply("lanvovan_item_list", delegate(JsonNode reply)
+            {
+                reply["result"]["productList"].AsArray().Add(JsonNode.Parse("{\"t\": 0, \"n\": \"Free diamonds\", \"sub\": \"\", \"a\": 2, \"bc\": 0, \"br\": \"\", \"p\": 0}"));
+            });
+            PlayerSession p = StartAtMarket();
+            p.Ok("click BtnRecharge");
+            p.WaitFor("Free diamonds");
+            Assert.Equal("Free", p.Text("PurchaseViewPage(Clone)/Scroll/Grid/Item3/BtnBuy/Price"));
+            p.Ok("click BtnBuy#4");
+            p.Expect("TapjoyController(Clone)");
+            p.Ok("click TapjoyController(Clone)/Offset/BtnVideo");
+            Assert.True(p.Has("Dialog(Clone)"), p.Dump());
+            p.Ok("click Dialog(Clone)/ButtonConfirmOnly");
+            p.Ok("click TapjoyController(Clone)/Offset/BtnClose");
+            Assert.False(p.Has("TapjoyController(Clone)"), p.Dump());
+            Assert.True(p.Has("PurchaseViewPage(Clone)"), p.Dump());
+            Assert.DoesNotContain("/recharge_pay_item_init", Log());
+        }
+
         [Fact]
         public void VipPageShowsTheTiersAndAGiftsContents()
         {
@@ -109,6 +132,9 @@ namespace Game.Tests
             // The + beside coins: the sponsor's coins.
             p.Ok("click TopTitleControl(Clone)/TitleBar/Gold/BtnAdd");
             p.WaitFor("SupplyControl(Clone)");
+            // The level 2 team's sponsor row (system_team_exp).
+            p.WaitFor("X 3,500");
+            Assert.Equal("X 3,500", p.Text("SupplyControl(Clone)/Coin/CoinLabel"));
             p.Ok("click SupplyControl(Clone)/BtnBuy");
             p.Run(1f);
             Assert.Contains("/buy_sponser_gift uid=10001", Log());

@@ -43,6 +43,13 @@ namespace Game.Tests
             Assert.Equal(1, Requests("encourage_friend"));
             Assert.Contains("Cheered", Label("UIGrid/FriendUnit(Clone)/Button/Label#1"));
 
+            // A friend's details name their buttons.
+            Do("click \"UIGrid/FriendUnit(Clone)/HeadBack#1\"");
+            Assert.Equal("Delete", Label("FriendDetailBox(Clone)/TeamRoot/DeleteButton/Label"));
+            Assert.Equal("Gift", Label("FriendDetailBox(Clone)/TeamRoot/GiftButton/Label"));
+            Assert.Equal("Challenge", Label("FriendDetailBox(Clone)/TeamRoot/FightButton/Label"));
+            Do("click FriendDetailBox(Clone)/CloseButton");
+
             Do("click TabApply");
             string dump = mPlayer.Dump();
             Assert.Contains("River Kings", dump);

@@ -147,6 +147,24 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void LeaderEditsTheClubNotice()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = PlayerSession.SignedIn(server))
+            {
+                OpenUnion(server, p);
+                Assert.Equal("Welcome to the club!", p.Text("Notice/Text"));
+                p.Ok("click Notice/BtnEdit");
+                p.Ok("type Notice/Input \"Practice at eight\"");
+                p.Ok("click Notice/BtnEdit");
+                p.Ok("wait 1");
+                Assert.Contains("POST /union_do_text uid=10001 txt=Practice at eight ", server.Log());
+                Assert.Equal("Practice at eight", p.Text("Notice/Text"));
+                Assert.False(p.Has("Dialog(Clone)"), p.Dump());
+            }
+        }
+
+        [Fact]
         public void DonationsTrainingRankingAndDailyTasks()
         {
             using (TestServer server = TestServer.StartWithTeam())
