@@ -8,7 +8,7 @@ namespace Game.Tests
     public class UnionJobTests
     {
         // The player's club, led by the player's own team (1001).
-        private const string MyUnion = "{\"data\": {\"_id\": \"u2001\", \"l\": 1001, \"ln\": \"Tester Team\", \"u\": {\"n\": \"Night Owls\", \"i\": 1111,"
+        internal const string MyUnion = "{\"data\": {\"_id\": \"u2001\", \"l\": 1001, \"ln\": \"Tester Team\", \"u\": {\"n\": \"Night Owls\", \"i\": 1111,"
             + " \"lv\": 1, \"exp\": 150, \"mc\": 2, \"v\": 300, \"txt\": \"Welcome to the club!\"}}, \"ii\": [], \"quit\": false}";
 
         private static void Dialog(PlayerSession p, string text)

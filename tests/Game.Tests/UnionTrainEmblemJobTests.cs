@@ -20,8 +20,7 @@ namespace Game.Tests
         public void TrainingListsTheSkillsAndUpgradesTheSelectedOne()
         {
             // A level 1 club trains its skills up to level 2.
-            mGame.Server.SetReply("get_my_union", "{\"data\": {\"_id\": \"u2001\", \"l\": 1001, \"ln\": \"Tester Team\", \"u\": {\"n\": \"Night Owls\","
-                + " \"i\": 1111, \"lv\": 1, \"exp\": 150, \"mc\": 2, \"v\": 300, \"txt\": \"\"}}, \"ii\": [], \"quit\": false}");
+            mGame.Server.SetReply("get_my_union", UnionJobTests.MyUnion);
             p.Ok("click BtnMore");
             p.Ok("click More/Union");
             p.Ok("click Cards/BtnTrain");
