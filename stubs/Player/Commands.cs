@@ -1,4 +1,4 @@
-// The host standing in for the Unity player: the frame loop and the typed commands (dump, click, type, key, wait, quit).
+// The host standing in for the Unity player: the frame loop and the typed commands (dump, click, type, drag, pick, key, wait, quit).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -58,8 +58,14 @@ namespace Player
                     case "type":
                         Type(rest);
                         break;
+                    case "drag":
+                        Drag(rest);
+                        break;
+                    case "pick":
+                        Pick(rest);
+                        break;
                     default:
-                        mOutput.WriteLine("error: unknown command " + verb + " (dump, click, type, key, wait, quit)");
+                        mOutput.WriteLine("error: unknown command " + verb + " (dump, click, type, drag, pick, key, wait, quit)");
                         return true;
                 }
                 Settle();
@@ -127,23 +133,59 @@ namespace Player
             }
         }
 
-        void Type(string rest)
+        /// <summary>"drag path dx dy": a finger pressed on the object, moved by (dx, dy) screen pixels and lifted.</summary>
+        void Drag(string rest)
         {
             string path;
-            string text;
+            string[] delta = SplitPath(rest, out path).Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            if (delta.Length != 2)
+            {
+                throw new ArgumentException("drag takes a path, dx and dy");
+            }
+            GameObject go = WaitFor(path);
+            if (go == null)
+            {
+                throw new ArgumentException("no active object " + path);
+            }
+            UICamera.Drag(go, new Vector2(float.Parse(delta[0], CultureInfo.InvariantCulture), float.Parse(delta[1], CultureInfo.InvariantCulture)));
+        }
+
+        /// <summary>"pick path item": the item tapped in the drop-down of the object's UIPopupList.</summary>
+        void Pick(string rest)
+        {
+            string path;
+            string item = Unquote(SplitPath(rest, out path));
+            GameObject go = WaitFor(path);
+            UIPopupList popup = go != null ? go.GetComponent<UIPopupList>() : null;
+            if (popup == null)
+            {
+                throw new ArgumentException(path + " has no UIPopupList");
+            }
+            if (!popup.items.Contains(item))
+            {
+                throw new ArgumentException(path + " offers no " + item + " (" + string.Join(", ", popup.items.ToArray()) + ")");
+            }
+            popup.selection = item;
+        }
+
+        /// <summary>The path at the start of the line (maybe in double quotes) and the rest after it.</summary>
+        static string SplitPath(string rest, out string path)
+        {
             if (rest.StartsWith("\""))
             {
                 int end = rest.IndexOf('"', 1);
                 path = rest.Substring(1, end - 1);
-                text = rest.Substring(end + 1).Trim();
+                return rest.Substring(end + 1).Trim();
             }
-            else
-            {
-                int space = rest.IndexOf(' ');
-                path = space < 0 ? rest : rest.Substring(0, space);
-                text = space < 0 ? string.Empty : rest.Substring(space + 1);
-            }
-            text = Unquote(text);
+            int space = rest.IndexOf(' ');
+            path = space < 0 ? rest : rest.Substring(0, space);
+            return space < 0 ? string.Empty : rest.Substring(space + 1);
+        }
+
+        void Type(string rest)
+        {
+            string path;
+            string text = Unquote(SplitPath(rest, out path));
             GameObject go = WaitFor(path);
             UIInput input = go != null ? go.GetComponent<UIInput>() : null;
             if (input == null && go != null)

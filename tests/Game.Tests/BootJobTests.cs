@@ -36,6 +36,12 @@ namespace Game.Tests
         {
             PlayerSession p = Start();
             Assert.Contains("LoginPage(Clone)", p.Dump());
+            // The region list: Taiwan's accounts don't register here; the US form offers it again.
+            p.Ok("pick RegionList TW");
+            Assert.Equal("TW", p.Text("RegionList/Label"));
+            Assert.False(p.Has("BtnRegister"));
+            p.Ok("pick RegionList US");
+            Assert.True(p.Has("BtnRegister"));
 
             p.Ok("type UserName tester");
             p.Ok("click BtnLogin");

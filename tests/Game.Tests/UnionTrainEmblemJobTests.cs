@@ -55,9 +55,11 @@ namespace Game.Tests
             p.Expect("UnionCreatePage(Clone)/Offset/FlagStyles/Lists/Logo/Grid/union_logo3");
             Assert.True(p.Has("Lists/Flag/Grid/flag1"));
             Assert.False(p.Has("Lists/Flag/Grid/flag2"));
+            // A flick one logo on (a cell is 80 wide) centres the second logo: logo 2, the rest the first.
+            p.Ok("drag UnionCreatePage(Clone)/Offset/FlagStyles/Lists/Logo -80 0");
             p.Ok("type UnionCreatePage(Clone)/Offset/Input \"Night Owls\"");
             p.Ok("click UnionCreatePage(Clone)/Offset/BtnCreate");
-            Assert.Contains("POST /create_union uid=10001 nick=Night Owls icon=1111 ", mGame.Server.Log());
+            Assert.Contains("POST /create_union uid=10001 nick=Night Owls icon=2111 ", mGame.Server.Log());
         }
     }
 }

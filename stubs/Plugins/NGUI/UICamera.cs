@@ -1,4 +1,4 @@
-// Stand-in for the NGUI 2 UI library: UICamera, the event system state (the host plays the taps through Tap or Notify).
+// Stand-in for the NGUI 2 UI library: UICamera, the event system state (the host plays the taps and drags through Tap, Drag or Notify).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -116,10 +116,53 @@ public class UICamera : MonoBehaviour
     /// </summary>
     public static void Tap(GameObject go)
     {
-        if (!NGUITools.GetActive(go)) return;
+        MouseOrTouch touch = Touch(go);
+        if (touch == null) return;
+        Notify(go, "OnPress", true);
+        selectedObject = go;
+        Notify(go, "OnPress", false);
+        if (touch.clickNotification != ClickNotification.None) Notify(go, "OnClick", null);
+        currentTouch = null;
+        currentTouchID = -1;
+    }
+
+    /// <summary>
+    /// For the host: a finger pressed on the object, moved by delta (screen pixels) and lifted: OnPress(true),
+    /// OnDrag(delta) with currentTouch.delta and lastHit moved by it, OnPress(false); no click follows a drag.
+    /// </summary>
+    public static void Drag(GameObject go, Vector2 delta)
+    {
+        MouseOrTouch touch = Touch(go);
+        if (touch == null) return;
+        Notify(go, "OnPress", true);
+        selectedObject = go;
+        touch.dragged = go;
+        touch.dragStarted = true;
+        touch.clickNotification = ClickNotification.None;
+        touch.delta = delta;
+        touch.totalDelta = delta;
+        touch.pos = touch.lastPos + delta;
+        lastTouchPosition = touch.pos;
+        if (currentCamera != null)
+        {
+            Vector3 screen = currentCamera.WorldToScreenPoint(lastHit.point);
+            RaycastHit hit = lastHit;
+            hit.point = currentCamera.ScreenToWorldPoint(new Vector3(screen.x + delta.x, screen.y + delta.y, screen.z));
+            lastHit = hit;
+        }
+        Notify(go, "OnDrag", delta);
+        Notify(go, "OnPress", false);
+        currentTouch = null;
+        currentTouchID = -1;
+    }
+
+    /// <summary>The touch on the object that Tap and Drag begin with, or null when the raycast reaches nothing there.</summary>
+    static MouseOrTouch Touch(GameObject go)
+    {
+        if (!NGUITools.GetActive(go)) return null;
         // The raycast passes through a disabled collider, so a tap there reaches nothing.
         Collider collider = go.GetComponent<Collider>();
-        if (collider != null && !collider.enabled) return;
+        if (collider != null && !collider.enabled) return null;
         MouseOrTouch touch = new MouseOrTouch();
         touch.pressedCam = currentCamera;
         touch.current = go;
@@ -127,7 +170,7 @@ public class UICamera : MonoBehaviour
         touch.clickTime = Time.realtimeSinceStartup;
         RaycastHit hit = new RaycastHit();
         hit.point = go.transform.position;
-        hit.collider = go.GetComponent<Collider>();
+        hit.collider = collider;
         lastHit = hit;
         if (currentCamera != null)
         {
@@ -138,12 +181,7 @@ public class UICamera : MonoBehaviour
         }
         currentTouchID = 0;
         currentTouch = touch;
-        Notify(go, "OnPress", true);
-        selectedObject = go;
-        Notify(go, "OnPress", false);
-        if (touch.clickNotification != ClickNotification.None) Notify(go, "OnClick", null);
-        currentTouch = null;
-        currentTouchID = -1;
+        return touch;
     }
 
     void Awake()
