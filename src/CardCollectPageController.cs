@@ -120,6 +120,7 @@ public class CardCollectPageController : MonoBehaviour
     public void OnCardListFilted(string m)
     {
         mode = m;
+        changed = true;
         Show();
     }
 

@@ -211,7 +211,8 @@ namespace Game.Tests
         }
 
         // The album from the main page's More menu: every card of the static data, highest quality
-        // first, those missing from the team's viewed cards (10001 to 10005) greyed out.
+        // first, those missing from the team's viewed cards (10001 to 10005) greyed out; its filter
+        // shows one position's cards.
         [Fact]
         public void CardAlbumShowsEveryCardAndGreysTheOnesNotCollected()
         {
@@ -226,6 +227,19 @@ namespace Game.Tests
             Assert.Equal("3", mPlayer.Text("Table/Item(Clone)2/Quality"));
             Assert.False(mPlayer.Has("Table/Item(Clone)2/Gray"));
             Assert.False(mPlayer.Has("Table/Item(Clone)6/Gray"));
+
+            // The position filter: centres (c holds 4) are the tiles 0, 1 and 3; All shows every tile again.
+            mPlayer.Ok("pick CardCollectPage(Clone)/List/Filter CenterForward");
+            Assert.Equal("CenterForward", mPlayer.Text("List/Filter/Label"));
+            for (int i = 0; i < 7; i++)
+            {
+                Assert.Equal(i == 0 || i == 1 || i == 3, mPlayer.Has("Table/Item(Clone)" + i));
+            }
+            mPlayer.Ok("pick CardCollectPage(Clone)/List/Filter All");
+            for (int i = 0; i < 7; i++)
+            {
+                Assert.True(mPlayer.Has("Table/Item(Clone)" + i));
+            }
         }
     }
 }
