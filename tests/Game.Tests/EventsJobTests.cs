@@ -272,8 +272,8 @@ namespace Game.Tests
 namespace Game.Tests
 {
     // The profile pop-up and the team logo page in a game of their own. The logo page asks the
-    // guide for its first step: that starts nothing for a team past all 17 guides as the game
-    // saves it (17), while the stand-in's 50 leaves the guides queued and the tutorial starts over.
+    // guide for its first step: that starts nothing for the stand-in's team, past all 17 guides as
+    // the game saves it (17).
     public class ProfileJobTests
     {
         [Fact]
@@ -281,7 +281,6 @@ namespace Game.Tests
         {
             using (TestServer server = TestServer.StartWithTeam())
             {
-                server.EditReply("guide_get_index", r => r["data"][0] = 17);
                 using (PlayerSession p = PlayerSession.SignedIn(server))
                 {
                     p.Home();
@@ -335,7 +334,8 @@ namespace Game.Tests
                 {
                     p.Home();
                     // Still waiting: the gift shows the time left and lists what comes.
-                    p.WaitFor("Home/OnlineGift/Gift/Label");
+                    // The game clock's first tick after check-in can come a second late: wait for the countdown.
+                    p.WaitFor("Label label \"00:00:");
                     Assert.StartsWith("00:00:", p.Text("Home/OnlineGift/Gift/Label"));
                     p.Ok("click Home/OnlineGift/Gift");
                     Assert.Equal(0, server.Requests("claim_count_down_reward"));
