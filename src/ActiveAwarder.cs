@@ -150,9 +150,9 @@ public class ActiveAwardLine
                 m_name.color = Color.white;
                 m_s1.color = Color.white;
                 m_numbg.color = Color.white; ;
-                // NORMAL turns both markers on. set_finish hides the whole row anyway, so the
+                // NORMAL shows only the claim marker. set_finish hides the whole row anyway, so the
                 // FINISH visuals are seen only while the object is still active.
-                m_finish_sprite.enabled = true;
+                m_finish_sprite.enabled = false;
                 m_available_sprite.enabled = true;
                  break;
             case State.FINISH:
