@@ -186,7 +186,7 @@ public class ActiveDrinkCarViewController : MonoBehaviour {
             case DrinkCarState.BeIn:
                 // A strict < here, against <= in GetShowCart, so the window closes only after the
                 // end hour has fully passed.
-                if (MonoTimer.ServeTimeToday.AddHours(curCart.time[1]) < serverTime)
+                if ((curCart.time.Count == 0 ? MonoTimer.ServeTimeToday.AddDays(1) : MonoTimer.ServeTimeToday.AddHours(curCart.time[1])) < serverTime)
                 {
                     CloseDoor();
                     // Refresh re-runs GetShowCart, which may move on to the next cart's Before
@@ -234,7 +234,7 @@ public class ActiveDrinkCarViewController : MonoBehaviour {
             case DrinkCarState.BeIn:
                 timeBoard.SetActive(false);
                 car.SetActive(true);
-                t = MonoTimer.ServeTimeToday.AddHours(curCart.time[1]);
+                t = curCart.time.Count == 0 ? MonoTimer.ServeTimeToday.AddDays(1) : MonoTimer.ServeTimeToday.AddHours(curCart.time[1]);
                 timeLeft.text = string.Format("{0:00}:{1:00}:{2:00}", t.Hour, t.Minute, t.Second);
                 drinked = ActiveTaskMgr.Instance.drinkCartList.my != null
                           && MonoTimer.IsTodayByDay(ActiveTaskMgr.Instance.drinkCartList.my.d)
