@@ -104,8 +104,8 @@ public class ActiveList<T> where T : MonoBehaviour, ICompleted
 		}
 	}
 	/// <summary>
-	/// Destroys the pooled rows past Length, which are the hidden ones. The list entries themselves
-	/// are not removed.
+	/// Destroys the pooled rows past Length, which are the hidden ones. Their list entries are
+	/// removed as well.
 	/// </summary>
 	public void Tirm()
 	{
@@ -113,5 +113,6 @@ public class ActiveList<T> where T : MonoBehaviour, ICompleted
 		{
 			MonoBehaviour.DestroyImmediate(elements[i].gameObject);
 		}
+		elements.RemoveRange(length, elements.Count - length);
 	}
 }
