@@ -95,7 +95,7 @@ public class ActiveList_simple<T> where T : MonoBehaviour, ICompleted
         }
     }
     /// <summary>
-    /// Destroys the hidden rows past Length. Elements keeps their references afterwards.
+    /// Destroys the hidden rows past Length. Elements drops their references afterwards.
     /// </summary>
     public void Tirm()
     {
@@ -103,5 +103,6 @@ public class ActiveList_simple<T> where T : MonoBehaviour, ICompleted
         {
             MonoBehaviour.DestroyImmediate(elements[i].gameObject);
         }
+        elements.RemoveRange(length, elements.Count - length);
     }
 }
