@@ -102,8 +102,8 @@ public class ActiveList_table<T> where T : MonoBehaviour, ICompleted
         }
     }
     /// <summary>
-    /// Destroys the inactive rows at indices from Length up to the pool size. Their references stay
-    /// in Elements.
+    /// Destroys the inactive rows at indices from Length up to the pool size. Their references are
+    /// removed from Elements.
     /// </summary>
     public void Tirm()
     {
@@ -111,5 +111,6 @@ public class ActiveList_table<T> where T : MonoBehaviour, ICompleted
         {
             MonoBehaviour.DestroyImmediate(elements[i].gameObject);
         }
+        elements.RemoveRange(length, elements.Count - length);
     }
 }
