@@ -64,13 +64,13 @@ public class ActiveNewsController : MonoBehaviour
 
     /// <summary>
     /// Reuses existing rows, clones more when the result is longer and hides the leftovers. It also
-    /// clears the "new" flag of task slot 0. Rows are reused in index order, so the existing loop
-    /// assumes result.data is at least as long as the current list.
+    /// clears the "new" flag of task slot 0. Rows are reused in index order, up to the length of
+    /// result.data.
     /// </summary>
     private void SetInfo(NewsInfoResult result)
     {
         ActiveNewsMsgController activeNewsMsgController = null;
-        for (int i = 0; i < mNewsMsgGoList.Count; i++)
+        for (int i = 0; i < mNewsMsgGoList.Count && i < result.data.Count; i++)
         {
             mNewsMsgGoList[i].SetActive(true);
             activeNewsMsgController = mNewsMsgGoList[i].GetComponent<ActiveNewsMsgController>();
