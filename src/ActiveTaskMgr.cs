@@ -219,70 +219,70 @@ public class ActiveTaskMgr : MonoBehaviour
                             stateList.Set(1, false);
                             NetworkArgument arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(14000, arg0, GetCartListCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(14000, arg0, GetCartListCallBack, (id, m) => EventDataErrorCallBack(1, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type2:
                             stateList.Set(2, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(14100, arg0, GetLevelGiftListCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(14100, arg0, GetLevelGiftListCallBack, (id, m) => EventDataErrorCallBack(2, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type3:
                             stateList.Set(3, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(14200, arg0, SignInShenXianJieJieCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(14200, arg0, SignInShenXianJieJieCallBack, (id, m) => EventDataErrorCallBack(3, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type11:
                             stateList.Set(11, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
                             arg0.AddParam("eid", task._id.ToString());
-                            NetworkHandler.Instance.Request(13800, arg0, GetChargeGiftCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(13800, arg0, GetChargeGiftCallBack, (id, m) => EventDataErrorCallBack(11, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type12:
                             stateList.Set(12, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(13600, arg0, GetSponserGiftCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(13600, arg0, GetSponserGiftCallBack, (id, m) => EventDataErrorCallBack(12, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type13:
                             stateList.Set(13, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(14400, arg0, GetFirstChargeGiftCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(14400, arg0, GetFirstChargeGiftCallBack, (id, m) => EventDataErrorCallBack(13, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type14:
                             stateList.Set(14, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
                             arg0.AddParam("snsid", (1).ToString());
-                            NetworkHandler.Instance.Request(13400, arg0, GetMonthCardCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(13400, arg0, GetMonthCardCallBack, (id, m) => EventDataErrorCallBack(14, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type16:
                             stateList.Set(16, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(13200, arg0, RingSelectListCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(13200, arg0, RingSelectListCallBack, (id, m) => EventDataErrorCallBack(16, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type17:
                             stateList.Set(17, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(13100, arg0, RechargeRankCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(13100, arg0, RechargeRankCallBack, (id, m) => EventDataErrorCallBack(17, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type18:
                             stateList.Set(18, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
                             arg0.AddParam("eid", "0");
-                            NetworkHandler.Instance.Request(164001, arg0, BossChallangeCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(164001, arg0, BossChallangeCallBack, (id, m) => EventDataErrorCallBack(18, id, m), needLock, needLock);
                             break;
                         case ActiveType.Type19:
                             stateList.Set(19, false);
                             arg0 = new NetworkArgument();
                             arg0.AddParam("uid", GameInfo.mUserID.ToString());
-                            NetworkHandler.Instance.Request(166000, arg0, MasterTeachCallBack, ErrorMessageCallBack, needLock, needLock);
+                            NetworkHandler.Instance.Request(166000, arg0, MasterTeachCallBack, (id, m) => EventDataErrorCallBack(19, id, m), needLock, needLock);
                             break;
                     }
                 }
@@ -317,13 +317,13 @@ public class ActiveTaskMgr : MonoBehaviour
                             case ActiveType.Type2:
                                 // Level gifts are hidden when the server returned no gift entries
                                 // at all.
-                                if (this.getLevelGift.data == null || this.getLevelGift.data.Count == 0)
+                                if (this.getLevelGift == null || this.getLevelGift.data == null || this.getLevelGift.data.Count == 0)
                                 {
                                     removeList.Add(task);
                                 }
                                 break;
                             case ActiveType.Type11:
-                                if (this.chargeGiftList.reward == null)
+                                if (this.chargeGiftList == null || this.chargeGiftList.reward == null)
                                 {
                                     removeList.Add(task);
                                 }
@@ -351,7 +351,7 @@ public class ActiveTaskMgr : MonoBehaviour
                             case ActiveType.Type13:
                                 // The first-charge entry is hidden only when the reply has at
                                 // least 4 values, with value 2 above zero and value 3 equal to 1.
-                                if (vipItem.data.Count >= 4 && (vipItem.data[2] > 0) && (vipItem.data[3] == 1))
+                                if (vipItem != null && vipItem.data != null && vipItem.data.Count >= 4 && (vipItem.data[2] > 0) && (vipItem.data[3] == 1))
                                 {
                                     removeList.Add(task);
                                 }
@@ -801,6 +801,14 @@ public class ActiveTaskMgr : MonoBehaviour
         masterTeachRoot = msg as MsgMasterTeachRoot;
         stateList[19] = true;
         RefreshData(RefreshType.DynamicData);
+        AllFinishedUpdate();
+    }
+
+    // 活动数据请求失败时，仍标记该项已返回
+    private void EventDataErrorCallBack(int bit, uint msgId, object msg)
+    {
+        ErrorMessageCallBack(msgId, msg);
+        stateList[bit] = true;
         AllFinishedUpdate();
     }
 
