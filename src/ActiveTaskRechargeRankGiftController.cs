@@ -401,8 +401,7 @@ public class ActiveTaskRechargeRankGiftController : MonoBehaviour
             element.SetText(leftTime, leftTimeSpan.Days, leftTimeSpan.Hours, leftTimeSpan.Minutes);
         }
 
-        // The reply only replaces the stored rank data; the labels and rows are redrawn on the
-        // next Refresh.
+        // The reply replaces the stored rank data and redraws the labels and rows.
         if (serverTime > nextRefreshTime)
         {
             NetworkArgument arg = new NetworkArgument();
@@ -514,5 +513,9 @@ public class ActiveTaskRechargeRankGiftController : MonoBehaviour
     void RechargeRankCallBack(uint msgId, object msg)
     {
         ActiveTaskMgr.Instance.rechargeRank = msg as RechargeRankData;
+        if (this != null && inited && NewStaticData.Instance.HasFinished())
+        {
+            Refresh();
+        }
     }
 }
