@@ -164,6 +164,10 @@ public class ActiveTeachController : MonoBehaviour
         {
             sprite.transform.parent.gameObject.SetActive(true);
         }
+        foreach (GameObject go in other_go_list)
+        {
+            go.SetActive(true);
+        }
     }
 
     void OnEnable()
@@ -394,6 +398,7 @@ public class ActiveTeachController : MonoBehaviour
         offset.SetActive(true);
         title_label.gameObject.SetActive(true);
         ok_check();
+        init_finish();
     }
 
     private void refresh_del(UInt32 msgId, object msg)
