@@ -149,7 +149,7 @@ public class AnJinPageController : Page
             cardPowerObject.SetActive(false);
             progressNum.text = string.Empty;
             progressBar.sliderValue = 0;
-            progressBehind.color = new Color(255, 255, 255, 125);
+            progressBehind.color = new Color(1f, 1f, 1f, 125f / 255f);
             //蒙层的添加
             for (int i = 0; i < materialTranspList.Count; i++)
             {
@@ -194,6 +194,7 @@ public class AnJinPageController : Page
 
             //四种道具消耗的数目
             int index = 0;
+            bool allEnough = true;
             // Walks the evolution materials in order, filling one UI slot per entry; an entry with
             // id 0 leaves its slot hidden.
             foreach (var item in NewStaticData.Instance.AnjinEvolution[currentCard.card._id].m)
@@ -223,12 +224,13 @@ public class AnJinPageController : Page
                     itemList[index].Show(ele);
                     int needMount = item.a;
                     int nowMount = 0;
+                    can = true;
 
                     //设置是否可以进化
                     if (NewStaticData.Instance.IsItemByID(item.i))
                     {
-                        // can is overwritten by each material in turn, so after the loop it holds
-                        // only the result of the last checked item or card entry, not all of them.
+                        // can holds the result for the current material; allEnough gathers all of
+                        // them and is stored into can after the loop.
                         switch ((BankAttType)item.i)
                         {
                             case BankAttType.Zhufu_Stone:
@@ -248,6 +250,7 @@ public class AnJinPageController : Page
                         // the needed amount.
                         can = selectedTable.Count >= needMount;
                     }
+                    allEnough &= can;
                     if (!NewStaticData.Instance.IsCardByID(item.i))
                     {
                         if (can)
@@ -276,6 +279,7 @@ public class AnJinPageController : Page
                     break;
                 }
             }
+            can = allEnough;
             //后续需要显示透明背景的循环
             for (int i = index; i < itemList.Count; i++)
             {
