@@ -73,6 +73,7 @@ public class AnnouncementPageController : MonoBehaviour {
         if (offset)
         {
             offset.SetActive(false);
+            panelPos = panel1.transform.localPosition;
         }
         else
         {
@@ -86,8 +87,9 @@ public class AnnouncementPageController : MonoBehaviour {
         {
             SoundMgr.get_single().play_se(SeType.UI_OPEN, 0f);
         }
-        // Saved before any scrolling so OnUp and OnDown measure from the rest position.
-        panelPos = panel1.transform.localPosition;
+        // Every open returns to the rest position saved in Awake, so OnUp and OnDown measure from it.
+        curLeftIndex = 0;
+        SpringPanel.Begin(panel1.gameObject, panelPos, springStrength);
         // Every open starts on the list view, not on a news text left open from the last visit.
         transform.Find("Offset/Dynamic/Offset").gameObject.SetActive(true);
         transform.Find("Offset/Dynamic/News").gameObject.SetActive(false);
@@ -183,6 +185,7 @@ public class AnnouncementPageController : MonoBehaviour {
                                 }
                             }
                         });
+                    top_panel.SetActive(true);
                     topCount++;
                 }
             }
@@ -191,6 +194,7 @@ public class AnnouncementPageController : MonoBehaviour {
                 if (data1.sl != null)
                 {
                     Transform leftPanel = left_panel[leftCount].transform;
+                    leftPanel.gameObject.SetActive(true);
                     // A nonzero l shows as a localized prefix plus l; otherwise p plus a localized
                     // suffix.
                     if (data1.sl.l != 0)
@@ -251,6 +255,7 @@ public class AnnouncementPageController : MonoBehaviour {
                             }
                         }
                     });
+                right_panel[rightCount].SetActive(true);
                 rightCount++;
             }
         }
