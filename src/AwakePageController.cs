@@ -136,7 +136,7 @@ public class AwakePageController : Page
     {
         var card = GameCore.GameInfo.EvolStatusResult.ucid;
         var num = GameCore.GameInfo.EvolStatusResult.ucidc;
-        var exper = GameCore.GameInfo.EvolStatusResult.ucidc;
+        var exper = GameCore.GameInfo.EvolStatusResult.exper;
 
 
         if (card != null)
