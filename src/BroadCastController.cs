@@ -71,6 +71,7 @@ public class BroadCastController : MonoBehaviour
     int unionCount = 0;//工会聊天条数
 
     int i;
+    int mShowSeq = 0;
     string curString;
 
     bool isPause = true;
@@ -204,6 +205,7 @@ public class BroadCastController : MonoBehaviour
         // The whole list is replaced on every reply, so the server tab always reflects the latest
         // fetch and not an accumulation of fetches.
         MsgDataList = new List<BroadCastController.BroadData>();
+        count = 0;
 
         if (tmsg.data != null && tmsg.data.Count >= 1)
         {
@@ -271,6 +273,7 @@ public class BroadCastController : MonoBehaviour
         NetworkFrame.BroadCastInfo tmsg = msg as NetworkFrame.BroadCastInfo;
 
         UnionMsgDataList = new List<BroadData>();
+        unionCount = 0;
 
         if (tmsg.data != null && tmsg.data.Count >= 1)
         {
@@ -343,6 +346,7 @@ public class BroadCastController : MonoBehaviour
 
     void ShowAllMessage()
     {
+        mShowSeq++;
         if(mChatState == ChatState.CURRENT_UNION)
         {
             // In the guild tab, both an unknown and a non-member state hide all rows. This covers
@@ -376,7 +380,8 @@ public class BroadCastController : MonoBehaviour
             {
                 MsgItemList[i].transform.FindChild("Icon").GetComponent<UITexture>().enabled = true;
                 MsgItemList[i].transform.FindChild("IconNone").GetComponent<UISprite>().enabled = false;
-                TextureHandler.Instance.LoadLogo(bd.l.ToString(), logo_load_del);
+                int seq = mShowSeq;
+                TextureHandler.Instance.LoadLogo(bd.l.ToString(), (Texture2D tex) => { if (seq == mShowSeq) logo_load_del(tex); });
             }
         }
     }
@@ -415,7 +420,8 @@ public class BroadCastController : MonoBehaviour
             {
                 MsgItemList[i].transform.FindChild("Icon").GetComponent<UITexture>().enabled = true;
                 MsgItemList[i].transform.FindChild("IconNone").GetComponent<UISprite>().enabled = false;
-                TextureHandler.Instance.LoadLogo(bd.l.ToString(), logo_load_del);
+                int seq = mShowSeq;
+                TextureHandler.Instance.LoadLogo(bd.l.ToString(), (Texture2D tex) => { if (seq == mShowSeq) logo_load_del(tex); });
             }             
         }
         else
