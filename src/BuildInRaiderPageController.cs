@@ -69,8 +69,9 @@ public class BuildInRaiderPageController :Page
            activeList_left.Elements[i].Show(i, howToList[i].Key, flag, false);
        }
 
-       // If curTagIndex is already 0 from an earlier Show, SetTag returns at once and the right
-       // list is not refreshed.
+       // Every tab was just drawn unselected, so the earlier selection is cleared before SetTag
+       // picks tab 0 and refreshes the right list.
+       curTagIndex = -1;
        SetTag(0);
     }
     /// <summary>
