@@ -143,10 +143,16 @@ public class ButtonRightFilter : MonoBehaviour
         // The callback can come after destroy or while inactive. Unity's == makes a destroyed
         // component equal null.
         if (this == null || this.gameObject == null 
-            || !this.gameObject.activeInHierarchy 
-            || !this.gameObject.activeSelf 
             || !this.enabled
             || needData == null || data == null)
+        {
+            return;
+        }
+        // An object hidden by its own NotShow rule still takes updates so it can be shown again.
+        bool hiddenByRule = !isEnabled && (RightsMgr.ForbiddenType)needData.btn == RightsMgr.ForbiddenType.NotShow;
+        if (!hiddenByRule
+            && (!this.gameObject.activeInHierarchy 
+            || !this.gameObject.activeSelf))
         {
             return;
         }
