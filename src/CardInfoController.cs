@@ -406,6 +406,7 @@ public class CardInfoController : MonoBehaviour {
 		ControlStyle style=tmpStyle;
 		int state=tmpState ;
 		bool isAnJinKa = tmpFlag;
+		this.isAnJinKa = tmpFlag;
 		
 		// The piece-finding buttons appear only for quality 4 or higher and never for EX. They are
 		// also hidden later for isAnJinKa.
