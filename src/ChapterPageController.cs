@@ -420,7 +420,7 @@ public class ChapterPageController : Page
         NetworkFrame.LegendSections data = msg as NetworkFrame.LegendSections;
         // The cleared count is read before the duplicate entries below are removed, so it can be
         // higher than the number of distinct stages.
-        GameInfo.mClearedChaNum = data.ugk.Count;
+        GameInfo.mClearedChaNum = data.ugk != null ? data.ugk.Count : 0;
 
         List<NetworkFrame.Section> chapter = NewStaticData.Instance.GuanqiaList.GetElement<int, List<NetworkFrame.Section>>(GameInfo.curChapterId);
 
@@ -437,18 +437,18 @@ public class ChapterPageController : Page
 
         // Walk backward so RemoveAt does not skip an element. Adjacent entries for the same stage
         // collapse into one. Only neighbors are compared, so the list must already be grouped by
-        // stage.
+        // stage. The entry with more stars stays.
         for (int i = data.ugk.Count - 1; i >= 1; i--)
         {
             if (data.ugk[i].g == data.ugk[i - 1].g)
             {
-                if (data.ugk[i].s >= data.ugk[i - 1].s)
+                if (data.ugk[i].s > data.ugk[i - 1].s)
                 {
-                    data.ugk.RemoveAt(i);
+                    data.ugk.RemoveAt(i - 1);
                 }
                 else
                 {
-                    data.ugk.RemoveAt(i - 1);
+                    data.ugk.RemoveAt(i);
                 }
             }
         }
@@ -460,7 +460,7 @@ public class ChapterPageController : Page
             //通关了普通赛
             if (GameCore.GameInfo.mClearedChaNum == chapter.Count - 1)
             {
-                if (data.ugk[chapter.Count - 2].s > 0)
+                if (chapter.Count >= 2 && data.ugk.Count >= chapter.Count - 1 && data.ugk[chapter.Count - 2].s > 0)
                 {
 
                     int _LegendId = GameCore.GameInfo.CurLegendInfo._id;
@@ -470,7 +470,7 @@ public class ChapterPageController : Page
             }
             else if (GameCore.GameInfo.mClearedChaNum == chapter.Count)
             {
-                if (data.ugk[chapter.Count - 1].s > 0 && PlayerPrefs.HasKey("NxtChptCond" + Utility.TeamTag))
+                if (data.ugk.Count >= chapter.Count && data.ugk[chapter.Count - 1].s > 0 && PlayerPrefs.HasKey("NxtChptCond" + Utility.TeamTag))
                 {
                     int _NxtId = PlayerPrefs.GetInt("NxtChptCond" + Utility.TeamTag);
 
@@ -831,9 +831,12 @@ public class ChapterPageController : Page
         {
             UIManager.UIHandler.Instance.HideControl("MenuBarControl");
             UIManager.UIHandler.Instance.ShowPage("LegendShowPage");
-        }
 
-        GameCore.GameInfo.ChaperInfo.czj = GameCore.GameInfo.ChaperInfo.czj + 1;
+            if (GameCore.GameInfo.ChaperInfo != null)
+            {
+                GameCore.GameInfo.ChaperInfo.czj = GameCore.GameInfo.ChaperInfo.czj + 1;
+            }
+        }
     }
 
 
