@@ -538,6 +538,7 @@ public class ChapterSelectCardPageController : Page {
     /// uses up the second pick.
     /// </summary>
     void OnGiveUp() {
+        Single<GameCore.TimerMgr>.Instance.Remove("tMgr5");
         int j = 1;
         foreach(var card in cards){
             card.tipRoot.SetActive(false);
