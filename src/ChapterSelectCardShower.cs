@@ -102,7 +102,7 @@ public class ChapterSelectCardShower :MonoBehaviour{
         pos.text = GameInfo.GetLayoutName(_type);
         bottom.spriteName = GameInfo.GetCardBottomQuality(_card.q);
         if (_card.q == 5) {
-            this.legendary.gameObject.SetActive(false);
+            this.legendary.gameObject.SetActive(true);
         }
         else if (_card.q >= 6) {
             this.legendary1.gameObject.SetActive(true);
