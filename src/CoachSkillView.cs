@@ -112,7 +112,7 @@ public class CoachSkillView : Page
         if (t < 1)
         {
             t += Time.deltaTime * 2.0f;
-            if (curEx >= maxEx)
+            if (curEx >= maxEx && initLV < MaxLV)
             {
                 // Advancing through a level boundary: green fills to 1, then the level steps up,
                 // bounds are re-read from the table and t restarts at 0 so the next frame
