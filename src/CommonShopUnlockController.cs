@@ -128,8 +128,11 @@ public class CommonShopUnlockController : MonoBehaviour
         {
             if (_level_info.t == (int)m_shop_type)
             {
+                if (!LevelInfoDict.ContainsKey(_level_info.lv))
+                {
+                    LevelValueList.Add(_level_info.lv);
+                }
                 LevelInfoDict[_level_info.lv] = _level_info;
-                LevelValueList.Add(_level_info.lv);
             }
         }
         List<int> keys1 = LevelInfoDict.Keys.ToList();
