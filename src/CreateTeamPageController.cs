@@ -112,6 +112,10 @@ public class CreateTeamPageController : Page
 					{
 						GenerateName();
 					}
+					else
+					{
+						WaitFlower.get_single().end_lock();
+					}
 				});
 		}
 		else
