@@ -337,6 +337,7 @@ public class DetailInfoController : MonoBehaviour
     public void SetInfo(CommonEquipData equip, UIManager.ControlStyle style)
     {
         LabelTitle.text = NLocalizer.get_single().get_info(20005);
+        mEquip = null;
         EquipInfo.SetActive(true);
         ItemInfo.SetActive(false);
         SkillInfo.SetActive(false);
@@ -440,6 +441,7 @@ public class DetailInfoController : MonoBehaviour
     public void SetInfo(CommonItemData Item, UIManager.ControlStyle style)
     {
         LabelTitle.text = NLocalizer.get_single().get_info(20005);
+        mEquip = null;
         EquipInfo.SetActive(false);
         ItemInfo.SetActive(true);
         SkillInfo.SetActive(false);
@@ -484,6 +486,7 @@ public class DetailInfoController : MonoBehaviour
         SkillInfo.SetActive(true);
 
         mCommonSkill = skill;
+        mEquip = null;
         if (style == UIManager.ControlStyle.CS_READ)
         {
             BtnSwitch.SetActive(false);
@@ -527,6 +530,7 @@ public class DetailInfoController : MonoBehaviour
     public void SetInfo(ItemSet Item, UIManager.ControlStyle style)
     {
         LabelTitle.text = NLocalizer.get_single().get_info(9030018);
+        mEquip = null;
         EquipInfo.SetActive(false);
         ItemInfo.SetActive(true);
         SkillInfo.SetActive(false);
@@ -564,7 +568,8 @@ public class DetailInfoController : MonoBehaviour
     private void OnStrengthen()
     {
         // The button is shown in CS_SWITCH style for every overload, but only the Equip overload
-        // sets mEquip. After a different overload it is null, or left over from an earlier equip.
+        // sets mEquip. After a different overload it is null and the press does nothing.
+        if (mEquip == null) return;
         if (NewStaticData.is_bizhang(mEquip.i))
         {
             UIManager.UIHandler.Instance.ShowPage("HubiQiangHuaPage", page =>
@@ -610,6 +615,7 @@ public class DetailInfoController : MonoBehaviour
     /// </summary>
     private void OnSwitch()
     {
+        if (mEquip == null) return;
         EquipSlot es = null;
         // When state is positive, the slot is found by matching mEquip._id among the values of
         // m_leagear_list. If nothing matches, es stays null and the page callback throws.
