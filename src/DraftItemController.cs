@@ -105,9 +105,9 @@ public class DraftItemController : MonoBehaviour
                 {
                     if (mNiuDan.en_nt == 0)
                     {
-                        DiamondLabel.text = mNiuDan.JB.ToString();
+                        DiamondLabel.text = mNiuDan.djb.ToString();
                     }
-                    mEndPrice = mNiuDan.JB;
+                    mEndPrice = mNiuDan.djb;
 
                     if (mNiuDan.dt2 > 0)
                     {
