@@ -352,7 +352,7 @@ public class EastWestFightViewController : Page
 		isFirst = false;
 		// Cleared after every SetView, so the skip applies to one return only.
 		isFighting = false;
-		curIndex = index;
+		this.curIndex = index;
 	}
 
 	private void TimeUpdate (DateTime curTime)
