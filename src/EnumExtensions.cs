@@ -12,6 +12,8 @@ public static class EnumExtensions
     {
         var type = value.GetType();
         var name = Enum.GetName(type, value);
+        if (name == null)
+            return null;
         return type.GetField(name)
             .GetCustomAttributes(false)
             .OfType<TAttribute>()
