@@ -80,7 +80,7 @@ public class FlagmentShowCardController : MonoBehaviour {
          
         if (_card.q == (int)ItemQuality.Iq_Red)
         {
-            legendary.gameObject.SetActive(false);
+            legendary.gameObject.SetActive(true);
         }
         else if (_card.q >= (int)ItemQuality.Iq_Silver)
         {
