@@ -337,7 +337,11 @@ public class FriendDetailBox
 		TextureHandler.Instance.LoadLogo ( new_msg.data.i.ToString(), logo_load_del );
 		
 		// Cards fill the slots in reverse, so card 0 goes to the last used slot. For three cards,
-		// slots 2, 1, 0 get cards 0, 1, 2. Slots past the card count keep their earlier state.
+		// slots 2, 1, 0 get cards 0, 1, 2. Slots past the card count are hidden.
+		for( int i=new_msg.data.card.Count; i<m_card_list.Count; i++ )
+		{
+			m_card_list[i].gameObject.SetActive( false );
+		}
 		for (int i=0; i<new_msg.data.card.Count; i++)
 		{
             m_card_list[new_msg.data.card.Count - 1 - i].SetUnit(new_msg.data.card[i]);
@@ -402,6 +406,10 @@ public class FriendDetailBox
 	{
 		NetworkFrame.CardsList cardsList = ( NetworkFrame.CardsList )msg;
 		// Cards go into slots in forward order, unlike the league view. At most five can be shown.
+		for( int i=cardsList.data.Count; i<m_card_list.Count; i++ )
+		{
+			m_card_list[i].gameObject.SetActive( false );
+		}
 		for( int i=0; i<cardsList.data.Count; i++ )
 		{
             m_card_list[i].SetUnit(cardsList.data[i]);
