@@ -340,11 +340,13 @@ public class FullSkiller : MonoBehaviour {
 		// nothing.
 		if(m_playing)
 		{
-			finish();
+			m_time = -1;
 
 			ScreenMasker.get_single().fade_in(0.2f,true);
 			
 			m_playing = false;
+
+			finish();
 		}
 	}
 
