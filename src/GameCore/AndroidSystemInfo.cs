@@ -27,10 +27,12 @@ namespace GameCore
 				{
 						string result = string.Empty;
 		
-						// Builds a TelephonyManager directly instead of getting it from the system
-						// service, so the call may fail or return null. Reading it also needs
+						// Gets the TelephonyManager from the system service; the call may
+						// return null. Reading it also needs
 						// phone permission.
-						AndroidJavaObject phone = new AndroidJavaObject ("android.telephony.TelephonyManager");
+						AndroidJavaClass up = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+						AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject> ("currentActivity");
+						AndroidJavaObject phone = currentActivity.Call<AndroidJavaObject> ("getSystemService", "phone");
 						result = phone.Call<string> ("getDeviceId");
 		
 						return result;
@@ -40,7 +42,9 @@ namespace GameCore
 				{
 						string result = string.Empty;
 		
-						AndroidJavaObject phone = new AndroidJavaObject ("android.telephony.TelephonyManager");
+						AndroidJavaClass up = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+						AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject> ("currentActivity");
+						AndroidJavaObject phone = currentActivity.Call<AndroidJavaObject> ("getSystemService", "phone");
 						result = phone.Call<string> ("getSubscriberId");
 		
 						return result;
