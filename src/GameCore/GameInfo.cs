@@ -126,7 +126,8 @@ namespace GameCore {
             // Exp has reached the cap. Setting mLevelExp equal to mLevelMaxExp makes
             // get_exp_offset return 1.0, so the bar shows full at max level.
             Bank.lv = _cur_team_level_max;
-            mLevelMaxExp = mLevelExp = NewStaticData.Instance.TeamExpList.GetElement(Bank.lv).limit[0] - NewStaticData.Instance.TeamExpList.GetElement(Bank.lv-1).limit[0];
+            int _top_row = Mathf.Min(Bank.lv, NewStaticData.Instance.TeamExpList.size - 1);
+            mLevelMaxExp = mLevelExp = NewStaticData.Instance.TeamExpList.GetElement(_top_row).limit[0] - NewStaticData.Instance.TeamExpList.GetElement(_top_row-1).limit[0];
         }
         /// <summary>
         /// Uses the same threshold walk as reset_exp, but only returns the level for an arbitrary
