@@ -75,10 +75,10 @@ public class GoldCupResultViewController : Page
             } 
         }
         
-        // The last two entries are the latest winner and the team appended just before it. They
-        // are shown as first and second.
+        // The last entry is the latest winner, shown as first. Second is the final loser once the
+        // final is played, otherwise the team appended just before the winner.
         TeamChance first = c[c.Count - 1];
-        TeamChance second = c[c.Count - 2]; 
+        TeamChance second = c.Count == 15 ? (data1[12] > data1[13] ? c[13] : c[12]) : c[c.Count - 2]; 
  
         level1.text = "Lv." + GameInfo.get_level_frome_exp(first.ex);
         name1.text = first.n;
