@@ -114,8 +114,9 @@ public class GsReady : Page
 			m_ani_ok = false;
 			meltania.AtlasBank.get_single().load_ani(null,ani_ok);
 		}
-		// Toggled on every call; begin_logic may call this twice, which cancels the toggle.
+		// Toggled on every call; begin_logic calls this once per entry.
 		GameInfo.slam_style = !GameInfo.slam_style;
+		m_res_init = true;
 	}
 	
 	private void enable_fun(){
