@@ -48,6 +48,7 @@ public class HotfixManager{
             if (res != null)
             {
                 _hotfixConfig = res as HotfixConfig;
+                _luaStates.Clear();
                 if (_hotfixConfig != null)
                 {
                     _hotfixConfig.Init();
@@ -70,6 +71,7 @@ public class HotfixManager{
     public void ClearHitfixScript()
     {
         _hotfixConfig.HotfixList.Clear();
+        _luaStates.Clear();
     }
 
     /// <summary>
@@ -92,8 +94,8 @@ public class HotfixManager{
         return false;
     }
     /// <summary>
-    /// States are keyed by argument alone. Whichever matching script first creates the state is the
-    /// one loaded. Later lookups with the same argument reuse it and only fetch the named function.
+    /// States are keyed by inject point, moment and argument. The matching script is loaded when the
+    /// state is created. Later lookups with the same keys reuse it and only fetch the named function.
     /// </summary>
     public bool TryGetFunction(HotfixPoint injectPoint,HotfixContext moment, string argument,string luaFuncName,out LuaFunction luaFunc)
     {
@@ -101,19 +103,20 @@ public class HotfixManager{
         luaFunc = null;
         if(TryGetLuaScript(injectPoint, moment, argument, out script))
         {
-            if (!_luaStates.ContainsKey(argument))
+            string key = injectPoint + "|" + moment + "|" + argument;
+            if (!_luaStates.ContainsKey(key))
             {
                 // Default scripts run before the hotfix script so the script can use their
                 // globals.
-                _luaStates.Add(argument, new LuaState());
+                _luaStates.Add(key, new LuaState());
                 foreach(TextAsset asset in LuaEngine.Instance.DefaultScripts.Values)
                 {
-                    _luaStates[argument].DoString(asset.text);
+                    _luaStates[key].DoString(asset.text);
                 }
 
-                _luaStates[argument].DoString(script);
+                _luaStates[key].DoString(script);
             }
-            luaFunc = _luaStates[argument].GetFunction(luaFuncName);
+            luaFunc = _luaStates[key].GetFunction(luaFuncName);
             return luaFunc != null;
         }
         return false;
