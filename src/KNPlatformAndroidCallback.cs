@@ -292,9 +292,9 @@ public class KNPlatformAndroidCallback : MonoBehaviour
         {
                 Debug.Log ("faceboook get requests successs");
                 JsonData jsond = JsonMapper.ToObject(message);
-                // Count is taken on the top-level object, not on the "result" array. The loop only
+                // Count is taken on the "result" array. The loop only
                 // logs, and the whole parsed object goes to the handler unchanged.
-                int len = jsond.Count;
+                int len = jsond["result"].Count;
                 Debug.Log("count:" + len);
                 for (int i = 0; i < len; i++)
                 {
@@ -360,7 +360,7 @@ public class KNPlatformAndroidCallback : MonoBehaviour
                 KNPlatformCallbackManager.onFacebookDeleteRequestCpl(null);
         }
 
-        public static void dranevan_unity_facebook_delete_request_error_method(string message)
+        public void dranevan_unity_facebook_delete_request_error_method(string message)
         {
                 Debug.Log ("facebook delete requests fail");
                 JsonData jsond = JsonMapper.ToObject(message);
