@@ -110,6 +110,12 @@ public class KNPlatformHandler
     /// </summary>
     private static void LoginComplete(KNPlatformError error, KNPlatformUserInfo userInfo)
     {
+        if (error != null || userInfo == null)
+        {
+            KNUserInfo = null;
+            Debug.Log("unity login callback error " + (error != null ? error.Description : ""));
+            return;
+        }
         string uid = userInfo.UserId;
         Debug.Log("unity login callback success"+uid);
 		KNUserInfo = userInfo;
