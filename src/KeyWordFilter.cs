@@ -128,12 +128,13 @@ public static class KeyWordFilter
             return;
         }
         char symbol = oldStr[0];
-        // A one-character word that shares its first character with a longer word is dropped, and
-        // the existing node keeps isEnded false.
+        // A one-character word that shares its first character with a longer word replaces the
+        // existing node with an ended node, since an ended node matches before its children.
         if (dict.ContainsKey(symbol))
         {
             if (oldStr.Length == 1)
             {
+                dict[symbol] = new CharNode(true);
                 return;
             }
             oldStr = oldStr.Substring(1, oldStr.Length - 1);
@@ -243,8 +244,9 @@ public class CharNode
             // 如果已经含有的话就返回
             if (Dict.ContainsKey(symbol))
             {
-                // A shorter word that is a prefix of an existing longer one is ignored, so the
-                // existing node is not marked as an end.
+                // A shorter word that is a prefix of an existing longer one marks the existing
+                // node as an end.
+                Dict[symbol].isEnded = true;
                 return;
             }
             // 保存结尾点
