@@ -152,6 +152,10 @@ public class LadderPageController : Page {
         {
             m_ladder_sys.set_dtime(LadderDatar.m_dtime);
             m_ladder_sys.switch_active(true);
+            if (LadderDatar.m_dtime >= 0)
+            {
+                m_ctime = mc_check_time;
+            }
         }
     }
 
