@@ -152,26 +152,27 @@ public class LeaguePageController : Page
 			m_info_root = base.transform.FindChild("Root").FindChild("InfoPanel").gameObject;
 			m_team_name.text = GameCore.GameInfo.mPlayerName;
 			m_switch_label = base.transform.FindChild("SwitchButton").FindChild("Label").GetComponent<UILabel>();
-			// DayOfWeek counts from Sunday = 0. This maps it to a Monday-first index 0..6, so
-			// Sunday becomes 6 and Monday becomes 0.
-			DayOfWeek dayOfWeek = MonoTimer.CurServerTime.DayOfWeek;
-			m_today_group = (int)dayOfWeek;
-			if (m_today_group == 0)
-			{
-				m_today_group = 6;
-			}
-			else
-			{
-				m_today_group--;
-			}
-			m_current_group_index = m_today_group;
-			m_light_list[m_current_group_index].SetActive(true);
 			MonoTimer.TimeUpdate += time_update;
 			ResourceLoad.TextureHandler.Instance.LoadLogo(GameCore.GameInfo.mPlayerLogoID.ToString(), logo_load);
 			// Setting -1 forces the next league info reply to rebuild the schedule times and
 			// reload the player's own info.
 			LeagueDatar.league_name = -1;
 		}
+		// DayOfWeek counts from Sunday = 0. This maps it to a Monday-first index 0..6, so
+		// Sunday becomes 6 and Monday becomes 0.
+		DayOfWeek dayOfWeek = MonoTimer.CurServerTime.DayOfWeek;
+		m_today_group = (int)dayOfWeek;
+		if (m_today_group == 0)
+		{
+			m_today_group = 6;
+		}
+		else
+		{
+			m_today_group--;
+		}
+		m_light_list[m_current_group_index].SetActive(false);
+		m_current_group_index = m_today_group;
+		m_light_list[m_current_group_index].SetActive(true);
 	}
 
 	private void Awake()
