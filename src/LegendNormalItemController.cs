@@ -437,7 +437,7 @@ public class LegendNormalItemController : MonoBehaviour
             }
             else
             {
-                if (mUserSection.m != null && mUserSection.m.m != 0)
+                if (mUserSection.m == null || mUserSection.m.m != 0)
                 {
                     if (GameInfo.Bank.en < mSection.en)
                     {
@@ -580,7 +580,7 @@ public class LegendNormalItemController : MonoBehaviour
 	
 		    // No attempts left shows the reset label; a three-star stage with attempts shows its
 		    // own label.
-		    if (mUserSection.m.m != 0)
+		    if (mUserSection.m == null || mUserSection.m.m != 0)
 		    {
 			    if (mUserSection.s == 3)
 			    {
