@@ -31,6 +31,7 @@ public class LegendUnitController : MonoBehaviour
     public UILabel reward;
     private int lockState = 0;
     private int index = 0;
+    private int mUnlockingId = 0;
     public UILabel EliteReward;
     public UILabel EliteStar;
     public GameObject EliteInfo;
@@ -100,10 +101,10 @@ public class LegendUnitController : MonoBehaviour
             {
                 if (sections.ugk[i].g == sections.ugk[i - 1].g)
                 {
-                    if (sections.ugk[i].s >= sections.ugk[i - 1].s)
-                        sections.ugk.RemoveAt(i);
-                    else
+                    if (sections.ugk[i].s > sections.ugk[i - 1].s)
                         sections.ugk.RemoveAt(i - 1);
+                    else
+                        sections.ugk.RemoveAt(i);
                 }
             }
 
@@ -214,10 +215,10 @@ public class LegendUnitController : MonoBehaviour
             {
                 if (sections.ugk[i].g == sections.ugk[i - 1].g)
                 {
-                    if (sections.ugk[i].s >= sections.ugk[i - 1].s)
-                        sections.ugk.RemoveAt(i);
-                    else
+                    if (sections.ugk[i].s > sections.ugk[i - 1].s)
                         sections.ugk.RemoveAt(i - 1);
+                    else
+                        sections.ugk.RemoveAt(i);
                 }
             }
 
@@ -466,6 +467,7 @@ public class LegendUnitController : MonoBehaviour
     public void UnlockRetiredLegend()
     {
         LockState = 99;
+        mUnlockingId = mInfo._id;
 
         Texture_Portrait.color = Color.black;
 
@@ -521,11 +523,13 @@ public class LegendUnitController : MonoBehaviour
 
     public void UnlockRetiredLegendFlashPart()
     {
+        // The server has unlocked mUnlockingId, whichever chapter the tile shows now; r_id advances
+        // to it, so later UpdateLockState calls treat it and earlier retired chapters as unlocked.
+        GameInfo.ChaperInfo.r_id = mUnlockingId;
+        if (mInfo._id != mUnlockingId)
+            return;
         LightDisappearTexAnim.Active = true;
-        // LockState returns to 0 and r_id advances to this chapter, so later UpdateLockState calls
-        // treat it and earlier retired chapters as unlocked.
         LockState = 0;
-        GameInfo.ChaperInfo.r_id = mInfo._id;
     }
 
     public void UnlockRetiredLegendFinish()
