@@ -143,7 +143,7 @@ public class LineUpPageController : Page
                 for (int i = 5; i >= 0; i--)
                 {
                     if (!GameInfo.HasLayoutCard(card.card._id) && card.card.c.Contains(i) &&
-                        card.card.q > GameInfo.GetLayoutCard(i).card.q)
+                        GameInfo.GetLayoutCard(i) != null && card.card.q > GameInfo.GetLayoutCard(i).card.q)
                     {
                         cardsCount[i]++;
                     }
