@@ -77,8 +77,6 @@ public class LuaComponent : MonoBehaviour
     void CacheLuaState(object obj)
     {
 
-        NewLuaState(obj);
-
         // Stored under the script name so later components with the same script reuse this state.
         if(!LuaEngine.Instance.LuaStates.ContainsKey(LuaScript.name))
         {
