@@ -416,7 +416,6 @@ public static int CompareBySeq(NetworkFrame.ShoppingData x, NetworkFrame.Shoppin
         else
         {
             Debug.Log("unity RechargeComplete callback error!!!  " + error.Description);
-            data1 = null;
         }
         WaitFlower.get_single().end_lock();
     }
