@@ -119,10 +119,11 @@ public class MatchGuessItemController : MonoBehaviour
                 rightLogoCollider.enabled = true;
             }
 
-            // AddComponent runs on every SetInfo, so reusing an item adds another message
-            // component each time.
-            UIButtonKeyMessage bkmL = TeamLogoLeft.gameObject.AddComponent<UIButtonKeyMessage>();
-            UIButtonKeyMessage bkmR = TeamLogoRight.gameObject.AddComponent<UIButtonKeyMessage>();
+            // Message components are added once and reused on later SetInfo calls.
+            UIButtonKeyMessage bkmL = TeamLogoLeft.gameObject.GetComponent<UIButtonKeyMessage>();
+            if (bkmL == null) bkmL = TeamLogoLeft.gameObject.AddComponent<UIButtonKeyMessage>();
+            UIButtonKeyMessage bkmR = TeamLogoRight.gameObject.GetComponent<UIButtonKeyMessage>();
+            if (bkmR == null) bkmR = TeamLogoRight.gameObject.AddComponent<UIButtonKeyMessage>();
 
             bkmL.target = this.gameObject;
             bkmR.target = this.gameObject;
