@@ -362,7 +362,10 @@ public class MemberDetailBox
 
         TextureHandler.Instance.LoadLogo(my_info.data.i.ToString(), logo_load_del);
 
-        
+        for (int i = my_info.data.card.Count; i < m_card_list.Count; i++)
+        {
+            m_card_list[i].gameObject.SetActive(false);
+        }
 
         for (int i = 0; i < my_info.data.card.Count; i++)
         {
@@ -427,11 +430,16 @@ public class MemberDetailBox
     {
         CardsList my_card = (CardsList)msg;
 
+        for (int i = my_card.data.Count; i < m_card_list.Count; i++)
+        {
+            m_card_list[i].gameObject.SetActive(false);
+        }
+
         for (int i = 0; i < my_card.data.Count; i++)
         {
 
             // The lineup fills slots in server order; only the cards received are activated, and
-            // slots shown earlier are not hidden here.
+            // the slots beyond them are hidden above.
             m_card_list[i].SetUnit(my_card.data[i], -1);
             m_card_list[i].gameObject.SetActive(true);
         }
