@@ -270,7 +270,7 @@ public class MobageLogin : MonoBehaviour
 			mState = LoginState.Idle;
 			UIManager.UIHandler.Instance.ShowDialog(DialogStyle.DS_ConfirmCancel,string.Empty,msgInfo,(string msg)=>
 			{
-				if(msgInfo.Equals("confirm"))
+				if(msg.Equals("confirm"))
 				{
 					MainMgr.Instance.Relogin();
 				}
