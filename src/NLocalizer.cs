@@ -129,12 +129,12 @@ public class NLocalizeElement
 
 		if (args == null || args.Length == 0)
 		{
-			label.text = m_info[(int)GameCore.Config.mCurLocal];
+			label.text = get_info();
 		}
 		else
 		{
 			// The args fill {0}, {1} and so on in the chosen locale's text.
-			label.text = string.Format(m_info[(int)GameCore.Config.mCurLocal], args);
+			label.text = string.Format(get_info(), args);
 		}
 		label.MarkAsChanged();
 	}
@@ -152,7 +152,7 @@ public class NLocalizer
 	private bool m_init_hotfix = false;
 
 	private Dictionary<int, NLocalizeElement> m_element_list = new Dictionary<int, NLocalizeElement>();
-	private NLocalizeElement m_default_element;
+	private NLocalizeElement m_default_element = new NLocalizeElement();
 
 	private List<string> m_search_result = new List<string>();
 	private List<int> m_serach_id_result = new List<int>();
