@@ -568,6 +568,8 @@ public class NaGuideBoard
             GameObject.Destroy(m_go);
         }
         m_go = null;
+        m_state = STATE.DUMMY;
+        m_chat_tick = -1;
     }
     private bool m_girl_normal = true;
 }
