@@ -105,6 +105,7 @@ public class NaGuideTexture : IgnoreTimeScale
             if (m_time_elapsed >= c_fade_out_time)
             {
                 DisableCollider();
+                m_state = GuideTextureState.NEXT;
                 Continue();
             }
         }
