@@ -194,12 +194,11 @@ namespace NetworkFrame
         {
             get
             {
-                for (int i = 0; i < 5; i++)
+                for (int i = 0; i < 5 && i < PlayerTrainDatar.m_leaplayer_list.Count; i++)
                 {
-                    // The league slot index i both matches the card and selects the e_lea entry,
-                    // so e_lea needs an entry for every slot up to 4 that holds this card. The
-                    // list of league players needs at least five entries.
-                    if (PlayerTrainDatar.m_leaplayer_list[i] == _id && GameCore.GameInfo.Bank.e_lea != null && GameCore.GameInfo.Bank.e_lea.Count > 0)
+                    // The league slot index i both matches the card and selects the e_lea entry;
+                    // slots without a player or without an e_lea entry are skipped.
+                    if (PlayerTrainDatar.m_leaplayer_list[i] == _id && GameCore.GameInfo.Bank.e_lea != null && GameCore.GameInfo.Bank.e_lea.Count > i)
                     {
                         foreach (AttRatioElement m in GameCore.GameInfo.Bank.e_lea[i].a1)
                         {
