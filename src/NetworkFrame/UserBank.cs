@@ -36,7 +36,8 @@ namespace NetworkFrame
 				/// </summary>
 				public float en { 
 						get {
-								if ( en_t == 0 || en_val >= GameInfo.MAXENGRY) { return en_val; }
+								if ( en_t == 0) { return en_val; }
+								if ( en_val >= GameInfo.MAXENGRY) { en_t = Utility.ConvertToUnixTimestamp (DateTime.Now); return en_val; }
 								// The Max against en_val keeps a clock that moved backwards from
 								// draining energy.
 								en_val = Math.Max (en_val, en_val + (float)((Utility.ConvertToUnixTimestamp (DateTime.Now) - en_t) * NewStaticData.Instance.SystemConfig.data.energy_restore));
@@ -58,7 +59,7 @@ namespace NetworkFrame
 				public double sp_t;
 				/// <summary>
 				/// Spirit refills the same way with spirit_restore, but a zero timestamp means full
-				/// spirit (MAXSP). Unlike energy, the stamp also updates when spirit is already
+				/// spirit (MAXSP). Like energy, the stamp also updates when spirit is already
 				/// full.
 				/// </summary>
 				public float sp {
