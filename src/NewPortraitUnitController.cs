@@ -17,6 +17,7 @@ public class NewPortraitUnitController : MonoBehaviour {
     public UISprite Quality;
     public UISprite Awake;
     public UIButtonKeyMessage btnMsg;
+    private int portraitRequest;
 
     // Use this for initialization
     void Start() {
@@ -37,6 +38,7 @@ public class NewPortraitUnitController : MonoBehaviour {
         if (target != null) {
             btnMsg.target = target;
         }
+        int request = ++portraitRequest;
         if (card == null) {
             UsingMode.SetActive(false);
             EmptyMode.SetActive(true);
@@ -50,6 +52,7 @@ public class NewPortraitUnitController : MonoBehaviour {
             // runs.
             TextureHandler.Instance.LoadPortrait(card.card._id.ToString(), tex =>
             {
+                if (request != portraitRequest) return;
                 portrait.enabled = true;
                 portrait.mainTexture = tex;
                 portrait.MakePixelPerfect();
