@@ -77,7 +77,7 @@ public class OnlineAwardViewer : MonoBehaviour
         m_line_list[_index].SetActive(true);
 
         List<ItemGroupInfoItem> items_list = new List<ItemGroupInfoItem>();
-        foreach (ItemGroupInfoItem i in m_line_list[_index].GetComponentsInChildren<ItemGroupInfoItem>())
+        foreach (ItemGroupInfoItem i in m_line_list[_index].GetComponentsInChildren<ItemGroupInfoItem>(true))
         {
             items_list.Add(i);
         }
@@ -122,10 +122,16 @@ public class OnlineAwardViewer : MonoBehaviour
                 if (j.a > 0 && j_index < items_list.Count)
                 {
                     // The first icon is used if present; otherwise 0.
+                    items_list[j_index].gameObject.SetActive(true);
                     items_list[j_index].Show(new ShowElement(j.icon != null && j.icon.Count > 0 ? j.icon[0]:0,j.n,j.a,j.q),true);
                     ++j_index;
                 }
             }
+
+        for (int i = j_index; i < items_list.Count; ++i)
+        {
+            items_list[i].gameObject.SetActive(false);
+        }
     }
 
     void OnExit()
