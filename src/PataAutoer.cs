@@ -176,13 +176,13 @@ public class PataAutoer
 			    // Id 30002 is shown with the icon of 30001.
 			    if(_change_att_list[i].i == 30002)
 					id = 30001;
-				// The callback reads itemIndex when it runs, not when it is made. If the load
-				// finishes after the loop has advanced, the icon lands on a later slot, or past
-				// the sixth slot.
+				// The callback uses the slot taken here, so a load that finishes after the loop
+				// has advanced still lands on its own slot.
+				int slot = itemIndex;
 				SpriteHandler.Instance.LoadIcon(id, (atlas,sprite)=>{
-					m_reward[itemIndex].transform.FindChild("Item").GetComponent<UISprite>().atlas = atlas;
-					m_reward[itemIndex].transform.FindChild("Item").GetComponent<UISprite>().SetAtlasSprite(sprite);
-					m_reward[itemIndex].transform.FindChild("Item").GetComponent<UISprite>().Make3DPixelPerfect();	
+					m_reward[slot].transform.FindChild("Item").GetComponent<UISprite>().atlas = atlas;
+					m_reward[slot].transform.FindChild("Item").GetComponent<UISprite>().SetAtlasSprite(sprite);
+					m_reward[slot].transform.FindChild("Item").GetComponent<UISprite>().Make3DPixelPerfect();	
 				});
 				m_reward[itemIndex].transform.FindChild("Label").GetComponent<UILabel>().text = _change_att_list[i].a.ToString();
 				itemIndex++;
@@ -201,10 +201,11 @@ public class PataAutoer
 			    int id = 	m_result.i2[i].i;
 			    if(m_result.i2[i].i == 30002)
 					id = 30001;
+				int slot = itemIndex;
 				SpriteHandler.Instance.LoadIcon(id, (atlas,sprite)=>{
-					m_reward[itemIndex].transform.FindChild("Item").GetComponent<UISprite>().atlas = atlas;
-					m_reward[itemIndex].transform.FindChild("Item").GetComponent<UISprite>().SetAtlasSprite(sprite);
-					m_reward[itemIndex].transform.FindChild("Item").GetComponent<UISprite>().Make3DPixelPerfect();	
+					m_reward[slot].transform.FindChild("Item").GetComponent<UISprite>().atlas = atlas;
+					m_reward[slot].transform.FindChild("Item").GetComponent<UISprite>().SetAtlasSprite(sprite);
+					m_reward[slot].transform.FindChild("Item").GetComponent<UISprite>().Make3DPixelPerfect();	
 				}); 
 				m_reward[itemIndex].transform.FindChild("Label").GetComponent<UILabel>().text = m_result.i2[i].num.ToString();
 				itemIndex++;
