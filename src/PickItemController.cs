@@ -323,10 +323,10 @@ public class PickItemController : MonoBehaviour
                 effect.color = Color.blue;
                 break;
             case 3:
-                effect.color = new Color(160, 32, 240);
+                effect.color = new Color(160f / 255f, 32f / 255f, 240f / 255f);
                 break;
             case 4:
-                effect.color = new Color(255, 165, 0);
+                effect.color = new Color(255f / 255f, 165f / 255f, 0f);
                 break;
             case 5:
                 effect.color = Color.red;
