@@ -585,14 +585,15 @@ public class PlayerListPageController : Page
                     break;
                 case 10:
                     {
-                        // Super star lineup placement. Here index points into SuperList, not into
-                        // the card pool, because type 10 builds its rows from SuperList (see
-                        // SelectPlayerCardList). The server result is stored in superTeam under
-                        // the same index.
+                        // Super star lineup placement. Here index is a row of the list type 10
+                        // builds from SuperList, which leaves out the entry matching mSelectIndex
+                        // (see SelectPlayerCardList). The server result is stored in superTeam
+                        // under the current position.
+                        NetworkFrame.Super chosenSuper = Single<SuperStarData>.Instance.SuperList.Where(s => s.p._id != mSelectIndex).ElementAt(index);
                         NetworkFrame.NetworkArgument param = new NetworkFrame.NetworkArgument();
                         param.AddParam("c", Single<SuperStarData>.Instance.CurrentPos.ToString());
-                        param.AddParam("fid", Single<SuperStarData>.Instance.SuperList[index].u._id.ToString());
-                        param.AddParam("ucid", Single<SuperStarData>.Instance.SuperList[index].p._id.ToString());
+                        param.AddParam("fid", chosenSuper.u._id.ToString());
+                        param.AddParam("ucid", chosenSuper.p._id.ToString());
 
                         param.AddParam("uid", GameInfo.mUserID.ToString());
 
@@ -603,7 +604,7 @@ public class PlayerListPageController : Page
                             Debug.Log(">>>>>>>>>>>>>>>>>>>>>inventionSuper.data:" +
                                       superd.data.p.card.n);
 
-                            Single<SuperStarData>.Instance.superTeam[index] = superd.data;
+                            Single<SuperStarData>.Instance.superTeam[Single<SuperStarData>.Instance.CurrentPos] = superd.data;
                             UIHandler.Instance.ShowPage("SuperStarLineupPage");
 
                         });
@@ -2622,7 +2623,7 @@ public class PlayerListPageController : Page
                     {
                         if (i != mPosition)
                         {
-                            if (GameInfo.GetLayoutCard(i).card.n.Equals(card.card.n))
+                            if (GameInfo.GetLayoutCard(i) != null && GameInfo.GetLayoutCard(i).card.n.Equals(card.card.n))
                             {
                                 haveSame = true;
                             }
