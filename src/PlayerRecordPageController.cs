@@ -298,7 +298,7 @@ public class PlayerRecordPageController : Page
 
     private void RotateRight()
     {
-        if (selectIndex <= 0)
+        if (selectIndex <= 0 || info_data.Count == 0)
         {
             return;
         }
