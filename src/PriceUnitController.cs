@@ -42,7 +42,7 @@ public class PriceUnitController : MonoBehaviour {
         // price is ignored.
         Single<TimerMgr>.Instance.Wait(0.2f, delegate() {
           tween.Play(false);
-          PriceValue.text = price.ToString();
+          PriceValue.text = mPrice.ToString();
         });
       } else {
         PriceValue.text = price.ToString();
