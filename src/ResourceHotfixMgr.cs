@@ -58,6 +58,7 @@ public class ResourceHotfixMgr : Single<ResourceHotfixMgr>, GameCore.IProcess
         {
             if (DownLoader.Instance.Loaded(pair.Key))
             {
+                bool failed = false;
                 DownLoadUnit unit = DownLoader.Instance.Fetch(pair.Key);
                 if (unit != null)
                 {
@@ -98,17 +99,24 @@ public class ResourceHotfixMgr : Single<ResourceHotfixMgr>, GameCore.IProcess
                                     return;
                             }
                         }
+                        else
+                        {
+                            failed = true;
+                        }
                     }
                     else
                     {
                         Debug.LogWarning(unit.GetWWW().error + "  " + unit.GetUrl());
+                        failed = true;
                     }
-                    // The download unit is released whether it succeeded or failed, and its key is
-                    // still removed, so a failed bundle is not retried here.
+                    // The download unit is released whether it succeeded or failed. A failed
+                    // bundle keeps its key and is requested again.
                     unit.ReleaseRes();
                 }
 
-                if (pair.Key != null)
+                if (failed)
+                    DownLoader.Instance.Request(pair.Key, ResourceType.RT_ASSETBUNDLE, 1);
+                else if (pair.Key != null)
                     keys.Add(pair.Key);
             }
         }
@@ -293,10 +301,8 @@ public class ResourceHotfixMgr : Single<ResourceHotfixMgr>, GameCore.IProcess
                 if (row.Length >= 4)
                 {
                     ResourceHotfixUnit unit = new ResourceHotfixUnit(row[0], int.Parse(row[1]), row[2], int.Parse(row[3]));
-                    // On duplicate keys the later row wins. The cache check counts each row, so a
-                    // duplicate key present on disk adds its size more than once.
+                    // On duplicate keys the later row wins.
                     mHotfixDict[row[0]] = unit;
-                    DownloadRes(row[0], true);
                 }
             }
         }
@@ -305,6 +311,10 @@ public class ResourceHotfixMgr : Single<ResourceHotfixMgr>, GameCore.IProcess
         foreach (var pair in mHotfixDict)
         {
             TotalFileSize += pair.Value.fileSize;
+        }
+        foreach (string key in new List<string>(mHotfixDict.Keys))
+        {
+            DownloadRes(key, true);
         }
         // TotalLoadedFileSize already holds what the cache check found on disk. The player is
         // asked to confirm only when some bytes are still missing.
