@@ -230,6 +230,13 @@ namespace ResourceLoad
                                 cb.Invoke(true);
                             }
                         }
+                        else
+                        {
+                            foreach (PreLoadCallBack cb in pair.Value)
+                            {
+                                cb.Invoke(false);
+                            }
+                        }
                     }
                     else
                     {
@@ -237,7 +244,7 @@ namespace ResourceLoad
                         {
 							cb.Invoke(false);
 						}
-                        Debug.LogWarning(unit.GetWWW().error + "  " + unit.GetUrl());
+                        Debug.LogWarning((unit.GetWWW() != null ? unit.GetWWW().error : "") + "  " + unit.GetUrl());
                     }
                     // The download unit is released on both the success and the failure path,
                     // after the callbacks have run.
