@@ -499,7 +499,7 @@ namespace ResourceLoad
 
             keys.Clear();
 
-			foreach(var pair in mCallBackTable)
+			foreach(var pair in new List<KeyValuePair<string, List<KeyValuePair<string, AtlasLoadedCallBack>>>>(mCallBackTable))
 			{
                 if (DownLoader.Instance.Loaded(pair.Key))
                 {
@@ -519,7 +519,7 @@ namespace ResourceLoad
                                     if (!Directory.Exists(path1)) Directory.CreateDirectory(path1);
 
                                     byte[] bts = unit.GetWWW().bytes;
-                                    using (FileStream fs = File.OpenWrite(path))
+                                    using (FileStream fs = File.Create(path))
                                     {
                                         fs.Write(bts, 0, bts.Length);
                                         fs.Close();
