@@ -232,6 +232,7 @@ namespace ResourceLoad
             // recursion below from looping.
             if (!name.Equals(defaultName) && !name.Equals(defaultName + "_A"))
             {
+                string realName = name;
                 // "_A" variants fall back to the "_A" default.
                 if (name.Contains("_A"))
                 {
@@ -251,8 +252,8 @@ namespace ResourceLoad
                 if (!mCallBackTable.ContainsKey(assetName))
                 {
                     int version = 1;
-                    if (ResourceChecker.Instance.NewCheckList.ContainsKey(name))
-                        version = ResourceChecker.Instance.NewCheckList[name];
+                    if (ResourceChecker.Instance.NewCheckList.ContainsKey(realName))
+                        version = ResourceChecker.Instance.NewCheckList[realName];
                     DownLoader.Instance.Request(assetName, ResourceType.RT_ASSETBUNDLE, version, ThreadPriority.Normal, false);
                     mCallBackTable.Add(assetName, new List<TextureLoadedCallBack>());
                 }
@@ -322,7 +323,7 @@ namespace ResourceLoad
             // Finished keys are collected and removed after the loop, because removing while
             // enumerating the dictionary would throw.
             keys.Clear();
-            foreach (var callBacks in mCallBackTable)
+            foreach (var callBacks in new List<KeyValuePair<string, List<TextureLoadedCallBack>>>(mCallBackTable))
             {
                 if (DownLoader.Instance.Loaded(callBacks.Key))
                 {
@@ -351,7 +352,7 @@ namespace ResourceLoad
                                         Directory.CreateDirectory(temppath);
                                     }
                                     byte[] tempBytes = unit.GetWWW().bytes;
-                                    using (FileStream fs = File.OpenWrite(path))
+                                    using (FileStream fs = File.Create(path))
                                     {
                                         fs.Write(tempBytes, 0, tempBytes.Length);
                                         fs.Close();
