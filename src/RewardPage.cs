@@ -23,12 +23,13 @@ public class WorldLeagueRewardPageModel
             {
                 WorldLeagueRewards.Add(new WorldLeagueRewardModel(rewardData));
                 // serialId 1 also yields a serialId 0 row built from the lost gift pack. This
-                // writes 0 back into the passed-in data object, so calling again with the same
-                // dictionary no longer produces the serialId 1 row.
+                // writes 0 into the passed-in data object only while that row is built, then
+                // restores 1.
                 if (rewardData.serialId == 1)
                 {
                     rewardData.serialId = 0;
                     WorldLeagueRewards.Add(new WorldLeagueRewardModel(rewardData));
+                    rewardData.serialId = 1;
                 }
             }
             else
