@@ -101,10 +101,10 @@ public class RightsMgr
         FeatureRight data = new FeatureRight();
         data.lv = GameCore.GameInfo.Bank.lv;
         data.vip = GameCore.GameInfo.Bank.vip;
-        // Each flag is true when that value did not change since the last call, and that choice
+        // Each flag is true when that value changed since the last call, and that choice
         // picks which event fires.
-        bool islevelLimit = curLevelAndVip.lv == data.lv;
-        bool isvipLevelLimit = curLevelAndVip.vip == data.vip;
+        bool islevelLimit = curLevelAndVip.lv != data.lv;
+        bool isvipLevelLimit = curLevelAndVip.vip != data.vip;
         if (islevelLimit && isvipLevelLimit)
         {
             if (levelAndVipLevelUpdate != null)
