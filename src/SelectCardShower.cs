@@ -114,7 +114,7 @@ public class SelectCardShower : MonoBehaviour
         bottom.spriteName = GameInfo.GetCardBottomQuality(_card.q);
         if (_card.q == 5)
         {
-            legendary.gameObject.SetActive(false);
+            legendary.gameObject.SetActive(true);
         }
         else if (_card.q >= 6)
         {
