@@ -433,7 +433,7 @@ public class SkillListPageController : Page {
         // team.lv.
         if(team.cur_lv >= 0)
         {
-            if(team.cur_lv >= GameCore.NewStaticData.Instance.SkillDataList.GetElement<int, List<CommonSkillData>>(team._id).Count)
+            if(team.cur_lv >= GameCore.NewStaticData.Instance.SkillDataList.GetElement<int, List<CommonSkillData>>(team._id1).Count)
             {
                 UIManager.UIHandler.Instance.ShowDialog(UIManager.DialogStyle.DS_ConfirmOnly, 
                     NLocalizer.get_single().get_element(9000316).get_info(), 
@@ -828,6 +828,7 @@ public class SkillListPageController : Page {
     }
 
 	private void GetInfoErrorCallback(uint msgId, object err) {
+        WaitFlower.get_single().end_lock();
         UIManager.UIHandler.Instance.ShowDialog(UIManager.DialogStyle.DS_ConfirmOnly, string.Empty, (err as NetworkFrame.ErrMessage).msg);
 	}
 	
