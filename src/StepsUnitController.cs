@@ -11,8 +11,7 @@ public class StepsUnitController : MonoBehaviour
     private int curStep;
     void Start()
     {
-        // Start resets to step 0, so a SetInfo made before Start is overwritten.
-        curStep = 0;
+        // curStep starts at 0; a SetInfo made before Start is kept.
         UpdateView();
     }
 
