@@ -399,8 +399,8 @@ public class SupplyController : MonoBehaviour
         {
             TopTitleController.Instance.ViewSpecilaItem();
         }
-        // Redraws the same mode with the bank already updated by SetBankInfo.
-        SetInfo(m_type);
+        // Re-fetches the item data, then redraws the same mode with the bank already updated by SetBankInfo.
+        UpdateViewSpecialItem();
     }
 
     #region 各种判断购买条件是否符合
