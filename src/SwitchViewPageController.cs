@@ -282,7 +282,7 @@ public class SwitchViewPageController : MonoBehaviour
         }
         else
         {
-            if (Views.Count == 1)
+            if (Views.Count == 1 || curIndex < 0)
                 return;
             HideBar();
             iTween.MoveTo(Views[curIndex], iTween.Hash("x", mCenterPoint.x + 100, "y", mCenterPoint.y, "time", 0.3, "islocal", true));
