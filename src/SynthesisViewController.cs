@@ -183,7 +183,9 @@ public class SynthesisViewController : Page
         curFusionData = NewStaticData.Instance.CardFusionList.data[0];
         foreach (CardFusionData data in NewStaticData.Instance.CardFusionList.data)
         {
-            if (mScore >= data._id && data._id > 0)
+            if (data._id <= 0)
+                continue;
+            if (mScore >= data._id)
             {
                 curFusionData = data;
                 continue;
