@@ -82,6 +82,7 @@ public class SystemBroadCast : MonoBehaviour {
             BroadCast.SetActive(true);
             BroadCastItem item = mItems.Dequeue();
             Show(item.info, item.speed, item.loopTimes);
+            LabelInfo.transform.localPosition = mStartPoint;
         }
         else
         {
