@@ -40,6 +40,7 @@ public class TalentViewController : Page
     private Settings mSettings;
     private int SettedPoints;//已经点击增加属性点的数量
     private int curSelect = -1;
+    private int pendingSelect = -1;
 
     public UILabel TalentItemDes;
     public UILabel TalentItemInfo1;
@@ -721,9 +722,10 @@ public class TalentViewController : Page
 
         if (curSelect >= 0 && !TalentsList[curSelect].FullPoints && talentPoint > 0)
         {
-            // The lock blocks changing the selection until the server answers, because
-            // AddPointCallback applies the point to curSelect. Both callbacks release it.
+            // The lock blocks changing the selection until the server answers.
+            // AddPointCallback applies the point to the talent selected here. Both callbacks release it.
             selectLock = true;
+            pendingSelect = curSelect;
             // A talent's first point and each later upgrade use different requests.
             if (TalentsList[curSelect].CurPoints() == 0)
             {
@@ -800,7 +802,7 @@ public class TalentViewController : Page
             SoundMgr.get_single().play_se(SeType.UI_SUC);
         }
         GameInfo.Bank.e = (msg as TalentEffect).e;
-        TalentsList[curSelect].AddPoint();
+        TalentsList[pendingSelect].AddPoint();
         SettedPoints += 1;
         UpdatePoint();
         UpdateState();
