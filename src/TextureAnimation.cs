@@ -95,7 +95,7 @@ public class TextureAnimation : MonoBehaviour {
 				ResourceLoad.ResourceHandler.Instance.LoadRes(pathName,delegate(Object prefab) {
 					
 					if (prefab != null) {
-						if ((sprite = gameObject.GetComponent<UISprite>()) != null) {
+						if ((sprite = (sprite != null ? sprite : gameObject.GetComponent<UISprite>())) != null) {
 							sprite.atlas = (prefab as GameObject).GetComponent<UIAtlas>();
 						}
 						//如果采用反序的播放的话，那么就是从结尾展现开始
@@ -127,7 +127,7 @@ public class TextureAnimation : MonoBehaviour {
 			}
 			else
 			{
-				if ((sprite = gameObject.GetComponent<UISprite>()) != null) {
+				if ((sprite = (sprite != null ? sprite : gameObject.GetComponent<UISprite>())) != null) {
 					sprite.enabled = value;
 				}
 				isActive = value;
