@@ -101,9 +101,13 @@ public class TrendPlayerPageController : Page
                 showElementList.Add(showU.GetComponent<TrendPlayerInfoItemController>());
             } else {
                 showElementList[index].SetInfo(unitInfo, isOdd, index + 1);
+                showElementList[index].gameObject.SetActive(true);
             }
             isOdd = !isOdd;
             index++;
+        }
+        for (int i = index; i < showElementList.Count; i++) {
+            showElementList[i].gameObject.SetActive(false);
         }
         // Scroll position and clip window are reset so each new list is shown from its first row.
         clippingPanel.transform.localPosition = Vector3.zero;
