@@ -648,7 +648,13 @@ namespace UIManager
                             page.isAnim = pageInfo.isAnim;
                         }
 						GameObject obj;
-                        if (pageInfo.isAnim)
+                        if (mPageTable.ContainsKey(pageInfo.pageName) && mPageTable[pageInfo.pageName] != null)
+                        {
+                            obj = mPageTable[pageInfo.pageName];
+                            obj.SetActive(true);
+                            obj.transform.localPosition = pageInfo.isAnim ? Points.Point_Right : Points.Point_Zero;
+                        }
+                        else if (pageInfo.isAnim)
                         {
     						obj = ResourceHandler.Instance.Instantiate(prefab, pageInfo.parent, Points.Point_Right);
                         }
@@ -656,7 +662,7 @@ namespace UIManager
                         {
                             obj = ResourceHandler.Instance.Instantiate(prefab, pageInfo.parent, Points.Point_Zero);
                         }
-                        mPageTable.Add(pageInfo.pageName, obj);
+                        mPageTable[pageInfo.pageName] = obj;
                         this.Switch(pageInfo);
                     }
                     );
@@ -815,32 +821,32 @@ namespace UIManager
 
         public void ShowDialog(DialogStyle style, int titleID, int contentID, bool isHelp = false)
         {
-            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), NLocalizer.get_single().get_element(contentID).get_info(), (DialogCallback)null, isHelp);
+            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), NLocalizer.get_single().get_element(contentID).get_info(), (DialogCallback)null, false, true, null, isHelp);
         }
 
         public void ShowDialog(DialogStyle style, int titleID, string content, bool isHelp = false)
         {
-            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), content, (DialogCallback)null, isHelp);
+            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), content, (DialogCallback)null, false, true, null, isHelp);
         }
 
         public void ShowDialog(DialogStyle style, string title, int contentID, bool isHelp = false)
         {
-            ShowDialog(style, title, NLocalizer.get_single().get_element(contentID).get_info(), (DialogCallback)null, isHelp);
+            ShowDialog(style, title, NLocalizer.get_single().get_element(contentID).get_info(), (DialogCallback)null, false, true, null, isHelp);
         }
 
         public void ShowDialog(DialogStyle style, int titleID, int contentID, DialogCallback callback, bool isHelp = false)
         {
-            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), NLocalizer.get_single().get_element(contentID).get_info(), callback, isHelp);
+            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), NLocalizer.get_single().get_element(contentID).get_info(), callback, false, true, null, isHelp);
         }
 
         public void ShowDialog(DialogStyle style, int titleID, string content, DialogCallback callback, bool isHelp = false)
         {
-            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), content, callback, isHelp);
+            ShowDialog(style, NLocalizer.get_single().get_element(titleID).get_info(), content, callback, false, true, null, isHelp);
         }
 
         public void ShowDialog(DialogStyle style, string title, int contentID, DialogCallback callback, bool isHelp = false)
         {
-            ShowDialog(style, title, NLocalizer.get_single().get_element(contentID).get_info(), callback, isHelp);
+            ShowDialog(style, title, NLocalizer.get_single().get_element(contentID).get_info(), callback, false, true, null, isHelp);
         }
 
         public void ShowDialog(DialogStyle style, string title, string content)
