@@ -14,7 +14,7 @@ public class UIWorstSlider : MonoBehaviour {
     {
         get
         {
-            return points.Length > 0 && number < points.Length;
+            return points.Length > 0 && number >= points.Length;
         }
     }
 
