@@ -110,6 +110,7 @@ public class UnionPveStagePageModel
     {
         StageExp = string.Empty;
         DistriPoint = string.Empty;
+        UnionExp = string.Empty;
         foreach (ShowElement reward in StageRewards)
         {
             if (reward.iid == 30002)
@@ -122,8 +123,7 @@ public class UnionPveStagePageModel
             }
             if (reward.iid == 30099)
             {
-                // UnionExp is not reset first, so with no matching reward it keeps the text from
-                // the previous call.
+                // UnionExp is reset first, so with no matching reward it stays empty.
                 UnionExp= string.Format(NLocalizer.get_single().get_info(9010158), reward.count);
             }
         }
