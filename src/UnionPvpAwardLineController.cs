@@ -19,8 +19,8 @@ public class UnionPvpAwardLineController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Unlike the other lists, amount is not filtered here, and an item with an empty, non-null
-    /// icon list throws on icon[0].
+    /// Unlike the other lists, amount is not filtered here, and an item with a null or empty
+    /// icon list is skipped.
     /// </summary>
     public void UpdateItems(List<ItemSet> itemSets)
     {
@@ -30,7 +30,7 @@ public class UnionPvpAwardLineController : MonoBehaviour {
         {
             foreach (var inner in itemSets)
             {
-                if (null != inner.icon)
+                if (null != inner.icon && inner.icon.Count > 0)
                 {
                     lst.Add(new ShowElement(inner.icon[0], inner.n, inner.a, inner.q));
                 }
