@@ -39,6 +39,7 @@ public class UnionPvpTeamControl : MonoBehaviour {
     {
         // Seconds since the arena's last fight; a countdown runs only while this is inside the
         // cooldown window and positive.
+        TimerMgr.Instance.Remove("UnionPVPWaitTime");
         t = (int)(MonoTimer.CurServerTime - MonoTimer.ServerTimeToClientTimeBySecond(arena.t)).TotalSeconds;
         if (t < NewStaticData.Instance.UnionPvpSystemConfig.arena_cooldown_sec && t > 0)
         {
@@ -100,6 +101,7 @@ public class UnionPvpTeamControl : MonoBehaviour {
 
     public void SetInfo(PVPRobot robot)
     {
+        TimerMgr.Instance.Remove("UnionPVPWaitTime");
         id = robot.id;
         // "0" is sent as the challenge target for robots, which have no owning player.
         wuid = "0";
