@@ -41,8 +41,8 @@ public class VariableInspector : MonoBehaviour
                 object[] objs = var.Value.Call();
                 if (objs.Length > 0)
                 {
-                    // A nil result from Lua makes objs[0] null, so ToString would throw here.
-                    GUILayout.Label(objs[0].ToString());
+                    // A nil result from Lua makes objs[0] null, so it is shown as "null".
+                    GUILayout.Label(objs[0] != null ? objs[0].ToString() : "null");
                 }
             }
             else
