@@ -225,9 +225,11 @@ namespace meltania
 					m_ani_dic[AvatarComType.BODY].set_rel_pos((Vector2)_offset);
 					Vector2 _delta = m_ani_dic[AvatarComType.BODY].get_rel_pos() - _pre_rel;
 					m_ani_dic[AvatarComType.CLOTH].set_rel_pos(m_ani_dic[AvatarComType.CLOTH].get_rel_pos() + _delta);
-					m_ani_dic[AvatarComType.BALL].set_rel_pos(m_ani_dic[AvatarComType.BALL].get_rel_pos() + _delta);
+					if(m_ani_dic.ContainsKey(AvatarComType.BALL))
+						m_ani_dic[AvatarComType.BALL].set_rel_pos(m_ani_dic[AvatarComType.BALL].get_rel_pos() + _delta);
 					m_ani_dic[AvatarComType.SHOE].set_rel_pos(m_ani_dic[AvatarComType.SHOE].get_rel_pos() + _delta);
-					m_ani_dic[AvatarComType.HEAD].set_rel_pos(m_ani_dic[AvatarComType.HEAD].get_rel_pos() + _delta);
+					if(m_ani_dic.ContainsKey(AvatarComType.HEAD))
+						m_ani_dic[AvatarComType.HEAD].set_rel_pos(m_ani_dic[AvatarComType.HEAD].get_rel_pos() + _delta);
 				}
 				if(Input.GetMouseButton(0) && Input.GetKey(KeyCode.Z))
 				{
@@ -251,13 +253,15 @@ namespace meltania
 				{
 					Vector3 _offset = Input.mousePosition;
 					_offset -= new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-					m_ani_dic[AvatarComType.BALL].set_rel_pos((Vector2)_offset);
+					if(m_ani_dic.ContainsKey(AvatarComType.BALL))
+						m_ani_dic[AvatarComType.BALL].set_rel_pos((Vector2)_offset);
 				}
 				if(Input.GetMouseButton(0) && Input.GetKey(KeyCode.B))
 				{
 					Vector3 _offset = Input.mousePosition;
 					_offset -= new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
-					m_ani_dic[AvatarComType.HEAD].set_rel_pos((Vector2)_offset);
+					if(m_ani_dic.ContainsKey(AvatarComType.HEAD))
+						m_ani_dic[AvatarComType.HEAD].set_rel_pos((Vector2)_offset);
 				}
 				
 				if(Input.GetMouseButton(0) && Input.GetKey(KeyCode.LeftAlt))
@@ -711,7 +715,8 @@ namespace meltania
 		public void save(StreamWriter _sw) {
 			_sw.WriteLine ("  <ani>");
 			_sw.WriteLine ("   <name>" + m_name + "</name>");
-			_sw.WriteLine ("   <bframe>" + m_bframe + "</bframe>");
+			_sw.WriteLine ("   <atlas>" + m_atlas + "</atlas>");
+			_sw.WriteLine ("   <begin_frame>" + m_bframe + "</begin_frame>");
 			_sw.WriteLine ("   <frame>" + m_frame + "</frame>");
 			_sw.WriteLine ("   <hit_frame>" + m_hit_frame + "</hit_frame>");
 			if (m_has_ball) {
