@@ -445,7 +445,7 @@ namespace meltania
                 NetworkFrame.Card main_card = AwakePageController.get_single().get_awake_sys().get_raw_card();
 
                 // 判断同名卡, 判断星级
-                if (_card.i != main_card.i)
+                if (_card.card.i != main_card.card.i)
                 {
                     return false;
                 }
@@ -664,7 +664,7 @@ namespace meltania
                 else
                 {
                     //经验卡个数最大
-                    if (m_xp_card_bar_tmp_xp >= AwakePageController.get_single().get_awake_sys().EvolCardAllXp)
+                    if (AwakePageController.get_single().get_awake_sys().EvolCardCurXp + m_xp_card_bar_tmp_xp >= AwakePageController.get_single().get_awake_sys().EvolCardAllXp)
                     {
                         UIHandler.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly, 9000326, NLocalizer.get_single().get_info(9000083), false);
                     }
