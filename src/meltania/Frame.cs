@@ -87,7 +87,8 @@ namespace meltania
         public void flip()
         {
             this.m_flip = !this.m_flip;
-            this.set_pos(this.m_pos);
+            if (this.m_spirie != null)
+                this.flip_check();
         }
 
         public void build_sprite(UnityEngine.Transform _root)
@@ -271,6 +272,7 @@ namespace meltania
 
         public void set_render(bool _r)
         {
+            this.m_render = _r;
             if (_r)
             {
                 this.m_spirie.enabled = true;
