@@ -106,6 +106,7 @@ namespace meltania
 					m_member_list.Add( new SelectFriendUnit( m_card_pref, m_member_root, m_memeber_type ) );
 				}
 				m_member_list[index].update_info( _one, index, FriendPageController.get_single().gameObject );
+				m_member_list[index].set_enable( true );
 				
 				switch( m_memeber_type )
 				{
