@@ -122,6 +122,7 @@ namespace meltania
 
 		void error_del(uint msgId, object err)
 		{
+			FriendPageController.get_single().set_lock(false);
 			UIManager.UIHandler.Instance.ShowDialog(UIManager.DialogStyle.DS_ConfirmOnly, null, (err as ErrMessage).msg);
 		}
 
