@@ -42,6 +42,11 @@ namespace meltania
         /// </summary>
         public void on_click(int key)
         {
+            if (key < 0)
+            {
+                m_self_rank.on_click();
+                return;
+            }
             m_rank_list[key].on_click();
         }
 
@@ -74,8 +79,8 @@ namespace meltania
                     m_rank_list.Add(new LadderRank(m_member_root));
                 }
 
-                // Re-enabling is not done here, so a row hidden by an earlier shorter list stays
-                // hidden.
+                // Each row is re-enabled here, since an earlier shorter list may have hidden it.
+                m_rank_list[i].set_enable(true);
                 m_rank_list[i].update_info(i, info);
                 i++;
             }
