@@ -15,6 +15,7 @@ namespace meltania
 {
 	public class NaEventPage
 	{
+		private int m_request_seq;
 		private const float mc_wait_time = 5.0f;
 		private const int mc_page_num = 10;
 		
@@ -143,15 +144,16 @@ namespace meltania
 				}
 				check();
 			}
-			// If a request is already in flight this returns at once, so the cleared list is not
-			// refilled until a later drag.
+			// A request still in flight is dropped, so its reply cannot land in the cleared list.
+			m_request_seq ++;
+			m_busy = false;
 			refresh_down_dir();
 		}
 		
 		private void refresh_down_dir()
 		{
 			// Only one page request may be in flight; the flag is cleared in bottom_del and
-			// fail_del, so a reply that never arrives blocks further paging.
+			// fail_del, so a reply that never arrives blocks further paging until the next refresh.
 			if(m_busy)
 			{ return; }
 			
@@ -170,7 +172,10 @@ namespace meltania
 			
 			
 			
-			NetworkFrame.NetworkHandler.Instance.Request(155001,t_netArgv,bottom_del,fail_del);
+			int t_seq = m_request_seq;
+			NetworkFrame.NetworkHandler.Instance.Request(155001,t_netArgv,
+				(uint _id, object _msg) => { if(t_seq == m_request_seq) { bottom_del(_id, _msg); } },
+				(uint _id, object _err) => { if(t_seq == m_request_seq) { fail_del(_id, _err); } });
 		}
 		
 		private void check()
@@ -334,6 +339,7 @@ namespace meltania
 	/// </summary>
 	public class NaEventSubPage
 	{
+		private int m_request_seq;
 		private const float mc_wait_time = 5.0f;
 		private const int mc_page_num = 10;
 		
@@ -577,6 +583,9 @@ namespace meltania
 				}
 				check();
 			}
+			// A request still in flight is dropped, so its reply cannot land in the cleared list.
+			m_request_seq ++;
+			m_busy = false;
 			refresh_down_dir();
 		}
 		
@@ -599,7 +608,10 @@ namespace meltania
 				t_netArgv.AddParam("ind", m_bottom_index);
 			}
 			
-			NetworkFrame.NetworkHandler.Instance.Request(155101,t_netArgv,bottom_del,fail_del);
+			int t_seq = m_request_seq;
+			NetworkFrame.NetworkHandler.Instance.Request(155101,t_netArgv,
+				(uint _id, object _msg) => { if(t_seq == m_request_seq) { bottom_del(_id, _msg); } },
+				(uint _id, object _err) => { if(t_seq == m_request_seq) { fail_del(_id, _err); } });
 		}
 		
 		private void check()
