@@ -156,7 +156,7 @@ namespace meltania
 			this.m_current_set = this.m_set_dic[this.m_current_ani];
 			this.m_current_set.set_face(this.m_face);
 			this.m_current_set.set_pos(this.m_pos);
-			this.m_current_set.set_depth(this.m_depth, this.m_z);
+			this.m_current_set.set_depth(this.m_depth, this.m_z + this.m_base_depth);
 			this.m_current_set.set_render(true);
 			this.m_current_set.play(true, false, -1);
 		}
@@ -182,7 +182,7 @@ namespace meltania
 			// set becomes current.
 			this.m_current_set.set_face(this.m_face);
 			this.m_current_set.set_pos(this.m_pos);
-			this.m_current_set.set_depth(this.m_depth, this.m_z);
+			this.m_current_set.set_depth(this.m_depth, this.m_z + this.m_base_depth);
 			this.m_current_set.set_render(true);
 			this.m_current_set.play(_loop, _reverse, _pi);
 			// Only a full non-looping play schedules the idle return, after the set's total time;
