@@ -42,6 +42,9 @@ namespace meltania
 		}
 		public NaFx(string _atlas_name, int _begin_index, int _end_index, bool _loop, Vector3 _rel_pos, NaFxPosType _type, int _z_offset )
 		{
+			m_atlas_name = _atlas_name;
+			m_begin_index = _begin_index;
+			m_end_index = _end_index;
 			m_frame = new Frame(_atlas_name, _begin_index, _end_index, 0.1f,null);
 			m_frame.set_loop(_loop);
 			m_loop = _loop;
