@@ -32,7 +32,7 @@ namespace meltania
 			float fly_time = m_self.get_avatar().get_set().get_hit_time(false)-0.1664f;
 
 			// Time left after the hit, so the action ends with the clip; if total minus both parts
-			// is zero or less, update never sets m_finish.
+			// is zero or less, the action finishes at the hit.
 			m_over_time = m_self.get_avatar().get_set().get_total_time()-0.1664f-fly_time;
 
 			Vector3 basketry_pos = NField.get_basketry_pos(m_self.get_team());
@@ -75,6 +75,10 @@ namespace meltania
 					// Counting down from the remaining animation time only starts once the ball
 					// has arrived.
 					m_over_tick = m_over_time;
+					if (m_over_tick <= 0) {
+						m_over_tick = -1;
+						m_finish = true;
+					}
 
 					// 动画表现
 					m_action.play_skill();
