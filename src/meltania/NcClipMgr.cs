@@ -180,7 +180,7 @@ namespace meltania
 							m_round_delta_time = 0;
 							// Overtime restarts the clock from this round, so the clock formula
 							// below counts from zero again.
-							m_bindex = m_index;
+							m_bindex = m_rel_index + 1;
 							m_current_clip = null;
 							m_pause_tick = mc_pause_time;
 							
