@@ -28,13 +28,19 @@ namespace meltania
                 foreach (Card card in GameInfo.Cards)
                 {
                     // Takes the first card in list order that matches. If no card matches,
-                    // max_card stays null, and the next loop reads max_card.card.
+                    // the tutorial ends at once without showing anything.
                     if (card.c >= 5)
                     {
                         m_target_pos = (LayoutPosition)card.card.c[0];
                         max_card = card;
                         break;
                     }
+                }
+
+                if (max_card == null)
+                {
+                    finish();
+                    return;
                 }
 
                 //找出位置上最高的卡牌
