@@ -114,6 +114,12 @@ namespace meltania
                     eventValues4.Add("id", "4");
                     TalkingDataMgr.Instance.EventOnEvent("Tutorial", eventValues4);
 
+                    // As on FOCUS_TRIAN_CARD, the dialog end highlights the train button at step 3,
+                    // also when a focus dialog has already raised the step to 4.
+                    if (m_step > 3)
+                    {
+                        m_step = 3;
+                    }
                     NaGuider.get_single().get_board().push(NLocalizer.get_single().get_element(605).get_info());
                     NaGuider.get_single().get_board().play(talk_finish);
                     break;
