@@ -664,7 +664,7 @@ namespace meltania
                 m_add2.text = String.Format(NLocalizer.get_single().get_info(51038));
                 m_tip2_back.enabled = true;
             }
-            else if (_star_level > 0 && _grade >= 4 && (_star_level - add4) % skile_up3 == 0)
+            else if (_star_level > add4 && _grade >= 4 && (_star_level - add4) % skile_up3 == 0)
             {
                 StarUpgradePageController.get_single().skill_up = true;
                 m_add2.text = String.Format(NLocalizer.get_single().get_info(51038));
