@@ -155,7 +155,7 @@ public class CoachTrainSelectPageController : Page
         if (t <= 1)
         {
             t += Time.deltaTime * 2.0f;
-            if (curEx >= maxEx)
+            if (curEx >= maxEx && curLV < MaxLV)
             {
                 Progress_green.sliderValue = Mathf.Lerp(1.0f * (lastEx - minEx) / (maxEx - minEx), 1, t);
                 if (Progress_green.sliderValue >= 1)
