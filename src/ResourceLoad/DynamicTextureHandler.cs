@@ -201,7 +201,7 @@ namespace ResourceLoad
 
             // Finished keys are collected in keys and removed after the loop, because the
             // dictionary cannot change while being enumerated.
-            foreach (KeyValuePair<string, List<TextureCallBackClass>> kv in mCallBackTable)
+            foreach (KeyValuePair<string, List<TextureCallBackClass>> kv in new List<KeyValuePair<string, List<TextureCallBackClass>>>(mCallBackTable))
             {
                 if (DownLoader.Instance.Loaded(kv.Key))
                 {
@@ -230,7 +230,7 @@ namespace ResourceLoad
                                 byte[] bytes = unit.GetWWW().bytes;
                                 if (bytes.Length != 0)
                                 {
-                                    using (FileStream fs = File.OpenWrite(filePath))
+                                    using (FileStream fs = File.Create(filePath))
                                     {
                                         fs.Write(bytes, 0, bytes.Length);
                                         fs.Close();
