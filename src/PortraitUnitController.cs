@@ -31,6 +31,7 @@ public class PortraitUnitController : MonoBehaviour {
 
   private LayoutPosition mPosition;
   private bool inited = false;
+  private int portraitRequest;
 
   void Awake() {
     inited = true;
@@ -133,7 +134,9 @@ public class PortraitUnitController : MonoBehaviour {
       break;
     }
     // The texture arrives through a callback, so the portrait stays blank or stale until it loads.
+    int request = ++portraitRequest;
     ResourceLoad.TextureHandler.Instance.LoadPortrait(card.card._id.ToString(), delegate(Texture2D texture) {
+      if (request != portraitRequest) return;
       TexturePortrait.mainTexture = texture;
       TexturePortrait.MakePixelPerfect();
     });
@@ -202,7 +205,9 @@ public class PortraitUnitController : MonoBehaviour {
       (WakeFire.GetComponent<SpriteAnim>() as SpriteAnim).Active = false;
       break;
     }
+    int request = ++portraitRequest;
     ResourceLoad.TextureHandler.Instance.LoadPortrait(_p.get_card_id().ToString(), delegate(Texture2D texture) {
+      if (request != portraitRequest) return;
       TexturePortrait.mainTexture = texture;
     });
   }

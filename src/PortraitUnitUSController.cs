@@ -23,6 +23,7 @@ public class PortraitUnitUSController : MonoBehaviour {
 
   private LayoutPosition mPosition;
   private bool inited = false;
+  private int portraitRequest;
   
   void Awake() {
     inited = true;
@@ -129,7 +130,9 @@ public class PortraitUnitUSController : MonoBehaviour {
       bgSprite.spriteName = "mainUI_name_Gray";
       break;
     }
+    int request = ++portraitRequest;
     ResourceLoad.TextureHandler.Instance.LoadPortrait(card.card._id.ToString(), delegate(Texture2D texture) {
+      if (request != portraitRequest) return;
       TexturePortrait.mainTexture = texture;
       TexturePortrait.MakePixelPerfect();
     });
@@ -208,7 +211,9 @@ public class PortraitUnitUSController : MonoBehaviour {
       bgSprite.spriteName = "mainUI_name_Gray";
       break;
     }
+    int request = ++portraitRequest;
     ResourceLoad.TextureHandler.Instance.LoadPortrait(card.card._id.ToString(), delegate(Texture2D texture) {
+      if (request != portraitRequest) return;
       TexturePortrait.mainTexture = texture;
       TexturePortrait.MakePixelPerfect();
     });
