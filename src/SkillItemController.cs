@@ -127,9 +127,9 @@ public class SkillItemController : MonoBehaviour
 	{
 		if (mSkillLevel.cur_lv >= 0)
 		{
-            // The maximum level is the entry count for _id, while the label's maximum uses _id1.
-            // The two can differ when th remaps the skill.
-            if (mSkillLevel.cur_lv >= NewStaticData.Instance.SkillDataList.GetElement(mSkillLevel._id).Count)
+            // The maximum level is the entry count for _id1, as in the label's maximum; th can
+            // remap the skill.
+            if (mSkillLevel.cur_lv >= NewStaticData.Instance.SkillDataList.GetElement(mSkillLevel._id1).Count)
 			{
 				UIHandler.Instance.ShowDialog(DialogStyle.DS_ConfirmOnly,
 					NLocalizer.get_single().get_element(9000316).get_info(), NLocalizer.get_single().get_element(11208).get_info());
