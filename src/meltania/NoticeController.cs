@@ -126,6 +126,7 @@ public class NoticeController : MonoBehaviour
                 m_notice_list.Add(new meltania.NoticeUnit(pref, m_member_root));
             }
             m_notice_list[index].update_info(index, item);
+            m_notice_list[index].set_enable(true);
             ++index;
         }
 
