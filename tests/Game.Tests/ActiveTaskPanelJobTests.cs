@@ -72,6 +72,38 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DrinkCartWithNoHoursIsOpenAllDay()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            {
+                // A cart without hours serves all day, as the all-day one does.
+                server.EditReply("get_cart_list", r => r["data"][0]["time"] = new System.Text.Json.Nodes.JsonArray());
+                using (PlayerSession p = PlayerSession.SignedIn(server))
+                {
+                    OpenTab(p, "Tag04", "Drink/Offset/Car/Title");
+                    Assert.True(p.Has("Drink/Offset/Car/Cup"));
+                    Assert.Equal("00:00:00", p.Text("Drink/Offset/Car/TimeLeft"));
+                }
+            }
+        }
+
+        [Fact]
+        public void AFailedEventListStillLetsTheOtherEventsOpen()
+        {
+            using (TestServer server = TestServer.StartWithTeam())
+            {
+                // The drink carts' list fails: its message shows, and the other events still open.
+                server.SetReply("get_cart_list", "{\"code\": 1, \"msg\": \"The carts are away.\"}");
+                using (PlayerSession p = PlayerSession.SignedIn(server))
+                {
+                    OpenTab(p, "Tag06", "RechargeRank/Offset/Ranks/Grid");
+                    Assert.Equal(1, server.Requests("get_cart_list"));
+                    Dialog(p, "The carts are away.");
+                }
+            }
+        }
+
+        [Fact]
         public void RechargeGiftsClaimTheReachedStep()
         {
             using (TestServer server = TestServer.StartWithTeam())
