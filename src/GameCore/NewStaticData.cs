@@ -1949,9 +1949,9 @@ namespace GameCore
                     string info = dataObject.GetText("equip_hb_list");
                     info = GetData(info);
                     Debug.Log(info);
-                    StaticBiZhangRoot _châpters = JsonMapper.ToObject<StaticBiZhangRoot>(info);
+                    StaticBiZhangRoot list = JsonMapper.ToObject<StaticBiZhangRoot>(info);
 
-                    foreach (StaticBiZhang data in _châpters.data)
+                    foreach (StaticBiZhang data in list.data)
                     {
                         _bizhang_list.Add(data._id, data);
                     }
@@ -1997,9 +1997,9 @@ namespace GameCore
 
                     string info = dataObject.GetText("equip_hb_extend_attr_list");
                     info = GetData(info);
-                    BiZhangAttRoot _châpters = JsonMapper.ToObject<BiZhangAttRoot>(info);
+                    BiZhangAttRoot list = JsonMapper.ToObject<BiZhangAttRoot>(info);
 
-                    foreach (BiZhangAtt data in _châpters.data)
+                    foreach (BiZhangAtt data in list.data)
                     {
                         _bizhang_att_list.Add(data._id, data);
                     }
@@ -2024,9 +2024,9 @@ namespace GameCore
                     string info = dataObject.GetText("equip_hb_quality_config");
                     info = GetData(info);
                     Debug.Log(info);
-                    BiZhangQualityRoot _châpters = JsonMapper.ToObject<BiZhangQualityRoot>(info);
+                    BiZhangQualityRoot list = JsonMapper.ToObject<BiZhangQualityRoot>(info);
 
-                    foreach (BiZhangQuality data in _châpters.data)
+                    foreach (BiZhangQuality data in list.data)
                     {
                         _bizhang_quality_list.Add(data._id, data);
                     }
@@ -2045,11 +2045,11 @@ namespace GameCore
                     _bizhang_qianghua_cost_list = new List<int>();
                     string info = dataObject.GetText("equip_hb_fusion_cost");
                     info = GetData(info);
-                    BiZhangQianghuaCostRoot _châpters = JsonMapper.ToObject<BiZhangQianghuaCostRoot>(info);
+                    BiZhangQianghuaCostRoot list = JsonMapper.ToObject<BiZhangQianghuaCostRoot>(info);
                     // The empty list created above is replaced by the parsed data. A null data
                     // member sets the field back to null, so the table is parsed again on the next
                     // read.
-                    _bizhang_qianghua_cost_list = _châpters.data;
+                    _bizhang_qianghua_cost_list = list.data;
                 }
                 return _bizhang_qianghua_cost_list;
             }
@@ -2067,8 +2067,8 @@ namespace GameCore
                     string info = dataObject.GetText("equip_hb_advance_cost");
                     info = GetData(info);
                     Debug.Log(info);
-                    BiZhangJinjieCostRoot _châpters = JsonMapper.ToObject<BiZhangJinjieCostRoot>(info);
-                    _bizhang_jinhua_cost_list = _châpters.data;
+                    BiZhangJinjieCostRoot list = JsonMapper.ToObject<BiZhangJinjieCostRoot>(info);
+                    _bizhang_jinhua_cost_list = list.data;
                 }
                 return _bizhang_jinhua_cost_list;
             }
@@ -2083,8 +2083,8 @@ namespace GameCore
                 {
                     string info = dataObject.GetText("equip_hb_system_config");
                     info = GetData(info);
-                    BiZhangBaseConfigRoot _châpters = JsonMapper.ToObject<BiZhangBaseConfigRoot>(info);
-                    _BiZhangBaseConfig = _châpters.data;
+                    BiZhangBaseConfigRoot list = JsonMapper.ToObject<BiZhangBaseConfigRoot>(info);
+                    _BiZhangBaseConfig = list.data;
                 }
 
                 return _BiZhangBaseConfig;
