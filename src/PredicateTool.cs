@@ -10,7 +10,7 @@ public static class PredicateTool
     {
         if (GameInfo.Bank == null || GameInfo.Bank.jb < price)
         {
-            UIManager.UIHandler.Instance.ShowDialog(UIManager.DialogStyle.DS_RechargeCancel, (string)null, 615, false);
+            UIManager.UIHandler.Instance.ShowDialog(UIManager.DialogStyle.DS_RechargeCancel, null, 615, false);
             return false;
         }
         return true;
@@ -20,7 +20,7 @@ public static class PredicateTool
     {
         if (GameInfo.Bank == null || GameInfo.Bank.QiuPiao < price)
         {
-            UIManager.UIHandler.Instance.ShowDialog(UIManager.DialogStyle.DS_ConfirmOnly, (string)null, 53157);
+            UIManager.UIHandler.Instance.ShowDialog(UIManager.DialogStyle.DS_ConfirmOnly, null, 53157);
             return false;
         }
         return true;
