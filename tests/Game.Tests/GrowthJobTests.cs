@@ -12,7 +12,7 @@ namespace Game.Tests
         // A session a test: these jobs change the cards and the bank.
         public GrowthJobTests(TeamServer server)
         {
-            mPlayer = PlayerSession.SignedIn(server.Stand);
+            mPlayer = PlayerSession.SignedIn(server.Server);
             mPlayer.Home();
         }
 

@@ -111,11 +111,11 @@ namespace Game.Tests
     // A class fixture: one server whose login lists the team, for a class whose tests each sign in anew.
     public sealed class TeamServer : IDisposable
     {
-        public readonly TestServer Stand = TestServer.StartWithTeam();
+        public readonly TestServer Server = TestServer.StartWithTeam();
 
         public void Dispose()
         {
-            Stand.Dispose();
+            Server.Dispose();
         }
     }
 
@@ -184,7 +184,7 @@ namespace Game.Tests
             }
             args.AddRange(extra);
             object settings = settingsType.GetMethod("Parse").Invoke(null, new object[] { args.ToArray() });
-            mCommands = Activator.CreateInstance(commandsType, settings, (TextWriter)mOutput);
+            mCommands = Activator.CreateInstance(commandsType, settings, mOutput);
             mExecute = commandsType.GetMethod("Execute");
             mDump = commandsType.GetMethod("Dump");
             mFind = commandsType.GetMethod("Find");

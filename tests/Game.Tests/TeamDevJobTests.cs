@@ -14,7 +14,7 @@ namespace Game.Tests
 
         public TeamDevJobTests(TeamServer server)
         {
-            mServer = server.Stand;
+            mServer = server.Server;
             mPlayer = PlayerSession.SignedIn(mServer);
             mPlayer.Home();
         }
