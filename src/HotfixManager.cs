@@ -203,8 +203,7 @@ public class HotfixManager{
 
     public bool TryDoHotfix(HotfixPoint injectPoint, string argument, string luaFuncName, Delegate callback, params object[] args)
     {
-        object[] returnValues;
-        return TryDoHotfix(injectPoint, argument, luaFuncName, callback, out returnValues, args);
+        return TryDoHotfix(injectPoint, argument, luaFuncName, callback, out _, args);
     }
 
     void CheckPageTypeAndExecute(HotfixPoint injectPoint, object[] args)

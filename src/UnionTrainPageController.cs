@@ -80,9 +80,9 @@ public class UnionTrainPageController : Page
         NetworkHandler.Instance.Request(169024u, args, get_train_del, UnionInfo.default_union_error_logic);
     }
 
-    void get_train_del(uint msgId, object ms)
+    void get_train_del(uint msgId, object msg)
     {
-        MsgUnionTrainInfo data = (MsgUnionTrainInfo)ms;
+        MsgUnionTrainInfo data = (MsgUnionTrainInfo)msg;
         ResourceHandler.Instance.LoadRes("Prefabs/CustomItem/UnionTrainItem", (UnityEngine.Object prefab) =>
         {
             List<StaticUnionSkillInfo> skills = GameCore.NewStaticData.Instance.UnionSkillList;
@@ -116,8 +116,8 @@ public class UnionTrainPageController : Page
         NetworkHandler.Instance.Request(169025u, args, upgrade_del, UnionInfo.default_union_error_logic);
     }
 
-    void upgrade_del(uint msgId, object ms)
+    void upgrade_del(uint msgId, object msg)
     {
-        mItems[mSelected].UpdateInfo(true, ((MsgUnionTrainInfo)ms).data[mSelected]);
+        mItems[mSelected].UpdateInfo(true, ((MsgUnionTrainInfo)msg).data[mSelected]);
     }
 }

@@ -169,9 +169,7 @@ namespace UnityEngine
         // For files of no known extension (bundles): images by their magic bytes, prefab/asset JSON by shape, else text.
         internal static Format Sniff(byte[] data)
         {
-            int w;
-            int h;
-            if (Texture2D.ImageSize(data, out w, out h))
+            if (Texture2D.ImageSize(data, out _, out _))
             {
                 return Format.Image;
             }
