@@ -127,6 +127,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CreateTeam_RandomNamesRefusedFourTimes_LeaveThePageUnlocked()
+        {
+            // A new team on the second server; the page draws a random name and draws again three
+            // times while the server refuses it, then lets the player type one.
+            using (TestServer server = TestServer.StartWithTeam())
+            using (PlayerSession p = new PlayerSession(server.BaseUrl))
+            {
+                server.SetReply("check_name", "{\"code\": 7, \"msg\": \"name taken\"}");
+                p.Ok("type UserName tester");
+                p.Ok("type Password secret");
+                p.Ok("click BtnLogin");
+                p.Ok("click \"ServerItem(Clone)#2\"");
+                p.Ok("click BtnConfirm");
+                p.Ok("click \"GuideBoard(Clone)/Back\"");
+                p.Ok("click BtnContinue");
+                Assert.Equal(4, server.Requests("check_name"));
+                Assert.False((bool)PlayerSession.Get(p.Call("WaitFlower", "get_single"), "lockCollider", "enabled"));
+            }
+        }
+
+        [Fact]
         public void CreateTeam_ATooLongNameIsRefused_ThenTheTeamIsCreatedAndTheMainPageShows()
         {
             PlayerSession p = Start();
