@@ -186,7 +186,7 @@ public class ActiveDrinkCarViewController : MonoBehaviour {
             case DrinkCarState.BeIn:
                 // A strict < here, against <= in GetShowCart, so the window closes only after the
                 // end hour has fully passed.
-                if ((curCart.time.Count == 0 ? MonoTimer.ServeTimeToday.AddDays(1) : MonoTimer.ServeTimeToday.AddHours(curCart.time[1])) < serverTime)
+                if (CartEndTime(curCart) < serverTime)
                 {
                     CloseDoor();
                     // Refresh re-runs GetShowCart, which may move on to the next cart's Before
@@ -234,7 +234,7 @@ public class ActiveDrinkCarViewController : MonoBehaviour {
             case DrinkCarState.BeIn:
                 timeBoard.SetActive(false);
                 car.SetActive(true);
-                t = curCart.time.Count == 0 ? MonoTimer.ServeTimeToday.AddDays(1) : MonoTimer.ServeTimeToday.AddHours(curCart.time[1]);
+                t = CartEndTime(curCart);
                 timeLeft.text = string.Format("{0:00}:{1:00}:{2:00}", t.Hour, t.Minute, t.Second);
                 drinked = ActiveTaskMgr.Instance.drinkCartList.my != null
                           && MonoTimer.IsTodayByDay(ActiveTaskMgr.Instance.drinkCartList.my.d)
@@ -271,6 +271,15 @@ public class ActiveDrinkCarViewController : MonoBehaviour {
                 Debug.Log("There is no drink car today");
                 break;
         }
+    }
+
+    /// <summary>
+    /// The end of the cart's window today; a cart without hours is open for the whole server day,
+    /// as in GetShowCart.
+    /// </summary>
+    private static DateTime CartEndTime(DrinkCart cart)
+    {
+        return cart.time.Count == 0 ? MonoTimer.ServeTimeToday.AddDays(1) : MonoTimer.ServeTimeToday.AddHours(cart.time[1]);
     }
 
     /// <summary>
