@@ -209,7 +209,6 @@ public class BroadCastController : MonoBehaviour
 
         if (tmsg.data != null && tmsg.data.Count >= 1)
         {
-            count = 0;
             foreach (NetworkFrame.StreamData si in tmsg.data)
             {
                 if (string.IsNullOrEmpty(si.n) || string.IsNullOrEmpty(si.m))
@@ -277,7 +276,6 @@ public class BroadCastController : MonoBehaviour
 
         if (tmsg.data != null && tmsg.data.Count >= 1)
         {
-            unionCount = 0;
             foreach (NetworkFrame.StreamData si in tmsg.data)
             {
                 if (string.IsNullOrEmpty(si.n) || string.IsNullOrEmpty(si.m))
