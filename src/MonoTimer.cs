@@ -135,8 +135,7 @@ public class MonoTimer : IgnoreTimeScale
                 }
 
                 // Only the day of the month is compared, so the day listeners fire when the date
-                // rolls over. Before the first tick, lastCurServerTime is the default date, so a
-                // first tick on any day but the 1st also fires.
+                // rolls over.
                 if (CurServerTime.Day != lastCurServerTime.Day && timeUpdateCallBackByDay != null)
                 {
                     timeUpdateCallBackByDay(CurServerTime);
@@ -163,6 +162,7 @@ public class MonoTimer : IgnoreTimeScale
         // 16:00.
         timeOffset = timeOffset1 - TimeSpan.FromMinutes(serveTime[1]);
         LoginServerTime = timeOffset + TimeSpan.FromSeconds(serveTime[0]);
+        CurServerTime = LoginServerTime;
         loginClientTime = DateTime.Now;
         playing = true;
         inited = true;
