@@ -95,7 +95,10 @@ public class TextureAnimation : MonoBehaviour {
 				ResourceLoad.ResourceHandler.Instance.LoadRes(pathName,delegate(Object prefab) {
 					
 					if (prefab != null) {
-						if ((sprite = (sprite != null ? sprite : gameObject.GetComponent<UISprite>())) != null) {
+						if (sprite == null) {
+							sprite = gameObject.GetComponent<UISprite>();
+						}
+						if (sprite != null) {
 							sprite.atlas = (prefab as GameObject).GetComponent<UIAtlas>();
 						}
 						//如果采用反序的播放的话，那么就是从结尾展现开始
@@ -127,7 +130,10 @@ public class TextureAnimation : MonoBehaviour {
 			}
 			else
 			{
-				if ((sprite = (sprite != null ? sprite : gameObject.GetComponent<UISprite>())) != null) {
+				if (sprite == null) {
+					sprite = gameObject.GetComponent<UISprite>();
+				}
+				if (sprite != null) {
 					sprite.enabled = value;
 				}
 				isActive = value;
