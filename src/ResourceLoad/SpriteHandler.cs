@@ -200,11 +200,11 @@ namespace ResourceLoad
                                 // index card.c[0] + q*5 must stay within the 10 entries.
                                 id = c[card.c[0] + card.q * 5];
                             }
-                            // A redirect applies only when the current id is listed. Otherwise the
-                            // card's i1 replaces the id, including any value from table c.
+                            // A redirect applies only when the current id is listed. Otherwise a
+                            // card of q 2 or more takes its own i1; a value from table c stays.
                             if (Redirect.ContainsKey(id))
                                 id = Redirect[id];
-                            else
+                            else if (card.q >= 2)
                                 id = card.i1;
                             id2 = id % 1000;
                             // Avatar atlases hold 500 sprites each. Sprite 10623 has remainder 623
@@ -222,7 +222,7 @@ namespace ResourceLoad
                             }
                             if (Redirect.ContainsKey(id))
                                 id = Redirect[id];
-                            else
+                            else if (card.q >= 2)
                                 id = card.i1;
                             id2 = id % 1000;
                             id3 = id2 / 500;

@@ -120,13 +120,13 @@ namespace ResourceLoad
                 {
                     unitID = this.mDefaultPortraits[player.c[0] + player.q * 5];
                 }
-                // Only an id found in Redirect is kept. Otherwise player.i2 replaces whatever was
-                // chosen above.
+                // An id found in Redirect is redirected. Otherwise a player of q 2 or more takes
+                // his own i2; a default portrait chosen above stays.
                 if (SpriteHandler.Redirect.ContainsKey(unitID))
                 {
                     unitID = SpriteHandler.Redirect[unitID];
                 }
-                else
+                else if (player.q >= 2)
                 {
                     unitID = player.i2;
                 }

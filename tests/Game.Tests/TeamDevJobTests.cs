@@ -244,5 +244,18 @@ namespace Game.Tests
             mPlayer.Ok("click Dialog(Clone)/ButtonCancel");
             Assert.Equal(2, mServer.Requests("get_talent_reset"));
         }
+
+        [Fact]
+        public void SkillSlotsShowALowQualityCardItsDefaultPortrait()
+        {
+            OpenFromMainPage("TeamSkill", "TeamSkillPage");
+            mPlayer.Ok("click View2/Panel/Button");
+            // Slot 0 holds the PG card 10001, of quality 1 and c[0] = 0: below quality 2 the
+            // portrait is the default one of entry 0 + 1 * 5, not the card's own. Card 10003 is of
+            // quality 3 and keeps its own.
+            string dump = mPlayer.WaitFor("Portrait texture 10003");
+            Assert.Contains("Slot0\n                    Portrait texture 10309", dump);
+            Assert.Contains("Slot2\n                    Portrait texture 10003", dump);
+        }
     }
 }
