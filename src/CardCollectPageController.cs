@@ -114,6 +114,7 @@ public class CardCollectPageController : MonoBehaviour
     public void OnCardList()
     {
         pageState = 0;
+        changed = true;
         Show();
     }
 
@@ -127,6 +128,7 @@ public class CardCollectPageController : MonoBehaviour
     public void OnCollecReward()
     {
         pageState = 1;
+        changed = true;
         Show();
     }
 
@@ -160,6 +162,7 @@ public class CardCollectPageController : MonoBehaviour
     {
         cardBalanceList = msg as Dictionary<int, TemTaskList>;
 
+        changed = true;
         Show();
     }
 }
