@@ -179,11 +179,11 @@ namespace meltania
                 kv.Value.set_color(m_color);
             }
 
+            m_init = true;
+
             // Hides every direction frame, then shows only the current one if the clip should
             // render.
             set_render(m_render);
-
-            m_init = true;
         }
 
         /// <summary>
